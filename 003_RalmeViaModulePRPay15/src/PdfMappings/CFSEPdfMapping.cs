@@ -1,0 +1,266 @@
+using System;
+
+using PdfEngine;
+using RalmeVia.Utils.Extensions;
+using RalmeVia.Module.PRPay15.PdfMappings.Entities;
+
+namespace RalmeVia.Module.PRPay15.PdfMappings
+{
+    /// <summary>
+    /// Pdf Map for CFSE Forms
+    /// </summary>
+    static class CFSEPdfMapping
+    {
+        const string spec = "#,##0";
+
+        /// <summary>
+        /// Builds the field-name-to-value map for the payroll declaration PDF. Every key must match
+        /// a field name in the PDF form exactly. Renaming a key here does not rename the form
+        /// field; that field is simply left unfilled.
+        /// </summary>
+        public static MapDefinitions GetMaps(CFSEPdf pdf)
+        {
+            // The covered period runs from July 1 of the year before Form.Year to June 30 of
+            // Form.Year. For Form.Year = 2015, DATES_E reads "JULY 1, 2014 TO JUNE 30, 2015".
+            // DATES_S holds the same dates with Spanish month names and "A" in place of "TO".
+            var map = new MapDefinitions()
+                         .Add("_SAMPLE", pdf.HasWatermark ? "SAMPLE SAMPLE SAMPLE SAMPLE " : string.Empty)
+                         .Add("RO_NAME", pdf.Form.CompanyInformation.RegionalOffice.Name)
+                         .Add("RO_ADD1", pdf.Form.CompanyInformation.RegionalOffice.Address)
+                         .Add("RO_ADD2", string.Format("{0} {1}, {2}",
+                                pdf.Form.CompanyInformation.RegionalOffice.City,
+                                pdf.Form.CompanyInformation.RegionalOffice.State,
+                                pdf.Form.CompanyInformation.RegionalOffice.Zip.ToZipCode()))
+                         .Add("DATES_S", string.Format("{0} A {1}",
+                                new DateTime(pdf.Form.Year-1, 7, 1).ToString("MMMM d, yyyy", Config.SpanishCulture),
+                                new DateTime(pdf.Form.Year, 6, 30).ToString("MMMM d, yyyy", Config.SpanishCulture)).ToUpper())
+                         .Add("DATES_E", string.Format("{0} TO {1}",
+                                new DateTime(pdf.Form.Year-1, 7, 1).ToString("MMMM d, yyyy", Config.EnglishCulture),
+                                new DateTime(pdf.Form.Year, 6, 30).ToString("MMMM d, yyyy", Config.EnglishCulture)).ToUpper())
+                         .Add("DATE7_20", pdf.Form.CompanyInformation.DueDate.HasValue ?
+                            pdf.Form.CompanyInformation.DueDate.Value.ToString("MM/dd/yyyy", Config.EnglishCulture) : string.Empty)
+                         .Add("POLICY", pdf.Form.CompanyInformation.PolicyNumber)
+                         .Add("EID", pdf.Form.CompanyInformation.EIN.ToEIN())
+                         .Add("TYPE", pdf.Form.CompanyInformation.EmployerType)
+                         .Add("DATE_MAIL", pdf.Form.CompanyInformation.MailingDate.HasValue ?
+                             pdf.Form.CompanyInformation.MailingDate.Value.ToString("MM/dd/yyyy", Config.EnglishCulture) : string.Empty)
+                         .Add("COMPNAME", pdf.Form.CompanyInformation.CompanyName)
+                         .Add("COMPADD1", pdf.Form.CompanyInformation.PostalAddress.Street)
+                         .Add("COMPADD2", pdf.Form.CompanyInformation.PostalAddress.Urbanization)
+                         .Add("COMPPCSZ", string.Format("{0} {1}, {2}",
+                             pdf.Form.CompanyInformation.PostalAddress.City,
+                             pdf.Form.CompanyInformation.PostalAddress.State,
+                             pdf.Form.CompanyInformation.PostalAddress.Zip.ToZipCode()))
+                         .Add("EMAIL", pdf.Form.CompanyInformation.Email)
+                         .Add("TOPAY", pdf.Form.AmountToBePaid > 0 ? pdf.Form.AmountToBePaid.ToString("#,##0.00") : string.Empty)
+                         .Add("REMIT", pdf.Form.AmountRemitted > 0 ? pdf.Form.AmountRemitted.ToString("#,##0.00") : string.Empty)
+                         .Add("CNAME", pdf.Form.CompanyInformation.CompanyNameChange ? pdf.Form.CompanyInformation.CompanyName : string.Empty)
+                         .Add("CADD1", pdf.Form.CompanyInformation.PostalAddressChange ? pdf.Form.CompanyInformation.PostalAddress.Street : string.Empty)
+                         .Add("CADD2", pdf.Form.CompanyInformation.PostalAddressChange ? pdf.Form.CompanyInformation.PostalAddress.Urbanization : string.Empty)
+                         .Add("CCSZ", pdf.Form.CompanyInformation.PostalAddressChange ? string.Format("{0} {1}, {2}",
+                            pdf.Form.CompanyInformation.PostalAddress.City,
+                            pdf.Form.CompanyInformation.PostalAddress.State,
+                            pdf.Form.CompanyInformation.PostalAddress.Zip.ToZipCode()) : string.Empty)
+                         .Add("EXPLAIN", pdf.Form.ReductionInBusinessPayrollExplanation)
+                         .Add("VU1", pdf.Form.VehiclesUsedInYourBusiness != null && pdf.Form.VehiclesUsedInYourBusiness.VehiclesUsed > 0 ? pdf.Form.VehiclesUsedInYourBusiness.VehiclesUsed.ToString() : string.Empty)
+                         .Add("VN1", pdf.Form.VehiclesUsedInYourBusiness != null && pdf.Form.VehiclesUsedInYourBusiness.NumberOfVehicles > 0 ? pdf.Form.VehiclesUsedInYourBusiness.NumberOfVehicles.ToString() : string.Empty)
+                         .Add("VD1", pdf.Form.VehiclesUsedInYourBusiness != null && pdf.Form.VehiclesUsedInYourBusiness.NumberOfDrivers > 0 ? pdf.Form.VehiclesUsedInYourBusiness.NumberOfDrivers.ToString() : string.Empty)
+                         .Add("PAID1", pdf.Form.VehiclesUsedInYourBusiness != null && pdf.Form.VehiclesUsedInYourBusiness.PayrollPaid > 0 ? pdf.Form.VehiclesUsedInYourBusiness.PayrollPaid.ToString("#,##0") : string.Empty)
+                         .Add("NUM_EMP", pdf.TotalNumberOfEmployees == 0 ? string.Empty : pdf.TotalNumberOfEmployees.ToString())
+                         .Add("GETFONDO_888_4", pdf.TotalFinalPayroll == 0 ? string.Empty : pdf.TotalFinalPayroll.ToString("#,##0"))
+                         .Add("GETFONDO_777_5", pdf.TotalPreliminaryPayroll == 0 ? string.Empty : pdf.TotalPreliminaryPayroll.ToString("#,##0"))
+                         .Add("GETFONDO_1_1", pdf.Form.PayrollsSubjectToAssessment.Count > 0 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[0].Code) ? pdf.Form.PayrollsSubjectToAssessment[0].Code : string.Empty)
+                         .Add("GETFONDO_1_2", pdf.Form.PayrollsSubjectToAssessment.Count > 0 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[0].Group) ? pdf.Form.PayrollsSubjectToAssessment[0].Group : string.Empty)
+                         .Add("GETFONDO_1_3", pdf.Form.PayrollsSubjectToAssessment.Count > 0 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[0].Risks) ? pdf.Form.PayrollsSubjectToAssessment[0].Risks : string.Empty)
+                         .Add("GETFONDO_1_4", pdf.Form.PayrollsSubjectToAssessment.Count > 0 && pdf.Form.PayrollsSubjectToAssessment[0].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[0].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_1_5", pdf.Form.PayrollsSubjectToAssessment.Count > 0 && pdf.Form.PayrollsSubjectToAssessment[0].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[0].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_2_1", pdf.Form.PayrollsSubjectToAssessment.Count > 1 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[1].Code) ? pdf.Form.PayrollsSubjectToAssessment[1].Code : string.Empty)
+                         .Add("GETFONDO_2_2", pdf.Form.PayrollsSubjectToAssessment.Count > 1 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[1].Group) ? pdf.Form.PayrollsSubjectToAssessment[1].Group : string.Empty)
+                         .Add("GETFONDO_2_3", pdf.Form.PayrollsSubjectToAssessment.Count > 1 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[1].Risks) ? pdf.Form.PayrollsSubjectToAssessment[1].Risks : string.Empty)
+                         .Add("GETFONDO_2_4", pdf.Form.PayrollsSubjectToAssessment.Count > 1 && pdf.Form.PayrollsSubjectToAssessment[1].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[1].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_2_5", pdf.Form.PayrollsSubjectToAssessment.Count > 1 && pdf.Form.PayrollsSubjectToAssessment[1].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[1].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_3_1", pdf.Form.PayrollsSubjectToAssessment.Count > 2 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[2].Code) ? pdf.Form.PayrollsSubjectToAssessment[2].Code : string.Empty)
+                         .Add("GETFONDO_3_2", pdf.Form.PayrollsSubjectToAssessment.Count > 2 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[2].Group) ? pdf.Form.PayrollsSubjectToAssessment[2].Group : string.Empty)
+                         .Add("GETFONDO_3_3", pdf.Form.PayrollsSubjectToAssessment.Count > 2 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[2].Risks) ? pdf.Form.PayrollsSubjectToAssessment[2].Risks : string.Empty)
+                         .Add("GETFONDO_3_4", pdf.Form.PayrollsSubjectToAssessment.Count > 2 && pdf.Form.PayrollsSubjectToAssessment[2].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[2].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_3_5", pdf.Form.PayrollsSubjectToAssessment.Count > 2 && pdf.Form.PayrollsSubjectToAssessment[2].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[2].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_4_1", pdf.Form.PayrollsSubjectToAssessment.Count > 3 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[3].Code) ? pdf.Form.PayrollsSubjectToAssessment[3].Code : string.Empty)
+                         .Add("GETFONDO_4_2", pdf.Form.PayrollsSubjectToAssessment.Count > 3 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[3].Group) ? pdf.Form.PayrollsSubjectToAssessment[3].Group : string.Empty)
+                         .Add("GETFONDO_4_3", pdf.Form.PayrollsSubjectToAssessment.Count > 3 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[3].Risks) ? pdf.Form.PayrollsSubjectToAssessment[3].Risks : string.Empty)
+                         .Add("GETFONDO_4_4", pdf.Form.PayrollsSubjectToAssessment.Count > 3 && pdf.Form.PayrollsSubjectToAssessment[3].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[3].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_4_5", pdf.Form.PayrollsSubjectToAssessment.Count > 3 && pdf.Form.PayrollsSubjectToAssessment[3].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[3].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_5_1", pdf.Form.PayrollsSubjectToAssessment.Count > 4 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[4].Code) ? pdf.Form.PayrollsSubjectToAssessment[4].Code : string.Empty)
+                         .Add("GETFONDO_5_2", pdf.Form.PayrollsSubjectToAssessment.Count > 4 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[4].Group) ? pdf.Form.PayrollsSubjectToAssessment[4].Group : string.Empty)
+                         .Add("GETFONDO_5_3", pdf.Form.PayrollsSubjectToAssessment.Count > 4 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[4].Risks) ? pdf.Form.PayrollsSubjectToAssessment[4].Risks : string.Empty)
+                         .Add("GETFONDO_5_4", pdf.Form.PayrollsSubjectToAssessment.Count > 4 && pdf.Form.PayrollsSubjectToAssessment[4].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[4].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_5_5", pdf.Form.PayrollsSubjectToAssessment.Count > 4 && pdf.Form.PayrollsSubjectToAssessment[4].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[4].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_6_1", pdf.Form.PayrollsSubjectToAssessment.Count > 5 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[5].Code) ? pdf.Form.PayrollsSubjectToAssessment[5].Code : string.Empty)
+                         .Add("GETFONDO_6_2", pdf.Form.PayrollsSubjectToAssessment.Count > 5 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[5].Group) ? pdf.Form.PayrollsSubjectToAssessment[5].Group : string.Empty)
+                         .Add("GETFONDO_6_3", pdf.Form.PayrollsSubjectToAssessment.Count > 5 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[5].Risks) ? pdf.Form.PayrollsSubjectToAssessment[5].Risks : string.Empty)
+                         .Add("GETFONDO_6_4", pdf.Form.PayrollsSubjectToAssessment.Count > 5 && pdf.Form.PayrollsSubjectToAssessment[5].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[5].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_6_5", pdf.Form.PayrollsSubjectToAssessment.Count > 5 && pdf.Form.PayrollsSubjectToAssessment[5].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[5].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_7_1", pdf.Form.PayrollsSubjectToAssessment.Count > 6 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[6].Code) ? pdf.Form.PayrollsSubjectToAssessment[6].Code : string.Empty)
+                         .Add("GETFONDO_7_2", pdf.Form.PayrollsSubjectToAssessment.Count > 6 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[6].Group) ? pdf.Form.PayrollsSubjectToAssessment[6].Group : string.Empty)
+                         .Add("GETFONDO_7_3", pdf.Form.PayrollsSubjectToAssessment.Count > 6 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[6].Risks) ? pdf.Form.PayrollsSubjectToAssessment[6].Risks : string.Empty)
+                         .Add("GETFONDO_7_4", pdf.Form.PayrollsSubjectToAssessment.Count > 6 && pdf.Form.PayrollsSubjectToAssessment[6].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[6].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_7_5", pdf.Form.PayrollsSubjectToAssessment.Count > 6 && pdf.Form.PayrollsSubjectToAssessment[6].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[6].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_8_1", pdf.Form.PayrollsSubjectToAssessment.Count > 7 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[7].Code) ? pdf.Form.PayrollsSubjectToAssessment[7].Code : string.Empty)
+                         .Add("GETFONDO_8_2", pdf.Form.PayrollsSubjectToAssessment.Count > 7 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[7].Group) ? pdf.Form.PayrollsSubjectToAssessment[7].Group : string.Empty)
+                         .Add("GETFONDO_8_3", pdf.Form.PayrollsSubjectToAssessment.Count > 7 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[7].Risks) ? pdf.Form.PayrollsSubjectToAssessment[7].Risks : string.Empty)
+                         .Add("GETFONDO_8_4", pdf.Form.PayrollsSubjectToAssessment.Count > 7 && pdf.Form.PayrollsSubjectToAssessment[7].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[7].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_8_5", pdf.Form.PayrollsSubjectToAssessment.Count > 7 && pdf.Form.PayrollsSubjectToAssessment[7].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[7].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_9_1", pdf.Form.PayrollsSubjectToAssessment.Count > 8 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[8].Code) ? pdf.Form.PayrollsSubjectToAssessment[8].Code : string.Empty)
+                         .Add("GETFONDO_9_2", pdf.Form.PayrollsSubjectToAssessment.Count > 8 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[8].Group) ? pdf.Form.PayrollsSubjectToAssessment[8].Group : string.Empty)
+                         .Add("GETFONDO_9_3", pdf.Form.PayrollsSubjectToAssessment.Count > 8 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[8].Risks) ? pdf.Form.PayrollsSubjectToAssessment[8].Risks : string.Empty)
+                         .Add("GETFONDO_9_4", pdf.Form.PayrollsSubjectToAssessment.Count > 8 && pdf.Form.PayrollsSubjectToAssessment[8].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[8].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_9_5", pdf.Form.PayrollsSubjectToAssessment.Count > 8 && pdf.Form.PayrollsSubjectToAssessment[8].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[8].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_10_1", pdf.Form.PayrollsSubjectToAssessment.Count > 9 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[9].Code) ? pdf.Form.PayrollsSubjectToAssessment[9].Code : string.Empty)
+                         .Add("GETFONDO_10_2", pdf.Form.PayrollsSubjectToAssessment.Count > 9 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[9].Group) ? pdf.Form.PayrollsSubjectToAssessment[9].Group : string.Empty)
+                         .Add("GETFONDO_10_3", pdf.Form.PayrollsSubjectToAssessment.Count > 9 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[9].Risks) ? pdf.Form.PayrollsSubjectToAssessment[9].Risks : string.Empty)
+                         .Add("GETFONDO_10_4", pdf.Form.PayrollsSubjectToAssessment.Count > 9 && pdf.Form.PayrollsSubjectToAssessment[9].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[9].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_10_5", pdf.Form.PayrollsSubjectToAssessment.Count > 9 && pdf.Form.PayrollsSubjectToAssessment[9].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[9].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_11_1", pdf.Form.PayrollsSubjectToAssessment.Count > 10 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[10].Code) ? pdf.Form.PayrollsSubjectToAssessment[10].Code : string.Empty)
+                         .Add("GETFONDO_11_2", pdf.Form.PayrollsSubjectToAssessment.Count > 10 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[10].Group) ? pdf.Form.PayrollsSubjectToAssessment[10].Group : string.Empty)
+                         .Add("GETFONDO_11_3", pdf.Form.PayrollsSubjectToAssessment.Count > 10 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[10].Risks) ? pdf.Form.PayrollsSubjectToAssessment[10].Risks : string.Empty)
+                         .Add("GETFONDO_11_4", pdf.Form.PayrollsSubjectToAssessment.Count > 10 && pdf.Form.PayrollsSubjectToAssessment[10].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[10].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_11_5", pdf.Form.PayrollsSubjectToAssessment.Count > 10 && pdf.Form.PayrollsSubjectToAssessment[10].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[10].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_12_1", pdf.Form.PayrollsSubjectToAssessment.Count > 11 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[11].Code) ? pdf.Form.PayrollsSubjectToAssessment[11].Code : string.Empty)
+                         .Add("GETFONDO_12_2", pdf.Form.PayrollsSubjectToAssessment.Count > 11 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[11].Group) ? pdf.Form.PayrollsSubjectToAssessment[11].Group : string.Empty)
+                         .Add("GETFONDO_12_3", pdf.Form.PayrollsSubjectToAssessment.Count > 11 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[11].Risks) ? pdf.Form.PayrollsSubjectToAssessment[11].Risks : string.Empty)
+                         .Add("GETFONDO_12_4", pdf.Form.PayrollsSubjectToAssessment.Count > 11 && pdf.Form.PayrollsSubjectToAssessment[11].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[11].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_12_5", pdf.Form.PayrollsSubjectToAssessment.Count > 11 && pdf.Form.PayrollsSubjectToAssessment[11].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[11].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_13_1", pdf.Form.PayrollsSubjectToAssessment.Count > 12 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[12].Code) ? pdf.Form.PayrollsSubjectToAssessment[12].Code : string.Empty)
+                         .Add("GETFONDO_13_2", pdf.Form.PayrollsSubjectToAssessment.Count > 12 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[12].Group) ? pdf.Form.PayrollsSubjectToAssessment[12].Group : string.Empty)
+                         .Add("GETFONDO_13_3", pdf.Form.PayrollsSubjectToAssessment.Count > 12 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[12].Risks) ? pdf.Form.PayrollsSubjectToAssessment[12].Risks : string.Empty)
+                         .Add("GETFONDO_13_4", pdf.Form.PayrollsSubjectToAssessment.Count > 12 && pdf.Form.PayrollsSubjectToAssessment[12].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[12].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_13_5", pdf.Form.PayrollsSubjectToAssessment.Count > 12 && pdf.Form.PayrollsSubjectToAssessment[12].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[12].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_14_1", pdf.Form.PayrollsSubjectToAssessment.Count > 13 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[13].Code) ? pdf.Form.PayrollsSubjectToAssessment[13].Code : string.Empty)
+                         .Add("GETFONDO_14_2", pdf.Form.PayrollsSubjectToAssessment.Count > 13 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[13].Group) ? pdf.Form.PayrollsSubjectToAssessment[13].Group : string.Empty)
+                         .Add("GETFONDO_14_3", pdf.Form.PayrollsSubjectToAssessment.Count > 13 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[13].Risks) ? pdf.Form.PayrollsSubjectToAssessment[13].Risks : string.Empty)
+                         .Add("GETFONDO_14_4", pdf.Form.PayrollsSubjectToAssessment.Count > 13 && pdf.Form.PayrollsSubjectToAssessment[13].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[13].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_14_5", pdf.Form.PayrollsSubjectToAssessment.Count > 13 && pdf.Form.PayrollsSubjectToAssessment[13].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[13].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_15_1", pdf.Form.PayrollsSubjectToAssessment.Count > 14 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[14].Code) ? pdf.Form.PayrollsSubjectToAssessment[14].Code : string.Empty)
+                         .Add("GETFONDO_15_2", pdf.Form.PayrollsSubjectToAssessment.Count > 14 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[14].Group) ? pdf.Form.PayrollsSubjectToAssessment[14].Group : string.Empty)
+                         .Add("GETFONDO_15_3", pdf.Form.PayrollsSubjectToAssessment.Count > 14 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[14].Risks) ? pdf.Form.PayrollsSubjectToAssessment[14].Risks : string.Empty)
+                         .Add("GETFONDO_15_4", pdf.Form.PayrollsSubjectToAssessment.Count > 14 && pdf.Form.PayrollsSubjectToAssessment[14].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[14].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_15_5", pdf.Form.PayrollsSubjectToAssessment.Count > 14 && pdf.Form.PayrollsSubjectToAssessment[14].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[14].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_16_1", pdf.Form.PayrollsSubjectToAssessment.Count > 15 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[15].Code) ? pdf.Form.PayrollsSubjectToAssessment[15].Code : string.Empty)
+                         .Add("GETFONDO_16_2", pdf.Form.PayrollsSubjectToAssessment.Count > 15 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[15].Group) ? pdf.Form.PayrollsSubjectToAssessment[15].Group : string.Empty)
+                         .Add("GETFONDO_16_3", pdf.Form.PayrollsSubjectToAssessment.Count > 15 && !string.IsNullOrEmpty(pdf.Form.PayrollsSubjectToAssessment[15].Risks) ? pdf.Form.PayrollsSubjectToAssessment[15].Risks : string.Empty)
+                         .Add("GETFONDO_16_4", pdf.Form.PayrollsSubjectToAssessment.Count > 15 && pdf.Form.PayrollsSubjectToAssessment[15].FinalPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[15].FinalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("GETFONDO_16_5", pdf.Form.PayrollsSubjectToAssessment.Count > 15 && pdf.Form.PayrollsSubjectToAssessment[15].PreliminaryPayroll > 0 ? pdf.Form.PayrollsSubjectToAssessment[15].PreliminaryPayroll.ToString("#,##0") : string.Empty)
+                         .Add("BUSNATURE", pdf.Form.NatureOfBusiness)
+                         .Add("GETFONDODET_1_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 0 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[0].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[0].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[0].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_1_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 0 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[0].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[0].Address.City, pdf.Form.LocationsActivitiesCarriedOut[0].Address.State, pdf.Form.LocationsActivitiesCarriedOut[0].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_1_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 0 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[0].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[0].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_2_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 1 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[1].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[1].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[1].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_2_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 1 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[1].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[1].Address.City, pdf.Form.LocationsActivitiesCarriedOut[1].Address.State, pdf.Form.LocationsActivitiesCarriedOut[1].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_2_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 1 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[1].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[1].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_3_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 2 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[2].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[2].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[2].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_3_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 2 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[2].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[2].Address.City, pdf.Form.LocationsActivitiesCarriedOut[2].Address.State, pdf.Form.LocationsActivitiesCarriedOut[2].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_3_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 2 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[2].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[2].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_4_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 3 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[3].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[3].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[3].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_4_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 3 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[3].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[3].Address.City, pdf.Form.LocationsActivitiesCarriedOut[3].Address.State, pdf.Form.LocationsActivitiesCarriedOut[3].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_4_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 3 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[3].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[3].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_5_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 4 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[4].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[4].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[4].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_5_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 4 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[4].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[4].Address.City, pdf.Form.LocationsActivitiesCarriedOut[4].Address.State, pdf.Form.LocationsActivitiesCarriedOut[4].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_5_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 4 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[4].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[4].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_6_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 5 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[5].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[5].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[5].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_6_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 5 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[5].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[5].Address.City, pdf.Form.LocationsActivitiesCarriedOut[5].Address.State, pdf.Form.LocationsActivitiesCarriedOut[5].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_6_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 5 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[5].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[5].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_7_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 6 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[6].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[6].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[6].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_7_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 6 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[6].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[6].Address.City, pdf.Form.LocationsActivitiesCarriedOut[6].Address.State, pdf.Form.LocationsActivitiesCarriedOut[6].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_7_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 6 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[6].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[6].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_8_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 7 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[7].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[7].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[7].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_8_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 7 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[7].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[7].Address.City, pdf.Form.LocationsActivitiesCarriedOut[7].Address.State, pdf.Form.LocationsActivitiesCarriedOut[7].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_8_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 7 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[7].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[7].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_9_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 8 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[8].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[8].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[8].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_9_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 8 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[8].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[8].Address.City, pdf.Form.LocationsActivitiesCarriedOut[8].Address.State, pdf.Form.LocationsActivitiesCarriedOut[8].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_9_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 8 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[8].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[8].Phone.PhoneFormat() : string.Empty)
+                         .Add("GETFONDODET_10_21", pdf.Form.LocationsActivitiesCarriedOut.Count > 9 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[9].Address.Street) ? string.Format("{0} {1}", pdf.Form.LocationsActivitiesCarriedOut[9].Address.Street, pdf.Form.LocationsActivitiesCarriedOut[9].Address.Urbanization) : string.Empty)
+                         .Add("GETFONDODET_10_2", pdf.Form.LocationsActivitiesCarriedOut.Count > 9 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[9].Address.City) ? string.Format("{0} {1}, {2}", pdf.Form.LocationsActivitiesCarriedOut[9].Address.City, pdf.Form.LocationsActivitiesCarriedOut[9].Address.State, pdf.Form.LocationsActivitiesCarriedOut[9].Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("GETFONDODET_10_3", pdf.Form.LocationsActivitiesCarriedOut.Count > 9 && !string.IsNullOrEmpty(pdf.Form.LocationsActivitiesCarriedOut[9].Phone) ? pdf.Form.LocationsActivitiesCarriedOut[9].Phone.PhoneFormat() : string.Empty)
+                         .Add("FARML1", pdf.Form.FarmYouOwn1 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn1.Location) ? pdf.Form.FarmYouOwn1.Location : string.Empty)
+                         .Add("FARMA1", pdf.Form.FarmYouOwn1 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn1.Acreage) ? pdf.Form.FarmYouOwn1.Acreage : string.Empty)
+                         .Add("FARMC1", pdf.Form.FarmYouOwn1 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn1.AcresCult) ? pdf.Form.FarmYouOwn1.AcresCult : string.Empty)
+                         .Add("C1", pdf.Form.FarmYouOwn1 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn1.Kind) ? pdf.Form.FarmYouOwn1.Kind : string.Empty)
+                         .Add("A1", pdf.Form.FarmYouOwn1 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn1.Amount) ? pdf.Form.FarmYouOwn1.Amount : string.Empty)
+                         .Add("FARMP1", pdf.Form.FarmYouOwn1 != null && pdf.Form.FarmYouOwn1.PayrollPaid > 0 ? pdf.Form.FarmYouOwn1.PayrollPaid.ToString("#,##0") : string.Empty)
+                         .Add("FARML2", pdf.Form.FarmYouOwn2 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn2.Location) ? pdf.Form.FarmYouOwn2.Location : string.Empty)
+                         .Add("FARMA2", pdf.Form.FarmYouOwn2 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn2.Acreage) ? pdf.Form.FarmYouOwn2.Acreage : string.Empty)
+                         .Add("FARMC2", pdf.Form.FarmYouOwn2 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn2.AcresCult) ? pdf.Form.FarmYouOwn2.AcresCult : string.Empty)
+                         .Add("C2", pdf.Form.FarmYouOwn2 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn2.Kind) ? pdf.Form.FarmYouOwn2.Kind : string.Empty)
+                         .Add("A2", pdf.Form.FarmYouOwn2 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn2.Amount) ? pdf.Form.FarmYouOwn2.Amount : string.Empty)
+                         .Add("FARMP2", pdf.Form.FarmYouOwn2 != null && pdf.Form.FarmYouOwn2.PayrollPaid > 0 ? pdf.Form.FarmYouOwn2.PayrollPaid.ToString("#,##0") : string.Empty)
+                         .Add("FARML3", pdf.Form.FarmYouOwn3 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn3.Location) ? pdf.Form.FarmYouOwn3.Location : string.Empty)
+                         .Add("FARMA3", pdf.Form.FarmYouOwn3 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn3.Acreage) ? pdf.Form.FarmYouOwn3.Acreage : string.Empty)
+                         .Add("FARMC3", pdf.Form.FarmYouOwn3 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn3.AcresCult) ? pdf.Form.FarmYouOwn3.AcresCult : string.Empty)
+                         .Add("C3", pdf.Form.FarmYouOwn3 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn3.Kind) ? pdf.Form.FarmYouOwn3.Kind : string.Empty)
+                         .Add("A3", pdf.Form.FarmYouOwn3 != null && !string.IsNullOrEmpty(pdf.Form.FarmYouOwn3.Amount) ? pdf.Form.FarmYouOwn3.Amount : string.Empty)
+                         .Add("FARMP3", pdf.Form.FarmYouOwn3 != null && pdf.Form.FarmYouOwn3.PayrollPaid > 0 ? pdf.Form.FarmYouOwn3.PayrollPaid.ToString("#,##0") : string.Empty)
+                         .Add("NAME1", pdf.Form.BusinessAdministrator1 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator1.Name) ? pdf.Form.BusinessAdministrator1.Name : string.Empty)
+                         .Add("POS1", pdf.Form.BusinessAdministrator1 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator1.PositionHeld) ? pdf.Form.BusinessAdministrator1.PositionHeld : string.Empty)
+                         .Add("CO1", pdf.Form.BusinessAdministrator1 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator1.Code) ? pdf.Form.BusinessAdministrator1.Code : string.Empty)
+                         .Add("GR1", pdf.Form.BusinessAdministrator1 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator1.Group) ? pdf.Form.BusinessAdministrator1.Group : string.Empty)
+                         .Add("PAY1", pdf.Form.BusinessAdministrator1 != null && pdf.Form.BusinessAdministrator1.TotalPayroll > 0 ? pdf.Form.BusinessAdministrator1.TotalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("NAME2", pdf.Form.BusinessAdministrator2 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator2.Name) ? pdf.Form.BusinessAdministrator2.Name : string.Empty)
+                         .Add("POS2", pdf.Form.BusinessAdministrator2 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator2.PositionHeld) ? pdf.Form.BusinessAdministrator2.PositionHeld : string.Empty)
+                         .Add("CO2", pdf.Form.BusinessAdministrator2 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator2.Code) ? pdf.Form.BusinessAdministrator2.Code : string.Empty)
+                         .Add("GR2", pdf.Form.BusinessAdministrator2 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator2.Group) ? pdf.Form.BusinessAdministrator2.Group : string.Empty)
+                         .Add("PAY2", pdf.Form.BusinessAdministrator2 != null && pdf.Form.BusinessAdministrator2.TotalPayroll > 0 ? pdf.Form.BusinessAdministrator2.TotalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("NAME3", pdf.Form.BusinessAdministrator3 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator3.Name) ? pdf.Form.BusinessAdministrator3.Name : string.Empty)
+                         .Add("POS3", pdf.Form.BusinessAdministrator3 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator3.PositionHeld) ? pdf.Form.BusinessAdministrator3.PositionHeld : string.Empty)
+                         .Add("CO3", pdf.Form.BusinessAdministrator3 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator3.Code) ? pdf.Form.BusinessAdministrator3.Code : string.Empty)
+                         .Add("GR3", pdf.Form.BusinessAdministrator3 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator3.Group) ? pdf.Form.BusinessAdministrator3.Group : string.Empty)
+                         .Add("PAY3", pdf.Form.BusinessAdministrator3 != null && pdf.Form.BusinessAdministrator3.TotalPayroll > 0 ? pdf.Form.BusinessAdministrator3.TotalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("NAME4", pdf.Form.BusinessAdministrator4 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator4.Name) ? pdf.Form.BusinessAdministrator4.Name : string.Empty)
+                         .Add("POS4", pdf.Form.BusinessAdministrator4 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator4.PositionHeld) ? pdf.Form.BusinessAdministrator4.PositionHeld : string.Empty)
+                         .Add("CO4", pdf.Form.BusinessAdministrator4 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator4.Code) ? pdf.Form.BusinessAdministrator4.Code : string.Empty)
+                         .Add("GR4", pdf.Form.BusinessAdministrator4 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator4.Group) ? pdf.Form.BusinessAdministrator4.Group : string.Empty)
+                         .Add("PAY4", pdf.Form.BusinessAdministrator4 != null && pdf.Form.BusinessAdministrator4.TotalPayroll > 0 ? pdf.Form.BusinessAdministrator4.TotalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("NAME5", pdf.Form.BusinessAdministrator5 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator5.Name) ? pdf.Form.BusinessAdministrator5.Name : string.Empty)
+                         .Add("POS5", pdf.Form.BusinessAdministrator5 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator5.PositionHeld) ? pdf.Form.BusinessAdministrator5.PositionHeld : string.Empty)
+                         .Add("CO5", pdf.Form.BusinessAdministrator5 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator5.Code) ? pdf.Form.BusinessAdministrator5.Code : string.Empty)
+                         .Add("GR5", pdf.Form.BusinessAdministrator5 != null && !string.IsNullOrEmpty(pdf.Form.BusinessAdministrator5.Group) ? pdf.Form.BusinessAdministrator5.Group : string.Empty)
+                         .Add("PAY5", pdf.Form.BusinessAdministrator5 != null && pdf.Form.BusinessAdministrator5.TotalPayroll > 0 ? pdf.Form.BusinessAdministrator5.TotalPayroll.ToString("#,##0") : string.Empty)
+                         .Add("BTYPE1", pdf.Form.SaleOrTransferOfProperty1 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty1.TypeOfBusiness) ? pdf.Form.SaleOrTransferOfProperty1.TypeOfBusiness : string.Empty)
+                         .Add("BD1", pdf.Form.SaleOrTransferOfProperty1 != null && pdf.Form.SaleOrTransferOfProperty1.SaleOrTransferDate.HasValue ? pdf.Form.SaleOrTransferOfProperty1.SaleOrTransferDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+                         .Add("BO1", pdf.Form.SaleOrTransferOfProperty1 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty1.PresentOwner) ? pdf.Form.SaleOrTransferOfProperty1.PresentOwner : string.Empty)
+                         .Add("BTYPE2", pdf.Form.SaleOrTransferOfProperty2 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty2.TypeOfBusiness) ? pdf.Form.SaleOrTransferOfProperty2.TypeOfBusiness : string.Empty)
+                         .Add("BD2", pdf.Form.SaleOrTransferOfProperty2 != null && pdf.Form.SaleOrTransferOfProperty2.SaleOrTransferDate.HasValue ? pdf.Form.SaleOrTransferOfProperty2.SaleOrTransferDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+                         .Add("BO2", pdf.Form.SaleOrTransferOfProperty2 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty2.PresentOwner) ? pdf.Form.SaleOrTransferOfProperty2.PresentOwner : string.Empty)
+                         .Add("BTYPE3", pdf.Form.SaleOrTransferOfProperty3 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty3.TypeOfBusiness) ? pdf.Form.SaleOrTransferOfProperty3.TypeOfBusiness : string.Empty)
+                         .Add("BD3", pdf.Form.SaleOrTransferOfProperty3 != null && pdf.Form.SaleOrTransferOfProperty3.SaleOrTransferDate.HasValue ? pdf.Form.SaleOrTransferOfProperty3.SaleOrTransferDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+                         .Add("BO3", pdf.Form.SaleOrTransferOfProperty3 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty3.PresentOwner) ? pdf.Form.SaleOrTransferOfProperty3.PresentOwner : string.Empty)
+                         .Add("BTYPE4", pdf.Form.SaleOrTransferOfProperty4 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty4.TypeOfBusiness) ? pdf.Form.SaleOrTransferOfProperty4.TypeOfBusiness : string.Empty)
+                         .Add("BD4", pdf.Form.SaleOrTransferOfProperty4 != null && pdf.Form.SaleOrTransferOfProperty4.SaleOrTransferDate.HasValue ? pdf.Form.SaleOrTransferOfProperty4.SaleOrTransferDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+                         .Add("BO4", pdf.Form.SaleOrTransferOfProperty4 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty4.PresentOwner) ? pdf.Form.SaleOrTransferOfProperty4.PresentOwner : string.Empty)
+                         .Add("BTYPE5", pdf.Form.SaleOrTransferOfProperty5 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty5.TypeOfBusiness) ? pdf.Form.SaleOrTransferOfProperty5.TypeOfBusiness : string.Empty)
+                         .Add("BD5", pdf.Form.SaleOrTransferOfProperty5 != null && pdf.Form.SaleOrTransferOfProperty5.SaleOrTransferDate.HasValue ? pdf.Form.SaleOrTransferOfProperty5.SaleOrTransferDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+                         .Add("BO5", pdf.Form.SaleOrTransferOfProperty5 != null && !string.IsNullOrEmpty(pdf.Form.SaleOrTransferOfProperty5.PresentOwner) ? pdf.Form.SaleOrTransferOfProperty5.PresentOwner : string.Empty)
+                         .AddCheckbox("RECORDS_Y", pdf.Form.KeepAccountingRecords)
+                         .AddCheckbox("RECORDS_N", !pdf.Form.KeepAccountingRecords)
+                         .Add("KNAME", pdf.Form.AgentOrFirm != null && !string.IsNullOrEmpty(pdf.Form.AgentOrFirm.CompleteName) ? pdf.Form.AgentOrFirm.CompleteName : string.Empty)
+                         .Add("KADD", pdf.Form.AgentOrFirm != null && pdf.Form.AgentOrFirm.Address != null ? string.Format("{0} {1}",
+                                pdf.Form.AgentOrFirm.Address.Street, pdf.Form.AgentOrFirm.Address.Urbanization) : string.Empty)
+                         .Add("KCSZ", pdf.Form.AgentOrFirm != null && pdf.Form.AgentOrFirm.Address != null ? string.Format("{0} {1}, {2}",
+                                pdf.Form.AgentOrFirm.Address.City,
+                                pdf.Form.AgentOrFirm.Address.State,
+                                pdf.Form.AgentOrFirm.Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("KPHONE", pdf.Form.AgentOrFirm != null && !string.IsNullOrEmpty(pdf.Form.AgentOrFirm.Phone) ? pdf.Form.AgentOrFirm.Phone.PhoneFormat() : string.Empty)
+                         .Add("KFAX", pdf.Form.AgentOrFirm != null && !string.IsNullOrEmpty(pdf.Form.AgentOrFirm.Fax) ? pdf.Form.AgentOrFirm.Fax.PhoneFormat() : string.Empty)
+                         .Add("RADD", pdf.Form.EmployersInfo != null && pdf.Form.EmployersInfo.Address != null ? string.Format("{0} {1}",
+                                pdf.Form.EmployersInfo.Address.Street, pdf.Form.EmployersInfo.Address.Urbanization) : string.Empty)
+                         .Add("RCSZ", pdf.Form.EmployersInfo != null && pdf.Form.EmployersInfo.Address != null ? string.Format("{0} {1}, {2}",
+                                pdf.Form.EmployersInfo.Address.City,
+                                pdf.Form.EmployersInfo.Address.State,
+                                pdf.Form.EmployersInfo.Address.Zip.ToZipCode()) : string.Empty)
+                         .Add("RPHONE", pdf.Form.EmployersInfo != null && !string.IsNullOrEmpty(pdf.Form.EmployersInfo.Phone) ? pdf.Form.EmployersInfo.Phone.PhoneFormat() : string.Empty)
+                         .Add("RFAX", pdf.Form.EmployersInfo != null && !string.IsNullOrEmpty(pdf.Form.EmployersInfo.Fax) ? pdf.Form.EmployersInfo.Fax.PhoneFormat() : string.Empty)
+                         .Add("DATE_", pdf.Form.FormDate.HasValue ? pdf.Form.FormDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+                         .Add("END_OP", pdf.Form.OperationEndedDate.HasValue ? pdf.Form.OperationEndedDate.Value.ToString("MM/dd/yyyy") : string.Empty)
+            ;
+            return map;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using AutoMapper;
+ using RalmeVia.Module.PRPay15.eFiles;
+ using RalmeVia.Module.PRPay15.Models;
+ using RalmeVia.Utils.Extensions;
+ 
+ namespace RalmeVia.Module.PRPay15.eFilesMappings
+ {
+     /// <summary>
+     /// Maps a whole 941 e-file model to a part type T through the static Mapper, so a map from
+     /// IRS941eFileModel to T must already be configured.
+     /// </summary>
+     public class PartResolver<T> : ValueResolver<IRS941eFileModel, T>
+     {
+         protected override T ResolveCore(IRS941eFileModel source)
+         {
+             return Mapper.Map<T>(source);
+         }
+     }
+ }

@@ -1,0 +1,16 @@
+namespace BrataLorServer.Models.V1.Enums
+{
+    /// <summary>
+    /// Members take implicit values starting at 0, so None is the default for an unset field;
+    /// reordering or inserting members changes the numbers already sent or stored.
+    /// </summary>
+    public enum EfileStatusType
+    {
+        None,
+        Queued,
+        InProcess,
+        Sent,
+        Completed,
+        Rejected
+    }
+}

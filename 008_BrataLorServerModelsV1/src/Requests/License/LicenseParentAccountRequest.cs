@@ -1,0 +1,9 @@
+namespace BrataLorServer.Models.V1.Requests.License
+{
+    /// <summary>
+    /// Adds nothing to BaseRequest.
+    /// </summary>
+    public class LicenseParentAccountRequest : BaseRequest
+    {
+    }
+}

@@ -1,0 +1,20 @@
+namespace BrataLorServer.Models.V1.Responses.License
+{
+	/// <summary>
+	/// Field for field identical to LicenseValidationResponse; changes to one need copying to the
+	/// other to keep both shapes alike.
+	/// </summary>
+	public class LicenseValidationForPRPayResponse
+	{
+		public bool Success { get; set; }
+		public string LicenseKey { get; set; }
+        public bool Retired { get; set; }
+		public bool eFile { get; set; }
+		public bool Stats { get; set; }
+		public bool Invoice { get; set; }
+		public bool Queue { get; set; }
+        public string UpdateUrl { get; set; }
+        public string Message { get; set; }
+        public string IRSeFile { get; set; }
+	}
+}

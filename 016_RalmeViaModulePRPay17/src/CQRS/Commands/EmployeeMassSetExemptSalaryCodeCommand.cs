@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using RalmeVia.Data;
+using RalmeVia.Module.PRPay17.Data.Entities;
+using Raven.Client;
+using simplyCQRS.Command;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Commands
+{
+    public class EmployeeMassSetExemptSalaryCodeCommand : ICommand
+    {
+        public List<string> EmployeeIds { get; set; }
+        public string ExemptSalaryCode { get; set; }
+    }
+
+    public class EmployeeMassSetExemptSalaryCodeCommandHandler : CommandHandler<EmployeeMassSetExemptSalaryCodeCommand>
+    {
+        readonly IDocumentSession _session;
+
+        public EmployeeMassSetExemptSalaryCodeCommandHandler(IDocumentSession session)
+        {
+            _session = session;
+            _session.Advanced.MaxNumberOfRequestsPerSession = int.MaxValue;
+        }
+
+        public override void Handle(EmployeeMassSetExemptSalaryCodeCommand saga)
+        {
+            var employees = _session.Load<Employee>(saga.EmployeeIds.Select(x => _session.GetStringId<Employee>(x)));
+
+            foreach (var e in employees)
+            {
+                if (e.W2PR == null)
+                    e.W2PR = new EmployeeW2PR();
+                e.W2PR.ExemptCode = saga.ExemptSalaryCode;
+            }
+            _session.SaveChanges();
+        }
+    }
+}

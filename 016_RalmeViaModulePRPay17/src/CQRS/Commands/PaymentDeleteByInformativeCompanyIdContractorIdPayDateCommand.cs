@@ -1,0 +1,63 @@
+using RalmeVia.Exceptions;
+using FluentValidation.Results;
+using simplyCQRS.Command;
+using RalmeVia.Module.PRPay17.Security;
+using RalmeVia.Module.PRPay17.Data.Entities;
+using System.Linq;
+using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay17.Data.Validators;
+using RalmeVia.Rpc;
+using Raven.Client;
+using System;
+using System.Collections.Generic;
+using Raven.Abstractions.Data;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Commands
+{
+    /// <summary>
+    /// Each payment in the list is only a filter template: the payments deleted are the stored ones
+    /// matching its company, contractor, pay date and informative type.
+    /// </summary>
+    public class PaymentDeleteByInformativeCompanyIdContractorIdPayDateCommand
+        : ICommand
+    {
+        public List<Payment> Payments { get; set; }
+    }
+
+    public class PaymentDeleteByInformativeCompanyIdContractorIdPayDateCommandHandler
+        : CommandHandler<PaymentDeleteByInformativeCompanyIdContractorIdPayDateCommand>
+    {
+        private readonly IDocumentSession _session;
+
+        public PaymentDeleteByInformativeCompanyIdContractorIdPayDateCommandHandler(
+                IDocumentSession session)
+        {
+            _session = session;
+        }
+
+        public override void Handle(
+            PaymentDeleteByInformativeCompanyIdContractorIdPayDateCommand command)
+        {
+            foreach (var payment in command.Payments)
+            {
+                // The type name Payment_Search becomes the index name "Payment/Search".
+                var indexName = typeof(Payment_Search).Name.Replace("_", "/");
+                // Not waited on, so the handler can return before the deletes finish. The true
+                // flag lets the delete run on a stale index, which may miss recent payments.
+                _session.Advanced.DocumentStore.DatabaseCommands.DeleteByIndex(indexName,
+                    new IndexQuery
+                    {
+                        Query = _session.Query<Payment, Payment_Search>()
+                            .Where
+                            (
+                                p =>
+                                    p.CompanyId == payment.CompanyId &&
+                                    p.ContractorId == payment.ContractorId &&
+                                    p.PayDate == payment.PayDate &&
+                                    p.InformativeTypeId == payment.InformativeTypeId
+                            ).ToString()
+                    }, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using RalmeVia.Data;
+using RalmeVia.Exceptions;
+using FluentValidation.Results;
+using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay17.Data.Enums;
+using RalmeVia.Module.PRPay17.Data.Validators;
+using RalmeVia.Rpc;
+using Raven.Client;
+using simplyCQRS.Command;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Commands
+{
+    public class PayrollDeleteCommand : ICommand
+    {
+        public string Id { get; set; }
+    }
+
+    public class PayrollDeleteCommandHandler : CommandHandler<PayrollDeleteCommand>
+    {
+        private readonly IDocumentSession _session;
+
+        public PayrollDeleteCommandHandler(IDocumentSession session)
+        {
+            _session = session;
+        }
+
+        public override void Handle(PayrollDeleteCommand command)
+        {
+            // Converts the incoming id into the full Payroll document key, then deletes it
+            // directly on the database and outside the session.
+            var id = _session.GetStringId<Payroll>(command.Id);
+            _session.Advanced.DocumentStore.DatabaseCommands.Delete(id, null);
+        }
+    }
+
+}

@@ -1,0 +1,28 @@
+using RalmeVia.Module.PRPay17.Data.Entities;
+using Raven.Client;
+using simplyCQRS.Command;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Commands
+{
+    public class UnemploymentAndDisabilitySaveCommand : ICommand
+    {
+        public UnemploymentAndDisability UnemploymentAndDisability { get; set; }
+    }
+
+    public class UnemploymentAndDisabilitySaveCommandHandler : CommandHandler<UnemploymentAndDisabilitySaveCommand>
+    {
+        readonly IDocumentSession _session;
+
+        public UnemploymentAndDisabilitySaveCommandHandler(IDocumentSession session)
+        {
+            _session = session;
+        }
+
+        public override void Handle(UnemploymentAndDisabilitySaveCommand command)
+        {
+            command.UnemploymentAndDisability.CompanyId = command.UnemploymentAndDisability.CompanyId;
+            _session.Store(command.UnemploymentAndDisability);
+            _session.SaveChanges();
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using RalmeVia.Data;
+using RalmeVia.Module.PRPay17.Data.Entities;
+using Raven.Client;
+using simplyCQRS.Command;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Commands
+{
+    public class W2SaveCommand : ICommand
+    {
+        public W2 W2 { get; set; }
+    }
+
+    public class W2SaveCommandHandler : CommandHandler<W2SaveCommand>
+    {
+        readonly IDocumentSession _session;
+
+        public W2SaveCommandHandler(IDocumentSession session)
+        {
+            _session = session;
+        }
+
+        public override void Handle(W2SaveCommand query)
+        {
+            query.W2.CompanyId = _session.GetStringId<Company>(query.W2.CompanyId);
+
+            if (string.IsNullOrWhiteSpace(query.W2.Id))
+                query.W2.Id = null;
+
+            _session.Store(query.W2);
+            _session.SaveChanges();
+        }
+    }
+}

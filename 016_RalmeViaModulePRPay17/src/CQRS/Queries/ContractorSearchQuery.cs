@@ -1,0 +1,20 @@
+using RalmeVia.Data;
+using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay17.Data.Entities;
+using simplyCQRS.Query;
+using RalmeVia.Module.PRPay17.Models;
+using Raven.Client.Linq;
+using Raven.Client;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Queries
+{
+    /// <summary>
+    /// Carries the company to search within and the paging, filter and sort settings.
+    /// </summary>
+    public class ContractorSearchQuery : IQuery
+    {
+        public string CompanyId { get; set; }
+
+        public PagingModel PagingModel { get; set; }
+    }
+}

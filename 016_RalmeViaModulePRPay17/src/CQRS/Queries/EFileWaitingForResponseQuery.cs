@@ -1,0 +1,11 @@
+using simplyCQRS.Query;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Queries
+{
+    /// <summary>
+    /// Takes no parameters, because the handler reads e-files across all companies.
+    /// </summary>
+    public class EFileWaitingForResponseQuery : IQuery
+    {
+    }
+}

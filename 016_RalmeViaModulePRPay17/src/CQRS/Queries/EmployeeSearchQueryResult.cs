@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using RalmeVia.Module.PRPay17.Data.Entities;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Queries
+{
+    /// <summary>
+    /// One page of employee search hits; Employees holds only that page while Total counts every
+    /// match.
+    /// </summary>
+    public class EmployeeSearchQueryResult
+    {
+        public IList<Employee> Employees { get; set; }
+        public int Total { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using simplyCQRS.Query;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Queries
+{
+    /// <summary>
+    /// Short company id, widened to the full document id in the handler.
+    /// </summary>
+    public class IRS941XListQuery : IQuery
+    {
+        public string CompanyId { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using RalmeVia.Module.PRPay17.Data.Entities;
+using System.Collections.Generic;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Queries
+{
+    /// <summary>
+    /// Payrolls starts as an empty list, so callers never see null when nothing matches.
+    /// </summary>
+    public class PayrollsByCompanyIdQueryResult
+    {
+        public List<Payroll> Payrolls { set; get; }
+        public PayrollsByCompanyIdQueryResult() { Payrolls = new List<Payroll>(); }
+    }
+}

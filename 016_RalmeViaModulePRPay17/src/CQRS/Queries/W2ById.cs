@@ -1,0 +1,36 @@
+using System;
+using simplyCQRS.Query;
+using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Data;
+using StringNumber = RalmeVia.Data.StringNumber;
+using Raven.Client;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Queries
+{
+	public class W2ByIdQuery : IQuery
+	{
+		public String Id { get; set; }
+	}
+
+	public class W2ByIdQueryHandler : QueryHandler<W2ByIdQuery, W2>
+	{
+		private readonly IDocumentSession _session;
+
+		public W2ByIdQueryHandler(IDocumentSession session)
+		{
+			_session = session;
+		}
+
+		/// <summary>
+		/// The id is passed unchanged, unlike the other queries, so it must already be the full
+		/// document id. Returns null when not found.
+		/// </summary>
+		public override W2 Handle(W2ByIdQuery query)
+		{
+			return _session.Load<W2>(query.Id);
+		}
+	}
+
+
+
+}

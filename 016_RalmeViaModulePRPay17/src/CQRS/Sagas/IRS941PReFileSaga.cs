@@ -1,0 +1,16 @@
+using RalmeVia.Config;
+using RalmeVia.Module.PRPay17.Models;
+using simplyCQRS.Saga;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+{
+    public class IRS941PReFileSaga : ISaga
+    {
+        /// <summary>
+        /// The saga takes the module config because its Name selects the license and its
+        /// ProductCode is sent with the filing.
+        /// </summary>
+        public IRS941eFileModel Model { get; set; }
+        public ModuleConfig Config { get; set; }
+    }
+}

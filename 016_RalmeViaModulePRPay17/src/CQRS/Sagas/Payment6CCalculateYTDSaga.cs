@@ -1,0 +1,14 @@
+using simplyCQRS.Saga;
+using System;
+
+namespace RalmeVia.Module.PRPay17.CQRS.Sagas {
+    public class Payment6CCalculateYTDSaga : ISaga {
+        /// <summary>
+        /// The saga asks for the contractor's 4806C totals from January 1 of the PayDate year up to
+        /// and including PayDate.
+        /// </summary>
+        public string ContractorId { get; set; }
+
+        public DateTime PayDate { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+{
+    #region Using Statements
+
+
+    using Data.Entities;
+    using Data.Enums;
+
+    using Raven.Abstractions.Data;
+
+    using simplyCQRS.Saga;
+
+    #endregion
+
+    /// <summary>
+    /// Carries the company and e-file type for a W2C e-file request.
+    /// </summary>
+    public class W2CCreateHaciendaEFileSaga : ISaga
+    {
+        #region Public Properties
+
+        public string CompanyId { get; set; }
+
+        public W2EFileType EFileType { get; set; }
+        #endregion
+    }
+}

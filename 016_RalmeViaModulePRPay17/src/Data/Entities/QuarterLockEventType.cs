@@ -1,0 +1,8 @@
+namespace RalmeVia.Module.PRPay17.Data.Entities
+{
+    public enum QuarterLockEventType
+    {
+        Locked,
+        Unlocked
+    }
+}

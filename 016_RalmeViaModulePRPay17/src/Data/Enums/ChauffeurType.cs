@@ -1,0 +1,9 @@
+namespace RalmeVia.Module.PRPay17.Data.Enums
+{
+    public enum ChauffeurType
+    {
+        None,
+        Chauffeur,
+        SelfEmployed
+    }
+}

@@ -1,0 +1,11 @@
+namespace RalmeVia.Module.PRPay17.Data.Enums
+{
+    public enum CompanyContactInfoType
+    {
+        Email = 1,
+        Mobile = 2,
+        Work = 3,
+        Fax = 4,
+        WebAddress = 5
+    }
+}

@@ -1,0 +1,10 @@
+namespace RalmeVia.Module.PRPay17.Data.Enums
+{
+    public enum EntityType
+    {
+        Individual = 1,
+        Partnership = 2,
+        Corporation = 3,
+        Other = 4
+    }
+}

@@ -1,0 +1,15 @@
+using RalmeVia.Module.PRPay17.Data.Entities;
+using System;
+
+namespace RalmeVia.Module.PRPay17.Data.Indexes
+{
+    public class IRS943XIndex : Raven.Client.Indexes.AbstractIndexCreationTask<IRS943X>
+    {
+        public class Result
+        {
+            public string CompanyInformation_Id { get; set; }
+            public int Year { get; set; }
+            public DateTime LastModified { get; set; }
+        }
+    }
+}

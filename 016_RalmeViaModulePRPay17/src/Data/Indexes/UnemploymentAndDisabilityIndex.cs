@@ -1,0 +1,17 @@
+using RalmeVia.Module.PRPay17.Data.Entities;
+using Raven.Client.Indexes;
+using System;
+
+namespace RalmeVia.Module.PRPay17.Data.Indexes
+{
+    public class UnemploymentAndDisabilityIndex : AbstractIndexCreationTask<UnemploymentAndDisability, UnemploymentAndDisabilityIndex.Result>
+    {
+        public class Result
+        {
+            public string Id { get; set; }
+            public string CompanyId { get; set; }
+            public int Quarter { get; set; }
+            public DateTime LastModified { get; set; }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+namespace RalmeVia.Module.PRPay17.Models
+{
+    /// <summary>
+    /// Every amount is a preformatted string ready for the template; nothing here formats or totals
+    /// them.
+    /// </summary>
+    public class TemplatePreviewModel
+    {
+        public string PayDate { get; set; }
+
+        public string SSN { get; set; }
+
+        public string FullName { get; set; }
+
+        public string EIN { get; set; }
+
+        public string CompanyName { get; set; }
+
+        public string Wages { get; set; }
+
+        public string Commissions { get; set; }
+
+        public string Tips { get; set; }
+
+        public string Allowances { get; set; }
+
+        public string N401Income { get; set; }
+
+        public string OtherRetirement { get; set; }
+
+        public string Reimbursement { get; set; }
+
+        public string Cafeteria { get; set; }
+
+        public string CODA401K { get; set; }
+
+        public string Law324 { get; set; }
+
+        public string Withholding { get; set; }
+
+        public string Chauffeur { get; set; }
+
+        public string Disability { get; set; }
+
+        public string Medicare { get; set; }
+
+        public string SocialSecurity { get; set; }
+
+        public string Other { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+using simplyCQRS.Saga;
+
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
+{
+    /// <summary>
+    /// Request to build an amended payee file; it carries the same fields as the other payee
+    /// request.
+    /// </summary>
+    public class Informative4806B1Amended_CreateEFileSaga : ISaga
+    {
+        public string CompanyId { get; set; }
+        public bool Resubmit { get; set; }
+        public string BatchId { get; set; }
+        public string FileType { get; set; }
+        public string RecordType { get; set; }
+        public string AmendmentReason { get; set; }
+        public DocumentType DocumentType { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using simplyCQRS.Saga;
+using RalmeVia.Module.PRPay22.Models.I480;
+
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
+{
+    /// <summary>
+    /// Request to print 480.7A copies for one company using the given print options.
+    /// </summary>
+    public class I480_7ACreatePdfSaga : ISaga
+    {
+        
+        public string CompanyId
+        {
+            get; set;
+        }
+
+        public InformativesPrintModel PrintOptions {
+            get; set;
+        }
+    }
+}

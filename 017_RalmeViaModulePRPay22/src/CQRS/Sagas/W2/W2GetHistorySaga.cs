@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using simplyCQRS.Saga;
+using Raven.Client;
+using Raven.Json.Linq;
+
+
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2
+{
+	/// <summary>
+	/// Loads the amendment chain of one wage statement by its document id.
+	/// </summary>
+	public class W2GetHistorySaga:ISaga
+	{
+		public string Id { get; set; }
+	}
+
+	public class W2GetHistorySagaHandler : SagaHandler<W2GetHistorySaga, List<W2GetHistorySagaResult>>
+	{
+		private readonly IDocumentSession _session;
+
+		public W2GetHistorySagaHandler(IDocumentSession session)
+		{
+			_session = session;
+			_session.Advanced.MaxNumberOfRequestsPerSession = int.MaxValue;
+		}
+
+		public override List<W2GetHistorySagaResult> Handle(W2GetHistorySaga saga)
+		{
+			List<W2GetHistorySagaResult> results = new List<W2GetHistorySagaResult>();
+
+			// Loaded as an untyped object so Amends and AmendedBy can be read whether or not a
+			// document has them.
+			var W2 = RavenJObject.FromObject(_session.Load<object>(saga.Id));
+			
+			results.Add(new W2GetHistorySagaResult(saga.Id,W2));
+
+			var Amended = W2;
+			// Follows Amends links back to the earliest statement.
+			while (Amended.ContainsKey("Amends"))
+			{
+				var id = Amended["Amends"].ToString();
+				Amended = RavenJObject.FromObject(_session.Load<object>(id));
+
+				results.Add(new W2GetHistorySagaResult(id,Amended));
+			}
+
+			Amended = W2;
+			// Follows AmendedBy links forward; a document that cannot be loaded or read ends the
+			// walk without failing the request.
+			while(Amended["AmendedBy"] != null && !string.IsNullOrWhiteSpace(Amended["AmendedBy"].ToString()))
+			{
+				try
+				{
+					var id = Amended["AmendedBy"].ToString();
+					Amended = RavenJObject.FromObject(_session.Load<object>(id));
+					results.Add(new W2GetHistorySagaResult(id,Amended));
+				}
+				catch (Exception)
+				{
+					break;
+				}
+			}
+
+			// Newest first, so the latest amendment heads the list.
+			return results.OrderByDescending(x=>x.CreatedOn).ToList();
+		}
+	}
+
+	public class W2GetHistorySagaResult
+	{
+		public string Id { get; set; }
+		public string SerialNumber { get; set; }
+		public DateTime CreatedOn { get; set; }
+		public string Type { get; set; }
+
+		public W2GetHistorySagaResult()
+		{
+		}
+
+		public W2GetHistorySagaResult(string id, RavenJObject dynamicObject)
+		{
+			Id = id;
+			SerialNumber = dynamicObject["SerialNumber"].Value<string>().PadLeft(9,'0');
+			CreatedOn = dynamicObject["CreatedOn"].Value<DateTime>();
+			// A document with an Amends key is a corrected form, shown as W-2cPR.
+			Type = dynamicObject.Keys.Contains("Amends") ? "W-2cPR" : "W-2PR";
+		}
+	}
+}

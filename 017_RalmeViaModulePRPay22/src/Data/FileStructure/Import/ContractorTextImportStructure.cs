@@ -1,0 +1,21 @@
+using System;
+using FileHelpers;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Export;
+
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Import
+{
+    /// <summary>
+    /// ContractorTextImportStructure
+    /// </summary>
+    [DelimitedRecord(",")]
+    public class ContractorTextImportStructure : ContractorTextExportStructure
+    {
+		/// <summary>
+		/// This optional array takes trailing columns beyond the export layout, so rows with extra
+		/// columns still import.
+		/// </summary>
+		[FieldOptional()]
+        public String[] AdditionalGarbage;
+    }
+}

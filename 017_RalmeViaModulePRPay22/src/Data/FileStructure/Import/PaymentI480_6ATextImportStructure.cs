@@ -1,0 +1,23 @@
+using System;
+
+using FileHelpers;
+using FileHelpers.RunTime;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Export;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
+
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Import
+{
+	/// <summary>
+	/// PaymentI480_6ATextImportStructure
+	/// </summary>
+    [DelimitedRecord(",")]
+    public sealed class PaymentI480_6ATextImportStructure : PaymentI480_6ATextExportStructure
+    {
+    	/// <summary>
+    	/// This optional array takes any comma-separated values beyond the inherited export fields,
+    	/// so rows with extra trailing columns still import.
+    	/// </summary>
+    	[FieldOptional()]
+        public String[] AdditionalGarbage;
+    }   
+}

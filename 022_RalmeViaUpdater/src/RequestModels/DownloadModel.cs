@@ -1,0 +1,7 @@
+namespace RalmeVia.Updater.RequestModels
+{
+    public class DownloadModel
+    {
+        public string DownloadUrl { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace RalmeVia.Logging
+{
+    public interface IComputerIdentifier
+    {
+        string Get();
+    }
+}
