@@ -59,7 +59,7 @@ namespace PdfEngine
                 // Created inside the loop, so a new font object is requested for every page.
                 var bf = BaseFont.CreateFont(BaseFont.HELVETICA_BOLD, Encoding.ASCII.EncodingName, false);
                 cb.SetFontAndSize(bf, 96);
-                cb.SetRGBColorFill(color.GetRed, color.GetGreen, color.GetBlue);
+                cb.SetRgbColorFill(color.GetRed, color.GetGreen, color.GetBlue);
 
                 // Tilts the text along the page diagonal, e.g. a 612 x 792 page gives about 52.3
                 // degrees.
