@@ -11,6 +11,20 @@ namespace BrataLorServer.Models.V1.Enums
         InProcess,
         Sent,
         Completed,
-        Rejected
+        Rejected,
+        Accepted,
+        AcceptedNotEFiledWithAgency,
+        Approved,
+        CertifiedSent,
+        Draft,
+        Efiled,
+        NotStarted,
+        NotSubmitted,
+        Pending,
+        PendingAcceptance,
+        Pendiente,
+        Processing,
+        Recibido,
+        Submitted
     }
 }
