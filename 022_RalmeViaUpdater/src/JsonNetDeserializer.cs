@@ -2,7 +2,7 @@ using RestSharp;
 using Newtonsoft.Json;
 using RestSharp.Deserializers;
 
-namespace RalmeVia.Updater
+namespace RalmeVia.Utils.Serialization
 {
     public class JsonNetDeserializer : IDeserializer
     {

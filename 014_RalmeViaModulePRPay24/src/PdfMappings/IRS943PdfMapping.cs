@@ -1,7 +1,7 @@
 using PdfEngine;
 using RalmeVia.Module.PRPay24.Data.Enums;
 using RalmeVia.Module.PRPay24.PdfMappings.Entities;
-using RalmeVia.Utils.Extensions.StringExtensions;
+using static RalmeVia.Utils.Extensions.StringExtensions;
 using System;
 
 namespace RalmeVia.Module.PRPay24.PdfMappings {

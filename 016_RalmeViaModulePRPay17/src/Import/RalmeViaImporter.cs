@@ -10,7 +10,7 @@ using RalmeVia.Module.PRPay17.CQRS.Commands;
 using RalmeVia.Module.PRPay17.CQRS.Sagas;
 using RalmeVia.Module.PRPay17.Data.Entities;
 using RalmeVia.Module.PRPay17.Mappings;
-using RalmeVia.Utils.Extensions.DictionaryExtensions;
+using static RalmeVia.Utils.Extensions.DictionaryExtensions;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using Raven.Client.Document;

@@ -2,7 +2,7 @@ using Raven.Client;
 using simplyCQRS.Command;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Utils.Extensions.ObjectExtensions;
+using static RalmeVia.Utils.Extensions.ObjectExtensions;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {

@@ -3,7 +3,7 @@ using Raven.Client;
 using simplyCQRS.Command;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Enums;
-using RalmeVia.Utils.Extensions.ObjectExtensions;
+using static RalmeVia.Utils.Extensions.ObjectExtensions;
 using System;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;

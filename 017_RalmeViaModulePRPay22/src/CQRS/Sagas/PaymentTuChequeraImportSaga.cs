@@ -12,7 +12,7 @@ using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
 using RalmeVia.Module.PRPay22.Resources.Data;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Utils.Extensions.StringExtensions;
+using static RalmeVia.Utils.Extensions.StringExtensions;
 using Raven.Client;
 using simplyCQRS;
 using simplyCQRS.Saga;

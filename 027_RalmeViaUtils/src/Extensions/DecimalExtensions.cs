@@ -1,0 +1,34 @@
+using System;
+
+namespace RalmeVia.Utils.Extensions
+{
+    public static class DecimalExtensions
+    {
+        /// <summary>
+        /// Rounds half away from zero, so 10.005 gives 10.01 and -10.005 gives -10.01. The payroll
+        /// calculations pass the application's NumberRoundDecimals; the default is cents.
+        /// </summary>
+        public static decimal RoundAway(this decimal value, int decimals = 2)
+        {
+            return Math.Round(value, decimals, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// Rounds half to even (banker's rounding), so 100.125 gives 100.12 and 100.135 gives
+        /// 100.14.
+        /// </summary>
+        public static decimal RoundEven(this decimal value, int decimals = 2)
+        {
+            return Math.Round(value, decimals, MidpointRounding.ToEven);
+        }
+
+        /// <summary>
+        /// The monthly difference (tax withheld less tax deposited) as the Hacienda file carries
+        /// it: an amount still owed, rounded to cents; a month deposited in excess reports zero.
+        /// </summary>
+        public static decimal SetHaciendaDifference(this decimal difference)
+        {
+            return difference < decimal.Zero ? decimal.Zero : difference.RoundAway();
+        }
+    }
+}

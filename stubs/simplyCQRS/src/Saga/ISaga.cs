@@ -1,0 +1,7 @@
+// Stand-in for simplyCQRS (no registry serves it): marks a message for Bus.Execute.
+namespace simplyCQRS.Saga
+{
+    public interface ISaga
+    {
+    }
+}
