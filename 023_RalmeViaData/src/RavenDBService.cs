@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
@@ -121,7 +122,11 @@ namespace RalmeVia.Data
 
         public static bool ExistsService()
         {
-            var services = ServiceController.GetServices();
+            ServiceController[] services;
+            // Where there is no service manager (Mono on Unix), GetServices throws
+            // NotImplementedException: there is no service, so Start only waits for the server.
+            try { services = ServiceController.GetServices(); }
+            catch (NotImplementedException) { return false; }
             var service = services.FirstOrDefault(s => s.ServiceName == _serviceName);
             return service != null;
         }

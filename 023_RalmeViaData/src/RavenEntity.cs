@@ -1,5 +1,5 @@
 using System;
-using RalmeVia.Utils.Extensions.StringExtensions;
+using static RalmeVia.Utils.Extensions.StringExtensions;
 
 namespace RalmeVia.Data
 {

@@ -30,7 +30,7 @@ namespace RalmeVia.Licensing.CQRS.Sagas
     public class InstallLicenseSagaHandler : SagaHandler<InstallLicenseSaga, LicenseInstallResponse>
     {
         private readonly IComputerIdentifier _computerIdentifier;
-        private Logger _nlog = LogManager.GetLogger("Server");
+        private NLog.Logger _nlog = LogManager.GetLogger("Server");
         private IRestClient _client;
 
         public InstallLicenseSagaHandler(IRestClient client, IComputerIdentifier computerIdentifier)

@@ -2,7 +2,6 @@ using System;
 using NLog;
 using BrataLorServer.Models.V1.Requests.License;
 using BrataLorServer.Models.V1.Responses.License;
-using BrataLorServer.Models.V1.Responses.System;
 using RalmeVia.Licensing.CQRS.Commands;
 using RalmeVia.Licensing.Data.Entities;
 using RestSharp;

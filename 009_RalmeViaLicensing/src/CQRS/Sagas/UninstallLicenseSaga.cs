@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using NLog;
 using BrataLorServer.Models.V1.Requests.License;
 using BrataLorServer.Models.V1.Responses.License;
-using BrataLorServer.Models.V1.Responses.System;
 using RalmeVia.Licensing.CQRS.Commands;
 using RalmeVia.Licensing.Data.Entities;
 using Raven.Imports.Newtonsoft.Json;

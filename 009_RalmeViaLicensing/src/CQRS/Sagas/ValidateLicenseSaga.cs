@@ -6,7 +6,6 @@ using RalmeVia.Licensing.CQRS.Queries;
 using RalmeVia.Licensing.CQRS.Commands;
 using BrataLorServer.Models.V1.Requests.License;
 using BrataLorServer.Models.V1.Responses.License;
-using BrataLorServer.Models.V1.Responses.System;
 using RestSharp;
 using RalmeVia.Logging;
 using System.ServiceModel;
