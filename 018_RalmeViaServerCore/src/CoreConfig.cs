@@ -6,13 +6,13 @@ using RalmeVia.Config;
 namespace RalmeVia.Server.Core
 {
 	/// <summary>
-	/// Represents the server itself as a module, with no name, suite year 0 and a hidden menu; all
+	/// Represents the server itself as a module, with no name, suite year 0 and no e-file queue; all
 	/// hooks are no-ops.
 	/// </summary>
 	public class CoreConfig : ModuleConfig
 	{
 
-		public CoreConfig() : base(string.Empty, 0, string.Empty, hideMenu:true)
+		public CoreConfig() : base(string.Empty, 0, string.Empty, eFileQueue:false)
 		{
 			// This is the only core path that accepts requests from non-local addresses.
 			AllowedUrls = new List<string> { "/api/app/replication/client" };

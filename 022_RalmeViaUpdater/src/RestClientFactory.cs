@@ -1,5 +1,6 @@
 using RestSharp;
 using System.Configuration;
+using RalmeVia.Utils.Serialization;
 
 namespace RalmeVia.Updater
 {

@@ -18,11 +18,11 @@ namespace RalmeVia.Launcher.Commands
         private readonly RestClientFactory _restClientFactory;
         private readonly ILogger _logger;
         /// <summary>
-        /// Path segments of /service/{name}/{command}; they must match what the updater service
-        /// accepts.
+        /// Path segments of /service/{name}/{command}; they match the updater service's routes
+        /// /service/raven/... and /service/prpay/... (the AlbeVex server is "prpay" there).
         /// </summary>
         private readonly string _raven = "raven";
-        private readonly string _albevex = "albevex";
+        private readonly string _albevex = "prpay";
 
         public ServiceControlCommands(ILogger logger, RestClientFactory restClientFactory)
         {

@@ -126,7 +126,7 @@ namespace CommandCenter
             }
 
             var updateUrl = context.Request.Url.GetLeftPart(UriPartial.Authority) + "/patches/" + Uri.EscapeDataString(request.VersionTo) + "/" + PatchFile;
-            WriteJson(context, new { request.VersionFrom, request.VersionTo, UpdateUrl = updateUrl });
+            WriteJson(context, new { Status = "Ready", request.VersionFrom, request.VersionTo, UpdateUrl = updateUrl });
         }
 
         /// <summary>

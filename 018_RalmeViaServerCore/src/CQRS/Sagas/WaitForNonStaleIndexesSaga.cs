@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using System.Linq;
 using Raven.Abstractions.Data;
 using Raven.Client;

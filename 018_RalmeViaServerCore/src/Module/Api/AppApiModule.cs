@@ -36,12 +36,12 @@ namespace RalmeVia.Server.Core.Module.Api
     public class AppApiModule : NancyModule
     {
         private IDocumentSession _session;
-        private static Logger _logger;
+        private static NLog.Logger _logger;
 
-        public AppApiModule(IDocumentSession session)
+        public AppApiModule(IDocumentSession documentSession)
             : base("/api/app")
         {
-            _session = session;
+            _session = documentSession;
             _logger = LogManager.GetLogger("Server");
 
             Get["/"] = _ => {

@@ -1,0 +1,8 @@
+namespace RalmeVia.Launcher.locales
+{
+    public enum AvailableLocales
+    {
+        English,
+        Spanish
+    }
+}

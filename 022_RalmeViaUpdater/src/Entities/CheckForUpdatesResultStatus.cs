@@ -1,0 +1,6 @@
+namespace RalmeVia.Updater.Entities
+{
+    public enum CheckForUpdatesResultStatus
+    {
+    }
+}
