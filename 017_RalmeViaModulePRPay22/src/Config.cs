@@ -14,6 +14,7 @@ using RalmeVia.Module.PRPay22.Mappings;
 using RalmeVia.Utils.Helpers;
 using RalmeVia.Utils.Replication;
 using simplyCQRS;
+using Logger = NLog.Logger;
 
 namespace RalmeVia.Module.PRPay22
 {

@@ -5,18 +5,13 @@ namespace RalmeVia.Module.PRPay22.Mappings
     using System.Linq;
     using AutoMapper;
     using Raven.Client;
-    using Contracts.Employee;
     using Data.Entities;
     using Data.Enums;
     using Models.Application;
     using Models.Company;
     using Models.Employee;
     using Models.Preparer;
-    using RalmeVia.Module.PRPay22.Models.E941C;
     using RalmeVia.Module.PRPay22.Mappings.Resolvers;
-    using RalmeVia.Domain;
-    using Helpers;
-    using Domain.Interfaces;
     using RalmeVia.Utils.Helpers;
     using RalmeVia.Utils;
 
@@ -176,7 +171,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
             // The text must match "yyyy-MM-dd" exactly, or ParseExact throws a FormatException;
             // blank text maps to a null date. It must stay in step with the format written by
             // MapBirthDateText.
-            m.MapFrom(s => string.IsNullOrWhiteSpace(s.BirthDate) ? (DateTime?)null : DateTime.ParseExact(s.BirthDate, "yyyy-MM-dd", Config.EnglishCulture));
+            m.MapFrom(s => string.IsNullOrWhiteSpace(s.BirthDate) ? (DateTime?)null : DateTime.ParseExact(s.BirthDate, "yyyy-MM-dd", RalmeVia.Module.PRPay22.Config.EnglishCulture));
         }
 
         private static void ResolveEmployeeEditModelEin(IMemberConfigurationExpression<EmployeeEditModel> m)
@@ -196,7 +191,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
 
         private static void MapEmployeeNewModelBirthDate(IMemberConfigurationExpression<EmployeeNewModel> m)
         {
-            m.MapFrom(s => string.IsNullOrWhiteSpace(s.BirthDate) ? (DateTime?)null : DateTime.ParseExact(s.BirthDate, "yyyy-MM-dd", Config.EnglishCulture));
+            m.MapFrom(s => string.IsNullOrWhiteSpace(s.BirthDate) ? (DateTime?)null : DateTime.ParseExact(s.BirthDate, "yyyy-MM-dd", RalmeVia.Module.PRPay22.Config.EnglishCulture));
         }
 
         private static void ResolveEmployeeNewModelEin(IMemberConfigurationExpression<EmployeeNewModel> m)

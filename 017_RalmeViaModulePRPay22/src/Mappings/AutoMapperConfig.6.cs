@@ -4,7 +4,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
 {
     //<remarks>http://stackoverflow.com/questions/2824494/i-want-to-use-automapper-to-exclude-unknown-members-when-copying-one-object-to-a</remarks>
     //<remarks>https://github.com/AutoMapper/AutoMapper/wiki/Getting-started</remarks>
-    public static class AutoMapperConfig
+    public static partial class AutoMapperConfig
     {
 
         /// <summary>

@@ -3,8 +3,6 @@ using System;
 using System.Linq;
 using Nancy.TinyIoc;
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Data.ViewModels;
-using RalmeVia.Module.PRPay22.Data.ReportModels;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
 

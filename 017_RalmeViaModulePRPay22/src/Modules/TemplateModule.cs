@@ -1,7 +1,6 @@
 #region Using Directives
 
 using Nancy;
-using RalmeVia.Module.PRPay22.Infrastructure.Common;
 
 #endregion Using Directives
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
-using RalmeVia.Models;
 using RalmeVia.Module.PRPay22.eFiles._941PinRegistration;
 using RalmeVia.Module.PRPay22.Models.Company;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;

@@ -2,7 +2,7 @@ using System;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class ApplicationUpdateCommand : ICommand
     {

@@ -4,7 +4,7 @@ using RalmeVia.Data;
 using Raven.Json.Linq;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class CreateRavenIdPrefixCommand : ICommand
     {

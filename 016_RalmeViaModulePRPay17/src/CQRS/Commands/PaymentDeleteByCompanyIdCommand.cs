@@ -2,11 +2,11 @@ using Raven.Client;
 using System;
 using simplyCQRS;
 using simplyCQRS.Command;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class PaymentDeleteByCompanyIdCommandHandler : CommandHandler<PaymentDeleteByCompanyIdCommand>
     {

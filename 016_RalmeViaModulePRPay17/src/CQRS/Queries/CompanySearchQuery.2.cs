@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models;
 using RalmeVia.Data;
 using Raven.Client;
 using Raven.Client.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Handles paged company search over the Company_Search index and returns one page plus the

@@ -1,7 +1,7 @@
 using Raven.Client;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Carries the store itself rather than relying on an injected session.

@@ -3,7 +3,7 @@ using Raven.Abstractions.Extensions;
 using Raven.Client;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class DatabaseStatisticsQueryHandler : QueryHandler<DatabaseStatisticsQuery, DatabaseStatistics>
     {

@@ -1,7 +1,7 @@
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models.Paging;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class PreparerSearchQuery : IQuery
     {

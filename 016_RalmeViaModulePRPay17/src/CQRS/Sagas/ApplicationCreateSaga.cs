@@ -1,12 +1,12 @@
 using System;
 using RalmeVia.Config;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     public class ApplicationCreateSagaHandler : SagaHandler<ApplicationCreateSaga, Application>
     {
@@ -62,15 +62,15 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                                              {
                                                  CalendarYear = moduleConfig.SuiteYear,
 
-                                                 SSMaximumBaseWage = (decimal)127200.00,
-                                                 CODAPlansMaximumAmount = (decimal)24000.00,
+                                                 SSMaximumBaseWage = 127200,
+                                                 CODAPlansMaximumAmount = 24000,
 
                                                  EmployerSSPercentage = (decimal)6.2,
                                                  EmployeeSSPercentage = (decimal)6.2,
                                                  MedicarePercentage = (decimal)1.45,
 
-                                                 LocalUnemploymentMaximumWageBase = (decimal)7000.00,
-                                                 LocalDisabilityMaximumWageBase = (decimal)9000.00,
+                                                 LocalUnemploymentMaximumWageBase = 7000,
+                                                 LocalDisabilityMaximumWageBase = 9000,
                                                  FUTAPercentage = (decimal)0.6,
                                                  N480_6BWithholdingDefaultPercentage = (decimal)7.0,
 

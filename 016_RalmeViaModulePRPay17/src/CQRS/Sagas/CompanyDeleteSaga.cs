@@ -1,10 +1,10 @@
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     public class CompanyDeleteSagaHandler : SagaHandler<CompanyDeleteSaga>
     {

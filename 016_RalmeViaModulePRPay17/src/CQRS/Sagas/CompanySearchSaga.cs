@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Models.Paging;
 using simplyCQRS;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     public class CompanySearchSagaHandler : SagaHandler<CompanySearchSaga, CompanySearchSagaResult>
     {

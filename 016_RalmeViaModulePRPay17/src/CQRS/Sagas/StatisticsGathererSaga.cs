@@ -1,9 +1,9 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Config;
+    using RalmeVia.Config;
     using Data;
     using Data.Entities;
     using Data.Indexes;

@@ -1,11 +1,12 @@
 using System.Linq;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
+using System.Threading.Tasks;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     public class WaitForNonStaleIndexesSagaHandler : SagaHandler<WaitForNonStaleIndexesSaga>
     {

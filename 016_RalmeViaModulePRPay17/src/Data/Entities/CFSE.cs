@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// CFSE 942A Year Form

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using RalmeVia.Data;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// Company block for the chauffeur insurance return; none of its nested objects is created

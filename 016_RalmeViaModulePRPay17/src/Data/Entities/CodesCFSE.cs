@@ -1,6 +1,6 @@
 using RalmeVia.Data;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// One stored row of the code table; Code and Group select the Rate used in

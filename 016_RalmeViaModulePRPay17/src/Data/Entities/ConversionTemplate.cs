@@ -1,8 +1,8 @@
 using System;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Enums;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// Import template: each string names the source column that maps to the payroll field.

@@ -3,7 +3,7 @@ using BrataLorServer.Models.V1.Enums;
 using RalmeVia.Data;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// If submitted by web

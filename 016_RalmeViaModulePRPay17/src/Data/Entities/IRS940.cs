@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Helpers;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Utils;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// Annual unemployment tax return data. The constructor creates CompanyInformation and Form so

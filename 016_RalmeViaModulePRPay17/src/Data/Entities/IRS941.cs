@@ -1,10 +1,9 @@
 using System;
 using BrataLorServer.Models.V1.Enums;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Services.Reports.Helpers;
+using RalmeVia.Module.PRPay22.Data.Enums;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// Company block for the quarterly return; none of its nested objects is created here.

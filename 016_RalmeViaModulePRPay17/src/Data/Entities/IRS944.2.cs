@@ -1,7 +1,7 @@
 using System;
 using RalmeVia.Data;
 
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     /// <summary>
     /// Company block for the yearly return; none of its nested objects is created here.

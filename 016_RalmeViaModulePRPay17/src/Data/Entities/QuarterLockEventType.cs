@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Data.Entities
+namespace RalmeVia.Module.PRPay22.Data.Entities
 {
     public enum QuarterLockEventType
     {

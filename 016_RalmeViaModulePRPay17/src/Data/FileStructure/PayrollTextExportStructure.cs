@@ -1,8 +1,8 @@
 using System;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Export
 {
     /// <summary>
     /// FileHelpers maps columns to fields by declaration order, so reordering, inserting or

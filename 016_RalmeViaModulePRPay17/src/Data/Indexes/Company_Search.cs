@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     /// <summary>
     /// Indexes all company related information for search.

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     /// <summary>
     /// RavenDB index over Employee documents, queried through Result; every Result property must

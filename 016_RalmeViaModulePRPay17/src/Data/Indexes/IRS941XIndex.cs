@@ -1,7 +1,7 @@
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using System;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     public class IRS941XIndex : Raven.Client.Indexes.AbstractIndexCreationTask<IRS941X>
     {

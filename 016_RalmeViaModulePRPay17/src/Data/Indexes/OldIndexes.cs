@@ -2,13 +2,12 @@ using System;
 using System.Linq;
 
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Entities.Tables;
+using RalmeVia.Module.PRPay22.Data.Enums;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     #region Main
 

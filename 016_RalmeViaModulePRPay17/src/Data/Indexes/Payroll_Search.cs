@@ -1,8 +1,8 @@
 using Raven.Client.Indexes;
 using System;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     public class Payroll_Search : AbstractIndexCreationTask<Payroll, Payroll_Search.Result>
     {

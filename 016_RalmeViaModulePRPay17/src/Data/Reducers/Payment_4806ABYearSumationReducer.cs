@@ -1,14 +1,14 @@
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     using System;
     using System.Linq;
 
     using Raven.Client.Indexes;
 
-    using RalmeVia.Module.PRPay17.Data.Entities;
-    using RalmeVia.Module.PRPay17.Data.Enums;
+    using RalmeVia.Module.PRPay22.Data.Entities;
+    using RalmeVia.Module.PRPay22.Data.Enums;
 
     /// <summary>
     /// This is a map/reduce index over Payment documents. It produces one Result row per company,

@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     /// <summary>
     /// This index totals non-resident payee amounts for each company, contractor and pay date. Rows

@@ -1,8 +1,8 @@
 using System.Linq;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     /// <summary>
     /// Map/reduce index over Payroll documents that yields one Result row per employee, company and

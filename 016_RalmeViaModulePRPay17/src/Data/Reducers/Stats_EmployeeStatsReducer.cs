@@ -1,9 +1,9 @@
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client.Indexes;
 using System;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     /// <summary>
     /// Map/reduce index that keeps one row per CompanyId with counts of employee types and of each

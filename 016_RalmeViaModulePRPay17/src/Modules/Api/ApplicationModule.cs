@@ -8,16 +8,16 @@ using BrataLorServer.Models.V1.Responses.License;
 using RalmeVia.Config;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Licensing.Data.Enums;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
+using RalmeVia.Module.PRPay22.Models.Application;
 using RalmeVia.Utils.CustomResponses;
 using Raven.Client;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     /// <summary>
     /// This module holds the settings, licence and document routes under the configured API

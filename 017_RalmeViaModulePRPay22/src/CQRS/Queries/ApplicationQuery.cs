@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using RalmeVia.Data;
-using RalmeVia.Data.SimplyCQRS;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client;

@@ -3,8 +3,6 @@ using System.Net.Mail;
 using simplyCQRS;
 using simplyCQRS.Saga;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
-using RalmeVia.Config.Contract.Queries;
-using RalmeVia.Config.Contract.CQRS.Interfaces;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {

@@ -20,6 +20,7 @@ using simplyCQRS;
 using simplyCQRS.Saga;
 using RalmeVia.Module.PRPay22.eFilesMappings;
 
+using Logger = NLog.Logger;
 using Return = RalmeVia.Module.PRPay22.eFiles._941PinRegistration.Return;
 using RalmeVia.Module.PRPay22.Models.EFile;
 using BrataLorServer.Models.V1.Responses.TaxForm;

@@ -1,5 +1,4 @@
 using RalmeVia.Data;
-using RalmeVia.Data.Interfaces;
 
 namespace RalmeVia.Module.PRPay22.Data.Entities
 {

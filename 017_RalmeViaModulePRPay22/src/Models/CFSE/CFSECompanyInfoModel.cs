@@ -49,7 +49,7 @@ namespace RalmeVia.Module.PRPay22.Models.CFSE
                 DateTime outDueDate;
 
                 if (!String.IsNullOrEmpty(value) &&
-                    DateTime.TryParse(value, Config.Config.EnglishCulture, DateTimeStyles.None, out outDueDate))
+                    DateTime.TryParse(value, Config.EnglishCulture, DateTimeStyles.None, out outDueDate))
                 {
                     this._dueDate = outDueDate;
                 }
@@ -74,7 +74,7 @@ namespace RalmeVia.Module.PRPay22.Models.CFSE
                 DateTime outMailingDate;
 
                 if (!String.IsNullOrEmpty(value) &&
-                    DateTime.TryParse(value, Config.Config.EnglishCulture, DateTimeStyles.None, out outMailingDate))
+                    DateTime.TryParse(value, Config.EnglishCulture, DateTimeStyles.None, out outMailingDate))
                 {
                     this._mailingDate = outMailingDate;
                 }

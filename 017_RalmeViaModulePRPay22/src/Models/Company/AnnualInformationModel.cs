@@ -1,6 +1,4 @@
 using System;
-using RalmeVia.Common.Lib.CommonFunctions;
-using RalmeVia.Module.PRPay22.Data.Entities.Taxes;
 using RalmeVia.Module.PRPay22.Data.Enums;
 
 namespace RalmeVia.Module.PRPay22.Models.Company

@@ -31,6 +31,10 @@ namespace RalmeVia.Module.PRPay22.Models.I480
         public string BusinessUnit { get; set; }
         public InformativeType InformativeTypeId { get; set; }
         public dynamic Informative { get; set; }
+        /// <summary>
+        /// The 480.6SP form the I480_6ViewModel map reads (AutoMapperConfig.DefineMappings).
+        /// </summary>
+        public I480_6SPViewModel I480_6SPViewModel { get; set; }
         public string ReferenceNo { get; set; }
         public bool IsLocked { get; set; }
     }

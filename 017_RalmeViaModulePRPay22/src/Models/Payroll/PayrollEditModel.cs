@@ -38,7 +38,7 @@ namespace RalmeVia.Module.PRPay22.Models.Payroll
                 // Parsing uses the English culture so month/day order does not depend on the
                 // server culture.
                 if (!String.IsNullOrEmpty(value) && 
-                    DateTime.TryParse(value, Config.Config.EnglishCulture, DateTimeStyles.None, out outPayDate))
+                    DateTime.TryParse(value, Config.EnglishCulture, DateTimeStyles.None, out outPayDate))
                 {
                     this._payDate = outPayDate;
                 }

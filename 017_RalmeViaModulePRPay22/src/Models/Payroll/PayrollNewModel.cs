@@ -40,7 +40,7 @@ namespace RalmeVia.Module.PRPay22.Models.Payroll
                 DateTime outPayDate;
 
                 if (!String.IsNullOrEmpty(value) &&
-                    DateTime.TryParse(value, Config.Config.EnglishCulture, DateTimeStyles.None, out outPayDate))
+                    DateTime.TryParse(value, Config.EnglishCulture, DateTimeStyles.None, out outPayDate))
                 {
                     this._payDate = outPayDate;
                 }

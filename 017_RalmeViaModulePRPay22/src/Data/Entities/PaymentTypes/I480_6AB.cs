@@ -23,6 +23,8 @@ namespace RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes
         public decimal YTDWithheldTotal { get; set; }
         public decimal YTDPaidTotal { get; set; }
         public decimal DividendsPercent { get; set; }
+        public decimal IndividualExpenses { get; set; }
+        public decimal CorporationExpenses { get; set; }
         /// <summary>
         /// The health and physician flags are split between individuals and corporations and are
         /// set independently.

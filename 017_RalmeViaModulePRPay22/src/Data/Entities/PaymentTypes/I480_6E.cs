@@ -1,4 +1,3 @@
-using RalmeVia.Module.PRPay22.Data.Entities.Utils;
 
 namespace RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes
 {

@@ -40,7 +40,7 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS941
     /// </summary>
     public class IRS941XModel
     {
-        public List<Preparer> Preparers { get; set; }
+        public List<Data.Entities.Preparer> Preparers { get; set; }
         public string IrsAuthorizedContactName { get; set; }
         public DateTime CreatedOn { get; set; }
         public string Id { get; set; }

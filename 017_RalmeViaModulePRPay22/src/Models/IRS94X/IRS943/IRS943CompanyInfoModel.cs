@@ -34,7 +34,7 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS943
         /// Set when this return uses company details that differ from the stored company record.
         /// </summary>
         public bool HasDifferentCompanyInformation { get; set; }
-        public List<Preparer> Preparers { get; set; }
+        public List<Data.Entities.Preparer> Preparers { get; set; }
 
         public bool CompanyNameChange { get; set; }
 

@@ -11,7 +11,7 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS944
     /// </summary>
     public class IRS944XModel
     {
-        public List<Preparer> Preparers { get; set; }
+        public List<Data.Entities.Preparer> Preparers { get; set; }
         public string IrsAuthorizedContactName { get; set; }
         public DateTime CreatedOn { get; set; }
         public string Id { get; set; }

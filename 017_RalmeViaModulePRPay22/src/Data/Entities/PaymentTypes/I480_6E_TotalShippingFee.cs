@@ -1,0 +1,21 @@
+namespace RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes
+{
+    /// <summary>
+    /// The 480.6E total shipping fees, month by month.
+    /// </summary>
+    public class I480_6E_TotalShippingFee
+    {
+        public decimal January { get; set; }
+        public decimal February { get; set; }
+        public decimal March { get; set; }
+        public decimal April { get; set; }
+        public decimal May { get; set; }
+        public decimal June { get; set; }
+        public decimal July { get; set; }
+        public decimal August { get; set; }
+        public decimal September { get; set; }
+        public decimal October { get; set; }
+        public decimal November { get; set; }
+        public decimal December { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace RalmeVia.Module.PRPay22.Data.Enums
+{
+    /// <summary>
+    /// Whether a return preparer is a person (a self-employed preparer) or a firm.
+    /// </summary>
+    public enum PreparerType
+    {
+        SelfEmployed,
+        Company
+    }
+}
