@@ -8,6 +8,8 @@ namespace RalmeVia.Licensing.Data.Enums
         LicensedNoValidated,
         LicensedNoValidatedWithPrinting,
         LicensedRetired,
-        RequestUnlock
+        RequestUnlock,
+        // Named by the module's e-file checks beside Demo; the licensing code never sets it.
+        LimitedDemo
     }
 }
