@@ -121,13 +121,6 @@ namespace RalmeVia.Tests
         public void Update_check_compares_the_server_version_with_the_latest_published()
         {
             var modules = JObject.Parse(Programs.Http("GET", server.BaseUrl + "api/app/").Body)["Modules"];
-            if (!modules.Any())
-            {
-                // Until the payroll module joins, the server lists none and the updater answers the
-                // check with an empty 500 (see UpdaterTests), which the launcher reads as no outcome.
-                Expect("update check", 1, "The command failed: Object reference not set to an instance of an object");
-                return;
-            }
             var version = (string)modules.First()["Version"];
             UpdaterTests.Publish(Versions, "0.0.0", version);
             Expect("update check", 0, $"PRPay is up to date (version {version}).");

@@ -157,15 +157,6 @@ namespace RalmeVia.Tests
         public void Check_compares_the_server_version_with_the_latest_published()
         {
             var modules = JObject.Parse(Programs.Http("GET", server.BaseUrl + "api/app/").Body)["Modules"];
-            if (!modules.Any())
-            {
-                // Until the payroll module joins, the server lists none: CheckForUpdates reads the
-                // version of no module and the request ends in a 500.
-                Assert.Equal(500, Programs.Http("POST", Url + "/update/check").Status);
-                Assert.Contains("System.NullReferenceException", Output);
-                Assert.Contains("at RalmeVia.Updater.Processes.CheckUpdatesProcess.CheckForUpdates ()", Output);
-                return;
-            }
             var version = (string)modules.First()["Version"];
             Publish(Versions, "0.0.0", version);
             var same = Call("POST", "/update/check");
