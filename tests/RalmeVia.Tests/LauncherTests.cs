@@ -130,14 +130,15 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
-        public void Update_download_then_install_applies_the_patch_up_to_the_bundled_browser()
+        public void Update_download_then_install_applies_the_patch()
         {
             UpdaterTests.LayOutInstallation(server.Folder);
             UpdaterTests.Publish(Versions, "1.0.0", "2.0.0");
             var url = UpdaterTests.UpdateUrl(CommandCenterUrl, "1.0.0", "2.0.0");
             Expect("update download " + url, 0, "Update downloaded.");
             Assert.True(File.Exists(Path.Combine(updaterDir, "prpay.patch")));
-            Expect("update install", 1, $"Unable to install the update: Could not find a part of the path '{UpdaterTests.Chromium}'.");
+            UpdaterTests.WithChromium(() => Expect("update install", 0, "Update installed."));
+            Assert.True(File.Exists(Path.Combine(server.Folder, "Modules", "notes-2.0.0.txt")));
         }
 
         [Fact]

@@ -80,13 +80,32 @@ namespace RalmeVia.Tests
             Directory.CreateDirectory(Path.Combine(serverFolder, "RavenDB"));
             File.WriteAllText(Path.Combine(serverFolder, "RavenDB", "Raven.Server.exe.config"),
                 "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<configuration>\n  <appSettings>\n    <add key=\"Raven/Port\" value=\"8080\" />\n  </appSettings>\n</configuration>\n");
+            // The updater names the folder both RavenDB and RavenDb; file names are case-sensitive here.
+            if (Environment.OSVersion.Platform == PlatformID.Unix && !Directory.Exists(Path.Combine(serverFolder, "RavenDb")))
+                using (var ln = System.Diagnostics.Process.Start("ln", "-s RavenDB \"" + Path.Combine(serverFolder, "RavenDb") + "\""))
+                    ln.WaitForExit();
             Directory.CreateDirectory(Path.Combine(serverFolder, "Launcher"));
             File.Copy(Path.Combine(Programs.OutputOf("019_RalmeViaLauncher"), "PRPayLauncher.exe.config"), Path.Combine(serverFolder, "Launcher", "PRPayLauncher.exe.config"), true);
         }
 
-        // Where the install stops on this machine: the bundled browser's folder
-        // (%ProgramData%\Chromium, /usr/share/Chromium under Mono), which it copies aside first.
+        // The bundled browser's folder (%ProgramData%\Chromium, /usr/share/Chromium under Mono),
+        // which the install copies aside first.
         internal static string Chromium => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Chromium");
+
+        static readonly object chromiumLock = new object();
+
+        // Runs an install with the bundled browser's folder laid out as the installer leaves it,
+        // removing it afterwards when it was not there before.
+        internal static void WithChromium(Action install)
+        {
+            lock (chromiumLock)
+            {
+                var made = !Directory.Exists(Chromium);
+                Directory.CreateDirectory(Chromium);
+                try { install(); }
+                finally { if (made) Directory.Delete(Chromium, true); }
+            }
+        }
 
         public void Dispose()
         {
@@ -211,19 +230,18 @@ namespace RalmeVia.Tests
         // The patch is read and parsed, the server root comes from the server (GET api/app/location),
         // RavenDB's port is read through the custom actions, the server's files are copied to the work
         // folder, the services' stop fails (no Service Control Manager) and is passed over; then the
-        // bundled browser's folder is copied aside, and this machine has none: the server's folder is
-        // left as it was.
+        // changes are applied and moved into the server's folder and its configs rewritten.
         [Fact]
-        public void Install_applies_the_downloaded_patch_up_to_the_bundled_browser()
+        public void Install_applies_the_downloaded_patch_to_the_server_folder()
         {
             LayOutInstallation(server.Folder);
             Publish(Versions, "1.0.0", "2.0.0");
             Assert.True((bool)Call("POST", "/update/download", new { DownloadUrl = UpdateUrl(CommandCenterUrl, "1.0.0", "2.0.0") })["Success"]);
-            var outcome = Call("POST", "/update/install");
-            Assert.Equal(new[] { $"Could not find a part of the path '{Chromium}'." }, Messages(outcome));
-            Assert.Equal(5, Progress("/update/installProgress", 5));
+            WithChromium(() => Assert.Empty(Messages(Call("POST", "/update/install"))));
+            Assert.Equal(100, Progress("/update/installProgress", 100));
+            // The custom actions' exit code keeps the low 8 bits of RavenDB's port on Unix.
             Assert.Contains("INFO RavenDB port is " + (8080 & 0xFF) + ".", Output);
-            Assert.False(File.Exists(Path.Combine(server.Folder, "Modules", "notes-2.0.0.txt")));
+            Assert.Equal("Version 2.0.0", File.ReadAllText(Path.Combine(server.Folder, "Modules", "notes-2.0.0.txt")));
         }
 
         // Mono's ServiceController throws NotImplementedException for the service's status: start
