@@ -10,7 +10,7 @@ namespace RalmeVia.Logging
         void Debug(string message);
 
         void Info(string message);
-        void Info(string message, HubType type, string[] parameters = null);
+        void Info(string message, HubType type, params string[] parameters);
         void Warning(string message);
         void ElapsedTime(NancyContext context, string message, long elapsedTime);
         void Request(string message);

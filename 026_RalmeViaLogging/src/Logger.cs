@@ -102,7 +102,7 @@ namespace RalmeVia.Logging
             Log(null, null, LogType.Info, new Dictionary<string, object>() { { "Message", message } });
         }
 
-        public void Info(string message, HubType type, string[] parameters = null)
+        public void Info(string message, HubType type, params string[] parameters)
         {
             Log(null, null, LogType.Info, new Dictionary<string, object>() { { "Message", message }, { "Parameters", parameters } }, type);
         }

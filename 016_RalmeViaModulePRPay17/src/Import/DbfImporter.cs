@@ -5,18 +5,18 @@ using System.Linq;
 using System.Threading.Tasks;
 using RalmeVia.Config;
 using RalmeVia.Logging;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Utils.Dbase;
 using RalmeVia.Utils.Extensions;
 using RalmeVia.Utils.Helpers;
 using Raven.Client;
 using simplyCQRS;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
 
-namespace RalmeVia.Module.PRPay17.Import
+namespace RalmeVia.Module.PRPay22.Import
 {
 	public class DbfImporter : Importer
 	{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DBFReader = RalmeVia.Utils.Dbase.DbfReader;
 
-namespace RalmeVia.Module.PRPay17.Import
+namespace RalmeVia.Module.PRPay22.Import
 {
     public class ExistingCompanies
     {

@@ -7,7 +7,7 @@ using System.Web;
 using RalmeVia.Utils.Extensions;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Import
+namespace RalmeVia.Module.PRPay22.Import
 {
     public class Importer
     {

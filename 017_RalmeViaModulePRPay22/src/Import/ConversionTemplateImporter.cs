@@ -17,7 +17,6 @@ using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Models.Template;
 using RalmeVia.Utils.Exceptions;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Module.PRPay22.Data.Entities.Enums;
 using RalmeVia.Utils.Helpers;
 using Raven.Abstractions.Data;
 using Raven.Client;
@@ -26,7 +25,7 @@ namespace RalmeVia.Module.PRPay22.Import
 {
     public class ConversionTemplateImporter : Importer
     {
-        readonly Logger _nlog = LogManager.GetLogger("Server");
+        readonly NLog.Logger _nlog = LogManager.GetLogger("Server");
         readonly string _fileLocation;
 
         ConversionTemplate _template;
@@ -312,7 +311,7 @@ namespace RalmeVia.Module.PRPay22.Import
             var encoding = EncodingFinder.PredictFileEncoding(_fileLocation);
             //Because we change encoding, we need to create a reader that'll read with the found encoding. Default will be the same as our ui (latin 1).
             var fileStream = new StreamReader(_fileLocation, encoding);
-            var config = new CsvConfiguration();
+            var config = new CsvConfiguration(CultureInfo.InvariantCulture);
             config.HasHeaderRecord = false;
             config.Encoding = encoding;
             using (var csvReader = new CsvReader(fileStream, config))

@@ -5,7 +5,7 @@ using AutoMapper;
 using RalmeVia.Config;
 using RalmeVia.Data;
 using RalmeVia.Logging;
-using RalmeVia.Module.PRPay21.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.CQRS.Sagas;
 using RalmeVia.Module.PRPay22.Mappings;
 using RalmeVia.Utils.Extensions;
@@ -335,17 +335,17 @@ namespace RalmeVia.Module.PRPay22.Import
             _log.Info("UI_DataMgmt_Import_PRPayNext_Message_ImportingCompanies", HubType.Secondary);
             var skipNumber = 0;
             var skippedResults = 0;
-            List<RalmeVia.Module.PRPay21.Data.Entities.Company> results;
+            List<RalmeVia.Module.PRPay22.Data.Entities.Company> results;
             do
             {
                 RavenQueryStatistics stats;
                 results = tmpSession
-                    .Query<RalmeVia.Module.PRPay21.Data.Entities.Company>()
+                    .Query<RalmeVia.Module.PRPay22.Data.Entities.Company>()
                     .Customize(x => x.WaitForNonStaleResults(TimeSpan.FromMinutes(2)))
                     .Statistics(out stats)
                     .Skip(skipNumber * 100 + skippedResults)
                     .Take(100)
-                    .As<RalmeVia.Module.PRPay21.Data.Entities.Company>()
+                    .As<RalmeVia.Module.PRPay22.Data.Entities.Company>()
                     .ToList();
                 foreach (var c in results)
                 {
@@ -410,17 +410,17 @@ namespace RalmeVia.Module.PRPay22.Import
                     // Iterate
                     var skipNumber = 0;
                     var skippedResults = 0;
-                    List<RalmeVia.Module.PRPay21.Data.Entities.Employee> results;
+                    List<RalmeVia.Module.PRPay22.Data.Entities.Employee> results;
                     do
                     {
                         RavenQueryStatistics stats;
                         results = tmpSession
-                            .Query<RalmeVia.Module.PRPay21.Data.Entities.Employee>()
+                            .Query<RalmeVia.Module.PRPay22.Data.Entities.Employee>()
                             .Customize(x => x.WaitForNonStaleResults(TimeSpan.FromMinutes(2)))
                             .Statistics(out stats)
                             .Skip(skipNumber * 100 + skippedResults)
                             .Take(100)
-                            .As<RalmeVia.Module.PRPay21.Data.Entities.Employee>()
+                            .As<RalmeVia.Module.PRPay22.Data.Entities.Employee>()
                             .ToList();
 
                         foreach (var originalEmployee in results)
@@ -507,18 +507,18 @@ namespace RalmeVia.Module.PRPay22.Import
                     var skipNumber = 0;
                     var skippedResults = 0;
                     var contractorPairs = new List<Tuple<string, string, string, string>>();
-                    List<RalmeVia.Module.PRPay21.Data.Entities.Contractor> results;
+                    List<RalmeVia.Module.PRPay22.Data.Entities.Contractor> results;
                     do
                     {
                         RavenQueryStatistics stats;
 
                         results = tmpSession
-                            .Query<RalmeVia.Module.PRPay21.Data.Entities.Contractor>()
+                            .Query<RalmeVia.Module.PRPay22.Data.Entities.Contractor>()
                             .Customize(x => x.WaitForNonStaleResults(TimeSpan.FromMinutes(2)))
                             .Statistics(out stats)
                             .Skip(skipNumber * 100 + skippedResults)
                             .Take(100)
-                            .As<RalmeVia.Module.PRPay21.Data.Entities.Contractor>()
+                            .As<RalmeVia.Module.PRPay22.Data.Entities.Contractor>()
                             .ToList();
                         foreach (var originalContractor in results)
                         {
@@ -580,18 +580,18 @@ namespace RalmeVia.Module.PRPay22.Import
                     // must be after midnight starting June 30, 2021 and before January 1, 2022.
                     var cutoffDateFrom = new DateTime(2021, 6, 30);
                     var cutoffDateTo = new DateTime(2022, 1, 1);
-                    List<RalmeVia.Module.PRPay21.Data.Entities.Payroll> results;
+                    List<RalmeVia.Module.PRPay22.Data.Entities.Payroll> results;
                     do
                     {
                         RavenQueryStatistics stats;
                         results = tmpSession
-                            .Query<RalmeVia.Module.PRPay21.Data.Entities.Payroll>()
+                            .Query<RalmeVia.Module.PRPay22.Data.Entities.Payroll>()
                             .Customize(x => x.WaitForNonStaleResults(TimeSpan.FromMinutes(2)))
                             .Statistics(out stats)
                             .Where(x => x.PayDate > cutoffDateFrom && x.PayDate < cutoffDateTo)
                             .Skip(skipNumber * 100 + skippedResults)
                             .Take(100)
-                            .As<RalmeVia.Module.PRPay21.Data.Entities.Payroll>()
+                            .As<RalmeVia.Module.PRPay22.Data.Entities.Payroll>()
                             .ToList();
                         foreach (var originalPayroll in results)
                         {

@@ -3,10 +3,7 @@ using AutoMapper;
 using FileHelpers;
 
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Domain.DataImportExportIntermediate.Heda480;
-using RalmeVia.Module.PRPay22.Domain.Exceptions;
 using RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment;
-using RalmeVia.Shared;
 
 using System;
 using System.Linq.Expressions;

@@ -30,5 +30,23 @@ namespace RalmeVia.Utils.Extensions
         {
             return difference < decimal.Zero ? decimal.Zero : difference.RoundAway();
         }
+
+        /// <summary>
+        /// The whole part without its sign, as text: 1234.56 gives "1234".
+        /// </summary>
+        public static string GetIntegerPart(this decimal value)
+        {
+            return Math.Truncate(Math.Abs(value)).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The fraction as digits, rounded to the given places: 1234.56 with 2 gives "56", 3.5 gives "50".
+        /// </summary>
+        public static string GetDecimalPart(this decimal value, int decimalPlaces)
+        {
+            var rounded = Math.Round(Math.Abs(value), decimalPlaces, MidpointRounding.AwayFromZero);
+            var fraction = (rounded - Math.Truncate(rounded)) * (decimal)Math.Pow(10, decimalPlaces);
+            return Math.Truncate(fraction).ToString(System.Globalization.CultureInfo.InvariantCulture).PadLeft(decimalPlaces, '0');
+        }
     }
 }

@@ -1,4 +1,6 @@
+using System.Linq;
 using Nancy;
+using Nancy.Validation;
 
 namespace RalmeVia.Utils.Extensions
 {
@@ -11,6 +13,16 @@ namespace RalmeVia.Utils.Extensions
         public static Response BadRequestAsJson(this IResponseFormatter formatter, string message)
         {
             return formatter.AsJson(new[] { message }, HttpStatusCode.BadRequest);
+        }
+
+        /// <summary>
+        /// A 400 whose body is a JSON array of every error message of a validation result. Typed
+        /// object so that a null argument still picks the message overload.
+        /// </summary>
+        public static Response BadRequestAsJson(this IResponseFormatter formatter, object validationResult)
+        {
+            var result = (ModelValidationResult)validationResult;
+            return formatter.AsJson(result.Errors.SelectMany(e => e.Value).ToArray(), HttpStatusCode.BadRequest);
         }
     }
 }

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 using simplyCQRS;
 using simplyCQRS.Command;
 using Raven.Abstractions.Data;
 using Raven.Abstractions.Util;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class CompanyBulkInsertCommand : ICommand
     {

@@ -1,17 +1,13 @@
-using RalmeVia.Exceptions;
 using FluentValidation.Results;
 using simplyCQRS.Command;
-using RalmeVia.Module.PRPay17.Security;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Validators;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using System;
 using RalmeVia.Data;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class CompanyDeleteAllEmployeesCommand : ICommand
     {

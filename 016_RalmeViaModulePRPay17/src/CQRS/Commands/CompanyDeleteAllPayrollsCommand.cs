@@ -1,10 +1,10 @@
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Abstractions.Data;
 using simplyCQRS;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class CompanyDeleteAllPayrollsCommand : ICommand
     {

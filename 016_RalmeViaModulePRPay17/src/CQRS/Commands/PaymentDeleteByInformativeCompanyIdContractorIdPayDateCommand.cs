@@ -1,18 +1,14 @@
-using RalmeVia.Exceptions;
 using FluentValidation.Results;
 using simplyCQRS.Command;
-using RalmeVia.Module.PRPay17.Security;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Validators;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client;
 using System;
 using System.Collections.Generic;
 using Raven.Abstractions.Data;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     /// <summary>
     /// Each payment in the list is only a filter template: the payments deleted are the stored ones

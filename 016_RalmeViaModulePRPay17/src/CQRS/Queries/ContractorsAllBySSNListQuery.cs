@@ -1,12 +1,13 @@
+using System.Linq;
 using System.Collections.Generic;
 using simplyCQRS.Query;
 using Raven.Client.Linq;
 using RalmeVia.Config;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using Indexes = RalmeVia.Module.PRPay17.Data.Indexes.Contractor_Search;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using Indexes = RalmeVia.Module.PRPay22.Data.Indexes.Contractor_Search;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class ContractorsAllBySSNListQuery : IQuery
     {
@@ -21,6 +22,16 @@ namespace RalmeVia.Module.PRPay17.CQRS.Queries
         {
             // Resolves the document store registered under the current module's name.
             _store = storeCollection.GetDocumentStoreConfigByModuleName(ModuleConfig.GetModuleConfigCurrent().Name).Store;
+        }
+
+        public override ContractorsAllBySSNListQueryResult Handle(ContractorsAllBySSNListQuery query)
+        {
+            using (var session = _store.OpenSession())
+            {
+                var result = new ContractorsAllBySSNListQueryResult();
+                result.Contractors.AddRange(session.Query<Contractor>().Where(x => x.SSN.In(query.ContractorSSNs)));
+                return result;
+            }
         }
     }
 

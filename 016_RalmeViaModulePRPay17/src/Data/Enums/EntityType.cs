@@ -5,6 +5,7 @@ namespace RalmeVia.Module.PRPay22.Data.Enums
         Individual = 1,
         Partnership = 2,
         Corporation = 3,
-        Other = 4
+        Other = 4,
+        Trust = 5
     }
 }

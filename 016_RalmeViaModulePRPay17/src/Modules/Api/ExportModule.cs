@@ -2,9 +2,9 @@ using System;
 using Nancy;
 using Nancy.Cookies;
 using Nancy.Responses;
-using RalmeVia.Module.PRPay17.Export;
+using RalmeVia.Module.PRPay22.Export;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
 	public class ExportModule : NancyModule
 	{

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using RalmeVia.Config;
@@ -50,6 +51,26 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         public PaymentsByContractorsIdByPayDateFromToQueryHandler(DocumentStoreCollection storeCollection)
         {
             _store = storeCollection.GetDocumentStoreConfigByModuleName(ModuleConfig.GetModuleConfigCurrent().Name).Store;
+        }
+
+        public override PaymentsByContractorsIdByPayDateFromToQueryResult Handle(PaymentsByContractorsIdByPayDateFromToQuery query)
+        {
+            using (var session = _store.OpenSession())
+            {
+                var payments = session.Query<Payment>()
+                    .Where(x => x.InformativeTypeId == query.InformativeTypeId && x.ContractorId.In(query.ContractorsId) && x.PayDate <= query.PayDateTo);
+                if (query.PayDateFrom.HasValue)
+                {
+                    payments = payments.Where(x => x.PayDate >= query.PayDateFrom.Value);
+                }
+
+                if (!string.IsNullOrEmpty(query.BusinessUnit))
+                {
+                    payments = payments.Where(x => x.BusinessUnit == query.BusinessUnit);
+                }
+
+                return new PaymentsByContractorsIdByPayDateFromToQueryResult { Payments = payments.ToList() };
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using RalmeVia.Config.Contract.Queries;
 using RalmeVia.Logging;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
@@ -8,7 +7,6 @@ using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
 using RalmeVia.Utils.Helpers;
-using RalmeVia.Utils.Logging;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS;
@@ -19,7 +17,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using RalmeVia.Module.PRPay22.Infrastructure;
 using System.Reflection;
-using RalmeVia.Utils.Resources;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {

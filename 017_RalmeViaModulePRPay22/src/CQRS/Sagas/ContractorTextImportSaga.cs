@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using AutoMapper;
 using Newtonsoft.Json;
-using RalmeVia.Config.Contract.CQRS;
-using RalmeVia.Config.Contract.Queries;
 using RalmeVia.Logging;
 using RalmeVia.Module.PRPay22.Infrastructure;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
@@ -12,7 +10,6 @@ using simplyCQRS;
 using simplyCQRS.Saga;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Utils.Helpers;
-using RalmeVia.Utils.Logging;
 using Raven.Abstractions.Data;
 using Raven.Client;
 

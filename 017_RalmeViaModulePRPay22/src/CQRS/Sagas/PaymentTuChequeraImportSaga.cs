@@ -10,7 +10,6 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
-using RalmeVia.Module.PRPay22.Resources.Data;
 using RalmeVia.Utils.Extensions;
 using static RalmeVia.Utils.Extensions.StringExtensions;
 using Raven.Client;
@@ -49,7 +48,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas {
             #region Check existance of Contractors
 
             saga.Logger.Info(nameof(ImportExportDescriptionResources.UI_DataMgmt_Import_Message_CheckingExistingContractors), HubType.Message);
-            var contractorsQuery = Bus.Query(new ContractorsAllBySSNListQuery { ContractorSSNs = cnIds });
+            var contractorsQuery = Bus.Query<ContractorsAllBySSNListQueryResult>(new ContractorsAllBySSNListQuery { ContractorSSNs = cnIds });
             contractorsQuery.Contractors.ForEach(ctr => contractorsId[ctr.SSN] = ctr.Id);
 
             saga.Logger.Info(contractorsId.Count + " contractors found.", HubType.Console);

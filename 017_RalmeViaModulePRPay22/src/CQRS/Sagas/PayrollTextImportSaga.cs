@@ -14,7 +14,6 @@ using RalmeVia.Data;
 using RalmeVia.Logging;
 using RalmeVia.Utils.Exceptions;
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Data.Entities.Actions;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
 

@@ -256,6 +256,7 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
         public AnnualIRSDepartment IRSDepartment { get; set; }
         public ChristmasBonus ChristmasBonus { get; set; }
         public InformativeReturns InformativeReturns { get; set; }
+        public string W2AccessCode { get; set; }
         public W2CompanyInfo W2CompanyInfo { get; set; }
     }
 

@@ -3,7 +3,6 @@ using System;
 using FileHelpers;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Export;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
-using FileHelpers.RunTime;
 
 namespace RalmeVia.Module.PRPay22.Data.FileStructure.Import
 {
