@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace RalmeVia.Tests
+{
+    // The payroll module's imports and exports (/api/prpay22/import, /api/prpay22/export) as the
+    // server loads it at its start (one server for the class), called over HTTP with files the
+    // tests write: text files, conversion templates, backups the server's own backup route wrote.
+    public class ImportExportTests : IClassFixture<ServerHost>
+    {
+        readonly ServerHost host;
+
+        public ImportExportTests(ServerHost host)
+        {
+            this.host = host;
+            // The client loads the application first: that creates its record, which the imports read.
+            Assert.Equal(200, Call("GET", "api/prpay22/application/").Status);
+        }
+
+        (int Status, string Body) Call(string method, string path, string json = null) => Programs.Http(method, host.BaseUrl + path, method == "GET" ? null : json ?? "{}");
+
+        JObject Json(string method, string path, string json = null)
+        {
+            var response = Call(method, path, json);
+            Assert.True(response.Status == 200, $"{method} {path}: {response.Status} {response.Body}");
+            return JObject.Parse(response.Body);
+        }
+
+        // Posts one file and form fields as a browser's upload form does.
+        (int Status, string Body) Upload(string path, string fileName, byte[] file, IDictionary<string, string> fields = null)
+        {
+            using (var client = new HttpClient())
+            using (var form = new MultipartFormDataContent())
+            {
+                foreach (var field in fields ?? new Dictionary<string, string>())
+                    form.Add(new StringContent(field.Value), field.Key);
+                var content = new ByteArrayContent(file);
+                content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                form.Add(content, "file", fileName);
+                var response = client.PostAsync(host.BaseUrl + path, form).Result;
+                return ((int)response.StatusCode, response.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        static string NewEin() => "66-" + new Random(Guid.NewGuid().GetHashCode()).Next(1000000, 9999999);
+
+        static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        JObject CreateCompany(string name, string ein = null)
+        {
+            return Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = ein ?? NewEin(), ["Phone"] = "7875551234" }.ToString());
+        }
+
+        JObject Info() => Json("GET", "api/prpay22/import/info");
+
+        JObject SaveTemplate(JObject template) => (JObject)Json("PUT", "api/prpay22/import/template", template.ToString())["Data"];
+
+        // A company line of the text layout: EIN, name, first name, address, city, state, zip, phone...
+        static string CompanyLine(string ein, string name, string zip) =>
+            $"\"{ein}\",\"{name}\",\"\",\"100 Calle Luna\",\"\",\"San Juan\",\"PR\",\"{zip}\",\"7875550000\",\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"{name}\",\"N\",\"11\",\"C\",\"\",\"\",\"\",\"\",\"00901\"";
+
+        string TextImport(string type, string content)
+        {
+            var response = Upload("api/prpay22/import/text", "import.txt", Encoding.UTF8.GetBytes(content), new Dictionary<string, string> { ["TextImportType"] = type });
+            Assert.True(response.Status == 200, response.Body);
+            return response.Body;
+        }
+
+        string Export(string companyId, string type)
+        {
+            using (var client = new HttpClient())
+            {
+                var response = client.GetAsync(host.BaseUrl + "api/prpay22/export/?Companies=" + Uri.EscapeDataString(companyId) + "&ExportType=" + type + "&DateFrom=2022-01-01").Result;
+                var body = response.Content.ReadAsStringAsync().Result;
+                Assert.True(response.IsSuccessStatusCode, body);
+                Assert.StartsWith("attachment", response.Content.Headers.ContentDisposition.DispositionType);
+                return body;
+            }
+        }
+
+        [Fact]
+        public void Info_lists_this_years_companies_and_templates_by_name()
+        {
+            var name = "Info Co " + Unique();
+            CreateCompany(name);
+            SaveTemplate(new JObject { ["Name"] = "Info template " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary" });
+            SaveTemplate(new JObject { ["Name"] = "A template " + Unique(), ["Type"] = "PeachTree", ["Wages"] = "Pay" });
+
+            var info = Info();
+            Assert.Contains(name, info["Companies"].Select(c => (string)c["Name"]));
+            var templates = info["Templates"].Select(t => (string)t["Name"]).ToList();
+            Assert.Equal(templates.OrderBy(t => t).ToList(), templates);
+        }
+
+        [Fact]
+        public void Conversion_templates_are_created_updated_and_deleted()
+        {
+            var name = "Template " + Unique();
+            var created = SaveTemplate(new JObject { ["Name"] = name, ["Type"] = "Quickbooks", ["Wages"] = "Salary" });
+            var id = (string)created["Id"];
+            Assert.StartsWith("conversiontemplates/", id, StringComparison.OrdinalIgnoreCase);
+
+            var updated = SaveTemplate(new JObject { ["Id"] = id, ["Name"] = name, ["Type"] = "PeachTree", ["Wages"] = "Regular Pay" });
+            Assert.Equal(id, (string)updated["Id"]);
+            var listed = Info()["Templates"].Single(t => (string)t["Id"] == id);
+            Assert.Equal("Regular Pay", (string)listed["Wages"]);
+            Assert.Equal("PeachTree", (string)listed["Type"]);
+
+            Assert.Equal(200, Call("DELETE", "api/prpay22/import/template?id=" + Uri.EscapeDataString(id)).Status);
+            Assert.DoesNotContain(id, Info()["Templates"].Select(t => (string)t["Id"]));
+        }
+
+        [Fact]
+        public void A_company_text_file_is_imported_and_the_company_export_writes_it_back()
+        {
+            var ein = NewEin();
+            var name = "Text Co " + Unique();
+            Assert.Contains("\"Success\":true", TextImport("Company", CompanyLine(ein, name, "00901") + "\r\n"));
+
+            var company = Info()["Companies"].Single(c => (string)c["EIN"] == ein);
+            Assert.Equal(name, (string)company["Name"]);
+
+            var exported = Export((string)company["Id"], "Company");
+            Assert.Contains(ein, exported);
+            Assert.Contains(name, exported);
+        }
+
+        [Fact]
+        public void Text_import_answers_its_validation_errors_and_imports_nothing()
+        {
+            // A zip code of six digits is neither a zip nor a zip+4.
+            var ein = NewEin();
+            var badZip = JObject.Parse(TextImport("Company", CompanyLine(ein, "Bad Zip Co", "009011") + "\r\n"));
+            var error = badZip["Errors"].Single();
+            Assert.Equal("UI_DataMgmt_Import_Error_Validation", (string)error["Type"]);
+            Assert.Equal("UI_DataMgmt_Import_Error_Company_Zip", (string)error["ValidationMessage"]);
+            Assert.Equal(new[] { "Zip", "1" }, error["Parameters"].Select(p => (string)p));
+
+            // A line without a city misses a required field.
+            var noCity = JObject.Parse(TextImport("Company", CompanyLine(ein, "No City Co", "00901").Replace("\"San Juan\"", "\"\"") + "\r\n"));
+            Assert.Equal(new[] { "City", "1" }, noCity["Errors"].Single()["Parameters"].Select(p => (string)p));
+
+            Assert.DoesNotContain(ein, Info()["Companies"].Select(c => (string)c["EIN"]));
+
+            // No import type.
+            var response = Upload("api/prpay22/import/text", "import.txt", Encoding.UTF8.GetBytes("x"));
+            Assert.Equal(400, response.Status);
+            Assert.Contains("UI_Import_Message_NoImportTypeSelected", response.Body);
+        }
+
+        [Fact]
+        public void Import_from_the_previous_years_database_answers_that_it_cannot_connect()
+        {
+            var response = Call("POST", "api/prpay22/import/fromPRPayPreviousVersion?skipExistingCompanies=3");
+            Assert.Equal(400, response.Status);
+            Assert.Equal("UI_DataMgmt_Import_PRPayNext_Message_UnableToConnectToInternal", (string)JObject.Parse(response.Body)["Errors"].Single()["Type"]);
+        }
+
+        byte[] Backup()
+        {
+            using (var client = new HttpClient())
+                return client.GetByteArrayAsync(host.BaseUrl + "api/app/backup/PRPay22").Result;
+        }
+
+        static JObject ReadBackup(byte[] backup)
+        {
+            using (var reader = new StreamReader(new GZipStream(new MemoryStream(backup), CompressionMode.Decompress)))
+                return JObject.Parse(reader.ReadToEnd());
+        }
+
+        static byte[] WriteBackup(JObject dump)
+        {
+            var bytes = new MemoryStream();
+            using (var gzip = new GZipStream(bytes, CompressionMode.Compress))
+            {
+                var json = Encoding.UTF8.GetBytes(dump.ToString());
+                gzip.Write(json, 0, json.Length);
+            }
+            return bytes.ToArray();
+        }
+
+        [Fact]
+        public void A_backup_of_the_previous_year_is_imported_and_one_of_this_year_is_refused()
+        {
+            var ein = NewEin();
+            var name = "Backup Co " + Unique();
+            CreateCompany(name, ein);
+            var backup = Backup();
+
+            // The server's own backup is of 2022: the import wants the previous year's.
+            var refused = Upload("api/prpay22/import/fromPRPayWithFile", "PRPay22.backup", backup, new Dictionary<string, string> { ["DuplicateCompany"] = "3" });
+            Assert.Equal(400, refused.Status);
+            Assert.Equal("UI_DataMgmt_Import_PRPayNext_Message_BackupFromWrongYear", (string)JObject.Parse(refused.Body)["Errors"].Single()["Type"]);
+
+            // The same backup made a 2021 one, its company given a new EIN and name.
+            var dump = ReadBackup(backup);
+            foreach (var doc in dump["Docs"].Where(d => (string)d["@metadata"]["Raven-Entity-Name"] == "Applications"))
+                doc["Year"] = "2021";
+            var newEin = NewEin();
+            var company = dump["Docs"].Single(d => (string)d["EIN"] == ein);
+            company["EIN"] = newEin;
+            company["Name"] = name + " 2021";
+
+            var imported = Upload("api/prpay22/import/fromPRPayWithFile", "PRPay21.backup", WriteBackup(dump), new Dictionary<string, string> { ["DuplicateCompany"] = "3" });
+            Assert.True(imported.Status == 200, imported.Body);
+            var companies = Info()["Companies"];
+            Assert.Equal(name + " 2021", (string)companies.Single(c => (string)c["EIN"] == newEin)["Name"]);
+            Assert.Equal(name, (string)companies.Single(c => (string)c["EIN"] == ein)["Name"]);
+        }
+    }
+}
