@@ -1,6 +1,5 @@
 using System.Linq;
 using AutoMapper;
-using RalmeVia.Module.PRPay21.Mappings;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Module.PRPay22.Models.W2;
 using RalmeVia.Utils.Extensions;

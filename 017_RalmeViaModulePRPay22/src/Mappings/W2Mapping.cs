@@ -13,7 +13,7 @@ using W2 = RalmeVia.Module.PRPay22.Data.Entities.W2;
 
 namespace RalmeVia.Module.PRPay22.Mappings
 {
-    public class W2Mapping
+    public partial class W2Mapping
     {
         /// <summary>
         /// Registers every map for wage statements, corrections and the employer summary forms. It

@@ -1,11 +1,11 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Command;
 using System.Transactions;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class W2CSaveCommand : ICommand
     {

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 using simplyCQRS.Command;
 using Raven.Abstractions.Data;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class W2DeleteFormsCommand : ICommand
     {

@@ -1,13 +1,13 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Command;
 using System;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class W2EFileConfirmationNumberBulkEditCommand : ICommand
     {

@@ -1,10 +1,10 @@
 using Raven.Client;
 using simplyCQRS.Command;
 using System.Collections.Generic;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class W2EFileConfirmationNumberDeassignFromIdsCommand : ICommand
     {

@@ -2,16 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using StringNumber = RalmeVia.Data.StringNumber;
+using RalmeVia.Module.PRPay22.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using Raven.Abstractions.Extensions;
 using Raven.Client;
 using Raven.Client.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 	/// <summary>
 	/// Lists every W2 of a company, filtered by print state and sorted by the chosen option.

@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using StringNumber = RalmeVia.Data.StringNumber;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Extensions;
 using Raven.Client;
 using Raven.Client.Linq;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 	/// <summary>
 	/// Lists all of a company's W2s ordered by confirmation number, then name, so rows with the

@@ -1,15 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using StringNumber = RalmeVia.Data.StringNumber;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Extensions;
 using Raven.Client;
 using Raven.Client.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 	/// <summary>
 	/// Finds the W2s of one company that carry the given e-file confirmation number.

@@ -1,11 +1,10 @@
 using System;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using StringNumber = RalmeVia.Data.StringNumber;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 	public class W2ByIdQuery : IQuery
 	{

@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     using System;
     using System.Collections.Generic;
@@ -9,10 +9,10 @@ namespace RalmeVia.Module.PRPay17.CQRS.Queries
     using simplyCQRS.Query;
 
     using RalmeVia.Data;
-    using RalmeVia.Module.PRPay17.Data.Entities;
-    using RalmeVia.Module.PRPay17.Data.Enums;
-    using RalmeVia.Module.PRPay17.Data.Indexes;
-    using RalmeVia.Module.PRPay17.Models;
+    using RalmeVia.Module.PRPay22.Data.Entities;
+    using RalmeVia.Module.PRPay22.Data.Enums;
+    using RalmeVia.Module.PRPay22.Data.Indexes;
+    using RalmeVia.Module.PRPay22.Models;
 
     /// <summary>
     /// Returns one page of corrected wage statements for a single company, filtered, sorted and

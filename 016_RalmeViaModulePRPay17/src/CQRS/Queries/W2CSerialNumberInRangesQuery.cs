@@ -1,10 +1,10 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 using simplyCQRS.Query;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class W2CSerialNumberInRangesQuery : IQuery
     {

@@ -1,10 +1,10 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client;
 using Raven.Client.Linq;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Asks for summaries of a company's corrected statements grouped by e-file confirmation

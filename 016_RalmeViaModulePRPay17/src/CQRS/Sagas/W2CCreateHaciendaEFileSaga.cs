@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
 {
     #region Using Statements
 

@@ -1,11 +1,11 @@
 using FileHelpers;
 
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
-using RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
 
 using Raven.Client;
 
@@ -18,10 +18,10 @@ using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
 {
-    using RalmeVia.Module.PRPay17.CQRS.Queries;
-    using RalmeVia.Module.PRPay17.Models;
+    using RalmeVia.Module.PRPay22.CQRS.Queries;
+    using RalmeVia.Module.PRPay22.Models;
     using RalmeVia.Utils.Extensions;
 
     using Company = Data.Entities.Company;

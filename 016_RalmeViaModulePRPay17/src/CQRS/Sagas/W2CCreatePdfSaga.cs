@@ -1,8 +1,8 @@
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models.W2;
 
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
 {
     /// <summary>
     /// Request message for rendering W-2C forms as PDF, optionally as a preview.

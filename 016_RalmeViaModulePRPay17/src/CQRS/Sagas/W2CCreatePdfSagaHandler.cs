@@ -6,20 +6,20 @@ using RalmeVia.Config;
 using RalmeVia.Data;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Logging;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers;
-using RalmeVia.Module.PRPay17.Infrastructure.Utils;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Mappings;
-using RalmeVia.Module.PRPay17.PdfMappings;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
+using RalmeVia.Module.PRPay22.Infrastructure.Utils;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Mappings;
+using RalmeVia.Module.PRPay22.PdfMappings;
 using Raven.Client;
 using simplyCQRS;
 using simplyCQRS.Saga;
 using ICSharpCode.SharpZipLib.Zip;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
 {
     /// <summary>
     /// Builds the W-2c print batch for one company: employee copies with the notice page, employer

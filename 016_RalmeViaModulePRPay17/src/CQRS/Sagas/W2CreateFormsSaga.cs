@@ -5,15 +5,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Reducers;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Reducers;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
 using NLog;
 using Raven.Abstractions.Linq;
 using Raven.Client.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateForm
 {
     /// <summary>
     /// Request to rebuild a company's yearly wage statements from payroll year totals; handled by

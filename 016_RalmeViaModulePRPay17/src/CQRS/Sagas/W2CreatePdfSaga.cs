@@ -2,15 +2,15 @@ using PdfEngine;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Config;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
-using RalmeVia.Module.PRPay17.Infrastructure.Utils;
-using RalmeVia.Module.PRPay17.Mappings;
-using RalmeVia.Module.PRPay17.Models;
-using RalmeVia.Module.PRPay17.PdfMappings;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Infrastructure.Utils;
+using RalmeVia.Module.PRPay22.Mappings;
+using RalmeVia.Module.PRPay22.Models.W2;
+using RalmeVia.Module.PRPay22.PdfMappings;
 using ICSharpCode.SharpZipLib.Zip;
 using Raven.Client;
 using simplyCQRS;
@@ -21,7 +21,7 @@ using System.Collections.Generic;
 using System.IO;
 
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
 {
     /// <summary>
     /// Request to render a company's wage statements to PDF and zip them; the handler returns the

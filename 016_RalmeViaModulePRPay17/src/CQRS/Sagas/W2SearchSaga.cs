@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Models.W2;
 using simplyCQRS;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2
 {
     public class W2SearchSagaHandler : SagaHandler<W2SearchSaga, W2SearchSagaResult>
     {
@@ -70,7 +70,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 
     public class W2SearchSagaResult
     {
-        public IList<W2> W2S { get; set; }
+        public IList<Data.Entities.W2> W2S { get; set; }
         public long Total { get; set; }
         public W2PagingModel PagingModel { get; set; }
     }

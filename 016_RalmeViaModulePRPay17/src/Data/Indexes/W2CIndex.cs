@@ -1,9 +1,9 @@
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client.Indexes;
 using Raven.Abstractions.Indexing;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
 	public class W2CIndex : AbstractIndexCreationTask<W2C, W2CIndex.Result>
 	{

@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     using Entities;
     using Raven.Client.Indexes;

@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     using System.Linq;
     using Raven.Client.Indexes;

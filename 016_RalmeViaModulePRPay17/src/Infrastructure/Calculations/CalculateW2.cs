@@ -1,9 +1,9 @@
 using System;
 using AutoMapper;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
+namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 {
     /// <summary>
     /// Builds the W-2 figures for one employee step by step. Several steps read fields that earlier

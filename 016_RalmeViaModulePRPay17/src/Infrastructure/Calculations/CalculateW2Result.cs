@@ -1,7 +1,7 @@
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
+namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 {
     /// <summary>
     /// A payroll summary extended with the derived W-2 fields that CalculateW2 fills in.

@@ -1,7 +1,7 @@
 using System;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
+namespace RalmeVia.Module.PRPay22.PdfMappings.Entities
 {
     /// <summary>
     /// A W2C record plus the employer and signer fields needed to print it.
@@ -18,7 +18,9 @@ namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
         public string EmployerEIN { get; set; }
         public string EmployerName { get; set; }
         public string EmployerPhone { get; set; }
+        public string EmployerEmail { get; set; }
         public DateTime? OperationsCeaseDate { get; set; }
+        public DateTime? FirstDateOfOperations { get; set; }
         public string AuthorizedContactName { get; set; }
         public string AuthorizedContactTitle { get; set; }
         /// <summary>

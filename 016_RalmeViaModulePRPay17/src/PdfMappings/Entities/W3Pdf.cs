@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
+namespace RalmeVia.Module.PRPay22.PdfMappings.Entities
 {
     /// <summary>
     /// Values for printing the W-3 transmittal; totals are supplied preformatted, not summed here.

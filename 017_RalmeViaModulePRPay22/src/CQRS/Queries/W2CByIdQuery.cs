@@ -1,5 +1,4 @@
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Repositories;
 using Raven.Client;
 using simplyCQRS.Query;
 

@@ -1,6 +1,5 @@
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Mappings;
-using RalmeVia.Module.PRPay22.Repositories;
 using Raven.Client;
 using simplyCQRS.Query;
 

@@ -6,7 +6,6 @@ using Nancy;
 using Nancy.ModelBinding;
 using RalmeVia.Data;
 using RalmeVia.Licensing;
-using RalmeVia.Licensing.LicenseTypes;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;

@@ -1,7 +1,7 @@
 using System;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.Converters
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Converters
 {
     /// <summary>
     /// Maps a missing date to the all-zero placeholder "00000000" in both directions.

@@ -1,7 +1,7 @@
 using System;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.Converters
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Converters
 {
     /// <summary>
     /// Converts integer numbers to fixed add zeroes to the left.

@@ -1,7 +1,7 @@
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// This is the trailer for the filing to the Puerto Rico treasury: 2 + 9 + 539 = 550

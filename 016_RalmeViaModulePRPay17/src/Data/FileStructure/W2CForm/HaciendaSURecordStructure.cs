@@ -1,5 +1,5 @@
 using FileHelpers;
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// The submitter record is 550 characters long and laid out to match the other records in this

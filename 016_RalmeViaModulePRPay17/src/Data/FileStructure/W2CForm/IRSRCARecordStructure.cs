@@ -1,5 +1,5 @@
 using FileHelpers;
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// Federal correction records are 1024 characters long. In this submitter record the fields sum

@@ -1,5 +1,5 @@
 using FileHelpers;
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// The employer record is 1024 characters long. Most pairs carry an original value and a

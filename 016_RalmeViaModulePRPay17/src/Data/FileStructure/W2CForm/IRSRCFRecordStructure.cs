@@ -1,7 +1,7 @@
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// The federal trailer: 3 + 9 + 1012 = 1024 characters.

@@ -1,7 +1,7 @@
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// The total record is 1024 characters long: 3 + 7 + 2 × 30 + 10 × 15 + 20 × 30 + 204.

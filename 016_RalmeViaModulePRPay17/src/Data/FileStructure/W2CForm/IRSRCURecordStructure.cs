@@ -1,7 +1,7 @@
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// Fields total 1024 characters: 3+7+30+15+15, six 30-wide amounts, 30 blanks, 30, then 714

@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// Fields total 1024 characters, and FileHelpers writes them in declaration order. Adding,

@@ -1,8 +1,8 @@
 using System;
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2Form
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 {
 	/// <summary>
 	/// One employee's Puerto Rico state record. FileHelpers writes fields in declaration order, so

@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2Form
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 {
 	/// <summary>
 	/// Employer record. The widths sum to 512.

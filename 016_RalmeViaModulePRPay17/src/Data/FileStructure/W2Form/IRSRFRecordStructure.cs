@@ -1,7 +1,7 @@
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2Form
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 {
 	/// <summary>
 	/// Final record. The width is 2+5+9+496 = 512.

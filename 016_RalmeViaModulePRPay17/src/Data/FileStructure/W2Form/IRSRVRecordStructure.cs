@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2Form
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 {
     /// <summary>
     /// Final RV record: the 2-character identifier followed by 510 blanks, 512 characters in all to

@@ -1,7 +1,7 @@
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.W2Form
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 {
     /// <summary>
     /// This is the RA submitter record. Its widths add up to 512 characters. RecordIdentifier and

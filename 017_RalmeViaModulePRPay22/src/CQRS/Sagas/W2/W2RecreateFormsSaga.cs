@@ -2,7 +2,6 @@ using simplyCQRS.Saga;
 using Raven.Client;
 
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay22.CQRS.Infrastructure;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
