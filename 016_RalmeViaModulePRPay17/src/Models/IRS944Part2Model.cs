@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Models
+namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS944
 {
     /// <summary>
     /// Monthly tax liability for Part 2. The two flags are independent booleans, and nothing here

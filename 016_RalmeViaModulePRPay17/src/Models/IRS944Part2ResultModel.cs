@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Models
+namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS944
 {
     /// <summary>
     /// Mirrors IRS944Part2Model with the monthly amounts as strings.

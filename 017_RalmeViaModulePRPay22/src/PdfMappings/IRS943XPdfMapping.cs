@@ -195,7 +195,7 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                 // ToEIN. The address lines read PINS.PhysicalAddress without a null check.
                 maps.Add("PREPARER_NAME", pdf.Preparer.CompleteName)
                     .AddCheckbox("PREPARER_SELF_EMPLOYED", pdf.Preparer.PreparerType == Data.Enums.PreparerType.SelfEmployed)
-                    .Add("PREPARER_COMPANY_NAME", pdf.Preparer.PreparerType == Data.Enums.PreparerType.Individual ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
+                    .Add("PREPARER_COMPANY_NAME", pdf.Preparer.PreparerType == Data.Enums.PreparerType.SelfEmployed ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
                     .Add("PREPARER_ADDRESS", pdf.Preparer.PINS.PhysicalAddress.Street)
                     .Add("PREPARER_CITY", pdf.Preparer.PINS.PhysicalAddress.City)
                     .Add("PREPARER_STATE", pdf.Preparer.PINS.PhysicalAddress.State)

@@ -1,5 +1,4 @@
 using PdfEngine;
-using RalmeVia.Utils.DataType;
 using RalmeVia.Utils.Extensions;
 using System;
 using System.Linq;
@@ -140,7 +139,7 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                     .Add("PREPARER", pdf.Preparer.CompleteName)
                     .Add("PREPARERSS", pdf.Preparer.PINS?.PTIN != null ?
                     (pdf.Preparer.PINS.PTIN.Contains("P") ? pdf.Preparer.PINS.PTIN : $"P{pdf.Preparer.PINS.PTIN}") : string.Empty)
-                    .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.Individual ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
+                    .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.SelfEmployed ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
                     .Add("PREP_DATE", pdf.TaxReturn.CompanyInformation.PrintDateOnForms && pdf.Preparer.CompleteName.Length > 0 ? $"{DateTime.Now.Month}       {DateTime.Now.Day}     {DateTime.Now.Year}" : string.Empty)
                     .Add("EMPLOYERID", pdf.Preparer.PreparerType == PreparerType.Company ? pdf.Preparer.SSN.ToEIN() : pdf.Preparer.SSN.ToSSN())
                     .Add("PREP_ADDRESS", pdf.Preparer.Address.Street)

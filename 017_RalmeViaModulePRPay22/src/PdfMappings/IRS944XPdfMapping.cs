@@ -3,7 +3,6 @@ using System.Linq;
 using PdfEngine;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
-using RalmeVia.Utils.DateTimeExtensions;
 using RalmeVia.Utils.Extensions;
 
 namespace RalmeVia.Module.PRPay22.PdfMappings

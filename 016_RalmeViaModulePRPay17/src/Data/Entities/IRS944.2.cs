@@ -102,6 +102,8 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
 
         public IRS944Part2 Part2 { get; set; }
 
+        public IRS944Part3 Part3 { get; set; }
+
 
         /// <summary>
         /// Only CompanyInformation is created here.

@@ -7,15 +7,15 @@ using PdfEngine;
 using RalmeVia.Config;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Licensing.Data.Enums;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Calculations;
-using RalmeVia.Module.PRPay17.Models;
-using RalmeVia.Module.PRPay17.PdfMappings;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.PdfMappings;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.Extensions;
 using BrataLorServer.Models.V1.Enums;
 using RalmeVia.Utils.Helpers;
@@ -24,9 +24,9 @@ using System.IO;
 using RalmeVia.Utils.CustomResponses;
 using simplyCQRS;
 using NLog;
-using Company = RalmeVia.Module.PRPay17.Data.Entities.Company;
+using Company = RalmeVia.Module.PRPay22.Data.Entities.Company;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     public class IRS940Module : NancyModule
     {

@@ -7,20 +7,20 @@ using Nancy.ModelBinding;
 using PdfEngine;
 using RalmeVia.Config;
 using RalmeVia.Licensing.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Infrastructure;
-using RalmeVia.Module.PRPay17.Infrastructure.Calculations;
-using RalmeVia.Module.PRPay17.Models;
-using RalmeVia.Module.PRPay17.PdfMappings;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Infrastructure;
+using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.PdfMappings;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Extensions;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     public class IRS941Module : NancyModule
     {

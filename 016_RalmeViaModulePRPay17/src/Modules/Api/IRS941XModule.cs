@@ -6,20 +6,21 @@ using Nancy;
 using Nancy.ModelBinding;
 using RalmeVia.Config;
 using RalmeVia.Licensing.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Extensions;
 using RalmeVia.Utils.Helpers;
 using simplyCQRS;
 using PdfGenerator = PdfEngine.Generator;
-using RalmeVia.Module.PRPay17.PdfMappings;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.PdfMappings;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     public class IRS941XModule : NancyModule
     {
@@ -56,7 +57,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
             // CompanyInformation.IrsAuthorizedContactId holds the ID passed from the UI instead of
             // the auto populated authorized contact. Only the mapping to the model was getting the correct contact, leaving the id wrong for storing
             // and transfering the contact for the queries (data.CompanyInformation.IrsAuthorizedContactId was incorrect)
-            var contacts = simplyCQRS.Bus.Query(new CompanyQuery { CompanyId = data.CompanyInformation.Id }).Contacts;
+            var contacts = simplyCQRS.Bus.Query<Company>(new CompanyQuery { CompanyId = data.CompanyInformation.Id }).Contacts;
 
             // When the stored contact id is empty or matches no contact of the company, fall back
             // to the first contact flagged as IRS authorised signer; otherwise keep the stored
@@ -82,7 +83,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                 var companyId = (string)Request.Query["companyId"];
 
                 var query1 = new IRS941XQuery { CompanyId = companyId, Quarter = o.quarter };
-                var data = simplyCQRS.Bus.Query(query1);
+                var data = simplyCQRS.Bus.Query<IRS941X>(query1);
 
                 // A new correction starts from the last stored 941-X for the quarter when one
                 // exists, else from the filed 941; with neither there is nothing to correct.
@@ -106,7 +107,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                 // Date errors were discovered defaults to today in ISO form, e.g. 2024-03-15.
                 model.DateWhenErrorsDiscovered = DateTime.Now.ToString("yyyy-MM-dd");
 
-                var application = simplyCQRS.Bus.Query(new ApplicationQuery());
+                var application = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
                 // Missing SystemSetup means dates are not printed.
                 model.CompanyInformation.PrintDateOnForms = (application.SystemSetup != null && application.SystemSetup.PrintDateOnForms);
 
@@ -116,7 +117,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
             Get["/list"] = _ =>
             {
                 var companyId = (string)Request.Query["companyId"];
-                var list = simplyCQRS.Bus.Query(new IRS941XListQuery { CompanyId = companyId });
+                var list = simplyCQRS.Bus.Query<List<IRS941XListModel>>(new IRS941XListQuery { CompanyId = companyId });
 
                 return Response.AsJson(list);
             };
@@ -125,7 +126,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
             {
                 var id = (string)Request.Query["id"];
 
-                return Response.AsJson(this.PrepareModel(simplyCQRS.Bus.Query(new IRS941XByIdQuery { Id = id })));
+                return Response.AsJson(this.PrepareModel(simplyCQRS.Bus.Query<IRS941X>(new IRS941XByIdQuery { Id = id })));
             };
 
             Post["/"] = _ =>
@@ -187,12 +188,12 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                 var companyId = (string)Request.Query["companyId"];
                 var id = (string)Request.Query["id"];
                 var forceDownload = (bool)Request.Query["forceDownload"];
-                var company = simplyCQRS.Bus.Query(new CompanyQuery { CompanyId = companyId });
-                var form = simplyCQRS.Bus.Query(new IRS941XByIdQuery { Id = id });
+                var company = simplyCQRS.Bus.Query<Company>(new CompanyQuery { CompanyId = companyId });
+                var form = simplyCQRS.Bus.Query<IRS941X>(new IRS941XByIdQuery { Id = id });
 
                 if (form == null)
                 {
-                    var application = simplyCQRS.Bus.Query(new ApplicationQuery());
+                    var application = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
                     // A missing form is reported with a no-data message in the configured
                     // language.
                     return Response.BadRequestAsJson(MessageHelper.NoData(application.SystemSetup.Preferences.LanguageId));

@@ -8,19 +8,20 @@ using PdfEngine;
 using RalmeVia.Config;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Licensing.Data.Enums;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Models;
-using RalmeVia.Module.PRPay17.PdfMappings;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.IRS94X.IRS943;
+using RalmeVia.Module.PRPay22.PdfMappings;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Extensions;
 using RalmeVia.Utils.Helpers;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
 /// <summary>
 /// Nancy module for 943-X correction forms: pre-fill, list, save, delete, and filled or blank PDF
@@ -32,7 +33,7 @@ private IRS943XModel PrepareModel(IRS943X data)
 {
 var viewModel = this.Map<IRS943X, IRS943XModel>(data);
 
-viewModel.Preparers = Bus.Query<List<RalmeVia.Module.PRPay17.Data.Entities.Preparer>>(new PreparerActiveListQuery());
+viewModel.Preparers = Bus.Query<List<RalmeVia.Module.PRPay22.Data.Entities.Preparer>>(new PreparerActiveListQuery());
 // Defaults are applied only to unsaved forms (no Id), so a stored preparer choice is returned
 // unchanged.
 if(string.IsNullOrEmpty(data.Id) && viewModel.Preparers != null)

@@ -1,7 +1,6 @@
 using AutoMapper;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Infrastructure.CustomTypes;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS944;
 using RalmeVia.Module.PRPay22.Models.Payroll;
 using RalmeVia.Utils.Extensions;

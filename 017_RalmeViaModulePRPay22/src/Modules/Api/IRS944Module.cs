@@ -13,6 +13,7 @@ using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS944;
+using RalmeVia.Module.PRPay22.PdfMappings;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Extensions;
@@ -98,12 +99,12 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     {
                         HasWatermark = true
                     };
-                    var mapper = Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}{$"\\Pdf\\{pdfVersion}"}", WatermarkEmptyPdfMapping.GetMaps(data), generateHeader: true);
+                    var mapper = Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}{$"\\Pdf\\{pdfVersion}"}", WatermarkEmptyPdfMapping.GetMaps(data));
                     var stream = new MemoryStream(mapper.PdfData);
-                    return new FileResponse(pdfData: () => stream, contentType: "application/pdf", filename: $"\\Pdf\\{pdfVersion}", forceDownload: forceDownload);
+                    return new FileResponse(source: () => stream, contentType: "application/pdf", fileName: $"\\Pdf\\{pdfVersion}", forceDownload: forceDownload);
                 }
 
-                return new FileResponse(pdfData: () => new MemoryStream(System.IO.File.ReadAllBytes(Path.GetDirectoryName(GetType().Assembly.Location) + $"\\Pdf\\{pdfVersion}")), contentType: "application/pdf", filename: pdfBlank, forceDownload: forceDownload);
+                return new FileResponse(source: () => new MemoryStream(System.IO.File.ReadAllBytes(Path.GetDirectoryName(GetType().Assembly.Location) + $"\\Pdf\\{pdfVersion}")), contentType: "application/pdf", fileName: pdfBlank, forceDownload: forceDownload);
             };
 
 			Post["/form"] = _ =>
@@ -377,7 +378,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 var stream = GetPdf(IRS944, pdfPath);
 
-                return new FileResponse(pdfData: () => stream, contentType: "application/pdf", filename: saveAs, forceDownload: forceDownload);
+                return new FileResponse(source: () => stream, contentType: "application/pdf", fileName: saveAs, forceDownload: forceDownload);
             };
 
             Post["/calcPart1"] = _ =>
@@ -425,7 +426,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             pdfData.Preparer = Bus.Query<List<Preparer>>(new PreparerActiveListQuery()).FirstOrDefault(x => x.Id == irs944.CompanyInformation.PreparerId);
 
-            var mapper = Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}{pdfPath}", PdfMappings.IRS944PdfMapping.GetMaps(pdfData), generateHeader: true);
+            var mapper = Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}{pdfPath}", PdfMappings.IRS944PdfMapping.GetMaps(pdfData));
 
             return new MemoryStream(mapper.PdfData);
         }

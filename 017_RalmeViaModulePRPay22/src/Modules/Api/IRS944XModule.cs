@@ -4,7 +4,6 @@ using System.Linq;
 using Nancy;
 using Nancy.ModelBinding;
 using RalmeVia.Config;
-using RalmeVia.Config.Api;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.CQRS.Queries;

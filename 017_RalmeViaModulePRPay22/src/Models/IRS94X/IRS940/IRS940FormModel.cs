@@ -224,6 +224,36 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS940
         public RalmeVia.Module.PRPay22.Data.Entities.IRS940 IRS940 { get; set; }
     }
 
+    public class Preparer940PRModel
+    {
+        /// <summary>
+        /// When false, the preparer fields below are expected to be left out of the filing.
+        /// </summary>
+        public bool IncludePreparerInfo { get; set; }
+        public AddressModel Address { get; set; }
+        public string CompanyName { get; set; }
+        public string NameControl { get; set; }
+        public string EIN { get; set; }
+        public string Email { get; set; }
+        public string Name { get; set; }
+        public string Phone { get; set; }
+
+        public Preparer940PRPINSModel PINs { get; set; }
+    }
+
+    /// <summary>
+    /// The misspelled FirsQuarter name is part of the serialized shape, so renaming it breaks
+    /// existing JSON bindings.
+    /// </summary>
+    public class FutaTaxLiabilityModel
+    {
+        public string FirsQuarter { get; set; }
+        public string SecondQuarter { get; set; }
+        public string ThirdQuarter { get; set; }
+        public string FourthQuarter { get; set; }
+        public string Total { get; set; }
+    }
+
     public class Preparer940PRPINSModel
     {
         public string PTIN { get; set; }

@@ -24,7 +24,7 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS941
         public int? CompanyTypeId { get; set; }
         public string PreparerId { get; set; }
         public AddressModel PostalAddress { get; set; }
-        public List<Preparer> Preparers { get; set; }
+        public List<RalmeVia.Module.PRPay22.Data.Entities.Preparer> Preparers { get; set; }
         public QuarterIRSDepartmentModel QuarterIRSDepartment { get; set; }
         public ThirdPartyInformationModel ThirdPartyInformation { get; set; }
         public CompanyContactModel Contact { get; set; }

@@ -19,7 +19,7 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS941
         public BankInfoModel BankInfo { get; set; }
         public CompanyInformationModel CompanyInformation { get; set; }
         public Preparer941PRModel Preparer { get; set; }
-        public IRS941 IRS941 { get; set; }
+        public RalmeVia.Module.PRPay22.Data.Entities.IRS941 IRS941 { get; set; }
     }
 
     public class Preparer941PRModel

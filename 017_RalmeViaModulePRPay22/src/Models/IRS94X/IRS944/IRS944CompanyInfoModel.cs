@@ -49,6 +49,6 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS944
         public ThirdPartyInformationModel ThirdPartyInformation { get; set; }
         public CompanyContactModel Contact { get; set; }
 
-        public List<Preparer> Preparers { get; set; }
+        public List<RalmeVia.Module.PRPay22.Data.Entities.Preparer> Preparers { get; set; }
     }
 }
