@@ -1,8 +1,8 @@
 using Raven.Client;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class PreparerQueryHandler : QueryHandler<PreparerQuery, Preparer>
     {
