@@ -88,5 +88,54 @@ namespace RalmeVia.Tests
             Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
             Assert.Contains("Ferreteria Sol 944", PdfText(pdf.Bytes));
         }
+
+        [Fact]
+        public void Irs943_info_save_and_filled_pdf_carry_the_company()
+        {
+            var company = CreateCompany("Finca Cafe 943");
+            var info = Json("GET", "api/prpay22/company/irs943/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            info["CompanyInformation"]["CompanyName"] = "Finca Cafe 943";
+            info["CompanyInformation"]["EIN"] = company["EIN"];
+            info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            var saved = Call("POST", "api/prpay22/company/irs943/", info.ToString());
+            Assert.True(saved.Status == 200, saved.Body);
+            var pdf = Pdf("api/prpay22/company/irs943/pdfForm/1?forceDownload=false&companyId=" + Id(company));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            Assert.Contains("Finca Cafe 943", PdfText(pdf.Bytes));
+        }
+
+        [Fact]
+        public void Irs944x_offered_after_the_944_saved_and_deleted()
+        {
+            var company = CreateCompany("Colmado Luna 944X");
+            // A 944-X corrects a filed 944: none is offered before the 944 is saved.
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company)).Status);
+            var info = Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            info["CompanyInformation"]["EIN"] = company["EIN"];
+            info["CompanyInformation"]["CompanyName"] = "Colmado Luna 944X";
+            info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            Json("POST", "api/prpay22/company/irs944/", info.ToString());
+            var form = Call("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
+            Assert.True(form.Status == 200, form.Body);
+            var model = JObject.Parse(form.Body);
+            var saved = Call("POST", "api/prpay22/company/irs944x/?companyId=" + Id(company), model.ToString());
+            Assert.True(saved.Status == 200, saved.Body);
+            var id = (string)JObject.Parse(saved.Body)["Id"];
+            Assert.StartsWith("irs944x", id, StringComparison.OrdinalIgnoreCase);
+            Assert.Equal(200, Call("POST", "api/prpay22/company/irs944x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+        }
+
+        [Fact]
+        public void Irs944_with_no_payrolls_totals_nothing()
+        {
+            var company = CreateCompany("Sin Nomina 944");
+            var info = Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var totals = Call("POST", "api/prpay22/company/irs944/calcPart1", info.ToString());
+            Assert.True(totals.Status / 100 == 2, totals.Body);
+            Assert.DoesNotMatch("[1-9]", (string)JObject.Parse(totals.Body).SelectToken("..TotalTaxesAfterAdjustments") ?? "0");
+        }
     }
 }
