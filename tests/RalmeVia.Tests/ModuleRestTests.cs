@@ -1,5 +1,10 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
+using UglyToad.PdfPig;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -33,6 +38,84 @@ namespace RalmeVia.Tests
             var ein = new Random().Next(100000000, 999999999).ToString();
             var company = Json("POST", "api/prpay22/company", new { Name = name, EIN = ein, CompanyInformation = new { CompanyName = name, EIN = ein } });
             return (string)company["Id"];
+        }
+
+        // The words of every page of a PDF, space-separated.
+        static string PdfText(byte[] pdf)
+        {
+            using (var document = PdfDocument.Open(pdf))
+                return string.Join(" ", document.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
+        }
+
+        // Adds documents to the module's database as a user does: a backup of it taken through the
+        // server, with the documents put in, restored.
+        void RestoreWith(params JObject[] documents)
+        {
+            using (var client = new HttpClient { BaseAddress = new Uri(host.BaseUrl) })
+            {
+                var backup = client.GetByteArrayAsync("api/app/backup/PRPay22").Result;
+                JObject dump;
+                using (var reader = new StreamReader(new GZipStream(new MemoryStream(backup), CompressionMode.Decompress)))
+                    dump = JObject.Parse(reader.ReadToEnd());
+                foreach (var document in documents)
+                    ((JArray)dump["Docs"]).Add(document);
+                var zipped = new MemoryStream();
+                using (var gzip = new GZipStream(zipped, CompressionMode.Compress))
+                using (var writer = new StreamWriter(gzip))
+                    writer.Write(dump.ToString(Formatting.None));
+                var restored = client.PostAsync("api/app/restore/PRPay22", new MultipartFormDataContent { { new ByteArrayContent(zipped.ToArray()), "file", "PRPay22.backup" } }).Result;
+                Assert.Equal(@"{""IsValid"":true}", restored.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        // A stored document of the module's entity type, with its key.
+        static JObject Document(string key, string type, object values)
+        {
+            var document = JObject.FromObject(values);
+            document["@metadata"] = new JObject
+            {
+                ["@id"] = key,
+                ["Raven-Entity-Name"] = type + "s",
+                ["Raven-Clr-Type"] = "RalmeVia.Module.PRPay22.Data.Entities." + type + ", RalmeVia.Module.PRPay22"
+            };
+            return document;
+        }
+
+        [Fact]
+        public void EFile_status_lists_a_companys_efiles_prints_them_and_updates_them_from_the_cloud()
+        {
+            var id = CreateCompany("EFile Co");
+            // A 941-PR the cloud holds (sent by the test: it is Queued there), and a PIN
+            // registration with an id the cloud never issued.
+            var (status, sent) = Programs.Http("POST", host.CloudUrl + "api/v1/taxform/efile/send",
+                JsonConvert.SerializeObject(new { Form = "IRS941PR", Data = Convert.ToBase64String(Encoding.UTF8.GetBytes("<Return/>")) }));
+            Assert.Equal(200, status);
+            var efileId = (string)JObject.Parse(sent)["Id"];
+            RestoreWith(
+                Document("IRS941s/900", "IRS941", new { CompanyId = id, Year = 2022, Quarter = 2, EFileId = efileId, EFileStatus = "Sent", SubmittedDate = "2022-07-10T00:00:00" }),
+                Document("IRS94xPinRegistrations/900", "IRS94xPinRegistration", new { CompanyId = id, EFileId = "unknown-to-the-cloud", EFileStatus = "InProcess", SubmittedDate = "2022-07-11T00:00:00" }));
+
+            var path = "api/prpay22/company/efilestatus?companyId=" + id;
+            var efiles = JArray.Parse(Call("GET", path).Body);
+            Assert.Equal(new[] { "IRS941PR 2022.2 Sent", "PIN Registration N/A InProcess" },
+                efiles.Select(e => $"{e["Form"]} {e["Period"]} {e["EFileStatus"]}").OrderBy(e => e));
+
+            Assert.Equal(200, Call("GET", "api/prpay22/efilestatus/update").Status);
+
+            // The cloud's status replaces the 941-PR's; the registration it does not know falls to
+            // None, which the list leaves out.
+            efiles = JArray.Parse(Call("GET", path).Body);
+            Assert.Equal(new[] { "IRS941PR 2022.2 Queued" }, efiles.Select(e => $"{e["Form"]} {e["Period"]} {e["EFileStatus"]}"));
+
+            using (var client = new HttpClient())
+            {
+                var pdf = client.GetAsync(host.BaseUrl + "api/prpay22/company/efilestatus/printpdf?forceDownload=true&companyId=" + id).Result;
+                Assert.Equal("application/pdf", pdf.Content.Headers.ContentType.MediaType);
+                var text = PdfText(pdf.Content.ReadAsByteArrayAsync().Result);
+                Assert.Contains("EFile Co", text);
+                Assert.Contains("IRS941PR", text);
+                Assert.Contains("2022.2", text);
+            }
         }
 
         [Fact]

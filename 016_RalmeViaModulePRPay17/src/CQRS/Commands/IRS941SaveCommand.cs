@@ -1,14 +1,11 @@
 using FluentValidation.Results;
 using RalmeVia.Data;
-using RalmeVia.Exceptions;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Validators;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class IRS941XSaveCommand : ICommand
     {

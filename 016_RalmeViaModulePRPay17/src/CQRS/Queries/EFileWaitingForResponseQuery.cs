@@ -1,6 +1,6 @@
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Takes no parameters, because the handler reads e-files across all companies.

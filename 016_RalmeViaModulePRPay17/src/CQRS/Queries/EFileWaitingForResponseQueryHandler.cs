@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client;
 using Raven.Client.Linq;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Lists every e-file whose status is neither Completed nor Rejected, meaning it still awaits a

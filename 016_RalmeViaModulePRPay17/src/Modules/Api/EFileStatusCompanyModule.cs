@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Nancy;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.RdlBuilder;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Indexes;
+using RalmeVia.Module.PRPay22.RdlBuilder;
 using RalmeVia.Utils.CustomResponses;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     public class EFileStatusCompanyModule : NancyModule
     {
