@@ -119,6 +119,37 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void Replication_to_another_server_is_added_on_both_then_removed()
+        {
+            // The other machine: a second server on its own stand-ins.
+            using (var other = new ServerHost())
+            {
+                Func<ServerHost, JObject> replication = h => JObject.Parse(Programs.Http("GET", h.BaseUrl + "api/app/replication/PRPay22").Body);
+
+                var added = Call("POST", "api/prpay22/replication", new { IPAddress = "localhost", Port = other.Port });
+                Assert.True(added.Status == 200, added.Body);
+                Assert.Equal("http://localhost:" + other.Port + "/", (string)replication(host)["Server"]);
+                Assert.Equal(new[] { host.RavenUrl.TrimEnd('/').Replace("localhost", Environment.MachineName) }, replication(other)["Clients"].Select(c => (string)c));
+
+                Assert.Equal(200, Call("DELETE", "api/prpay22/replication").Status);
+                Assert.Equal(JTokenType.Null, replication(host)["Server"].Type);
+                Assert.Empty(replication(other)["Clients"]);
+            }
+        }
+
+        [Fact]
+        public void Replication_refuses_an_incomplete_address_and_this_machine()
+        {
+            var (status, body) = Call("POST", "api/prpay22/replication", new { IPAddress = "", Port = 0 });
+            Assert.Equal(400, status);
+            Assert.Equal(2, JArray.Parse(body).Count);
+
+            (status, body) = Call("POST", "api/prpay22/replication", new { IPAddress = Environment.MachineName, Port = 8080 });
+            Assert.Equal(400, status);
+            Assert.Equal("UI_NetworkData_ErrorMessage_HostnameSameAsMachine", (string)JObject.Parse(body)["Error"]);
+        }
+
+        [Fact]
         public void Reports_overview_saves_preferences_shows_each_reports_status_and_hides_a_report()
         {
             var id = CreateCompany("Overview Co");

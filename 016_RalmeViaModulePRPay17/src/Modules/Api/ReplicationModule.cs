@@ -2,12 +2,10 @@ using Nancy.ModelBinding;
 using Nancy.Responses;
 using Nancy.Security;
 using Nancy.Validation;
-using RalmeVia.Data.Tools.Advisory;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.Models;
-using RalmeVia.Module.PRPay17.Models.Infrastructure;
-using RalmeVia.Module.PRPay17.Modules.Api;
-using RalmeVia.Utils.Advisory;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.Infrastructure;
+using RalmeVia.Module.PRPay22.Modules.Api;
 using RalmeVia.Utils.Extensions;
 using RalmeVia.Utils.Replication;
 using simplyCQRS;
@@ -16,11 +14,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using HttpStatusCode = Nancy.HttpStatusCode;
 using System.Xml.Serialization;
 using Nancy;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
 	public class ReplicationModule : NancyModule
 	{
