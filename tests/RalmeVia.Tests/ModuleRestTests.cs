@@ -150,6 +150,50 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void Home_page_is_the_index_view_and_sets_the_language_cookie_once()
+        {
+            using (var client = new HttpClient(new HttpClientHandler { UseCookies = false }))
+            {
+                Func<string, HttpResponseMessage> home = cookie =>
+                {
+                    var request = new HttpRequestMessage(HttpMethod.Get, host.BaseUrl + "prpay22/");
+                    request.Headers.Accept.ParseAdd("text/html");
+                    if (cookie != null)
+                        request.Headers.Add("Cookie", cookie);
+                    return client.SendAsync(request).Result;
+                };
+
+                var first = home(null);
+                Assert.Equal(203, (int)first.StatusCode);
+                Assert.Equal(File.ReadAllText(Path.Combine(host.Folder, "Modules", "prpay22", "views", "prpay22", "index.html")), first.Content.ReadAsStringAsync().Result);
+                // A new installation's language is Spanish (LanguageId 2).
+                Assert.StartsWith("language=Spanish", first.Headers.GetValues("Set-Cookie").Single());
+
+                var again = home("language=English");
+                Assert.Equal(203, (int)again.StatusCode);
+                Assert.False(again.Headers.Contains("Set-Cookie"));
+            }
+        }
+
+        [Fact]
+        public void Scripts_and_styles_are_served_minified_with_cache_headers()
+        {
+            using (var client = new HttpClient())
+            {
+                var js = client.GetAsync(host.BaseUrl + "prpay22/js").Result;
+                Assert.Equal("application/javascript", js.Content.Headers.ContentType.MediaType);
+                Assert.Equal(@"(function(n){n.prpay={module:""prpay22"",api:""/api/prpay22""}})(window)", js.Content.ReadAsStringAsync().Result.TrimEnd(';'));
+                var written = File.GetLastWriteTimeUtc(Path.Combine(host.Folder, "Modules", "RalmeVia.Module.PRPay22.dll"));
+                Assert.Equal(written.Ticks.ToString(), js.Headers.ETag?.Tag ?? js.Headers.GetValues("ETag").Single());
+
+                var css = client.GetAsync(host.BaseUrl + "prpay22/css").Result;
+                Assert.Equal("text/css", css.Content.Headers.ContentType.MediaType);
+                Assert.Equal("body{margin:0;font-family:Arial,sans-serif}", css.Content.ReadAsStringAsync().Result);
+                Assert.Equal(written.ToString("R"), css.Content.Headers.LastModified?.ToString("R"));
+            }
+        }
+
+        [Fact]
         public void Reports_overview_saves_preferences_shows_each_reports_status_and_hides_a_report()
         {
             var id = CreateCompany("Overview Co");

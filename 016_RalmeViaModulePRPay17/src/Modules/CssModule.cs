@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using RalmeVia.Utils.Web;
 
-namespace RalmeVia.Module.PRPay17.Modules
+namespace RalmeVia.Module.PRPay22.Modules
 {
     /// <summary>
     /// Serves the minified stylesheet with cache headers based on when this assembly was last

@@ -1,12 +1,12 @@
 using System;
 using Nancy;
 using RalmeVia.Config;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Modules
+namespace RalmeVia.Module.PRPay22.Modules
 {
     public class HomeModule : NancyModule
     {

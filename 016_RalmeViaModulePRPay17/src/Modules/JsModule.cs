@@ -4,7 +4,7 @@ using Nancy;
 using RalmeVia.Config;
 using RalmeVia.Utils.Web;
 
-namespace RalmeVia.Module.PRPay17.Modules {
+namespace RalmeVia.Module.PRPay22.Modules {
     public class JsModule : NancyModule {
         /// <summary>
         /// Both cache headers come from the module assembly's last write time in UTC, so they
