@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using FluentValidation.Results;
 using RalmeVia.Data;
-using RalmeVia.Exceptions;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using RavenQueryableExtensions = Raven.Client.Linq.RavenQueryableExtensions;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class PurgeContractorsCommand : ICommand
     {
@@ -88,16 +87,13 @@ namespace RalmeVia.Module.PRPay17.CQRS.Commands
     {
         public List<string> Companies { get; set; }
 
-        public List<RalmeVia.Module.PRPay17.Data.Enums.InformativeType> SelectedTypes { get; set; }
+        public List<RalmeVia.Module.PRPay22.Data.Enums.InformativeType> SelectedTypes { get; set; }
 
         public DateTime DateFrom { get; set; }
 
         public DateTime DateTo { get; set; }
     }
 
-    /// <summary>
-    /// Declares no Handle override, so this type only carries the session.
-    /// </summary>
     public class PurgePaymentsCommandHandler : CommandHandler<PurgePaymentsCommand>
     {
         private IDocumentSession _session;
@@ -105,6 +101,30 @@ namespace RalmeVia.Module.PRPay17.CQRS.Commands
         public PurgePaymentsCommandHandler(IDocumentSession session)
         {
             _session = session;
+        }
+
+        /// <summary>
+        /// Deletes the payments of each selected informative type whose PayDate falls between
+        /// DateFrom and DateTo, both ends included, one company and one type at a time.
+        /// </summary>
+        public override void Handle(PurgePaymentsCommand command)
+        {
+            foreach (var companyId in command.Companies)
+            {
+                foreach (var type in command.SelectedTypes)
+                {
+                    var indexName = typeof(Payment_Search).Name.Replace("_", "/");
+                    _session.Advanced.DocumentStore.DatabaseCommands.DeleteByIndex(indexName,
+                        new IndexQuery
+                        {
+                            Query = RavenQueryableExtensions.Where
+                            (
+                                _session.Query<Payment, Payment_Search>(),
+                                e => e.CompanyId == companyId && e.InformativeTypeId == type && e.PayDate >= command.DateFrom && e.PayDate <= command.DateTo
+                            ).ToString()
+                        }).WaitForCompletion();
+                }
+            }
         }
     }
 

@@ -25,7 +25,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas {
 
             var companyId = _session.GetStringId<Company>(saga.CompanyId);
 
-            var year = System.Convert.ToInt32(Bus.Query(new ApplicationQuery()).Year);
+            var year = System.Convert.ToInt32(Bus.Query<Application>(new ApplicationQuery()).Year);
 
             const int pageSize = 1024;
             List<Payroll> payrolls;

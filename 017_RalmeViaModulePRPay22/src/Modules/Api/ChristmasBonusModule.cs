@@ -58,7 +58,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
         {
             // Any eType other than exactly "pdf", including a missing one, produces an Excel file.
             var fileExt = eType == "pdf" ? ".pdf" : ".xls";
-            var renderFormat = eType == "pdf" ? ExportType.PDF : ExportType.EXCEL;
+            var renderFormat = eType == "pdf" ? ExportType.Pdf : ExportType.Excel;
             var mimeType = eType == "pdf" ? "application/pdf" : "application/vnd.ms-excel";
             // Dropping every non-word character keeps the download name usable. For example,
             // "Acme, Inc." becomes "AcmeInc", giving ChristmasBonusReport_AcmeInc.xls.
