@@ -1,7 +1,7 @@
 using NLog;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using simplyCQRS;
 using simplyCQRS.Query;
 using Raven.Client;
@@ -11,7 +11,7 @@ using System.Linq;
 using RalmeVia.Utils;
 using RalmeVia.Utils.Helpers;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Pages one employee's payrolls, with a period filter and sorting chosen by PagingModel.
