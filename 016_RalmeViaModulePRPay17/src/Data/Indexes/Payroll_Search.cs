@@ -1,5 +1,6 @@
 using Raven.Client.Indexes;
 using System;
+using System.Linq;
 using RalmeVia.Module.PRPay22.Data.Entities;
 
 namespace RalmeVia.Module.PRPay22.Data.Indexes
@@ -20,6 +21,25 @@ namespace RalmeVia.Module.PRPay22.Data.Indexes
             public decimal Informational_Law324 { get; set; }
             public DateTime LastModified { get; set; }
             public string TuChequeraTransactionId { get; set; }
+        }
+
+        public Payroll_Search()
+        {
+            // The fields the queries filter and sort payrolls on; the amounts under their
+            // flattened names.
+            Map = payrolls => from p in payrolls
+                              select new
+                              {
+                                  p.CompanyId,
+                                  p.EmployeeId,
+                                  p.PayDate,
+                                  PayDateYear = p.PayDate.Year,
+                                  p.IsLocked,
+                                  p.ReferenceNo,
+                                  Deductions_TotalWeeks = p.Deductions.TotalWeeks,
+                                  Informational_Law324 = p.Informational.Law324,
+                                  p.TuChequeraTransactionId
+                              };
         }
     }
 }
