@@ -252,6 +252,61 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void Payments_start_from_a_blank_form_of_their_type_and_are_created_read_listed_updated_and_deleted()
+        {
+            var company = NewCompany("Payments Co");
+            var contractor = (string)NewContractor(company, "999-11-2222", "P-1", "Pagado")["Id"];
+
+            var blank = Json("GET", "payment/new/I480_6A?contractorId=" + Q(contractor));
+            Assert.Equal(contractor, (string)blank["Data"]["ContractorId"]);
+            Assert.Equal("I480_6A", (string)blank["Data"]["InformativeTypeId"]);
+            Assert.NotNull(blank["Data"]["Informative"]["AmountPaid"]);
+            Assert.Equal("Error parsing Informative Type", (string)Json("GET", "payment/new/Nothing?contractorId=" + Q(contractor), null, 400)["Error"]);
+
+            var form = (JObject)blank["Data"];
+            form["PayDate"] = Year + "-06-30";
+            form["Informative"]["AmountPaid"]["Rents"] = 750m;
+            var created = Json("POST", "payment?contractorId=" + Q(contractor), form);
+            var id = (string)created["Id"];
+            Assert.StartsWith("payments/", id);
+            Assert.Equal(company, (string)created["CompanyId"]);
+
+            var read = (JObject)Json("GET", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q(id));
+            Assert.Equal(750m, (decimal)read["Informative"]["AmountPaid"]["Rents"]);
+            var list = Json("PUT", "payment/getList?companyId=" + Q(company) + "&contractorId=" + Q(contractor) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 9, orderBy = "PayDate" });
+            Assert.Equal(new[] { id }, list["Collection"].Select(p => (string)p["Id"]));
+
+            read["Informative"]["AmountPaid"]["Rents"] = 900m;
+            Assert.Equal(900m, (decimal)Json("PUT", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q(id), read)["Informative"]["AmountPaid"]["Rents"]);
+            Assert.Equal("Contractor Id Mismatch!", (string)Json("GET", "payment?contractorId=contractors/0&paymentId=" + Q(id), null, 400)["Error"]);
+
+            Assert.Equal(200, Call("DELETE", "payment?paymentId=" + Q(id)).Status);
+            Assert.Empty(Json("PUT", "payment/getList?companyId=" + Q(company) + "&contractorId=" + Q(contractor) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 9, orderBy = "PayDate" })["Collection"]);
+        }
+
+        [Fact]
+        public void Convert_splits_combined_480_6AB_payments_into_480_6A_and_480_6B_and_needs_some_to_convert()
+        {
+            var company = NewCompany("Convert Co");
+            var contractor = (string)NewContractor(company, "999-11-3333", "P-2", "Convertido")["Id"];
+            Assert.Equal("UI_Global_NoPaymentFound", (string)Json("POST", "payment/convertPayments?companyId=" + Q(company), null, 400)["Error"]);
+            Assert.Equal("UI_Global_CompanyDoesntExist", (string)Json("POST", "payment/convertPayments?companyId=companies/0", null, 400)["Error"]);
+
+            var form = (JObject)Json("GET", "payment/new/I480_6AB?contractorId=" + Q(contractor))["Data"];
+            form["PayDate"] = Year + "-06-30";
+            form["Informative"]["AmountPaid"]["Rents"] = 400m;
+            form["Informative"]["AmountPaid"]["InterestSection04"] = 100m;
+            form["Informative"]["AmountWithheld"]["InterestSection04"] = 10m;
+            Json("POST", "payment?contractorId=" + Q(contractor), form);
+
+            // One combined payment gives a 480.6A (the rents) and a 480.6B (the interest withheld on).
+            Assert.Equal(new[] { 1, 2 }, Json("POST", "payment/convertPayments?companyId=" + Q(company)).Select(n => (int)n));
+            var types = Json("PUT", "payment/getList?companyId=" + Q(company) + "&contractorId=" + Q(contractor) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 9, orderBy = "PayDate" })["Collection"].Select(p => (string)p["InformativeTypeId"]);
+            // The list leaves the combined form out.
+            Assert.Equal(new[] { "I480_6A", "I480_6B" }, types.OrderBy(t => t));
+        }
+
+        [Fact]
         public void Purge_deletes_the_chosen_data_of_the_companies_and_refuses_a_request_without_companies()
         {
             var company = NewCompany("Purge Co");
