@@ -50,6 +50,15 @@ namespace RalmeVia.Data
             session.WaitForNonStaleIndex(indexes.Select(i => i.Name.Replace("_", "/")).ToArray());
         }
 
+        /// <summary>
+        /// The year of the database the session works on: each module year keeps its own
+        /// database, so it is the suite year of the module the request is for.
+        /// </summary>
+        public static int DatabaseYear(this IDocumentSession session)
+        {
+            return RalmeVia.Config.ModuleConfig.GetModuleConfigCurrent().SuiteYear;
+        }
+
         public static string GetStringId<T>(this IDocumentSession session, object id)
         {
             // Any non-digit character, such as in "orders/5" or "-5", means the id is already a

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using PdfEngine;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.PdfMappings
+namespace RalmeVia.Module.PRPay22.PdfMappings
 {
     /// <summary>
     /// Mapping definition for  PDF file : UD883

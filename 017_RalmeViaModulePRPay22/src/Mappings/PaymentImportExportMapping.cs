@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
-using RalmeVia.Module.PRPay22.Data.Helpers;
-using PRSchema.PRPay;
 
 namespace RalmeVia.Module.PRPay22.Mappings
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace RalmeVia.Utils.Extensions
 {
@@ -29,6 +30,26 @@ namespace RalmeVia.Utils.Extensions
         public static decimal SetHaciendaDifference(this decimal difference)
         {
             return difference < decimal.Zero ? decimal.Zero : difference.RoundAway();
+        }
+
+        /// <summary>
+        /// The whole part of the amount as digits (no separators), as the forms and files carry it
+        /// beside its cents: 1234.56 gives "1234".
+        /// </summary>
+        public static string GetIntegerPart(this decimal value)
+        {
+            return Math.Truncate(value).ToString("0", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The fraction of the amount as the given number of digits, cut (not rounded) like the
+        /// whole part: 1234.56 gives "56" for 2, and 1234.5 gives "50".
+        /// </summary>
+        public static string GetDecimalPart(this decimal value, int digits)
+        {
+            var fraction = Math.Abs(value) - Math.Truncate(Math.Abs(value));
+            var scaled = Math.Truncate(fraction * (decimal)Math.Pow(10, digits));
+            return scaled.ToString("0", CultureInfo.InvariantCulture).PadLeft(digits, '0');
         }
     }
 }

@@ -10,6 +10,9 @@ namespace RalmeVia.Licensing.Data.Enums
         LicensedRetired,
         RequestUnlock,
         // Named by the module's e-file checks beside Demo; the licensing code never sets it.
-        LimitedDemo
+        LimitedDemo,
+        // Named by the module's e-file checks beside Demo; the licensing code never sets them.
+        UUID,
+        Missing
     }
 }

@@ -1,6 +1,6 @@
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Holds the document id of the employee to load.

@@ -1,8 +1,8 @@
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS.Query;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class EmployeeQueryHandler : QueryHandler<EmployeeQuery, Employee>
     {

@@ -2,7 +2,7 @@ using simplyCQRS.Query;
 using System;
 using System.Collections.Generic;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// PayDateFrom is optional and PayDateTo is required; both bounds are inclusive. EmployeesId

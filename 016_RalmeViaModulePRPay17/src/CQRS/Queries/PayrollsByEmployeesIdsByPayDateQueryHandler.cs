@@ -1,14 +1,14 @@
 using RalmeVia.Config;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using simplyCQRS.Query;
 using Raven.Client;
 using Raven.Client.Linq;
 using System.Linq;
 using System.Collections.Generic;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Mirrors the EmployeesId handler, reading its filters from

@@ -1,11 +1,11 @@
 using Raven.Client;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using simplyCQRS.Query;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class PreparerActiveListQueryHandler : QueryHandler<PreparerActiveListQuery, List<Preparer>>
     {

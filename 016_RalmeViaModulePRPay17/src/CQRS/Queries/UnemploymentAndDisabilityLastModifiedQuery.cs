@@ -1,11 +1,10 @@
 using System;
 using System.Linq;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Transformers;
-using StringNumber = RalmeVia.Data.StringNumber;
+using RalmeVia.Module.PRPay22.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Transformers;
 using Raven.Abstractions.Extensions;
 using Raven.Client;
 using Raven.Client.Linq;
@@ -13,7 +12,7 @@ using NLog;
 using BrataLorServer.Models;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 	/// <summary>
 	/// Query for the most recently modified unemployment and disability record of one company and

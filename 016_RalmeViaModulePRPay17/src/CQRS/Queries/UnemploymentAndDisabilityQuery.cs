@@ -1,10 +1,9 @@
 using System;
 using System.Linq;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using StringNumber = RalmeVia.Data.StringNumber;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Extensions;
 using Raven.Client;
 using Raven.Client.Linq;
@@ -12,7 +11,7 @@ using NLog;
 using BrataLorServer.Models;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 	public class UnemploymentAndDisabilityQuery : IQuery
 	{

@@ -3,13 +3,13 @@ using System.Linq;
 
 using simplyCQRS.Saga;
 
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     using simplyCQRS;
 
-    using RalmeVia.Module.PRPay17.CQRS.Queries;
+    using RalmeVia.Module.PRPay22.CQRS.Queries;
     public class CFSEAnnualReportSagaResult
     {
         public IEnumerable<PayrollSubjectToAssessment> PayrollsSubjectToAssessment { get; set; }

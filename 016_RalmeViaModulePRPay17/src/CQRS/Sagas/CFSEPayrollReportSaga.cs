@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.Reports;
 using NLog;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     using simplyCQRS;
 

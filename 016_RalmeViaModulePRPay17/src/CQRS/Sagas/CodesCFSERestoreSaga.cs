@@ -3,12 +3,12 @@ using System.IO;
 using System.Text;
 using NLog;
 using Newtonsoft.Json;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     using simplyCQRS;
     public class CodesCFSERestoreSaga : ISaga { }
@@ -29,13 +29,13 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
             var assembly = GetType().Assembly;
             var strB = new StringBuilder();
             // Retrieve file with CFSE Codes
-            using (var stream = assembly.GetManifestResourceStream("RalmeVia.Module.PRPay17.Static.data.codescfse.json"))
+            using (var stream = assembly.GetManifestResourceStream("RalmeVia.Module.PRPay22.Static.data.codescfse.json"))
             {
                 // A missing resource is only logged; the StreamReader constructor then throws on
                 // the null stream.
                 if (stream == null)
                 {
-                    LogManager.GetLogger("Server").Error("Unable to find embedded resource RalmeVia.Module.PRPay17.Static.data.codescfse.json in CodesCFSERestoreSagaHandler.");
+                    LogManager.GetLogger("Server").Error("Unable to find embedded resource RalmeVia.Module.PRPay22.Static.data.codescfse.json in CodesCFSERestoreSagaHandler.");
                 }
                 // The file is read as ASCII, so any non-ASCII characters in the Spanish
                 // descriptions are not kept.

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     using simplyCQRS;
     public class CodesCFSESaveSaga : ISaga

@@ -1,7 +1,7 @@
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models.Paging;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     /// <summary>
     /// Carries paging options for searching the risk code catalog.

@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     using simplyCQRS;
     using simplyCQRS.Saga;

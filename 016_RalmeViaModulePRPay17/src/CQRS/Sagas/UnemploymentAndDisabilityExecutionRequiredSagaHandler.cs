@@ -1,10 +1,10 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
 	#region Using Statements
 
-	using global::RalmeVia.Module.PRPay17.CQRS.Queries;
-	using global::RalmeVia.Module.PRPay17.Data.Entities;
-	using global::RalmeVia.Module.PRPay17.Data.Indexes;
+	using global::RalmeVia.Module.PRPay22.CQRS.Queries;
+	using global::RalmeVia.Module.PRPay22.Data.Entities;
+	using global::RalmeVia.Module.PRPay22.Data.Indexes;
 
 	using simplyCQRS;
 	using simplyCQRS.Saga;

@@ -6,6 +6,8 @@ namespace RalmeVia.Module.PRPay22.Data.Enums
         Agricultural,
         Household,
         Shareholder,
-        Chauffeur
+        Chauffeur,
+        // The unemployment and disability form saves an Internal employee type as Regular.
+        Internal
     }
 }

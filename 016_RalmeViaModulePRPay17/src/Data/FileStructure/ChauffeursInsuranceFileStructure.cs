@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure
+namespace RalmeVia.Module.PRPay22.Data.FileStructure
 {
     /// <summary>
     /// This is the structure of the Chauffeurs Insurance File

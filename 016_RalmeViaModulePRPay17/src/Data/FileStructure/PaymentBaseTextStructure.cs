@@ -1,8 +1,8 @@
 using System;
 using FileHelpers;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure
+namespace RalmeVia.Module.PRPay22.Data.FileStructure
 {
     /// <summary>
     /// Columns shared by every payment record. They are always written first, ahead of the columns

@@ -1,7 +1,7 @@
-namespace RalmeVia.Module.PRPay17.Data.FileStructure
+namespace RalmeVia.Module.PRPay22.Data.FileStructure
 {
     using FileHelpers;
-    using RalmeVia.Module.PRPay17.Data.FileStructure.Converters;
+    using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
     //<%--filestructure PaymentI480_7ATextExportStructure
     [DelimitedRecord(",")]

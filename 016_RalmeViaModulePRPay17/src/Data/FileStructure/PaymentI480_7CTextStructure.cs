@@ -1,7 +1,7 @@
 using System;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure {
+namespace RalmeVia.Module.PRPay22.Data.FileStructure {
 	/// <summary>
 	/// Field order here is the column order in the file, after the base class columns; FileHelpers
 	/// maps by position, so reordering or inserting a field shifts every later column for both

@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure {
+namespace RalmeVia.Module.PRPay22.Data.FileStructure {
 	/// <summary>
 	/// Column order follows field order after the base class columns; the ten account groups repeat
 	/// as account number, total payment, interest, and must stay in that sequence.

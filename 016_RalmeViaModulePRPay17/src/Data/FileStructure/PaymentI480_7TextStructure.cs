@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure {
+namespace RalmeVia.Module.PRPay22.Data.FileStructure {
 	/// <summary>
 	/// FileHelpers reads and writes these fields by position after the base class columns, so field
 	/// order is the file format and must not change without changing every producer and consumer.

@@ -1,7 +1,7 @@
 using System;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure
+namespace RalmeVia.Module.PRPay22.Data.FileStructure
 {
     /// <summary>
     /// Fields are concatenated in declaration order at their fixed widths. The declared widths add

@@ -1,8 +1,8 @@
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client.Indexes;
 using System;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     public class UnemploymentAndDisabilityIndex : AbstractIndexCreationTask<UnemploymentAndDisability, UnemploymentAndDisabilityIndex.Result>
     {

@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.Hacienda499R;
 using RalmeVia.Utils.Extensions;
 using RalmeVia.Utils.Helpers;
 using Raven.Client.Linq;
 
-namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
+namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 {
     public static class CalculateHacienda499R1B
     {

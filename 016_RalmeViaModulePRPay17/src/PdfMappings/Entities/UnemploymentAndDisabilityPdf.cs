@@ -1,6 +1,6 @@
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.PdfMappings.Entities 
+namespace RalmeVia.Module.PRPay22.PdfMappings.Entities 
 {
     /// <summary>
     /// Values for printing the unemployment and disability report.

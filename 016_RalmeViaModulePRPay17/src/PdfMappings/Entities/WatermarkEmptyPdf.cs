@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
+namespace RalmeVia.Module.PRPay22.PdfMappings.Entities
 {
     /// <summary>
     /// Values for a blank page that carries only the watermark.

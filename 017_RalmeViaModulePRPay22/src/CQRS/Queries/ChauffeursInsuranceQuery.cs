@@ -1,6 +1,5 @@
 using System.Linq;
 using RalmeVia.Data;
-using RalmeVia.Data.SimplyCQRS;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Utils.Extensions;

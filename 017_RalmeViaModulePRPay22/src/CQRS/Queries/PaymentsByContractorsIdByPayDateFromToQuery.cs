@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using RalmeVia.Config;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Entities;
@@ -50,6 +51,27 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         public PaymentsByContractorsIdByPayDateFromToQueryHandler(DocumentStoreCollection storeCollection)
         {
             _store = storeCollection.GetDocumentStoreConfigByModuleName(ModuleConfig.GetModuleConfigCurrent().Name).Store;
+        }
+
+        public override PaymentsByContractorsIdByPayDateFromToQueryResult Handle(PaymentsByContractorsIdByPayDateFromToQuery query)
+        {
+            var result = new PaymentsByContractorsIdByPayDateFromToQueryResult();
+            if (query.ContractorsId == null || query.ContractorsId.Count == 0)
+                return result;
+
+            using (var session = _store.OpenSession())
+            {
+                // The contractors' payments of the informative type paid up to PayDateTo (and from
+                // PayDateFrom when set), of the business unit when one is named.
+                var payments = session.Query<Payment>()
+                    .Where(p => p.InformativeTypeId == query.InformativeTypeId && p.ContractorId.In(query.ContractorsId) && p.PayDate <= query.PayDateTo)
+                    .Take(int.MaxValue)
+                    .ToList();
+                result.Payments = payments
+                    .Where(p => (!query.PayDateFrom.HasValue || p.PayDate >= query.PayDateFrom.Value) && (string.IsNullOrEmpty(query.BusinessUnit) || p.BusinessUnit == query.BusinessUnit))
+                    .ToList();
+            }
+            return result;
         }
     }
 }

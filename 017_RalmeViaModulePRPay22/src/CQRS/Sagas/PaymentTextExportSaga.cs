@@ -40,7 +40,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
                 #region contractors
 
-                var contractorsQr = Bus.Query(new ContractorsAllFromCompanyIdQuery
+                var contractorsQr = Bus.Query<ContractorsAllFromCompanyIdQueryResult>(new ContractorsAllFromCompanyIdQuery
                 {
                     CompanyId = companyId
                 });
@@ -50,7 +50,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
                 #region Payments
 
-                var paymentsQr = Bus.Query(new PaymentsByContractorsIdByPayDateFromToQuery
+                var paymentsQr = Bus.Query<PaymentsByContractorsIdByPayDateFromToQueryResult>(new PaymentsByContractorsIdByPayDateFromToQuery
                 {
                     InformativeTypeId = saga.InformativeType,
                     ContractorsId = contractorsId,

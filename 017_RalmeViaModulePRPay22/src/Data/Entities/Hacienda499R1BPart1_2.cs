@@ -29,6 +29,9 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
         /// 6
         /// </summary>
         public decimal TotalIncomeTaxWithheldFromWagesTipsPensionsAnnuitiesEtc { get; set; }
+        public decimal CreditForExcessIncomeTaxWithheldInPreviousQuarters { get; set; }
+        public decimal AdjustedTotalIncomeTaxWithheld { get; set; }
+        public decimal TotalDepositForTheQuarter { get; set; }
         /// <summary>
         /// 7
         /// </summary>
@@ -58,6 +61,16 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
         ///  14
         /// </summary>
         public decimal TotalLiability { get; set; }
+        public decimal FirstMonthTaxPaid { get; set; }
+        public decimal SecondMonthTaxPaid { get; set; }
+        public decimal ThirdMonthTaxPaid { get; set; }
+        public decimal TotalTaxPaid { get; set; }
+        public decimal FirstMonthDifference { get; set; }
+        public decimal SecondMonthDifference { get; set; }
+        public decimal ThirdMonthDifference { get; set; }
+        public decimal TotalDifference { get; set; }
+        public decimal BalanceDue { get; set; }
+        public decimal Overpayment { get; set; }
         /// <summary>
         /// Stored as text, not a flag, so the chosen option is kept as entered.
         /// </summary>

@@ -6,6 +6,8 @@ namespace RalmeVia.Module.PRPay22.Data.Enums
     public enum PreparerType
     {
         SelfEmployed,
-        Company
+        Company,
+        // The 499R-1B form names a preparer by person (complete name) when Self.
+        Self
     }
 }

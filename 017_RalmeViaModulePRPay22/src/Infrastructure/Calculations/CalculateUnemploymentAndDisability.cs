@@ -22,9 +22,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         /// </summary>
         private UnemploymentAndDisability ProcessRegularTaxReturn(IList<Models.Payroll.PayrollCalculationModel> payrollsYtd, IList<Employee> regularEmployees, UnemploymentAndDisabilityCompanyInfo companyInformation, Company company, Application app, int quarter)
         {
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                from = quarterDates[0],
-                to = quarterDates[1];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var from = quarterDates[0];
+            var to = quarterDates[1];
 
             // Ids are normalized to the "employees/" form so they match payroll EmployeeId values.
             // Shareholders are left out of unemployment.
@@ -159,9 +159,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         /// </summary>
         private UnemploymentAndDisability ProcessAgricultureTaxReturn(IList<Models.Payroll.PayrollCalculationModel> payrollsYtd, IList<Employee> agricultureEmployees, UnemploymentAndDisabilityCompanyInfo companyInformation, Company company, Application app, int quarter)
         {
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                from = quarterDates[0],
-                to = quarterDates[1];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var from = quarterDates[0];
+            var to = quarterDates[1];
 
             var includeTipsUnemploymentCompany = company.Preferences.Payroll != null && company.Preferences.Payroll.IncludeTipsLine2APRUnemployment;
             var includeTipsDisabilityCompany = company.Preferences.Payroll != null && company.Preferences.Payroll.IncludeTipsLine2BPRDisability;
@@ -274,8 +274,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 return new List<UnemploymentAndDisabilityDetailListModel>();
             }
 
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                from = quarterDates[0];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var from = quarterDates[0];
 
 
             string[] empsRegIds = employeesRegular.Select(a => a.Id.Contains("/") ? a.Id : $"employees/{a.Id}").ToArray();
@@ -432,8 +432,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 return new List<UnemploymentAndDisabilityDetailListModel>();
             }
 
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                from = quarterDates[0];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var from = quarterDates[0];
 
             var priorQuarterTotals = new UnemploymentAndDisability { Months = GetMonths(from) };
             var priorQuarterCalcTotals = new UnemploymentAndDisability { Months = GetMonths(from) };
@@ -720,9 +720,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         public static UnemploymentAndDisability GetSinotCalculation(UnemploymentAndDisabilityCompanyInfo companyInformation, UnemploymentAndDisability unemploymentDisability, int quarter)
         {
             var app = Bus.Query<Application>(new ApplicationQuery());
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                from = quarterDates[0],
-                to = quarterDates[1];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var from = quarterDates[0];
+            var to = quarterDates[1];
 
             var employees = GetEmployees(companyInformation.CompanyId);
             var employeesId = employees.Select(a => a.Id).ToList();
@@ -912,9 +912,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         public UnemploymentAndDisability GetRegularForm(UnemploymentAndDisabilityCompanyInfo companyInformation, int quarter)
         {
             var app = Bus.Query<Application>(new ApplicationQuery());
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                 _from = quarterDates[0],
-                 to = quarterDates[1];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var _from = quarterDates[0];
+            var to = quarterDates[1];
 
             var employees = GetEmployees(companyInformation.CompanyId);
             var regularEmpsIds = employees.Select(a => a.Id).ToList();
@@ -954,9 +954,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         {
             var app = Bus.Query<Application>(new ApplicationQuery());
 
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year),
-                 _from = quarterDates[0],
-                 to = quarterDates[1];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(quarter, app.Year);
+            var _from = quarterDates[0];
+            var to = quarterDates[1];
 
 
             var employees = GetEmployees(companyInformation.CompanyId);
@@ -1076,8 +1076,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 return new List<UnemploymentAndDisabilityDetailListModel>();
             }
 
-            var quarterDates = DatesUtil.GetQuarterStartEndDates(form.Quarter, app.Year),
-                to = quarterDates[1];
+            var quarterDates = DatesUtil.GetQuarterStartEndDates(form.Quarter, app.Year);
+            var to = quarterDates[1];
 
             var employees = GetEmployees(form.CompanyId);
 

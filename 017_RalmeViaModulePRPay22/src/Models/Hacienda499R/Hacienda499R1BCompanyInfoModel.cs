@@ -32,7 +32,7 @@ namespace RalmeVia.Module.PRPay22.Models.Hacienda499R
 		public QuarterPRTreasuryDepartmentModel PRTreasuryDepartmentQuarterlyInfo { get; set; }
 		public bool PrintDateOnForms { get; set; }
 		public string PreparerId { get; set; }
-		public List<Preparer> Preparers { get; set; }
+		public List<Data.Entities.Preparer> Preparers { get; set; }
 		#endregion Properties
 
 		#region Contructors

@@ -25,7 +25,6 @@ using RalmeVia.Utils.Extensions;
 using RalmeVia.Utils.Helpers;
 using RalmeVia.Module.PRPay22.RdlBuilder;
 using RalmeVia.Module.PRPay22.Models.Employee;
-using RalmeVia.Module.PRPay22.Models.Responses;
 using RalmeVia.Utils;
 using RalmeVia.Module.PRPay22.Models;
 using Raven.Client.Linq;

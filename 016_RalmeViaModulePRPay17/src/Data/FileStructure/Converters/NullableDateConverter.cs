@@ -3,7 +3,7 @@ using System.Globalization;
 using FileHelpers;
 using RalmeVia.Logging;
 
-namespace RalmeVia.Module.PRPay17.Data.FileStructure.Converters
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Converters
 {
     /// <summary>
     /// Null maps to an empty column; text that is not a valid date reads as null.

@@ -1,7 +1,6 @@
 using System;
 
 using FileHelpers;
-using FileHelpers.RunTime;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
 namespace RalmeVia.Module.PRPay22.Data.FileStructure.Export
