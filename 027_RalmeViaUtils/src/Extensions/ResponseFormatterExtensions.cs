@@ -1,4 +1,6 @@
+using System.Linq;
 using Nancy;
+using Nancy.Validation;
 
 namespace RalmeVia.Utils.Extensions
 {
@@ -11,6 +13,15 @@ namespace RalmeVia.Utils.Extensions
         public static Response BadRequestAsJson(this IResponseFormatter formatter, string message)
         {
             return formatter.AsJson(new[] { message }, HttpStatusCode.BadRequest);
+        }
+
+        /// <summary>
+        /// A 400 whose body is a JSON array of the validation's error messages, in property order.
+        /// (Generic so that a null message still calls the overload above.)
+        /// </summary>
+        public static Response BadRequestAsJson<TValidation>(this IResponseFormatter formatter, TValidation validationResult) where TValidation : ModelValidationResult
+        {
+            return formatter.AsJson(validationResult.Errors.SelectMany(e => e.Value).ToArray(), HttpStatusCode.BadRequest);
         }
     }
 }

@@ -1,12 +1,10 @@
 using simplyCQRS;
 using simplyCQRS.Query;
 using simplyCQRS.Command;
-using simplyCQRS.Logging;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
-using RalmeVia.Utils.Diagnostics;
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class PayrollQuery: IQuery
     {

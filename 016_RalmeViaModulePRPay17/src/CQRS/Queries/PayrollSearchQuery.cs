@@ -1,7 +1,8 @@
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.Paging;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Both ids are required. PagingModel.status picks the period filter and must be between 1 and

@@ -2,7 +2,6 @@ using simplyCQRS.Saga;
 
 using RalmeVia.Module.PRPay22.Models.Paging;
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Data.Entities.Actions;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 

@@ -4,7 +4,6 @@ using simplyCQRS.Saga;
 using RalmeVia.Module.PRPay22.Models.Paging;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
-using RalmeVia.Module.PRPay22.Data.Entities.Actions;
 using RalmeVia.Module.PRPay22.Data.Enums;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Sagas

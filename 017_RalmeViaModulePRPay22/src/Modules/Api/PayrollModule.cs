@@ -2,7 +2,6 @@ using Nancy;
 using Nancy.ModelBinding;
 using Nancy.Validation;
 using RalmeVia.Config;
-using RalmeVia.Data.Indexes;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.CQRS.Sagas;
