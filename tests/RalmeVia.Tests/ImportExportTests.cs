@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -213,6 +214,137 @@ namespace RalmeVia.Tests
             var companies = Info()["Companies"];
             Assert.Equal(name + " 2021", (string)companies.Single(c => (string)c["EIN"] == newEin)["Name"]);
             Assert.Equal(name, (string)companies.Single(c => (string)c["EIN"] == ein)["Name"]);
+        }
+
+        // A DBF file laid out as 027's DbfReader reads it: a 68-byte header (version, date, record
+        // count, header and record sizes, language driver), 48-byte field descriptors (name, type,
+        // length, decimals), a carriage return, then records of a deletion flag and fixed-width fields.
+        static byte[] Dbf(string[] fields, params string[][] records)
+        {
+            var descriptors = fields.Select(f => f.Split(':')).Select(f => new { Name = f[0], Type = f[1][0], Length = int.Parse(f[2]), Decimals = f.Length > 3 ? int.Parse(f[3]) : 0 }).ToList();
+            var bytes = new MemoryStream();
+            var writer = new BinaryWriter(bytes);
+            writer.Write((byte)0x03);
+            writer.Write(new byte[] { 122, 1, 15 });
+            writer.Write(records.Length);
+            writer.Write((ushort)(68 + 48 * descriptors.Count + 1));
+            writer.Write((ushort)(1 + descriptors.Sum(d => d.Length)));
+            writer.Write(new byte[68 - 12]);
+            foreach (var d in descriptors)
+            {
+                var descriptor = new byte[48];
+                Encoding.ASCII.GetBytes(d.Name).CopyTo(descriptor, 0);
+                descriptor[32] = (byte)d.Type;
+                descriptor[33] = (byte)d.Length;
+                descriptor[34] = (byte)d.Decimals;
+                writer.Write(descriptor);
+            }
+            writer.Write((byte)13);
+            foreach (var record in records)
+            {
+                writer.Write((byte)' ');
+                for (var i = 0; i < descriptors.Count; i++)
+                {
+                    var value = record[i] ?? "";
+                    var d = descriptors[i];
+                    writer.Write(Encoding.ASCII.GetBytes(d.Type == 'N' ? value.PadLeft(d.Length) : value.PadRight(d.Length)));
+                }
+            }
+            writer.Write((byte)0x1A);
+            return bytes.ToArray();
+        }
+
+        static byte[] Zip(IDictionary<string, byte[]> files)
+        {
+            var bytes = new MemoryStream();
+            using (var zip = new ZipOutputStream(bytes))
+            {
+                foreach (var file in files)
+                {
+                    zip.PutNextEntry(new ZipEntry(file.Key));
+                    zip.Write(file.Value, 0, file.Value.Length);
+                    zip.CloseEntry();
+                }
+            }
+            return bytes.ToArray();
+        }
+
+        // The older product's five files for one company with one employee, a payroll of that
+        // employee and one contractor.
+        static Dictionary<string, byte[]> ClassicFiles(string ein, string name)
+        {
+            return new Dictionary<string, byte[]>
+            {
+                ["companies.dbf"] = Dbf(new[] { "EID:C:10", "Company:C:40", "Address:C:30", "city:C:20", "state:C:2", "zip:C:10", "phone:C:14", "TypeOfCompany:C:10", "Contactfname:C:20", "contactlName:C:20" },
+                    new[] { ein, name, "100 Calle Sol", "Ponce", "PR", "00731-1234", "(787) 555-0101", "Private", "Ana", "Rivera Soto" }),
+                ["comp_details.dbf"] = Dbf(new[] { "EID:C:10", "YEAR:C:4", "LocalUnemploymentPercentage:N:6:2" },
+                    new[] { ein, "2021", "2.40" }, new[] { ein, "2022", "3.40" }),
+                ["employee.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "EmployeeNo:C:5", "FirstName:C:20", "LastName:C:30", "DOB:D:8", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Inactive:L:1" },
+                    new[] { ein, "581234567", "E1", "Pedro Luis", "Colon Vega", "19800214", "5 Calle Mar", "Ponce", "PR", "00731", "F" }),
+                ["payroll.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Paydate:D:8", "Wages:N:12:2", "Withholding:N:12:2", "Weeks:N:3", "exemptsalariescodes:C:5" },
+                    new[] { ein, "581234567", "20220315", "1250.50", "80.25", "2", "" },
+                    new[] { ein, "581234567", "20200315", "999.00", "0.00", "1", "" }),
+                ["contractor.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Name:C:30", "FirstName:C:20", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Phone:C:14", "WithholdingPct:N:6:2" },
+                    new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "Ponce", "PR", "00731", "7875550202", "10.00" }),
+            };
+        }
+
+        (int Status, string Body) ClassicImport(byte[] zip, string duplicateCompany = "3") =>
+            Upload("api/prpay22/import/prpay13", "PRPay.zip", zip, new Dictionary<string, string> { ["DuplicateCompany"] = duplicateCompany, ["ImportContractorAsCompany"] = "0" });
+
+        // The records of an exported file: comma-separated values, quoted or not.
+        static string[][] Records(string text) =>
+            text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(line => System.Text.RegularExpressions.Regex.Matches(line, "(?<=^|,)(\"[^\"]*\"|[^,]*)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value.Trim('"')).ToArray())
+                .ToArray();
+
+        [Fact]
+        public void The_older_products_dbf_files_are_imported_with_employees_payrolls_and_contractors()
+        {
+            var ein = NewEin();
+            var name = "Classic Co " + Unique();
+            var imported = ClassicImport(Zip(ClassicFiles(ein, name)));
+            Assert.True(imported.Status == 200, imported.Body);
+            Assert.Contains("\"Success\":true", imported.Body);
+
+            var company = Info()["Companies"].Single(c => (string)c["EIN"] == ein);
+            Assert.Equal(name, (string)company["Name"]);
+            var id = (string)company["Id"];
+
+            var employee = Records(Export(id, "Employee")).Single();
+            Assert.Equal("581234567", employee[0]);
+            Assert.Contains("Pedro", employee);
+            Assert.Contains("Colon", employee);
+
+            var payroll = Records(Export(id, "Payroll")).Single();
+            Assert.Contains("581234567", payroll);
+            Assert.Contains(payroll, v => v.StartsWith("1250.5"));
+
+            var contractor = Records(Export(id, "Contractor")).Single();
+            Assert.Contains("591112222", contractor);
+            Assert.Contains("Luis", contractor);
+        }
+
+        [Fact]
+        public void A_dbf_import_missing_a_file_or_meeting_an_existing_company_imports_nothing()
+        {
+            // Without contractor.dbf the importer stops at its own file check.
+            var ein = NewEin();
+            var files = ClassicFiles(ein, "Missing File Co");
+            files.Remove("contractor.dbf");
+            var missing = ClassicImport(Zip(files));
+            Assert.Equal(500, missing.Status);
+            Assert.DoesNotContain(ein, Info()["Companies"].Select(c => (string)c["EIN"]));
+
+            // Asked to report duplicates, the import answers the existing company and imports nothing.
+            var name = "Existing Co " + Unique();
+            CreateCompany(name, ein);
+            var duplicate = ClassicImport(Zip(ClassicFiles(ein, "Renamed Co")), "1");
+            Assert.Equal(200, duplicate.Status);
+            var answer = JObject.Parse(duplicate.Body);
+            Assert.True((bool)answer["DuplicateCompany"]);
+            Assert.Equal(new[] { ein + " " + name }, answer["DuplicateCompanies"].Select(c => (string)c));
+            Assert.Equal(name, (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Name"]);
         }
     }
 }
