@@ -346,5 +346,69 @@ namespace RalmeVia.Tests
             Assert.Equal(new[] { ein + " " + name }, answer["DuplicateCompanies"].Select(c => (string)c));
             Assert.Equal(name, (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Name"]);
         }
+
+        // A payroll line of TuChequera's layout: the payroll text layout (pay date, SSN, EIN, twenty
+        // amounts, wages, sixteen amounts, filler, Law 324, filler, HIRE act, reference, five
+        // amounts, filler) and the TuChequera transaction id.
+        static string TuChequeraLine(string payDate, string ssn, string ein, string wages, string transactionId)
+        {
+            var fields = new List<string> { payDate, ssn, ein };
+            fields.AddRange(Enumerable.Repeat("0.00", 20));
+            fields.Add(wages);
+            fields.AddRange(Enumerable.Repeat("0.00", 16));
+            fields.AddRange(new[] { "", "0.00", "", "N", "REF" });
+            fields.AddRange(Enumerable.Repeat("0.00", 5));
+            fields.AddRange(new[] { "", transactionId });
+            return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        (int Status, string Body) TuChequera(string companyId, string content) =>
+            Upload("api/prpay22/import/tuChequera", "tuchequera.txt", Encoding.UTF8.GetBytes(content), new Dictionary<string, string> { ["TuChequeraImportType"] = "Payroll", ["CompanyId"] = companyId });
+
+        // A company imported from DBF files, with its employee 581234567.
+        string CompanyWithEmployee(string ein)
+        {
+            Assert.Equal(200, ClassicImport(Zip(ClassicFiles(ein, "Employer " + Unique()))).Status);
+            return (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
+        }
+
+        [Fact]
+        public void A_TuChequera_payroll_file_is_imported_once_and_its_unknown_employees_are_answered()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var file = TuChequeraLine("20220610", "581234567", ein, "700.25", "TC-" + Unique()) + TuChequeraLine("20220610", "11111111", ein, "50.00", "TC-" + Unique());
+
+            var answer = TuChequera(id, file);
+            Assert.True(answer.Status == 200, answer.Body);
+            var skipped = JObject.Parse(answer.Body);
+            Assert.True((bool)skipped["SkippedSSN"]);
+            Assert.Equal("payroll", (string)skipped["RecordType"]);
+            Assert.Equal(new[] { "011111111" }, skipped["SkippedSSNs"].Select(s => (string)s));
+
+            // The same transactions imported again add nothing.
+            Assert.Equal(200, TuChequera(id, file).Status);
+            var payrolls = Records(Export(id, "Payroll")).Where(p => p.Any(v => v.StartsWith("700.25"))).ToList();
+            Assert.Equal("20220610", payrolls.Single()[0]);
+            Assert.Equal("581234567", payrolls.Single()[1]);
+        }
+
+        [Fact]
+        public void A_TuChequera_file_without_an_ssn_or_with_pay_dates_out_of_the_year_imports_nothing()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+
+            var noSsn = JObject.Parse(TuChequera(id, TuChequeraLine("20220610", "", ein, "300.00", "TC-" + Unique())).Body);
+            var error = noSsn["Errors"].Single();
+            Assert.Equal("UI_DataMgmt_Import_Error_MissingRequiredField", (string)error["Type"]);
+            Assert.Equal(new[] { "Social Security Number", "1" }, error["Parameters"].Select(p => (string)p));
+
+            // Pay dates before July of the previous year are out of the import's range.
+            var outOfRange = JObject.Parse(TuChequera(id, TuChequeraLine("20210610", "581234567", ein, "300.00", "TC-" + Unique())).Body);
+            Assert.Equal("UI_Import_Message_PayrollsOutPayDateRange", (string)outOfRange["Errors"].Single()["Type"]);
+
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p.Any(v => v.StartsWith("300")));
+        }
     }
 }
