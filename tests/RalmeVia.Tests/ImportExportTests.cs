@@ -410,5 +410,78 @@ namespace RalmeVia.Tests
 
             Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p.Any(v => v.StartsWith("300")));
         }
+
+        (int Status, string Body) TemplateImport(string companyId, string templateId, string csv, bool preview, bool allowNegative = false) =>
+            Upload("api/prpay22/import/template", "payroll.csv", Encoding.UTF8.GetBytes(csv), new Dictionary<string, string>
+            {
+                ["CompanyId"] = companyId, ["TemplateId"] = templateId, ["Preview"] = preview.ToString(), ["AllowImportWithNegativeValues"] = allowNegative.ToString()
+            });
+
+        // A QuickBooks payroll report (pay date, name, id, account, amount): an account line without
+        // a date adds to the payroll above it, and amounts are taken whole (withholding comes negative).
+        static string QuickbooksCsv(string ssn, string date, string salary) =>
+            $"{date},Pedro Colon,{ssn},Salary,{salary}\r\n,,,Tips,40.00\r\n{date},Pedro Colon,{ssn},Tax,-55.10\r\n{date},Nadie,999999999,Salary,10.00\r\n";
+
+        [Fact]
+        public void A_conversion_template_previews_a_payroll_report_and_imports_it()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var template = (string)SaveTemplate(new JObject { ["Name"] = "QB " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary", ["Tips"] = "Tips", ["Withholding"] = "Tax" })["Id"];
+            var csv = QuickbooksCsv("581234567", "06/10/2022", "900.00");
+
+            var previewed = TemplateImport(id, template, csv, true);
+            Assert.True(previewed.Status == 200, previewed.Body);
+            var location = (string)JObject.Parse(previewed.Body)["Location"];
+            string preview;
+            using (var client = new HttpClient())
+                preview = client.GetStringAsync(host.BaseUrl + "api/prpay22/import/template/preview?Location=" + Uri.EscapeDataString(location)).Result;
+            var rows = Records(preview);
+            var row = rows[1].Select((v, i) => new { Name = rows[0][i], Value = v }).ToDictionary(c => c.Name, c => c.Value);
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("581234567", row["SSN"]);
+            Assert.Equal("Pedro Colon", row["FullName"]);
+            Assert.Equal(ein, row["EIN"]);
+            Assert.StartsWith("900", row["Wages"]);
+            Assert.StartsWith("40", row["Tips"]);
+            Assert.StartsWith("55.1", row["Withholding"]);
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610");
+
+            var imported = TemplateImport(id, template, csv, false);
+            Assert.True(imported.Status == 200, imported.Body);
+            Assert.Equal(new[] { "999999999" }, JObject.Parse(imported.Body)["NotImportedList"].Select(s => (string)s));
+            var payroll = Records(Export(id, "Payroll")).Single(p => p[0] == "20220610");
+            Assert.Equal("581234567", payroll[1]);
+            Assert.Contains(payroll, v => v.StartsWith("900"));
+            Assert.Contains(payroll, v => v.StartsWith("55.1"));
+        }
+
+        [Fact]
+        public void A_template_import_refuses_negative_wages_pay_dates_out_of_the_year_and_previews_outside_the_temp_folder()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var template = (string)SaveTemplate(new JObject { ["Name"] = "QB " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary" })["Id"];
+
+            var negative = TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2022", "-900.00"), false);
+            Assert.Equal("UI_Import_NegativeValue", (string)JObject.Parse(negative.Body)["Type"]);
+
+            var outOfRange = TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2021", "900.00"), false);
+            Assert.Equal(400, outOfRange.Status);
+            Assert.Equal("UI_Import_Message_PayrollsOutPayDateRange", (string)JObject.Parse(outOfRange.Body)["Errors"].Single()["Type"]);
+
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610" || p[0] == "20210610");
+
+            var csvOutside = Path.Combine(Directory.GetCurrentDirectory(), "outside-" + Unique() + ".csv");
+            File.WriteAllText(csvOutside, "x");
+            try
+            {
+                Assert.Equal(400, Call("GET", "api/prpay22/import/template/preview?Location=" + Uri.EscapeDataString(csvOutside)).Status);
+            }
+            finally
+            {
+                File.Delete(csvOutside);
+            }
+        }
     }
 }

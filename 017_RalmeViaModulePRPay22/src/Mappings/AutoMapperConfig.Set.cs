@@ -19,7 +19,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
         {
             var pieces = new Action[]
             {
-                DefineMappings
+                DefineMappings,
+                TemplatePreviewMap
             };
 
             var errors = new List<Exception>();
