@@ -74,11 +74,11 @@ namespace RalmeVia.Tests
             return response.Body;
         }
 
-        string Export(string companyId, string type)
+        string Export(string companyId, string type, string dateFrom = "2022-01-01", string dateTo = null)
         {
             using (var client = new HttpClient())
             {
-                var response = client.GetAsync(host.BaseUrl + "api/prpay22/export/?Companies=" + Uri.EscapeDataString(companyId) + "&ExportType=" + type + "&DateFrom=2022-01-01").Result;
+                var response = client.GetAsync(host.BaseUrl + "api/prpay22/export/?Companies=" + Uri.EscapeDataString(companyId) + "&ExportType=" + type + "&DateFrom=" + dateFrom + (dateTo == null ? "" : "&DateTo=" + dateTo)).Result;
                 var body = response.Content.ReadAsStringAsync().Result;
                 Assert.True(response.IsSuccessStatusCode, body);
                 Assert.StartsWith("attachment", response.Content.Headers.ContentDisposition.DispositionType);
@@ -284,8 +284,8 @@ namespace RalmeVia.Tests
                 ["payroll.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Paydate:D:8", "Wages:N:12:2", "Withholding:N:12:2", "Weeks:N:3", "exemptsalariescodes:C:5" },
                     new[] { ein, "581234567", "20220315", "1250.50", "80.25", "2", "" },
                     new[] { ein, "581234567", "20200315", "999.00", "0.00", "1", "" }),
-                ["contractor.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Name:C:30", "FirstName:C:20", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Phone:C:14", "WithholdingPct:N:6:2" },
-                    new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "Ponce", "PR", "00731", "7875550202", "10.00" }),
+                ["contractor.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Name:C:30", "FirstName:C:20", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Phone:C:14", "WithholdingPct:N:6:2", "Individual:L:1", "C2_FName:C:20", "C2_FLName:C:30" },
+                    new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "Ponce", "PR", "00731", "7875550202", "10.00", "T", "Luis", "Torres Diaz" }),
             };
         }
 
@@ -482,6 +482,40 @@ namespace RalmeVia.Tests
             {
                 File.Delete(csvOutside);
             }
+        }
+
+        [Fact]
+        public void The_employee_contractor_and_payroll_exports_write_a_record_each_inactive_employees_and_the_dates_asked_included()
+        {
+            var ein = NewEin();
+            var files = ClassicFiles(ein, "Export Co " + Unique());
+            var employeeFields = new[] { "EID:C:10", "SS:C:9", "EmployeeNo:C:5", "FirstName:C:20", "LastName:C:30", "DOB:D:8", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Inactive:L:1" };
+            files["employee.dbf"] = Dbf(employeeFields,
+                new[] { ein, "581234567", "E1", "Pedro Luis", "Colon Vega", "19800214", "5 Calle Mar", "Ponce", "PR", "00731", "F" },
+                new[] { ein, "582223333", "E2", "Marta", "Ruiz", "19900101", "7 Calle Sol", "Mayaguez", "PR", "00680", "T" });
+            files["payroll.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Paydate:D:8", "Wages:N:12:2", "Withholding:N:12:2", "Weeks:N:3", "exemptsalariescodes:C:5" },
+                new[] { ein, "581234567", "20220315", "1250.50", "80.25", "2", "" },
+                new[] { ein, "582223333", "20220620", "800.00", "40.00", "1", "" });
+            Assert.Equal(200, ClassicImport(Zip(files)).Status);
+            var id = (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
+
+            var employees = Records(Export(id, "Employee")).ToDictionary(e => e[0]);
+            Assert.Equal(new[] { "581234567", "582223333" }, employees.Keys.OrderBy(k => k));
+            var pedro = employees["581234567"];
+            Assert.Equal(new[] { ein, "E1" }, pedro.Skip(1).Take(2));
+            Assert.Equal(new[] { "Pedro", "Luis", "Colon", "Vega" }, pedro.Skip(4).Take(4));
+            Assert.Equal("5 Calle Mar", pedro[9].Trim());
+            Assert.Equal(new[] { "Ponce", "PR", "00731" }, pedro.Skip(11).Take(3));
+            Assert.Equal("Marta", employees["582223333"][4]);
+
+            var contractor = Records(Export(id, "Contractor")).Single();
+            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, contractor.Take(9));
+
+            var payrolls = Records(Export(id, "Payroll"));
+            Assert.Equal(new[] { "20220315", "20220620" }, payrolls.Select(p => p[0]).OrderBy(d => d));
+            Assert.Contains(payrolls.Single(p => p[1] == "581234567"), v => v.StartsWith("1250.5"));
+            var fromApril = Records(Export(id, "Payroll", "2022-04-01", "2022-12-31")).Single();
+            Assert.Equal(new[] { "20220620", "582223333", ein }, fromApril.Take(3));
         }
     }
 }

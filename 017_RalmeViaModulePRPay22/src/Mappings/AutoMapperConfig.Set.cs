@@ -20,7 +20,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
             var pieces = new Action[]
             {
                 DefineMappings,
-                TemplatePreviewMap
+                TemplatePreviewMap,
+                TextExportMap
             };
 
             var errors = new List<Exception>();
