@@ -517,5 +517,40 @@ namespace RalmeVia.Tests
             var fromApril = Records(Export(id, "Payroll", "2022-04-01", "2022-12-31")).Single();
             Assert.Equal(new[] { "20220620", "582223333", ein }, fromApril.Take(3));
         }
+
+        // A 480.6A/B payment line of TuChequera's layout: pay date, EIN, SSN, business unit,
+        // reference, the 41 amounts and marks of the 480.6A/B text layout, a filler and the
+        // TuChequera transaction id.
+        static string TuChequeraPaymentLine(string payDate, string ein, string ssn, string paid, string withheld, int transactionId)
+        {
+            var fields = new List<string> { payDate, ein, ssn, "", "REF", paid, withheld, "F", "F", "0.00", "0.00", "F", "F" };
+            fields.AddRange(Enumerable.Repeat("0.00", 33));
+            fields.AddRange(new[] { "", transactionId.ToString() });
+            return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        [Fact]
+        public void A_TuChequera_payment_file_pays_the_known_contractors_once_and_answers_the_unknown()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var transaction = new Random(Guid.NewGuid().GetHashCode()).Next(100000, 999999);
+            var file = TuChequeraPaymentLine("20220505", ein, "591112222", "1500.00", "150.00", transaction)
+                + TuChequeraPaymentLine("20220505", ein, "599999999", "20.00", "0.00", transaction + 1);
+            var fields = new Dictionary<string, string> { ["TuChequeraImportType"] = "I480_6AB", ["CompanyId"] = id };
+
+            var answer = Upload("api/prpay22/import/tuChequera", "tuchequera.txt", Encoding.UTF8.GetBytes(file), fields);
+            Assert.True(answer.Status == 200, answer.Body);
+            var skipped = JObject.Parse(answer.Body);
+            Assert.Equal("payment", (string)skipped["RecordType"]);
+            Assert.Equal(new[] { "599999999" }, skipped["SkippedSSNs"].Select(s => (string)s));
+
+            // The same transactions imported again add nothing; the server's backup holds the payment.
+            Assert.Equal(200, Upload("api/prpay22/import/tuChequera", "tuchequera.txt", Encoding.UTF8.GetBytes(file), fields).Status);
+            var payment = ReadBackup(Backup())["Docs"].Single(d => (string)d["@metadata"]["Raven-Entity-Name"] == "Payments" && (string)d["CompanyId"] == id);
+            Assert.Equal(transaction.ToString(), (string)payment["TuChequeraTransactionId"]);
+            Assert.Equal(1500m, (decimal)payment.SelectToken("Informative.AmountPaid.PaymentsIndividual"));
+            Assert.Equal(150m, (decimal)payment.SelectToken("Informative.AmountWithheld.PaymentsIndividual"));
+        }
     }
 }
