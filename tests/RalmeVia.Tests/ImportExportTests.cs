@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -73,11 +74,11 @@ namespace RalmeVia.Tests
             return response.Body;
         }
 
-        string Export(string companyId, string type)
+        string Export(string companyId, string type, string dateFrom = "2022-01-01", string dateTo = null)
         {
             using (var client = new HttpClient())
             {
-                var response = client.GetAsync(host.BaseUrl + "api/prpay22/export/?Companies=" + Uri.EscapeDataString(companyId) + "&ExportType=" + type + "&DateFrom=2022-01-01").Result;
+                var response = client.GetAsync(host.BaseUrl + "api/prpay22/export/?Companies=" + Uri.EscapeDataString(companyId) + "&ExportType=" + type + "&DateFrom=" + dateFrom + (dateTo == null ? "" : "&DateTo=" + dateTo)).Result;
                 var body = response.Content.ReadAsStringAsync().Result;
                 Assert.True(response.IsSuccessStatusCode, body);
                 Assert.StartsWith("attachment", response.Content.Headers.ContentDisposition.DispositionType);
@@ -213,6 +214,343 @@ namespace RalmeVia.Tests
             var companies = Info()["Companies"];
             Assert.Equal(name + " 2021", (string)companies.Single(c => (string)c["EIN"] == newEin)["Name"]);
             Assert.Equal(name, (string)companies.Single(c => (string)c["EIN"] == ein)["Name"]);
+        }
+
+        // A DBF file laid out as 027's DbfReader reads it: a 68-byte header (version, date, record
+        // count, header and record sizes, language driver), 48-byte field descriptors (name, type,
+        // length, decimals), a carriage return, then records of a deletion flag and fixed-width fields.
+        static byte[] Dbf(string[] fields, params string[][] records)
+        {
+            var descriptors = fields.Select(f => f.Split(':')).Select(f => new { Name = f[0], Type = f[1][0], Length = int.Parse(f[2]), Decimals = f.Length > 3 ? int.Parse(f[3]) : 0 }).ToList();
+            var bytes = new MemoryStream();
+            var writer = new BinaryWriter(bytes);
+            writer.Write((byte)0x03);
+            writer.Write(new byte[] { 122, 1, 15 });
+            writer.Write(records.Length);
+            writer.Write((ushort)(68 + 48 * descriptors.Count + 1));
+            writer.Write((ushort)(1 + descriptors.Sum(d => d.Length)));
+            writer.Write(new byte[68 - 12]);
+            foreach (var d in descriptors)
+            {
+                var descriptor = new byte[48];
+                Encoding.ASCII.GetBytes(d.Name).CopyTo(descriptor, 0);
+                descriptor[32] = (byte)d.Type;
+                descriptor[33] = (byte)d.Length;
+                descriptor[34] = (byte)d.Decimals;
+                writer.Write(descriptor);
+            }
+            writer.Write((byte)13);
+            foreach (var record in records)
+            {
+                writer.Write((byte)' ');
+                for (var i = 0; i < descriptors.Count; i++)
+                {
+                    var value = record[i] ?? "";
+                    var d = descriptors[i];
+                    writer.Write(Encoding.ASCII.GetBytes(d.Type == 'N' ? value.PadLeft(d.Length) : value.PadRight(d.Length)));
+                }
+            }
+            writer.Write((byte)0x1A);
+            return bytes.ToArray();
+        }
+
+        static byte[] Zip(IDictionary<string, byte[]> files)
+        {
+            var bytes = new MemoryStream();
+            using (var zip = new ZipOutputStream(bytes))
+            {
+                foreach (var file in files)
+                {
+                    zip.PutNextEntry(new ZipEntry(file.Key));
+                    zip.Write(file.Value, 0, file.Value.Length);
+                    zip.CloseEntry();
+                }
+            }
+            return bytes.ToArray();
+        }
+
+        // The older product's five files for one company with one employee, a payroll of that
+        // employee and one contractor.
+        static Dictionary<string, byte[]> ClassicFiles(string ein, string name)
+        {
+            return new Dictionary<string, byte[]>
+            {
+                ["companies.dbf"] = Dbf(new[] { "EID:C:10", "Company:C:40", "Address:C:30", "city:C:20", "state:C:2", "zip:C:10", "phone:C:14", "TypeOfCompany:C:10", "Contactfname:C:20", "contactlName:C:20" },
+                    new[] { ein, name, "100 Calle Sol", "Ponce", "PR", "00731-1234", "(787) 555-0101", "Private", "Ana", "Rivera Soto" }),
+                ["comp_details.dbf"] = Dbf(new[] { "EID:C:10", "YEAR:C:4", "LocalUnemploymentPercentage:N:6:2" },
+                    new[] { ein, "2021", "2.40" }, new[] { ein, "2022", "3.40" }),
+                ["employee.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "EmployeeNo:C:5", "FirstName:C:20", "LastName:C:30", "DOB:D:8", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Inactive:L:1" },
+                    new[] { ein, "581234567", "E1", "Pedro Luis", "Colon Vega", "19800214", "5 Calle Mar", "Ponce", "PR", "00731", "F" }),
+                ["payroll.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Paydate:D:8", "Wages:N:12:2", "Withholding:N:12:2", "Weeks:N:3", "exemptsalariescodes:C:5" },
+                    new[] { ein, "581234567", "20220315", "1250.50", "80.25", "2", "" },
+                    new[] { ein, "581234567", "20200315", "999.00", "0.00", "1", "" }),
+                ["contractor.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Name:C:30", "FirstName:C:20", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Phone:C:14", "WithholdingPct:N:6:2", "Individual:L:1", "C2_FName:C:20", "C2_FLName:C:30" },
+                    new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "Ponce", "PR", "00731", "7875550202", "10.00", "T", "Luis", "Torres Diaz" }),
+            };
+        }
+
+        (int Status, string Body) ClassicImport(byte[] zip, string duplicateCompany = "3") =>
+            Upload("api/prpay22/import/prpay13", "PRPay.zip", zip, new Dictionary<string, string> { ["DuplicateCompany"] = duplicateCompany, ["ImportContractorAsCompany"] = "0" });
+
+        // The records of an exported file: comma-separated values, quoted or not.
+        static string[][] Records(string text) =>
+            text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(line => System.Text.RegularExpressions.Regex.Matches(line, "(?<=^|,)(\"[^\"]*\"|[^,]*)").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value.Trim('"')).ToArray())
+                .ToArray();
+
+        [Fact]
+        public void The_older_products_dbf_files_are_imported_with_employees_payrolls_and_contractors()
+        {
+            var ein = NewEin();
+            var name = "Classic Co " + Unique();
+            var imported = ClassicImport(Zip(ClassicFiles(ein, name)));
+            Assert.True(imported.Status == 200, imported.Body);
+            Assert.Contains("\"Success\":true", imported.Body);
+
+            var company = Info()["Companies"].Single(c => (string)c["EIN"] == ein);
+            Assert.Equal(name, (string)company["Name"]);
+            var id = (string)company["Id"];
+
+            var employee = Records(Export(id, "Employee")).Single();
+            Assert.Equal("581234567", employee[0]);
+            Assert.Contains("Pedro", employee);
+            Assert.Contains("Colon", employee);
+
+            var payroll = Records(Export(id, "Payroll")).Single();
+            Assert.Contains("581234567", payroll);
+            Assert.Contains(payroll, v => v.StartsWith("1250.5"));
+
+            var contractor = Records(Export(id, "Contractor")).Single();
+            Assert.Contains("591112222", contractor);
+            Assert.Contains("Luis", contractor);
+        }
+
+        [Fact]
+        public void A_dbf_import_missing_a_file_or_meeting_an_existing_company_imports_nothing()
+        {
+            // Without contractor.dbf the importer stops at its own file check.
+            var ein = NewEin();
+            var files = ClassicFiles(ein, "Missing File Co");
+            files.Remove("contractor.dbf");
+            var missing = ClassicImport(Zip(files));
+            Assert.Equal(500, missing.Status);
+            Assert.DoesNotContain(ein, Info()["Companies"].Select(c => (string)c["EIN"]));
+
+            // Asked to report duplicates, the import answers the existing company and imports nothing.
+            var name = "Existing Co " + Unique();
+            CreateCompany(name, ein);
+            var duplicate = ClassicImport(Zip(ClassicFiles(ein, "Renamed Co")), "1");
+            Assert.Equal(200, duplicate.Status);
+            var answer = JObject.Parse(duplicate.Body);
+            Assert.True((bool)answer["DuplicateCompany"]);
+            Assert.Equal(new[] { ein + " " + name }, answer["DuplicateCompanies"].Select(c => (string)c));
+            Assert.Equal(name, (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Name"]);
+        }
+
+        // A payroll line of TuChequera's layout: the payroll text layout (pay date, SSN, EIN, twenty
+        // amounts, wages, sixteen amounts, filler, Law 324, filler, HIRE act, reference, five
+        // amounts, filler) and the TuChequera transaction id.
+        static string TuChequeraLine(string payDate, string ssn, string ein, string wages, string transactionId)
+        {
+            var fields = new List<string> { payDate, ssn, ein };
+            fields.AddRange(Enumerable.Repeat("0.00", 20));
+            fields.Add(wages);
+            fields.AddRange(Enumerable.Repeat("0.00", 16));
+            fields.AddRange(new[] { "", "0.00", "", "N", "REF" });
+            fields.AddRange(Enumerable.Repeat("0.00", 5));
+            fields.AddRange(new[] { "", transactionId });
+            return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        (int Status, string Body) TuChequera(string companyId, string content) =>
+            Upload("api/prpay22/import/tuChequera", "tuchequera.txt", Encoding.UTF8.GetBytes(content), new Dictionary<string, string> { ["TuChequeraImportType"] = "Payroll", ["CompanyId"] = companyId });
+
+        // A company imported from DBF files, with its employee 581234567.
+        string CompanyWithEmployee(string ein)
+        {
+            Assert.Equal(200, ClassicImport(Zip(ClassicFiles(ein, "Employer " + Unique()))).Status);
+            return (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
+        }
+
+        [Fact]
+        public void A_TuChequera_payroll_file_is_imported_once_and_its_unknown_employees_are_answered()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var file = TuChequeraLine("20220610", "581234567", ein, "700.25", "TC-" + Unique()) + TuChequeraLine("20220610", "11111111", ein, "50.00", "TC-" + Unique());
+
+            var answer = TuChequera(id, file);
+            Assert.True(answer.Status == 200, answer.Body);
+            var skipped = JObject.Parse(answer.Body);
+            Assert.True((bool)skipped["SkippedSSN"]);
+            Assert.Equal("payroll", (string)skipped["RecordType"]);
+            Assert.Equal(new[] { "011111111" }, skipped["SkippedSSNs"].Select(s => (string)s));
+
+            // The same transactions imported again add nothing.
+            Assert.Equal(200, TuChequera(id, file).Status);
+            var payrolls = Records(Export(id, "Payroll")).Where(p => p.Any(v => v.StartsWith("700.25"))).ToList();
+            Assert.Equal("20220610", payrolls.Single()[0]);
+            Assert.Equal("581234567", payrolls.Single()[1]);
+        }
+
+        [Fact]
+        public void A_TuChequera_file_without_an_ssn_or_with_pay_dates_out_of_the_year_imports_nothing()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+
+            var noSsn = JObject.Parse(TuChequera(id, TuChequeraLine("20220610", "", ein, "300.00", "TC-" + Unique())).Body);
+            var error = noSsn["Errors"].Single();
+            Assert.Equal("UI_DataMgmt_Import_Error_MissingRequiredField", (string)error["Type"]);
+            Assert.Equal(new[] { "Social Security Number", "1" }, error["Parameters"].Select(p => (string)p));
+
+            // Pay dates before July of the previous year are out of the import's range.
+            var outOfRange = JObject.Parse(TuChequera(id, TuChequeraLine("20210610", "581234567", ein, "300.00", "TC-" + Unique())).Body);
+            Assert.Equal("UI_Import_Message_PayrollsOutPayDateRange", (string)outOfRange["Errors"].Single()["Type"]);
+
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p.Any(v => v.StartsWith("300")));
+        }
+
+        (int Status, string Body) TemplateImport(string companyId, string templateId, string csv, bool preview, bool allowNegative = false) =>
+            Upload("api/prpay22/import/template", "payroll.csv", Encoding.UTF8.GetBytes(csv), new Dictionary<string, string>
+            {
+                ["CompanyId"] = companyId, ["TemplateId"] = templateId, ["Preview"] = preview.ToString(), ["AllowImportWithNegativeValues"] = allowNegative.ToString()
+            });
+
+        // A QuickBooks payroll report (pay date, name, id, account, amount): an account line without
+        // a date adds to the payroll above it, and amounts are taken whole (withholding comes negative).
+        static string QuickbooksCsv(string ssn, string date, string salary) =>
+            $"{date},Pedro Colon,{ssn},Salary,{salary}\r\n,,,Tips,40.00\r\n{date},Pedro Colon,{ssn},Tax,-55.10\r\n{date},Nadie,999999999,Salary,10.00\r\n";
+
+        [Fact]
+        public void A_conversion_template_previews_a_payroll_report_and_imports_it()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var template = (string)SaveTemplate(new JObject { ["Name"] = "QB " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary", ["Tips"] = "Tips", ["Withholding"] = "Tax" })["Id"];
+            var csv = QuickbooksCsv("581234567", "06/10/2022", "900.00");
+
+            var previewed = TemplateImport(id, template, csv, true);
+            Assert.True(previewed.Status == 200, previewed.Body);
+            var location = (string)JObject.Parse(previewed.Body)["Location"];
+            string preview;
+            using (var client = new HttpClient())
+                preview = client.GetStringAsync(host.BaseUrl + "api/prpay22/import/template/preview?Location=" + Uri.EscapeDataString(location)).Result;
+            var rows = Records(preview);
+            var row = rows[1].Select((v, i) => new { Name = rows[0][i], Value = v }).ToDictionary(c => c.Name, c => c.Value);
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("581234567", row["SSN"]);
+            Assert.Equal("Pedro Colon", row["FullName"]);
+            Assert.Equal(ein, row["EIN"]);
+            Assert.StartsWith("900", row["Wages"]);
+            Assert.StartsWith("40", row["Tips"]);
+            Assert.StartsWith("55.1", row["Withholding"]);
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610");
+
+            var imported = TemplateImport(id, template, csv, false);
+            Assert.True(imported.Status == 200, imported.Body);
+            Assert.Equal(new[] { "999999999" }, JObject.Parse(imported.Body)["NotImportedList"].Select(s => (string)s));
+            var payroll = Records(Export(id, "Payroll")).Single(p => p[0] == "20220610");
+            Assert.Equal("581234567", payroll[1]);
+            Assert.Contains(payroll, v => v.StartsWith("900"));
+            Assert.Contains(payroll, v => v.StartsWith("55.1"));
+        }
+
+        [Fact]
+        public void A_template_import_refuses_negative_wages_pay_dates_out_of_the_year_and_previews_outside_the_temp_folder()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var template = (string)SaveTemplate(new JObject { ["Name"] = "QB " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary" })["Id"];
+
+            var negative = TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2022", "-900.00"), false);
+            Assert.Equal("UI_Import_NegativeValue", (string)JObject.Parse(negative.Body)["Type"]);
+
+            var outOfRange = TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2021", "900.00"), false);
+            Assert.Equal(400, outOfRange.Status);
+            Assert.Equal("UI_Import_Message_PayrollsOutPayDateRange", (string)JObject.Parse(outOfRange.Body)["Errors"].Single()["Type"]);
+
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610" || p[0] == "20210610");
+
+            var csvOutside = Path.Combine(Directory.GetCurrentDirectory(), "outside-" + Unique() + ".csv");
+            File.WriteAllText(csvOutside, "x");
+            try
+            {
+                Assert.Equal(400, Call("GET", "api/prpay22/import/template/preview?Location=" + Uri.EscapeDataString(csvOutside)).Status);
+            }
+            finally
+            {
+                File.Delete(csvOutside);
+            }
+        }
+
+        [Fact]
+        public void The_employee_contractor_and_payroll_exports_write_a_record_each_inactive_employees_and_the_dates_asked_included()
+        {
+            var ein = NewEin();
+            var files = ClassicFiles(ein, "Export Co " + Unique());
+            var employeeFields = new[] { "EID:C:10", "SS:C:9", "EmployeeNo:C:5", "FirstName:C:20", "LastName:C:30", "DOB:D:8", "Address:C:30", "City:C:20", "State:C:2", "Zip:C:10", "Inactive:L:1" };
+            files["employee.dbf"] = Dbf(employeeFields,
+                new[] { ein, "581234567", "E1", "Pedro Luis", "Colon Vega", "19800214", "5 Calle Mar", "Ponce", "PR", "00731", "F" },
+                new[] { ein, "582223333", "E2", "Marta", "Ruiz", "19900101", "7 Calle Sol", "Mayaguez", "PR", "00680", "T" });
+            files["payroll.dbf"] = Dbf(new[] { "EID:C:10", "SS:C:9", "Paydate:D:8", "Wages:N:12:2", "Withholding:N:12:2", "Weeks:N:3", "exemptsalariescodes:C:5" },
+                new[] { ein, "581234567", "20220315", "1250.50", "80.25", "2", "" },
+                new[] { ein, "582223333", "20220620", "800.00", "40.00", "1", "" });
+            Assert.Equal(200, ClassicImport(Zip(files)).Status);
+            var id = (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
+
+            var employees = Records(Export(id, "Employee")).ToDictionary(e => e[0]);
+            Assert.Equal(new[] { "581234567", "582223333" }, employees.Keys.OrderBy(k => k));
+            var pedro = employees["581234567"];
+            Assert.Equal(new[] { ein, "E1" }, pedro.Skip(1).Take(2));
+            Assert.Equal(new[] { "Pedro", "Luis", "Colon", "Vega" }, pedro.Skip(4).Take(4));
+            Assert.Equal("5 Calle Mar", pedro[9].Trim());
+            Assert.Equal(new[] { "Ponce", "PR", "00731" }, pedro.Skip(11).Take(3));
+            Assert.Equal("Marta", employees["582223333"][4]);
+
+            var contractor = Records(Export(id, "Contractor")).Single();
+            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, contractor.Take(9));
+
+            var payrolls = Records(Export(id, "Payroll"));
+            Assert.Equal(new[] { "20220315", "20220620" }, payrolls.Select(p => p[0]).OrderBy(d => d));
+            Assert.Contains(payrolls.Single(p => p[1] == "581234567"), v => v.StartsWith("1250.5"));
+            var fromApril = Records(Export(id, "Payroll", "2022-04-01", "2022-12-31")).Single();
+            Assert.Equal(new[] { "20220620", "582223333", ein }, fromApril.Take(3));
+        }
+
+        // A 480.6A/B payment line of TuChequera's layout: pay date, EIN, SSN, business unit,
+        // reference, the 41 amounts and marks of the 480.6A/B text layout, a filler and the
+        // TuChequera transaction id.
+        static string TuChequeraPaymentLine(string payDate, string ein, string ssn, string paid, string withheld, int transactionId)
+        {
+            var fields = new List<string> { payDate, ein, ssn, "", "REF", paid, withheld, "F", "F", "0.00", "0.00", "F", "F" };
+            fields.AddRange(Enumerable.Repeat("0.00", 33));
+            fields.AddRange(new[] { "", transactionId.ToString() });
+            return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        [Fact]
+        public void A_TuChequera_payment_file_pays_the_known_contractors_once_and_answers_the_unknown()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            var transaction = new Random(Guid.NewGuid().GetHashCode()).Next(100000, 999999);
+            var file = TuChequeraPaymentLine("20220505", ein, "591112222", "1500.00", "150.00", transaction)
+                + TuChequeraPaymentLine("20220505", ein, "599999999", "20.00", "0.00", transaction + 1);
+            var fields = new Dictionary<string, string> { ["TuChequeraImportType"] = "I480_6AB", ["CompanyId"] = id };
+
+            var answer = Upload("api/prpay22/import/tuChequera", "tuchequera.txt", Encoding.UTF8.GetBytes(file), fields);
+            Assert.True(answer.Status == 200, answer.Body);
+            var skipped = JObject.Parse(answer.Body);
+            Assert.Equal("payment", (string)skipped["RecordType"]);
+            Assert.Equal(new[] { "599999999" }, skipped["SkippedSSNs"].Select(s => (string)s));
+
+            // The same transactions imported again add nothing; the server's backup holds the payment.
+            Assert.Equal(200, Upload("api/prpay22/import/tuChequera", "tuchequera.txt", Encoding.UTF8.GetBytes(file), fields).Status);
+            var payment = ReadBackup(Backup())["Docs"].Single(d => (string)d["@metadata"]["Raven-Entity-Name"] == "Payments" && (string)d["CompanyId"] == id);
+            Assert.Equal(transaction.ToString(), (string)payment["TuChequeraTransactionId"]);
+            Assert.Equal(1500m, (decimal)payment.SelectToken("Informative.AmountPaid.PaymentsIndividual"));
+            Assert.Equal(150m, (decimal)payment.SelectToken("Informative.AmountWithheld.PaymentsIndividual"));
         }
     }
 }

@@ -19,7 +19,9 @@ namespace RalmeVia.Module.PRPay22.Mappings
         {
             var pieces = new Action[]
             {
-                DefineMappings
+                DefineMappings,
+                TemplatePreviewMap,
+                TextExportMap
             };
 
             var errors = new List<Exception>();
