@@ -39,8 +39,8 @@ namespace RalmeVia.Tests
         public void Cfse_codes_restore_reads_the_embedded_codes_then_get_and_save_keep_them()
         {
             var restored = JObject.Parse(Call("POST", "cfse/restoreCodesCFSE", "{}").Body);
-            Assert.Equal(3, (int)restored["Extra"]);
-            Assert.Equal("8810", (string)restored["Collection"][0]["Code"]);
+            Assert.Equal(6, (int)restored["Extra"]);
+            Assert.Equal("2003", (string)restored["Collection"][0]["Code"]);
 
             var saved = Call("POST", "cfse/saveCodesCFSE", @"[{""Code"":""9999"",""Group"":""3"",""Rate"":1.5,""English"":""Test work"",""Spanish"":""Trabajo""}]");
             Assert.Equal(1, (int)JObject.Parse(saved.Body)["Extra"]);
