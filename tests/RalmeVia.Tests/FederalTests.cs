@@ -46,6 +46,28 @@ namespace RalmeVia.Tests
 
         static string Id(JObject o) => Uri.EscapeDataString((string)o["Id"]);
 
+        // Adds the contact the company's forms name as the one the IRS may call (the amended
+        // returns print it on their signature lines).
+        JObject AddSigner(JObject company, string name)
+        {
+            return Json("POST", "api/prpay22/company/contact?companyId=" + Id(company), new JObject
+            {
+                ["FirstName"] = name, ["LastName"] = "Rivera", ["CompleteName"] = name + " Rivera", ["Title"] = "Presidente",
+                ["MainPhone"] = "7875550101", ["IsIRSAuthorizedSigner"] = true,
+            }.ToString());
+        }
+
+        // Saves the company's 944 (or 943) for the application year with the employer lines filled.
+        JObject SaveAnnual(string form, JObject company, string name)
+        {
+            var info = Json("GET", $"api/prpay22/company/{form}/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            info["CompanyInformation"]["CompanyName"] = name;
+            info["CompanyInformation"]["EIN"] = company["EIN"];
+            info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            return Json("POST", $"api/prpay22/company/{form}/", info.ToString());
+        }
+
         // GETs a PDF route; returns its status and bytes.
         (int Status, byte[] Bytes) Pdf(string path)
         {
@@ -136,6 +158,98 @@ namespace RalmeVia.Tests
             var totals = Call("POST", "api/prpay22/company/irs944/calcPart1", info.ToString());
             Assert.True(totals.Status / 100 == 2, totals.Body);
             Assert.DoesNotMatch("[1-9]", (string)JObject.Parse(totals.Body).SelectToken("..TotalTaxesAfterAdjustments") ?? "0");
+        }
+
+        [Fact]
+        public void Irs943a_saved_with_the_943_and_its_pdfs_carry_the_company()
+        {
+            var company = CreateCompany("Finca Guayaba 943A");
+            var saved = SaveAnnual("irs943", company, "Finca Guayaba 943A");
+            // Asking for the 943-A of a saved 943 computes it from the company's payrolls (none: an empty year).
+            var form943A = Json("POST", "api/prpay22/company/irs943/IRS943A", saved.ToString());
+            Assert.DoesNotMatch("[1-9]", (string)form943A["YearTotal"] ?? "0");
+            saved["IRS943A"] = form943A;
+            Assert.True(Call("PUT", "api/prpay22/company/irs943/IRS943A", saved.ToString()).Status == 200);
+            var pdf = Pdf("api/prpay22/company/irs943/pdfForm943A/1?forceDownload=false&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("FINCA GUAYABA 943A", text);
+            Assert.Contains("SAMPLE", text);
+            // The blank forms carry the Demo watermark only.
+            foreach (var blank in new[] { "pdf/1", "pdf/2", "pdf943A/1", "pdf943A/2" })
+            {
+                var empty = Pdf("api/prpay22/company/irs943/" + blank + "?forceDownload=false");
+                Assert.True(empty.Status == 200, blank);
+                Assert.Contains("SAMPLE", PdfText(empty.Bytes));
+            }
+        }
+
+        [Fact]
+        public void Irs943x_offered_after_the_943_saved_printed_and_deleted()
+        {
+            var company = CreateCompany("Finca Mango 943X");
+            AddSigner(company, "Ana");
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company)).Status);
+            SaveAnnual("irs943", company, "Finca Mango 943X");
+            var form = Json("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company));
+            Assert.Equal("Ana Rivera", (string)form["IrsAuthorizedContactName"]);
+            form["ExplanationForCorrections"] = "Salarios agricolas omitidos";
+            var saved = Json("POST", "api/prpay22/company/irs943x/?companyId=" + Id(company), form.ToString());
+            var id = (string)saved["Id"];
+            Assert.StartsWith("irs943x", id, StringComparison.OrdinalIgnoreCase);
+            var list = JArray.Parse(Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company)).Body);
+            Assert.Contains(id, list.Select(x => (string)x["Id"]));
+            var pdf = Pdf("api/prpay22/company/irs943x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Finca Mango 943X", text);
+            Assert.Contains("Ana Rivera", text);
+            Assert.Equal(200, Call("POST", "api/prpay22/company/irs943x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+            list = JArray.Parse(Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company)).Body);
+            Assert.DoesNotContain(id, list.Select(x => (string)x["Id"]));
+        }
+
+        [Fact]
+        public void Irs941x_needs_a_941_and_is_saved_printed_and_deleted()
+        {
+            var company = CreateCompany("Panaderia Sol 941X");
+            AddSigner(company, "Luis");
+            // Without a filed 941 for the quarter there is nothing to correct.
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs941x/forQuarter/1?companyId=" + Id(company)).Status);
+            var model = new JObject
+            {
+                ["Quarter"] = 1, ["Year"] = 2022, ["Process"] = "Adjustment", ["HasReturnedExcess"] = true,
+                ["ExplanationForCorrections"] = "Propinas omitidas",
+                ["CompanyInformation"] = new JObject { ["Id"] = company["Id"], ["Ein"] = company["EIN"], ["Name"] = "Panaderia Sol 941X", ["PostalAddress"] = company["PostalAddress"] },
+            };
+            var saved = Json("POST", "api/prpay22/company/irs941x/?companyId=" + Id(company), model.ToString());
+            var id = (string)saved["Id"];
+            Assert.StartsWith("irs941x", id, StringComparison.OrdinalIgnoreCase);
+            // An adjustment keeps none of the claim's certifications.
+            Assert.False((bool)saved["HasReturnedExcess"]);
+            Assert.Equal("Luis Rivera", (string)saved["IrsAuthorizedContactName"]);
+            var pdf = Pdf("api/prpay22/company/irs941x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Panaderia Sol 941X", text);
+            Assert.Contains("Luis Rivera", text);
+            Assert.Equal(200, Call("POST", "api/prpay22/company/irs941x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+            Assert.Equal(400, Pdf("api/prpay22/company/irs941x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id)).Status);
+        }
+
+        [Fact]
+        public void Irs944x_pdf_carries_the_company_and_its_irs_signer()
+        {
+            var company = CreateCompany("Colmado Estrella 944X");
+            AddSigner(company, "Rosa");
+            SaveAnnual("irs944", company, "Colmado Estrella 944X");
+            var form = Json("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
+            var saved = Json("POST", "api/prpay22/company/irs944x/?companyId=" + Id(company), form.ToString());
+            var pdf = Pdf("api/prpay22/company/irs944x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Colmado Estrella 944X", text);
+            Assert.Contains("Rosa Rivera", text);
         }
     }
 }
