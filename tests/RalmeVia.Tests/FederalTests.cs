@@ -34,11 +34,13 @@ namespace RalmeVia.Tests
 
         static string NewEin() => "66-" + new Random(Guid.NewGuid().GetHashCode()).Next(1000000, 9999999);
 
-        JObject CreateCompany(string name)
+        // Employees are imported into the company whose EIN has the file's nine digits, so a
+        // company that gets payrolls is created with its EIN as digits only.
+        JObject CreateCompany(string name, bool digitsOnlyEin = false)
         {
             return Json("POST", "api/prpay22/company/", new JObject
             {
-                ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234",
+                ["Name"] = name, ["EIN"] = digitsOnlyEin ? NewEin().Replace("-", "") : NewEin(), ["Phone"] = "7875551234",
                 ["PostalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
                 ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
             }.ToString());
@@ -55,6 +57,44 @@ namespace RalmeVia.Tests
                 ["FirstName"] = name, ["LastName"] = "Rivera", ["CompleteName"] = name + " Rivera", ["Title"] = "Presidente",
                 ["MainPhone"] = "7875550101", ["IsIRSAuthorizedSigner"] = true,
             }.ToString());
+        }
+
+        // Posts a text file to the module's text import (the employee and payroll layouts are
+        // comma-separated, quoted fields in a fixed order).
+        void TextImport(string type, params string[][] lines)
+        {
+            var content = string.Concat(lines.Select(l => string.Join(",", l.Select(f => "\"" + f + "\"")) + "\r\n"));
+            using (var client = new System.Net.Http.HttpClient())
+            using (var form = new System.Net.Http.MultipartFormDataContent())
+            {
+                form.Add(new System.Net.Http.StringContent(type), "TextImportType");
+                form.Add(new System.Net.Http.ByteArrayContent(Encoding.UTF8.GetBytes(content)), "file", "import.txt");
+                var response = client.PostAsync(host.BaseUrl + "api/prpay22/import/text", form).Result;
+                var body = response.Content.ReadAsStringAsync().Result;
+                Assert.True((int)response.StatusCode == 200 && body.Contains("\"Success\":true"), body);
+            }
+        }
+
+        // Hires an employee of the company (through the employee text import); returns the SSN.
+        string Hire(JObject company, string firstName, bool agricultural = false)
+        {
+            var ssn = new Random(Guid.NewGuid().GetHashCode()).Next(100000000, 999999999).ToString();
+            var line = Enumerable.Repeat("", 51).ToArray();
+            line[0] = ssn; line[1] = (string)company["EIN"]; line[2] = ssn.Substring(5); line[3] = "N";
+            line[4] = firstName; line[6] = "Rivera"; line[9] = "Calle Sol 1"; line[11] = "Ponce"; line[12] = "PR"; line[13] = "00716";
+            line[21] = agricultural ? "Y" : "N";
+            TextImport("Employee", line);
+            return ssn;
+        }
+
+        // Pays the employee wages on a date (through the payroll text import).
+        void Pay(JObject company, string ssn, DateTime payDate, decimal wages)
+        {
+            var line = Enumerable.Repeat("0", 51).ToArray();
+            line[0] = payDate.ToString("yyyyMMdd"); line[1] = ssn; line[2] = (string)company["EIN"];
+            line[18] = line[20] = line[22] = line[23] = wages.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            line[40] = line[42] = line[44] = line[45] = line[50] = "";
+            TextImport("Payroll", line);
         }
 
         // Saves the company's 944 (or 943) for the application year with the employer lines filled.
@@ -250,6 +290,65 @@ namespace RalmeVia.Tests
             var text = PdfText(pdf.Bytes);
             Assert.Contains("Colmado Estrella 944X", text);
             Assert.Contains("Rosa Rivera", text);
+        }
+
+        // The 944's totals come from the year's non-agricultural payrolls; its deposit schedule (Part 2) turns on a
+        // tax of $2,500 for the year; a quarter without payrolls adds nothing to its months.
+        [Fact]
+        public void Irs944_totals_the_payrolls_and_the_deposit_schedule_turns_at_2500()
+        {
+            var company = CreateCompany("Ferreteria Norte 944", digitsOnlyEin: true);
+            var ssn = Hire(company, "Pedro");
+            // An agricultural worker's wages go on the 943, not the 944.
+            Pay(company, Hire(company, "Juana", agricultural: true), new DateTime(2022, 1, 14), 5000m);
+            Pay(company, ssn, new DateTime(2022, 1, 14), 10000m);
+            var info = Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
+            Assert.Equal(10000m, (decimal)form["Part1"]["TaxableSocialSecurityWages"]);
+            // 12.4% social security and 2.9% Medicare.
+            Assert.Equal(1530m, (decimal)form["Part1"]["TotalTaxesAfterAdjustmentsAndCredits"]);
+            Assert.Equal(1530m, (decimal)form["Part2"]["January"]);
+            foreach (var month in new[] { "April", "May", "June" })
+                Assert.Equal(0m, (decimal)form["Part2"][month]);
+            Assert.True((bool)form["Part2"]["IsLessThan2500"]);
+            Assert.False((bool)form["Part2"]["Is2500OrMore"]);
+
+            Pay(company, ssn, new DateTime(2022, 2, 11), 10000m);
+            form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
+            Assert.Equal(3060m, (decimal)form["Part1"]["TotalTaxesAfterAdjustmentsAndCredits"]);
+            Assert.False((bool)form["Part2"]["IsLessThan2500"]);
+            Assert.True((bool)form["Part2"]["Is2500OrMore"]);
+        }
+
+        // A 944-X starts from the filed 944: its original column holds what the 944 reported, and
+        // lines the 944 left at zero are not offered.
+        [Fact]
+        public void Irs944x_amends_the_amounts_the_filed_944_reported()
+        {
+            var company = CreateCompany("Colmado Sur 944X", digitsOnlyEin: true);
+            AddSigner(company, "Marta");
+            var ssn = Hire(company, "Carlos");
+            Pay(company, ssn, new DateTime(2022, 3, 11), 8000m);
+            var info = Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
+            form["CompanyInformation"]["CompanyName"] = "Colmado Sur 944X";
+            form["CompanyInformation"]["EIN"] = company["EIN"];
+            form["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            Json("POST", "api/prpay22/company/irs944/", form.ToString());
+
+            var amended = Json("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
+            Assert.Equal(8000m, (decimal)amended["TaxableSSWages"]["OriginalAmount"]);
+            Assert.Equal(JTokenType.Null, amended["TaxableSSTips"].Type);
+            amended["TaxableSSWages"]["CorrectedAmount"] = 9000m;
+            amended["TaxableSSWages"]["Difference"] = 1000m;
+            var saved = Json("POST", "api/prpay22/company/irs944x/?companyId=" + Id(company), amended.ToString());
+            var pdf = Pdf("api/prpay22/company/irs944x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Matches("8,?000", text);
+            Assert.Matches("9,?000", text);
         }
     }
 }
