@@ -350,5 +350,24 @@ namespace RalmeVia.Tests
             Assert.Matches("8,?000", text);
             Assert.Matches("9,?000", text);
         }
+
+        // The 94x PIN registration is an e-file: the licence check refuses it in Demo before any
+        // XML is built or sent, and no registration is recorded.
+        [Fact]
+        public void Irs94x_pin_registration_efile_is_refused_in_demo()
+        {
+            // The check reads the stored licence, which the server's licence task stores (Demo,
+            // as the cloud stand-in refuses every licence) a few seconds after the start.
+            Assert.True(host.WaitForLog("Saving license blob for uninstaller", 60000), "the licence was not validated");
+            var company = CreateCompany("Taller Luna PIN");
+            var response = Call("POST", "api/prpay22/company/pinregistration?companyId=" + Id(company), new JObject
+            {
+                ["Ein"] = company["EIN"], ["Company"] = "Taller Luna PIN", ["Address"] = company["PostalAddress"],
+                ["Contact"] = "Ana Rivera", ["Title"] = "Presidente", ["Phone"] = "7875550101",
+                ["SignatureName"] = "Ana Rivera", ["SignatureTitle"] = "Presidente", ["EmailMain"] = "ana@example.com",
+            }.ToString());
+            Assert.True(response.Status == 400, response.Body);
+            Assert.Contains("e-File is disabled in \\\"Demo\\\" mode.", response.Body);
+        }
     }
 }
