@@ -369,5 +369,16 @@ namespace RalmeVia.Tests
             Assert.True(response.Status == 400, response.Body);
             Assert.Contains("e-File is disabled in \\\"Demo\\\" mode.", response.Body);
         }
+
+        // The e-file status update (the server's e-file task calls this route every two minutes)
+        // asks the cloud only about forms waiting for an answer; in Demo nothing was e-filed, so
+        // it finds none and asks nothing.
+        [Fact]
+        public void Efile_status_update_with_nothing_pending_asks_the_cloud_nothing()
+        {
+            Assert.Equal(200, Call("GET", "api/prpay22/efilestatus/update").Status);
+            Assert.True(host.WaitForLog("There are 0 forms pending.", 30000), "the update did not look for pending forms");
+            Assert.False(host.WaitForLog("Calling BrataLorServer to get pending statuses.", 1000));
+        }
     }
 }

@@ -1,12 +1,12 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
 	#region Using Statements
 
 	using System;
 	using System.Linq;
 
-	using global::RalmeVia.Module.PRPay17.CQRS.Queries;
-	using global::RalmeVia.Module.PRPay17.Data.Indexes;
+	using global::RalmeVia.Module.PRPay22.CQRS.Queries;
+	using global::RalmeVia.Module.PRPay22.Data.Indexes;
 
 	using NLog;
 

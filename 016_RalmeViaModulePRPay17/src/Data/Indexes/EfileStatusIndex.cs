@@ -2,11 +2,11 @@ using Raven.Abstractions.Indexing;
 using Raven.Client.Indexes;
 using System;
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.eFiling;
+using RalmeVia.Module.PRPay22.Data;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.eFiling;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
   /// <summary>
   /// Multi-map index that merges 940 returns, 941 returns and PIN registrations into one

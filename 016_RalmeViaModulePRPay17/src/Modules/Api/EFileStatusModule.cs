@@ -1,8 +1,8 @@
 using Nancy;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     public class EFileStatusModule : NancyModule
     {
