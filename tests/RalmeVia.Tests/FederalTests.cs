@@ -380,5 +380,23 @@ namespace RalmeVia.Tests
             Assert.True(host.WaitForLog("There are 0 forms pending.", 30000), "the update did not look for pending forms");
             Assert.False(host.WaitForLog("Calling BrataLorServer to get pending statuses.", 1000));
         }
+
+        // The 943 is the agricultural employer's return: its totals and its 943-A monthly
+        // liability count only the agricultural workers' payrolls.
+        [Fact]
+        public void Irs943_and_943a_total_only_the_agricultural_payrolls()
+        {
+            var company = CreateCompany("Finca Cafe Alto 943", digitsOnlyEin: true);
+            Pay(company, Hire(company, "Tomas", agricultural: true), new DateTime(2022, 3, 11), 20000m);
+            Pay(company, Hire(company, "Elena"), new DateTime(2022, 3, 11), 5000m);
+            var info = Json("GET", "api/prpay22/company/irs943/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", "api/prpay22/company/irs943/form", info.ToString());
+            Assert.Equal(20000m, (decimal)form["Form"]["TaxableSocialSecurityWages"]);
+            Assert.Equal(3060m, (decimal)form["Form"]["TotalTaxesAfterAdjustments"]);
+            var form943A = Json("GET", "api/prpay22/company/irs943/recalcIRS943A?companyId=" + Id(company));
+            Assert.Equal(3060m, decimal.Parse((string)form943A["YearTotal"], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(3060m, decimal.Parse((string)form943A["Months"][2]["Total"], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 }
