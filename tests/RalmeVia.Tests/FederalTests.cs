@@ -34,17 +34,79 @@ namespace RalmeVia.Tests
 
         static string NewEin() => "66-" + new Random(Guid.NewGuid().GetHashCode()).Next(1000000, 9999999);
 
-        JObject CreateCompany(string name)
+        // Employees are imported into the company whose EIN has the file's nine digits, so a
+        // company that gets payrolls is created with its EIN as digits only.
+        JObject CreateCompany(string name, bool digitsOnlyEin = false)
         {
             return Json("POST", "api/prpay22/company/", new JObject
             {
-                ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234",
+                ["Name"] = name, ["EIN"] = digitsOnlyEin ? NewEin().Replace("-", "") : NewEin(), ["Phone"] = "7875551234",
                 ["PostalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
                 ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
             }.ToString());
         }
 
         static string Id(JObject o) => Uri.EscapeDataString((string)o["Id"]);
+
+        // Adds the contact the company's forms name as the one the IRS may call (the amended
+        // returns print it on their signature lines).
+        JObject AddSigner(JObject company, string name)
+        {
+            return Json("POST", "api/prpay22/company/contact?companyId=" + Id(company), new JObject
+            {
+                ["FirstName"] = name, ["LastName"] = "Rivera", ["CompleteName"] = name + " Rivera", ["Title"] = "Presidente",
+                ["MainPhone"] = "7875550101", ["IsIRSAuthorizedSigner"] = true,
+            }.ToString());
+        }
+
+        // Posts a text file to the module's text import (the employee and payroll layouts are
+        // comma-separated, quoted fields in a fixed order).
+        void TextImport(string type, params string[][] lines)
+        {
+            var content = string.Concat(lines.Select(l => string.Join(",", l.Select(f => "\"" + f + "\"")) + "\r\n"));
+            using (var client = new System.Net.Http.HttpClient())
+            using (var form = new System.Net.Http.MultipartFormDataContent())
+            {
+                form.Add(new System.Net.Http.StringContent(type), "TextImportType");
+                form.Add(new System.Net.Http.ByteArrayContent(Encoding.UTF8.GetBytes(content)), "file", "import.txt");
+                var response = client.PostAsync(host.BaseUrl + "api/prpay22/import/text", form).Result;
+                var body = response.Content.ReadAsStringAsync().Result;
+                Assert.True((int)response.StatusCode == 200 && body.Contains("\"Success\":true"), body);
+            }
+        }
+
+        // Hires an employee of the company (through the employee text import); returns the SSN.
+        string Hire(JObject company, string firstName, bool agricultural = false)
+        {
+            var ssn = new Random(Guid.NewGuid().GetHashCode()).Next(100000000, 999999999).ToString();
+            var line = Enumerable.Repeat("", 51).ToArray();
+            line[0] = ssn; line[1] = (string)company["EIN"]; line[2] = ssn.Substring(5); line[3] = "N";
+            line[4] = firstName; line[6] = "Rivera"; line[9] = "Calle Sol 1"; line[11] = "Ponce"; line[12] = "PR"; line[13] = "00716";
+            line[21] = agricultural ? "Y" : "N";
+            TextImport("Employee", line);
+            return ssn;
+        }
+
+        // Pays the employee wages on a date (through the payroll text import).
+        void Pay(JObject company, string ssn, DateTime payDate, decimal wages)
+        {
+            var line = Enumerable.Repeat("0", 51).ToArray();
+            line[0] = payDate.ToString("yyyyMMdd"); line[1] = ssn; line[2] = (string)company["EIN"];
+            line[18] = line[20] = line[22] = line[23] = wages.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            line[40] = line[42] = line[44] = line[45] = line[50] = "";
+            TextImport("Payroll", line);
+        }
+
+        // Saves the company's 944 (or 943) for the application year with the employer lines filled.
+        JObject SaveAnnual(string form, JObject company, string name)
+        {
+            var info = Json("GET", $"api/prpay22/company/{form}/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            info["CompanyInformation"]["CompanyName"] = name;
+            info["CompanyInformation"]["EIN"] = company["EIN"];
+            info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            return Json("POST", $"api/prpay22/company/{form}/", info.ToString());
+        }
 
         // GETs a PDF route; returns its status and bytes.
         (int Status, byte[] Bytes) Pdf(string path)
@@ -136,6 +198,205 @@ namespace RalmeVia.Tests
             var totals = Call("POST", "api/prpay22/company/irs944/calcPart1", info.ToString());
             Assert.True(totals.Status / 100 == 2, totals.Body);
             Assert.DoesNotMatch("[1-9]", (string)JObject.Parse(totals.Body).SelectToken("..TotalTaxesAfterAdjustments") ?? "0");
+        }
+
+        [Fact]
+        public void Irs943a_saved_with_the_943_and_its_pdfs_carry_the_company()
+        {
+            var company = CreateCompany("Finca Guayaba 943A");
+            var saved = SaveAnnual("irs943", company, "Finca Guayaba 943A");
+            // Asking for the 943-A of a saved 943 computes it from the company's payrolls (none: an empty year).
+            var form943A = Json("POST", "api/prpay22/company/irs943/IRS943A", saved.ToString());
+            Assert.DoesNotMatch("[1-9]", (string)form943A["YearTotal"] ?? "0");
+            saved["IRS943A"] = form943A;
+            Assert.True(Call("PUT", "api/prpay22/company/irs943/IRS943A", saved.ToString()).Status == 200);
+            var pdf = Pdf("api/prpay22/company/irs943/pdfForm943A/1?forceDownload=false&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("FINCA GUAYABA 943A", text);
+            Assert.Contains("SAMPLE", text);
+            // The blank forms carry the Demo watermark only.
+            foreach (var blank in new[] { "pdf/1", "pdf/2", "pdf943A/1", "pdf943A/2" })
+            {
+                var empty = Pdf("api/prpay22/company/irs943/" + blank + "?forceDownload=false");
+                Assert.True(empty.Status == 200, blank);
+                Assert.Contains("SAMPLE", PdfText(empty.Bytes));
+            }
+        }
+
+        [Fact]
+        public void Irs943x_offered_after_the_943_saved_printed_and_deleted()
+        {
+            var company = CreateCompany("Finca Mango 943X");
+            AddSigner(company, "Ana");
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company)).Status);
+            SaveAnnual("irs943", company, "Finca Mango 943X");
+            var form = Json("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company));
+            Assert.Equal("Ana Rivera", (string)form["IrsAuthorizedContactName"]);
+            form["ExplanationForCorrections"] = "Salarios agricolas omitidos";
+            var saved = Json("POST", "api/prpay22/company/irs943x/?companyId=" + Id(company), form.ToString());
+            var id = (string)saved["Id"];
+            Assert.StartsWith("irs943x", id, StringComparison.OrdinalIgnoreCase);
+            var list = JArray.Parse(Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company)).Body);
+            Assert.Contains(id, list.Select(x => (string)x["Id"]));
+            var pdf = Pdf("api/prpay22/company/irs943x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Finca Mango 943X", text);
+            Assert.Contains("Ana Rivera", text);
+            Assert.Equal(200, Call("POST", "api/prpay22/company/irs943x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+            list = JArray.Parse(Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company)).Body);
+            Assert.DoesNotContain(id, list.Select(x => (string)x["Id"]));
+        }
+
+        [Fact]
+        public void Irs941x_needs_a_941_and_is_saved_printed_and_deleted()
+        {
+            var company = CreateCompany("Panaderia Sol 941X");
+            AddSigner(company, "Luis");
+            // Without a filed 941 for the quarter there is nothing to correct.
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs941x/forQuarter/1?companyId=" + Id(company)).Status);
+            var model = new JObject
+            {
+                ["Quarter"] = 1, ["Year"] = 2022, ["Process"] = "Adjustment", ["HasReturnedExcess"] = true,
+                ["ExplanationForCorrections"] = "Propinas omitidas",
+                ["CompanyInformation"] = new JObject { ["Id"] = company["Id"], ["Ein"] = company["EIN"], ["Name"] = "Panaderia Sol 941X", ["PostalAddress"] = company["PostalAddress"] },
+            };
+            var saved = Json("POST", "api/prpay22/company/irs941x/?companyId=" + Id(company), model.ToString());
+            var id = (string)saved["Id"];
+            Assert.StartsWith("irs941x", id, StringComparison.OrdinalIgnoreCase);
+            // An adjustment keeps none of the claim's certifications.
+            Assert.False((bool)saved["HasReturnedExcess"]);
+            Assert.Equal("Luis Rivera", (string)saved["IrsAuthorizedContactName"]);
+            var pdf = Pdf("api/prpay22/company/irs941x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Panaderia Sol 941X", text);
+            Assert.Contains("Luis Rivera", text);
+            Assert.Equal(200, Call("POST", "api/prpay22/company/irs941x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+            Assert.Equal(400, Pdf("api/prpay22/company/irs941x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id)).Status);
+        }
+
+        [Fact]
+        public void Irs944x_pdf_carries_the_company_and_its_irs_signer()
+        {
+            var company = CreateCompany("Colmado Estrella 944X");
+            AddSigner(company, "Rosa");
+            SaveAnnual("irs944", company, "Colmado Estrella 944X");
+            var form = Json("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
+            var saved = Json("POST", "api/prpay22/company/irs944x/?companyId=" + Id(company), form.ToString());
+            var pdf = Pdf("api/prpay22/company/irs944x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Colmado Estrella 944X", text);
+            Assert.Contains("Rosa Rivera", text);
+        }
+
+        // The 944's totals come from the year's non-agricultural payrolls; its deposit schedule (Part 2) turns on a
+        // tax of $2,500 for the year; a quarter without payrolls adds nothing to its months.
+        [Fact]
+        public void Irs944_totals_the_payrolls_and_the_deposit_schedule_turns_at_2500()
+        {
+            var company = CreateCompany("Ferreteria Norte 944", digitsOnlyEin: true);
+            var ssn = Hire(company, "Pedro");
+            // An agricultural worker's wages go on the 943, not the 944.
+            Pay(company, Hire(company, "Juana", agricultural: true), new DateTime(2022, 1, 14), 5000m);
+            Pay(company, ssn, new DateTime(2022, 1, 14), 10000m);
+            var info = Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
+            Assert.Equal(10000m, (decimal)form["Part1"]["TaxableSocialSecurityWages"]);
+            // 12.4% social security and 2.9% Medicare.
+            Assert.Equal(1530m, (decimal)form["Part1"]["TotalTaxesAfterAdjustmentsAndCredits"]);
+            Assert.Equal(1530m, (decimal)form["Part2"]["January"]);
+            foreach (var month in new[] { "April", "May", "June" })
+                Assert.Equal(0m, (decimal)form["Part2"][month]);
+            Assert.True((bool)form["Part2"]["IsLessThan2500"]);
+            Assert.False((bool)form["Part2"]["Is2500OrMore"]);
+
+            Pay(company, ssn, new DateTime(2022, 2, 11), 10000m);
+            form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
+            Assert.Equal(3060m, (decimal)form["Part1"]["TotalTaxesAfterAdjustmentsAndCredits"]);
+            Assert.False((bool)form["Part2"]["IsLessThan2500"]);
+            Assert.True((bool)form["Part2"]["Is2500OrMore"]);
+        }
+
+        // A 944-X starts from the filed 944: its original column holds what the 944 reported, and
+        // lines the 944 left at zero are not offered.
+        [Fact]
+        public void Irs944x_amends_the_amounts_the_filed_944_reported()
+        {
+            var company = CreateCompany("Colmado Sur 944X", digitsOnlyEin: true);
+            AddSigner(company, "Marta");
+            var ssn = Hire(company, "Carlos");
+            Pay(company, ssn, new DateTime(2022, 3, 11), 8000m);
+            var info = Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
+            form["CompanyInformation"]["CompanyName"] = "Colmado Sur 944X";
+            form["CompanyInformation"]["EIN"] = company["EIN"];
+            form["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            Json("POST", "api/prpay22/company/irs944/", form.ToString());
+
+            var amended = Json("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
+            Assert.Equal(8000m, (decimal)amended["TaxableSSWages"]["OriginalAmount"]);
+            Assert.Equal(JTokenType.Null, amended["TaxableSSTips"].Type);
+            amended["TaxableSSWages"]["CorrectedAmount"] = 9000m;
+            amended["TaxableSSWages"]["Difference"] = 1000m;
+            var saved = Json("POST", "api/prpay22/company/irs944x/?companyId=" + Id(company), amended.ToString());
+            var pdf = Pdf("api/prpay22/company/irs944x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Matches("8,?000", text);
+            Assert.Matches("9,?000", text);
+        }
+
+        // The 94x PIN registration is an e-file: the licence check refuses it in Demo before any
+        // XML is built or sent, and no registration is recorded.
+        [Fact]
+        public void Irs94x_pin_registration_efile_is_refused_in_demo()
+        {
+            // The check reads the stored licence, which the server's licence task stores (Demo,
+            // as the cloud stand-in refuses every licence) a few seconds after the start.
+            Assert.True(host.WaitForLog("Saving license blob for uninstaller", 60000), "the licence was not validated");
+            var company = CreateCompany("Taller Luna PIN");
+            var response = Call("POST", "api/prpay22/company/pinregistration?companyId=" + Id(company), new JObject
+            {
+                ["Ein"] = company["EIN"], ["Company"] = "Taller Luna PIN", ["Address"] = company["PostalAddress"],
+                ["Contact"] = "Ana Rivera", ["Title"] = "Presidente", ["Phone"] = "7875550101",
+                ["SignatureName"] = "Ana Rivera", ["SignatureTitle"] = "Presidente", ["EmailMain"] = "ana@example.com",
+            }.ToString());
+            Assert.True(response.Status == 400, response.Body);
+            Assert.Contains("e-File is disabled in \\\"Demo\\\" mode.", response.Body);
+        }
+
+        // The e-file status update (the server's e-file task calls this route every two minutes)
+        // asks the cloud only about forms waiting for an answer; in Demo nothing was e-filed, so
+        // it finds none and asks nothing.
+        [Fact]
+        public void Efile_status_update_with_nothing_pending_asks_the_cloud_nothing()
+        {
+            Assert.Equal(200, Call("GET", "api/prpay22/efilestatus/update").Status);
+            Assert.True(host.WaitForLog("There are 0 forms pending.", 30000), "the update did not look for pending forms");
+            Assert.False(host.WaitForLog("Calling BrataLorServer to get pending statuses.", 1000));
+        }
+
+        // The 943 is the agricultural employer's return: its totals and its 943-A monthly
+        // liability count only the agricultural workers' payrolls.
+        [Fact]
+        public void Irs943_and_943a_total_only_the_agricultural_payrolls()
+        {
+            var company = CreateCompany("Finca Cafe Alto 943", digitsOnlyEin: true);
+            Pay(company, Hire(company, "Tomas", agricultural: true), new DateTime(2022, 3, 11), 20000m);
+            Pay(company, Hire(company, "Elena"), new DateTime(2022, 3, 11), 5000m);
+            var info = Json("GET", "api/prpay22/company/irs943/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", "api/prpay22/company/irs943/form", info.ToString());
+            Assert.Equal(20000m, (decimal)form["Form"]["TaxableSocialSecurityWages"]);
+            Assert.Equal(3060m, (decimal)form["Form"]["TotalTaxesAfterAdjustments"]);
+            var form943A = Json("GET", "api/prpay22/company/irs943/recalcIRS943A?companyId=" + Id(company));
+            Assert.Equal(3060m, decimal.Parse((string)form943A["YearTotal"], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(3060m, decimal.Parse((string)form943A["Months"][2]["Total"], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }
