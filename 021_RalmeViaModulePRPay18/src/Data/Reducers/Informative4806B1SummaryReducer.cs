@@ -1,7 +1,7 @@
 using System;
-using RalmeVia.Module.PRPay18.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using Raven.Client.Indexes;
-namespace RalmeVia.Module.PRPay18.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     public partial class Informative4806B1SummaryReducer : AbstractIndexCreationTask<Informative4806B, Informative4806B1SummaryReducer.Result>
     {

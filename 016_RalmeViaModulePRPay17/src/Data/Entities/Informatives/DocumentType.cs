@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Data.Entities.Informatives
+namespace RalmeVia.Module.PRPay22.Data.Entities.Informatives
 {
     public enum DocumentType
     {
