@@ -267,6 +267,14 @@ namespace Raven.Abstractions.Linq
             return ((JValue)token).Value;
         }
     }
+
+    public static class RavenJObjectExtensions
+    {
+        public static T CastTo<T>(this RavenJObject obj)
+        {
+            return (T)obj.Object.ToObject(typeof(T), Raven.Client.Document.DocumentConvention.LenientSerializer);
+        }
+    }
 }
 
 namespace Raven.Abstractions.Util

@@ -3,13 +3,13 @@ using System.Configuration;
 using System.Linq;
 using System.Web;
 using NLog;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Utils.Serialization;
 using Raven.Client;
 using RestSharp;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class AuditCommand : ICommand
     {

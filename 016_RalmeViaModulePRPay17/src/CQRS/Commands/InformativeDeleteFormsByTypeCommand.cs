@@ -1,12 +1,12 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class InformativeDeleteFormsByTypeCommand : ICommand
     {

@@ -1,8 +1,8 @@
 using System.Linq;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     /// <summary>
     /// RavenDB index over Informative4806B documents; each document maps to one index entry
@@ -19,7 +19,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
                                 {
                                     i.InformativeType,
                                     i.SerialNumber,
-                                    PaymentId = i.PaymentId ?? "",
+                                    PaymentId = i.PaymentId,
                                     i.OriginalSerialNumber,
                                     i.DocumentType,
                                     EFileConfirmationNumber = i.EFileConfirmationNumber ?? "",

@@ -1,8 +1,8 @@
 using System.Linq;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     /// <summary>
     /// RavenDB index over Informative4806C documents, with the same fields as the 4806B index so
@@ -16,7 +16,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
                                 select new
                                 {
                                     i.InformativeType,
-                                    PaymentId = i.PaymentId ?? "",
+                                    PaymentId = i.PaymentId,
                                     i.SerialNumber,
                                     i.OriginalSerialNumber,
                                     i.DocumentType,

@@ -3,11 +3,11 @@ using System.Linq;
 using Raven.Client.Indexes;
 using Raven.Abstractions.Indexing;
 
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
 	/// <summary>
 	/// RavenDB index over Informative4806D documents; queries filter on the mapped field names, so
@@ -24,7 +24,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
 								// empty strings, so queries can match an empty value instead of a
 								// missing field.
 								i.InformativeType,
-								PaymentId = i.PaymentId ?? "",
+								PaymentId = i.PaymentId,
 								i.SerialNumber,
 								i.OriginalSerialNumber,
 								i.DocumentType,

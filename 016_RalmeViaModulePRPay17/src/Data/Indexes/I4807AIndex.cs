@@ -3,11 +3,11 @@ using System.Linq;
 using Raven.Client.Indexes;
 using Raven.Abstractions.Indexing;
 
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
 	/// <summary>
 	/// RavenDB index over Informative4807A documents, mapping the same fields as the 4806D index.
@@ -23,7 +23,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
 								// queries can reach the embedded contractor's values.
 								i.InformativeType,
 								i.SerialNumber,
-								PaymentId = i.PaymentId ?? "",
+								PaymentId = i.PaymentId,
 								i.OriginalSerialNumber,
 								i.DocumentType,
 								EFileConfirmationNumber = i.EFileConfirmationNumber ?? "",

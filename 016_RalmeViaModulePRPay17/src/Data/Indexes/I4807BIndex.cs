@@ -2,9 +2,9 @@ using System.Linq;
 
 using Raven.Client.Indexes;
 
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
 	/// <summary>
 	/// RavenDB index over Informative4807B documents, searchable by filing details, amendment
@@ -20,7 +20,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
 			{
 				  InformativeType       	= i.InformativeType
 				, SerialNumber          	= i.SerialNumber
-				, PaymentId             	= i.PaymentId ?? ""
+				, PaymentId             	= i.PaymentId
 				, OriginalSerialNumber  	= i.OriginalSerialNumber
 				, DocumentType          	= i.DocumentType
 				, EFileConfirmationNumber	= i.EFileConfirmationNumber ?? ""

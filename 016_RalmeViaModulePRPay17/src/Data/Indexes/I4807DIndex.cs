@@ -1,13 +1,13 @@
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using Raven.Client.Indexes;
 using Raven.Abstractions.Indexing;
 
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     /// <summary>
     /// RavenDB index over Informative4807D documents; queries filter on the mapped fields below and
@@ -26,7 +26,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
                      // what queries match on.
                      InformativeType                    = i.InformativeType,                 //0
                      SerialNumber                       = i.SerialNumber,                    //1
-                     PaymentId                          = i.PaymentId ?? "",                 //2
+                     PaymentId                          = i.PaymentId,                 //2
                      OriginalSerialNumber               = i.OriginalSerialNumber,            //3
                      DocumentType                       = i.DocumentType,                    //4
                      EFileConfirmationNumber            = i.EFileConfirmationNumber ?? "",   //5

@@ -1,13 +1,13 @@
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using Raven.Client.Indexes;
 using Raven.Abstractions.Indexing;
 
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     /// <summary>
     /// RavenDB index over Informative4807 documents, mapping the same fields as the 4807D index so
@@ -23,7 +23,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
                 select new
                 {
                      InformativeType                    = i.InformativeType,                 //0
-                     PaymentId                          = i.PaymentId ?? "",                 //1
+                     PaymentId                          = i.PaymentId,                 //1
                      SerialNumber                       = i.SerialNumber,                    //2
                      OriginalSerialNumber               = i.OriginalSerialNumber,            //3
                      DocumentType                       = i.DocumentType,                    //4

@@ -1,7 +1,7 @@
 using System.Linq;
 using Raven.Client.Indexes;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes
+namespace RalmeVia.Module.PRPay22.Data.Indexes
 {
     public class CFSEIndex : AbstractIndexCreationTask<Data.Entities.CFSE>
     {
@@ -29,7 +29,7 @@ namespace RalmeVia.Module.PRPay17.Data.Indexes
                                     // documents where the value is missing.
                                     i.InformativeType,
                                     i.SerialNumber,
-                                    PaymentId = i.PaymentId ?? "",
+                                    PaymentId = i.PaymentId,
                                     i.OriginalSerialNumber,
                                     i.DocumentType,
                                     EFileConfirmationNumber = i.EFileConfirmationNumber ?? "",

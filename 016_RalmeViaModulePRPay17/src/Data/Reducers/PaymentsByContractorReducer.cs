@@ -1,9 +1,9 @@
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Enums;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     public class PaymentsByContractorReducer : AbstractIndexCreationTask<Payment, PaymentsByContractorReducer.Result>
     {

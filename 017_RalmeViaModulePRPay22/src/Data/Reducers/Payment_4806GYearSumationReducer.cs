@@ -1,4 +1,3 @@
-using RalmeVia.Data.Common.Identifiers;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using RalmeVia.Module.PRPay22.Data.Enums;

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 
 namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 {
-    using CQRS.Payment;
     using CQRS.Sagas;
     using Data.Entities.PaymentTypes;
     using Mappings.Resolvers.Payment;

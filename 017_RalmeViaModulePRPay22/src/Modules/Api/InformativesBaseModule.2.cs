@@ -1,20 +1,9 @@
 using System;
 using NLog;
 using Nancy;
-using RalmeVia.Module.PRPay22.Data.Entities.EmployeeData;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay22.Data.Entities.Informatives.Errors;
-using RalmeVia.Module.PRPay22.Data.Entities.Payslips;
 using RalmeVia.Module.PRPay22.Data.Enums;
-using RalmeVia.Module.PRPay22.Exceptions;
-using RalmeVia.Module.PRPay22.Helpers;
-using RalmeVia.Module.PRPay22.HtmlPdf;
-using RalmeVia.Module.PRPay22.HtmlPdf.Layouts.Informatives;
-using RalmeVia.Module.PRPay22.Infrastructure.DownloadUtilities;
-using RalmeVia.Module.PRPay22.Infrastructure.EmailingUtilities;
-using RalmeVia.Module.PRPay22.Infrastructure.FileUtilities;
 using RalmeVia.Module.PRPay22.Models;
-using RalmeVia.Module.PRPay22.Modules.Api.Infrastructure;
 using simplyCQRS;
 
 namespace RalmeVia.Module.PRPay22.Modules.Api {

@@ -8,16 +8,9 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Models;
-using RalmeVia.Module.PRPay22.Models.Employees;
 using RalmeVia.Module.PRPay22.Models.I480;
-using RalmeVia.Module.PRPay22.Common;
-using RalmeVia.Module.PRPay22.TaskServices.Executors;
-using RalmeVia.Module.PRPay22.TaskServices.Executors.I480;
-using RalmeVia.Module.PRPay22.TaskServices.Monitors;
 using RalmeVia.Utils;
-using RalmeVia.Validation;
 using simplyCQRS;
-using Ensure = RalmeVia.Utils.Ensure;
 
 namespace RalmeVia.Module.PRPay22.Modules.Api
 {

@@ -4,6 +4,8 @@ namespace RalmeVia.Module.PRPay22.Data.Entities.Informatives
     {
         Original,
         Amended,
-        Deleted
+        Deleted,
+        EFileRegenerate,
+        EFileDelete
     }
 }

@@ -15,6 +15,8 @@ using Raven.Client;
 using Raven.Client.Linq;
 using simplyCQRS;
 using simplyCQRS.Saga;
+using ILogger = RalmeVia.Logging.ILogger;
+using Logger = NLog.Logger;
 using NLog;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateForm

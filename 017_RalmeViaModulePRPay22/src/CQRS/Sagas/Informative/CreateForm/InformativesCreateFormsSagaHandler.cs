@@ -20,6 +20,8 @@ using Raven.Client.Document;
 using Raven.Client.Linq;
 using simplyCQRS;
 using simplyCQRS.Saga;
+using ILogger = RalmeVia.Logging.ILogger;
+using Logger = NLog.Logger;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateForm
 {
