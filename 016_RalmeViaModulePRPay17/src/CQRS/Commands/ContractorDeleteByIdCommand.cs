@@ -1,12 +1,12 @@
 using System.Linq;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class ContractorDeleteByIdCommand : ICommand
     {

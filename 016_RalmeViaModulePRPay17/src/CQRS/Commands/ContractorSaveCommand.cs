@@ -1,15 +1,11 @@
-using RalmeVia.Exceptions;
 using FluentValidation.Results;
 using simplyCQRS.Command;
-using RalmeVia.Module.PRPay17.Security;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Validators;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class ContractorSaveCommand : ICommand
     {

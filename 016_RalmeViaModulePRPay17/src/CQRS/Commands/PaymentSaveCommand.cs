@@ -1,13 +1,10 @@
 using FluentValidation.Results;
 using RalmeVia.Data;
-using RalmeVia.Exceptions;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Validators;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class PaymentSaveCommand : ICommand
     {

@@ -1,12 +1,12 @@
 using simplyCQRS.Query;
 using System.Linq;
 using Raven.Client.Linq;
-using RalmeVia.Module.PRPay17.Data;
+using RalmeVia.Module.PRPay22.Data;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class ContractorByAlternateIdQuery : IQuery
     {

@@ -1,8 +1,8 @@
 using simplyCQRS.Query;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class ContractorQuery : IQuery
     {

@@ -1,12 +1,13 @@
+using RalmeVia.Module.PRPay22.Models.Paging;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS.Query;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models;
 using Raven.Client.Linq;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Carries the company to search within and the paging, filter and sort settings.

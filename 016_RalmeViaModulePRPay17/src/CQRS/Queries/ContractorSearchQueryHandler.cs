@@ -1,12 +1,12 @@
 using System.Linq;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using simplyCQRS.Query;
 using Raven.Client;
 using Raven.Client.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
 
     public class ContractorSearchQueryHandler :

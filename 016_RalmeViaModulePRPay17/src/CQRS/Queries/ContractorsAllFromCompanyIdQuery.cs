@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using simplyCQRS.Query;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Models;
 using Raven.Client.Linq;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class ContractorsAllFromCompanyIdQuery : IQuery
     {

@@ -20,7 +20,7 @@ namespace RalmeVia.Module.PRPay22.Data.Indexes
 			this.Map = i4806DList => from i in i4806DList
 							select new
 							{
-								// Null payment, confirmation and contractor names are indexed as
+								// Null confirmation and contractor names are indexed as
 								// empty strings, so queries can match an empty value instead of a
 								// missing field.
 								i.InformativeType,

@@ -24,7 +24,7 @@ namespace RalmeVia.Module.PRPay22.Data.Indexes
             Map = i4806AList => from i in i4806AList
                                 select new
                                 {
-                                    // A null PaymentId, EFileConfirmationNumber or contractor name
+                                    // A null EFileConfirmationNumber or contractor name
                                     // is indexed as "". This lets a query match "" to find
                                     // documents where the value is missing.
                                     i.InformativeType,

@@ -1,0 +1,183 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace RalmeVia.Tests
+{
+    // Informative returns (480.x) of the payroll module, called over HTTP under
+    // /api/prpay22/company/informatives on a company, contractors and payments the tests create.
+    public class InformativesTests : IClassFixture<ServerHost>
+    {
+        readonly ServerHost host;
+
+        public InformativesTests(ServerHost host)
+        {
+            this.host = host;
+            Assert.Equal(200, Call("GET", "api/prpay22/application/").Status);
+        }
+
+        (int Status, string Body) Call(string method, string path, string json = null) => Programs.Http(method, host.BaseUrl + path, method == "GET" ? null : json ?? "{}");
+
+        JToken Json(string method, string path, string json = null)
+        {
+            var response = Call(method, path, json);
+            Assert.True(response.Status == 200, $"{method} {path}: {response.Status} {response.Body}");
+            return response.Body.Length == 0 ? null : JToken.Parse(response.Body);
+        }
+
+        static Random Rnd() => new Random(Guid.NewGuid().GetHashCode());
+
+        static string NewEin() => "66-" + Rnd().Next(1000000, 9999999);
+
+        static string NewSsn() => "5" + Rnd().Next(10, 99) + "-" + Rnd().Next(10, 99) + "-" + Rnd().Next(1000, 9999);
+
+        string CreateCompany(string name)
+        {
+            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234" }.ToString())["Id"];
+        }
+
+        string CreateContractor(string companyId, string firstName, string lastName, string ssn = null)
+        {
+            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn() }.ToString())["Id"];
+        }
+
+        // A payment of the given form, made as the client does: the new-payment route gives the
+        // empty form, the test fills the paid amounts and posts it back.
+        void CreatePayment(string contractorId, string form, string payDate, Action<JObject> fill)
+        {
+            var payment = (JObject)Json("GET", "api/prpay22/payment/new/" + form + "?contractorId=" + contractorId)["Data"];
+            payment["PayDate"] = payDate;
+            fill((JObject)payment["Informative"]);
+            Json("POST", "api/prpay22/payment/?contractorId=" + contractorId, payment.ToString());
+        }
+
+        static string Q(string companyId) => "?companyId=" + Uri.EscapeDataString(companyId);
+
+        const string Base = "api/prpay22/company/informatives/";
+
+        void CreateForms(string companyId, string form, bool lessThan500 = false)
+        {
+            Assert.Equal(200, Call("POST", Base + "createForms" + Q(companyId) + "&Form=" + form + "&CreateI480SPLessThan500=" + lessThan500 + "&AllowMoreThan1500InA=true").Status);
+        }
+
+        JArray List(string companyId, string form) => (JArray)Json("PUT", Base + "getList/" + form + Q(companyId), "{\"currentPage\":1,\"pageSize\":20}")["Collection"];
+
+        // The module's documents of one collection, read through the server's backup route.
+        JToken[] Documents(string collection)
+        {
+            using (var client = new System.Net.Http.HttpClient())
+            using (var backup = new System.IO.Compression.GZipStream(client.GetStreamAsync(host.BaseUrl + "api/app/backup/PRPay22").Result, System.IO.Compression.CompressionMode.Decompress))
+            using (var reader = new System.IO.StreamReader(backup))
+            {
+                return JObject.Parse(reader.ReadToEnd())["Docs"].Where(d => (string)d["@metadata"]["Raven-Entity-Name"] == collection).ToArray();
+            }
+        }
+
+        JToken Get(string companyId, string id, string form) => Json("POST", Base + "get" + Q(companyId) + "&id=" + Uri.EscapeDataString(id) + "&form=" + form)["Informative"];
+
+        JToken Save(string companyId, JToken informative, string form, bool saveAddressChange = false) =>
+            Json("POST", Base + "saveI480" + Q(companyId) + "&form=" + form + "&saveAddressChange=" + saveAddressChange, informative.ToString())["Informative"];
+
+        string Ids(string form, params string[] ids) => new JObject { ["FormType"] = form, ["Ids"] = new JArray(ids) }.ToString();
+
+        // A company with one contractor paid rent twice in the year, and its 480.6A made.
+        (string CompanyId, string Id) CompanyWith4806A(string lastName)
+        {
+            var companyId = CreateCompany("Informativas " + lastName);
+            var contractorId = CreateContractor(companyId, "Ana", lastName);
+            CreatePayment(contractorId, "I480_6A", "2022-03-15", i => { i["AmountPaid"]["Rents"] = 1200m; i["AmountPaid"]["Total"] = 1200m; });
+            CreatePayment(contractorId, "I480_6A", "2022-07-15", i => { i["AmountPaid"]["Rents"] = 800m; i["AmountPaid"]["Total"] = 800m; });
+            CreateForms(companyId, "I480_6A");
+            return (companyId, (string)Assert.Single(List(companyId, "I480_6A"))["Id"]);
+        }
+
+        [Fact]
+        public void Forms_created_from_contractor_payments_are_listed_read_saved_and_deleted()
+        {
+            var (companyId, id) = CompanyWith4806A("Rivera");
+
+            var form = Get(companyId, id, "I480_6A");
+            Assert.Equal(2000m, (decimal)form["Data"]["AmountPaid"]["Rents"]);
+            Assert.Equal("Ana", (string)form["Contractor"]["FirstName"]);
+            Assert.Equal(2, form["PaymentId"].Count());
+
+            form["Data"]["AmountPaid"]["Rents"] = 2500m;
+            Save(companyId, form, "I480_6A");
+            Assert.Equal(2500m, (decimal)Get(companyId, id, "I480_6A")["Data"]["AmountPaid"]["Rents"]);
+
+            Json("POST", Base + "delete" + Q(companyId), Ids("I480_6A", id));
+            Assert.Empty(List(companyId, "I480_6A"));
+        }
+
+        [Fact]
+        public void A_filed_form_is_amended_on_edit_and_toggling_it_deleted_adds_a_delete_record()
+        {
+            var (companyId, id) = CompanyWith4806A("Santiago");
+            var form = Get(companyId, id, "I480_6A");
+
+            // Saving with the address-change flag stores in place, confirmation number included.
+            form["EFileConfirmationNumber"] = "CN-1001";
+            Save(companyId, form, "I480_6A", saveAddressChange: true);
+
+            // An edit of a filed form leaves it as it was and adds an amendment pointing back to it.
+            form["Data"]["AmountPaid"]["Rents"] = 2100m;
+            var amendment = Save(companyId, form, "I480_6A");
+            Assert.Equal(id, (string)amendment["Amends"]);
+            Assert.Equal(2000m, (decimal)Get(companyId, id, "I480_6A")["Data"]["AmountPaid"]["Rents"]);
+            var amended = Assert.Single(List(companyId, "I480_6AAmended"));
+            Assert.Equal(2100m, (decimal)Get(companyId, (string)amended["Id"], "I480_6A")["Data"]["AmountPaid"]["Rents"]);
+
+            Json("POST", Base + "toggleDeleteSelected" + Q(companyId), Ids("I480_6A", id));
+            var deletion = Assert.Single(Documents("Informative4806As"), d => (string)d["CompanyId"] == companyId && (string)d["DocumentType"] == "EFileDelete");
+            Assert.True((bool)deletion["ManuallyDeleted"]);
+            Assert.Equal("", (string)deletion["EFileConfirmationNumber"]);
+
+            // A form never filed is not toggled.
+            var before = Documents("Informative4806As").Length;
+            Json("POST", Base + "toggleDeleteSelected" + Q(companyId), Ids("I480_6A", (string)amended["Id"]));
+            Assert.Equal(before, Documents("Informative4806As").Length);
+        }
+
+        [Fact]
+        public void Creating_forms_needs_contractors_and_a_known_form()
+        {
+            var companyId = CreateCompany("Informativas Vacias");
+            var response = Call("POST", Base + "createForms" + Q(companyId) + "&Form=I480_6A&CreateI480SPLessThan500=false&AllowMoreThan1500InA=false");
+            Assert.Equal(400, response.Status);
+            Assert.Contains("UI_W2_Main_NoContractorsError", response.Body);
+
+            // An absent flag is no boolean.
+            Assert.Equal(400, Call("POST", Base + "createForms" + Q(companyId) + "&Form=I480_6A").Status);
+            Assert.Equal(400, Call("POST", Base + "delete" + Q(companyId), Ids("I480_99", "x")).Status);
+        }
+
+        [Fact]
+        public void Company_info_for_the_returns_is_saved_and_read_back_as_annual_information()
+        {
+            var companyId = CreateCompany("Informativas Colon");
+            var options = Json("GET", Base + "createFormsDefaultOptions" + Q(companyId));
+            Assert.Equal(JTokenType.Null, options["Allow4806AWithMoreThan1500"].Type);
+
+            var info = new JObject
+            {
+                ["AnnualInformation"] = new JObject
+                {
+                    ["InformativeReturns"] = new JObject { ["CompanyName"] = "Colon y Asociados", ["FirstName"] = "Marta", ["LastName"] = "Colon", ["Address"] = new JObject { ["Street"] = "Calle Sol 5", ["City"] = "Ponce", ["Zip"] = "00730" } },
+                    ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R", ["OtherEINUsed"] = "66-0000001" }
+                }
+            };
+            Json("POST", Base + "companyInfo" + Q(companyId), info.ToString());
+
+            var annual = Json("GET", Base + "annualInformation" + Q(companyId))["AnnualInformation"];
+            Assert.Equal("Colon y Asociados", (string)annual["InformativeReturns"]["CompanyName"]);
+            Assert.Equal("Marta", (string)annual["InformativeReturns"]["FirstName"]);
+            Assert.Equal("Ponce", (string)annual["InformativeReturns"]["Address"]["City"]);
+            Assert.Equal("66-0000001", (string)annual["IRSDepartment"]["OtherEINUsed"]);
+
+            var unknown = Call("GET", Base + "annualInformation?companyId=companies%2Fvm%2F999999");
+            Assert.Equal(400, unknown.Status);
+            Assert.Contains("Company not found", unknown.Body);
+        }
+    }
+}
