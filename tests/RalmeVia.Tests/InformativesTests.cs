@@ -111,6 +111,31 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void Navigation_opens_the_first_form_of_the_page_and_recreate_rebuilds_it_from_the_payments()
+        {
+            var (companyId, id) = CompanyWith4806A("Ortiz");
+            var contractorId = (string)Get(companyId, id, "I480_6A")["ContractorId"];
+
+            var nav = Json("PUT", Base + "nav/I480_6A" + Q(companyId) + "&filterAmended=false", "{\"currentPage\":1,\"pageSize\":1}");
+            Assert.Equal(id, (string)nav["data"]["Id"]);
+            Assert.Equal(1, (int)nav["total"]);
+            // Past the last page only the counts come back.
+            var past = Json("PUT", Base + "nav/I480_6A" + Q(companyId) + "&filterAmended=false", "{\"currentPage\":2,\"pageSize\":1}");
+            Assert.Null(past["data"]);
+            Assert.Equal(1, (int)past["total"]);
+
+            // A payment added later is in the rebuilt form, which keeps the form's id; the stored
+            // form is left as it was.
+            CreatePayment(contractorId, "I480_6A", "2022-11-30", i => { i["AmountPaid"]["Royalties"] = 300m; i["AmountPaid"]["Total"] = 300m; });
+            var rebuilt = Json("POST", Base + "recreateForms" + Q(companyId), new JObject { ["Id"] = id, ["InformativeType"] = "I480_6A", ["ContractorId"] = contractorId }.ToString())["Informative"];
+            Assert.Equal(id, (string)rebuilt["Id"]);
+            Assert.Equal(2000m, (decimal)rebuilt["Data"]["AmountPaid"]["Rents"]);
+            Assert.Equal(300m, (decimal)rebuilt["Data"]["AmountPaid"]["Royalties"]);
+            Assert.Equal(3, rebuilt["PaymentId"].Count());
+            Assert.Equal(0m, (decimal)Get(companyId, id, "I480_6A")["Data"]["AmountPaid"]["Royalties"]);
+        }
+
+        [Fact]
         public void A_filed_form_is_amended_on_edit_and_toggling_it_deleted_adds_a_delete_record()
         {
             var (companyId, id) = CompanyWith4806A("Santiago");
