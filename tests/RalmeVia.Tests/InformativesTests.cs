@@ -165,6 +165,27 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void A_480_6SP_is_made_for_totals_over_500_unless_smaller_ones_are_asked_for()
+        {
+            var companyId = CreateCompany("Informativas Servicios");
+            var small = CreateContractor(companyId, "Luis", "Acosta");
+            var large = CreateContractor(companyId, "Rosa", "Beltran");
+            CreatePayment(small, "I480_6SP", "2022-04-01", i => i["AmountPaid"]["PaymentsServicesIndividualsNotWithholding"] = 500m);
+            CreatePayment(large, "I480_6SP", "2022-04-01", i => i["AmountPaid"]["PaymentsServicesIndividualsWithholding"] = 900m);
+
+            CreateForms(companyId, "I480_6SP");
+            var form = Get(companyId, (string)Assert.Single(List(companyId, "I480_6SP"))["Id"], "I480_6SP");
+            Assert.Equal("Beltran", (string)form["Contractor"]["LastName"]);
+            Assert.Equal(900m, (decimal)form["Data"]["AmountPaid"]["Total"]);
+            // Over 500 for services with nothing withheld.
+            Assert.True((bool)form["CreatedWithAllowMoreThan500Option"]);
+
+            // Creating again replaces the forms of the type, now with the small one too.
+            CreateForms(companyId, "I480_6SP", lessThan500: true);
+            Assert.Equal(new[] { "Acosta", "Beltran" }, List(companyId, "I480_6SP").Select(f => (string)f["Contractor"]["LastName"]));
+        }
+
+        [Fact]
         public void Creating_forms_needs_contractors_and_a_known_form()
         {
             var companyId = CreateCompany("Informativas Vacias");

@@ -327,6 +327,171 @@ namespace RalmeVia.Module.PRPay22.Data.Indexes
                                     }
                                 });
 
+            // The 4806G variant, with the same projection as 4806A.
+            AddMap<Informative4806G>(
+                informatives => from i in informatives
+                                select new
+                                {
+                                    i.InformativeType,
+                                    i.SerialNumber,
+                                    i.OriginalSerialNumber,
+                                    i.DocumentType,
+                                    EFileConfirmationNumber = i.EFileConfirmationNumber ?? string.Empty,
+                                    i.Amended,
+                                    i.AmendmentReason,
+                                    i.AmendedDate,
+                                    i.ContractorId,
+                                    i.CompanyId,
+                                    i.BatchId,
+                                    Contractor_SSN = i.Contractor.SSN,
+                                    Contractor_AlternateId = i.Contractor.AlternateId,
+                                    Contractor_LastName = i.Contractor.LastName,
+                                    Contractor_FirstName = i.Contractor.FirstName,
+                                    Contractor_CompanyName = i.Contractor.CompanyName,
+                                    Query = new[]
+                                    {
+                                        i.Contractor.CompanyName,
+                                        i.Contractor.FirstName,
+                                        i.Contractor.LastName,
+                                        i.Contractor.SSN,
+                                        i.Contractor.AlternateId,
+                                        i.SerialNumber.ToString(),
+                                        i.EFileConfirmationNumber
+                                    }
+                                });
+
+            // The 4806SP variant, with the same projection as 4806A.
+            AddMap<Informative4806SP>(
+                informatives => from i in informatives
+                                select new
+                                {
+                                    i.InformativeType,
+                                    i.SerialNumber,
+                                    i.OriginalSerialNumber,
+                                    i.DocumentType,
+                                    EFileConfirmationNumber = i.EFileConfirmationNumber ?? string.Empty,
+                                    i.Amended,
+                                    i.AmendmentReason,
+                                    i.AmendedDate,
+                                    i.ContractorId,
+                                    i.CompanyId,
+                                    i.BatchId,
+                                    Contractor_SSN = i.Contractor.SSN,
+                                    Contractor_AlternateId = i.Contractor.AlternateId,
+                                    Contractor_LastName = i.Contractor.LastName,
+                                    Contractor_FirstName = i.Contractor.FirstName,
+                                    Contractor_CompanyName = i.Contractor.CompanyName,
+                                    Query = new[]
+                                    {
+                                        i.Contractor.CompanyName,
+                                        i.Contractor.FirstName,
+                                        i.Contractor.LastName,
+                                        i.Contractor.SSN,
+                                        i.Contractor.AlternateId,
+                                        i.SerialNumber.ToString(),
+                                        i.EFileConfirmationNumber
+                                    }
+                                });
+
+            // The 4807E variant, with the same projection as 4806A.
+            AddMap<Informative4807E>(
+                informatives => from i in informatives
+                                select new
+                                {
+                                    i.InformativeType,
+                                    i.SerialNumber,
+                                    i.OriginalSerialNumber,
+                                    i.DocumentType,
+                                    EFileConfirmationNumber = i.EFileConfirmationNumber ?? string.Empty,
+                                    i.Amended,
+                                    i.AmendmentReason,
+                                    i.AmendedDate,
+                                    i.ContractorId,
+                                    i.CompanyId,
+                                    i.BatchId,
+                                    Contractor_SSN = i.Contractor.SSN,
+                                    Contractor_AlternateId = i.Contractor.AlternateId,
+                                    Contractor_LastName = i.Contractor.LastName,
+                                    Contractor_FirstName = i.Contractor.FirstName,
+                                    Contractor_CompanyName = i.Contractor.CompanyName,
+                                    Query = new[]
+                                    {
+                                        i.Contractor.CompanyName,
+                                        i.Contractor.FirstName,
+                                        i.Contractor.LastName,
+                                        i.Contractor.SSN,
+                                        i.Contractor.AlternateId,
+                                        i.SerialNumber.ToString(),
+                                        i.EFileConfirmationNumber
+                                    }
+                                });
+
+            // The 4807F variant, with the same projection as 4806A.
+            AddMap<Informative4807F>(
+                informatives => from i in informatives
+                                select new
+                                {
+                                    i.InformativeType,
+                                    i.SerialNumber,
+                                    i.OriginalSerialNumber,
+                                    i.DocumentType,
+                                    EFileConfirmationNumber = i.EFileConfirmationNumber ?? string.Empty,
+                                    i.Amended,
+                                    i.AmendmentReason,
+                                    i.AmendedDate,
+                                    i.ContractorId,
+                                    i.CompanyId,
+                                    i.BatchId,
+                                    Contractor_SSN = i.Contractor.SSN,
+                                    Contractor_AlternateId = i.Contractor.AlternateId,
+                                    Contractor_LastName = i.Contractor.LastName,
+                                    Contractor_FirstName = i.Contractor.FirstName,
+                                    Contractor_CompanyName = i.Contractor.CompanyName,
+                                    Query = new[]
+                                    {
+                                        i.Contractor.CompanyName,
+                                        i.Contractor.FirstName,
+                                        i.Contractor.LastName,
+                                        i.Contractor.SSN,
+                                        i.Contractor.AlternateId,
+                                        i.SerialNumber.ToString(),
+                                        i.EFileConfirmationNumber
+                                    }
+                                });
+
+            // The 4807G variant, with the same projection as 4806A.
+            AddMap<Informative4807G>(
+                informatives => from i in informatives
+                                select new
+                                {
+                                    i.InformativeType,
+                                    i.SerialNumber,
+                                    i.OriginalSerialNumber,
+                                    i.DocumentType,
+                                    EFileConfirmationNumber = i.EFileConfirmationNumber ?? string.Empty,
+                                    i.Amended,
+                                    i.AmendmentReason,
+                                    i.AmendedDate,
+                                    i.ContractorId,
+                                    i.CompanyId,
+                                    i.BatchId,
+                                    Contractor_SSN = i.Contractor.SSN,
+                                    Contractor_AlternateId = i.Contractor.AlternateId,
+                                    Contractor_LastName = i.Contractor.LastName,
+                                    Contractor_FirstName = i.Contractor.FirstName,
+                                    Contractor_CompanyName = i.Contractor.CompanyName,
+                                    Query = new[]
+                                    {
+                                        i.Contractor.CompanyName,
+                                        i.Contractor.FirstName,
+                                        i.Contractor.LastName,
+                                        i.Contractor.SSN,
+                                        i.Contractor.AlternateId,
+                                        i.SerialNumber.ToString(),
+                                        i.EFileConfirmationNumber
+                                    }
+                                });
+
             // Long sorting compares these fields as numbers rather than text, so serial 45 comes
             // before 123. A plain string sort would put "123" before "45" because '1' < '4'. The
             // names must match the field names the maps emit exactly; if a field is renamed, the
