@@ -1,9 +1,9 @@
+using RalmeVia.Module.PRPay22.Models.Paging;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using simplyCQRS.Query;
 using RalmeVia.Module.PRPay22.Models;
-using RalmeVia.Module.PRPay22.Models.Paging;
 using Raven.Client.Linq;
 using Raven.Client;
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Raven.Client.Indexes;
 
@@ -25,12 +24,12 @@ namespace RalmeVia.Module.PRPay22.Data.Indexes
             Map = i4806AList => from i in i4806AList
                                 select new
                                 {
-                                    // A null PaymentId, EFileConfirmationNumber or contractor name
+                                    // A null EFileConfirmationNumber or contractor name
                                     // is indexed as "". This lets a query match "" to find
                                     // documents where the value is missing.
                                     i.InformativeType,
                                     i.SerialNumber,
-                                    PaymentId = i.PaymentId ?? new List<string> { "" },
+                                    PaymentId = i.PaymentId,
                                     i.OriginalSerialNumber,
                                     i.DocumentType,
                                     EFileConfirmationNumber = i.EFileConfirmationNumber ?? "",

@@ -5,7 +5,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
     using Data.Entities.PaymentTypes;
     using Models.Payment;
     using simplyCQRS;
-    using Utils.Helpers;
+    using RalmeVia.Utils.Helpers;
 
     /// <summary>
     /// Computes one 480.6A payment's total and the contractor's year-to-date figures.
