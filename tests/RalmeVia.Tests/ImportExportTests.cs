@@ -472,7 +472,7 @@ namespace RalmeVia.Tests
 
             Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610" || p[0] == "20210610");
 
-            var csvOutside = Path.Combine(Directory.GetCurrentDirectory(), "outside-" + Unique() + ".csv");
+            var csvOutside = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "outside-" + Unique() + ".csv");
             File.WriteAllText(csvOutside, "x");
             try
             {
