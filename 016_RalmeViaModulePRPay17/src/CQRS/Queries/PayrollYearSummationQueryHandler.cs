@@ -2,14 +2,14 @@ using System.Linq;
 
 using AutoMapper;
 
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Reducers;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Reducers;
 
 using Raven.Client;
 
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class PayrollYearSummationQueryHandler : QueryHandler<PayrollYearSummationQuery, Payroll>
     {

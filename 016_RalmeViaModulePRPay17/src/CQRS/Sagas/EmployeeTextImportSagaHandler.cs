@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using AutoMapper;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.FileStructure;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
 using RalmeVia.Utils.Extensions;
 using Raven.Abstractions.Data;
 using Raven.Client;
@@ -11,7 +11,7 @@ using Raven.Client.Linq;
 using simplyCQRS;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas {
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas {
     /// <summary>
     /// Saga handler that imports payroll text employees into existing companies, matched by 9-digit
     /// employer number; rows whose company is not stored are dropped without a message.

@@ -66,7 +66,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateForm
 
             _logger.Info("3", Logging.HubType.Console);
             // Create new w-2
-            var currentW2List = Bus.Query<List<W2>>(new W2AllForCompanyQuery { CompanyId = company.Id });
+            var currentW2List = Bus.Query<List<Data.Entities.W2>>(new W2AllForCompanyQuery { CompanyId = company.Id });
             _logger.Info("5", Logging.HubType.Console);
 
             using (var bulkInsert = _session.Advanced.DocumentStore.BulkInsert())
@@ -134,7 +134,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateForm
                             payroll.Deductions = Mapper.Map<PayrollYearSummationReducer.Result, PayrollDeductions>(result);
 
 
-                            bulkInsert.Store(new W2
+                            bulkInsert.Store(new Data.Entities.W2
                             {
                                 CompanyId = company.Id,
                                 Data = PayrollToW2Mapper.Map(application, company, employee, payroll)

@@ -11,6 +11,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         public decimal HaciendaTotals { get; set; }
         public string ExemptSalaryCode { get; set; }
         public string ExemptSalaryCodeA { get; set; }
+        public string ExemptSalaryCodeB { get; set; }
 
         /// <summary>
         /// Exempt salary tied to the A code. It is set from Law324 only when the code has "E" and

@@ -30,6 +30,17 @@ namespace RalmeVia.Module.PRPay22.Models.Infrastructure
     public class SuccessResponse<T>
         where T : class
     {
+        public SuccessResponse() { }
+
+        /// <summary>
+        /// A response that carries the data
+        /// </summary>
+        public SuccessResponse(T data)
+        {
+            Exist = true;
+            Data = data;
+        }
+
         /// <summary>
         /// If data exist
         /// </summary>
@@ -58,6 +69,18 @@ namespace RalmeVia.Module.PRPay22.Models.Infrastructure
     public class SuccessResponse<T, TZ>
         where T : class
     {
+        public SuccessResponse() { }
+
+        /// <summary>
+        /// A response that carries the data and its extra info
+        /// </summary>
+        public SuccessResponse(T data, TZ extra)
+        {
+            Exist = true;
+            Data = data;
+            Extra = extra;
+        }
+
         /// <summary>
         /// If data exist
         /// </summary>

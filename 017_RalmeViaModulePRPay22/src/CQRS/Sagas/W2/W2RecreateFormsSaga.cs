@@ -1,3 +1,4 @@
+using simplyCQRS;
 using simplyCQRS.Saga;
 using Raven.Client;
 

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace RalmeVia.Tests
+{
+    // The payroll module's W-2 and W-2c forms (/api/prpay22/company/w2...) as the server loads it at
+    // its start, called over HTTP on a company, an employee and payrolls the tests create through the
+    // module's own routes (the company route and the text imports).
+    public class W2Tests : IClassFixture<ServerHost>
+    {
+        readonly ServerHost host;
+
+        public W2Tests(ServerHost host)
+        {
+            this.host = host;
+            // The client loads the application first: that creates its record, which the forms read.
+            Assert.Equal(200, Call("GET", "api/prpay22/application/").Status);
+        }
+
+        (int Status, string Body) Call(string method, string path, string json = null) => Programs.Http(method, host.BaseUrl + path, method == "GET" ? null : json ?? "{}");
+
+        JToken Json(string method, string path, string json = null)
+        {
+            var response = Call(method, path, json);
+            Assert.True(response.Status == 200, $"{method} {path}: {response.Status} {response.Body}");
+            return JToken.Parse(response.Body);
+        }
+
+        static string Unique() => new Random(Guid.NewGuid().GetHashCode()).Next(1000000, 9999999).ToString();
+
+        // Posts a text file to the module's text import, as the browser's upload form does.
+        void TextImport(string type, string content)
+        {
+            using (var client = new HttpClient())
+            using (var form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(type), "TextImportType");
+                var file = new ByteArrayContent(Encoding.UTF8.GetBytes(content));
+                file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                form.Add(file, "file", "import.txt");
+                var response = client.PostAsync(host.BaseUrl + "api/prpay22/import/text", form).Result;
+                Assert.True(response.IsSuccessStatusCode, response.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        // A company with one employee (SSN, name, address) paid twice in the year: wages, withholding,
+        // social security and medicare as the payroll text layout carries them.
+        (string CompanyId, string Ssn) CompanyWithPayrolls(string lastName)
+        {
+            var ein = "66" + Unique();
+            var company = (JObject)Json("POST", "api/prpay22/company/", new JObject
+            {
+                ["Name"] = "W2 Co " + lastName, ["EIN"] = ein, ["Phone"] = "7875551234",
+                ["PostalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
+                ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
+            }.ToString());
+            var ssn = "58" + Unique();
+            var employee = new string[51];
+            for (int i = 0; i < employee.Length; i++) employee[i] = "";
+            employee[0] = ssn; employee[1] = ein; employee[2] = "7"; employee[4] = "Ana"; employee[6] = lastName;
+            employee[9] = "Calle Sol 3"; employee[11] = "Ponce"; employee[12] = "PR"; employee[13] = "00716";
+            TextImport("Employee", string.Join(",", employee.Select(f => "\"" + f + "\"")) + "\r\n");
+            var lines = new[] { "20220115", "20220615" }.Select(date =>
+            {
+                var payroll = new string[51];
+                for (int i = 0; i < payroll.Length; i++) payroll[i] = "0";
+                payroll[0] = date; payroll[1] = ssn; payroll[2] = ein;
+                payroll[18] = "1000.00"; payroll[20] = "1000.00"; payroll[23] = "1000.00"; // taxable, total income, wages
+                payroll[32] = "50.00"; payroll[34] = "62.00"; payroll[35] = "14.50";            // withholding, social security, medicare
+                payroll[40] = ""; payroll[42] = ""; payroll[43] = "N"; payroll[44] = ""; payroll[50] = "";
+                return string.Join(",", payroll);
+            });
+            TextImport("Payroll", string.Join("\r\n", lines) + "\r\n");
+            return ((string)company["Id"], ssn);
+        }
+
+        static string Q(string companyId) => "?companyId=" + Uri.EscapeDataString(companyId);
+
+        JArray List(string companyId, string c = "") =>
+            (JArray)Json("PUT", "api/prpay22/company/w2/" + c + "getList" + Q(companyId), new JObject { ["currentPage"] = 1, ["pageSize"] = 50, ["status"] = "" }.ToString())["Collection"];
+
+        [Fact]
+        public void W2Forms_CreateListGetSaveUpdateTotalsDelete()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Rivera");
+            var created = Call("POST", "api/prpay22/company/w2/createForms" + Q(companyId));
+            Assert.True(created.Status == 200, created.Body);
+
+            var list = List(companyId);
+            var w2 = (JObject)Assert.Single(list);
+            Assert.Equal("Rivera", (string)w2["Data"]["EmployeeLastName"]);
+            Assert.Equal(ssn, (string)w2["Data"]["EmployeeSocialSecurity"]);
+
+            var got = Json("POST", "api/prpay22/company/w2/get", new JObject { ["Id"] = w2["Id"] }.ToString());
+            Assert.Equal((string)w2["Id"], (string)got["Data"]["Id"]);
+
+            var model = (JObject)got["Data"];
+            model["Data"]["Wages"] = "2000.00";
+            model["Data"]["Commissions"] = "300.00";
+            var totals = Json("POST", "api/prpay22/company/w2/updateTotals", model.ToString());
+            Assert.Equal(2300m, decimal.Parse((string)totals["Data"]["Data"]["Total"]));
+
+            var saved = Json("POST", "api/prpay22/company/w2/save" + Q(companyId), totals["Data"].ToString());
+            Assert.Equal(300m, decimal.Parse((string)saved["Data"]["Commissions"]));
+            Assert.Equal(300m, decimal.Parse((string)List(companyId)[0]["Data"]["Commissions"]));
+
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/delete" + Q(companyId), new JArray(new JObject { ["Id"] = w2["Id"] }).ToString()).Status);
+            Assert.Empty(List(companyId));
+        }
+    }
+}
