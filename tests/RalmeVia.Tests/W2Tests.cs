@@ -114,5 +114,42 @@ namespace RalmeVia.Tests
             Assert.Equal(200, Call("POST", "api/prpay22/company/w2/delete" + Q(companyId), new JArray(new JObject { ["Id"] = w2["Id"] }).ToString()).Status);
             Assert.Empty(List(companyId));
         }
+
+        // Creates the company's W-2s and returns the first, saved with the given wages.
+        JObject SavedW2(string companyId, string wages)
+        {
+            var created = Call("POST", "api/prpay22/company/w2/createForms" + Q(companyId));
+            Assert.True(created.Status == 200, created.Body);
+            var w2 = (JObject)List(companyId)[0];
+            w2["Data"]["Wages"] = wages;
+            return (JObject)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString());
+        }
+
+        [Fact]
+        public void W2C_NewFromW2GetSaveListDelete()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Colon");
+            var w2 = SavedW2(companyId, "1500.00");
+
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            Assert.Equal((string)w2["Id"], (string)fresh["Amends"]);
+            Assert.Equal("Colon", (string)fresh["Data"]["OriginalEmployeeLastName"]);
+            Assert.Equal(1500m, decimal.Parse((string)fresh["Data"]["Wages"]["OriginalAmount"]));
+
+            fresh["Data"]["Wages"]["CorrectAmount"] = "1750.00";
+            fresh["ReasonForChange"] = "Wages corrected";
+            var saved = (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"];
+            Assert.False(string.IsNullOrEmpty((string)saved["Id"]));
+
+            var got = (JObject)Json("POST", "api/prpay22/company/w2/c/get", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
+            Assert.Equal(1750m, decimal.Parse((string)got["Data"]["Wages"]["CorrectAmount"]));
+            Assert.Equal(1500m, decimal.Parse((string)got["Data"]["Wages"]["OriginalAmount"]));
+
+            var list = List(companyId, "c/");
+            Assert.Equal((string)saved["Id"], (string)Assert.Single(list)["Id"]);
+
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }).ToString()).Status);
+            Assert.Empty(List(companyId, "c/"));
+        }
     }
 }
