@@ -151,5 +151,75 @@ namespace RalmeVia.Tests
             Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }).ToString()).Status);
             Assert.Empty(List(companyId, "c/"));
         }
+
+        // The W-2 company information the client saves before the W-2 screens (name, address, agent).
+        void SaveW2CompanyInfo(string companyId)
+        {
+            Json("POST", "api/prpay22/company/w2/companyInfo" + Q(companyId), new JObject
+            {
+                ["AnnualInformation"] = new JObject
+                {
+                    ["W2CompanyInfo"] = new JObject
+                    {
+                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0,
+                        ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
+                    },
+                    ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R" }
+                }
+            }.ToString());
+        }
+
+        static string Ranges(params long[][] w2Ranges) =>
+            new JObject
+            {
+                ["W2SerialNumbers"] = new JArray(w2Ranges.Select(r => new JObject { ["Start"] = r[0], ["End"] = r[1] })),
+                ["W2CSerialNumbers"] = new JArray()
+            }.ToString();
+
+        [Fact]
+        public void ControlNumbers_SaveGetValidateAssignDeassign()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Vega");
+            SaveW2CompanyInfo(companyId);
+            var created = Call("POST", "api/prpay22/company/w2/createForms" + Q(companyId));
+            Assert.True(created.Status == 200, created.Body);
+            var path = "api/prpay22/company/w2/controlNumbers/";
+
+            var saved = Json("POST", path + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 500, 509 }));
+            Assert.Equal(10L, (long)saved["W2SerialNumbers"][0]["Available"]);
+
+            var got = Json("GET", path + Q(companyId));
+            Assert.Equal(500L, (long)got["W2SerialNumbers"][0]["Start"]);
+            Assert.Equal(509L, (long)got["W2SerialNumbers"][0]["End"]);
+
+            var valid = Json("POST", path + "validate" + Q(companyId), Ranges(new long[] { 500, 509 }));
+            Assert.Equal(0L, (long)valid["DocumentsOutsideRange"]);
+
+            var assigned = Json("POST", path + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 500, 509 }));
+            Assert.Equal(0L, (long)assigned["LeftoverCount"]);
+            Assert.Equal("000000500", (string)List(companyId)[0]["SerialNumber"]);
+            Assert.Equal(1L, (long)Json("GET", path + Q(companyId))["W2SerialNumbers"][0]["Assigned"]);
+
+            Assert.Equal(200, Call("POST", path + "deassign" + Q(companyId)).Status);
+            Assert.Equal("000000000", (string)List(companyId)[0]["SerialNumber"]);
+        }
+
+        [Fact]
+        public void ControlNumbers_InvalidOrOverlappingRangesAreRefused()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Soto");
+            SaveW2CompanyInfo(companyId);
+            var path = "api/prpay22/company/w2/controlNumbers/";
+
+            var reversed = Call("POST", path + "validate" + Q(companyId), Ranges(new long[] { 900, 800 }));
+            Assert.Equal(400, reversed.Status);
+            Assert.Equal("UI_W2_ControlNumbers_RangeErrorMessage", (string)JObject.Parse(reversed.Body)["Message"]);
+
+            var overlapping = Call("POST", path + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 100, 200 }, new long[] { 150, 250 }));
+            Assert.Equal(400, overlapping.Status);
+            var error = JObject.Parse(overlapping.Body);
+            Assert.Equal("UI_W2_ControlNumbers_OverlapErrorMessage", (string)error["Message"]);
+            Assert.Equal(new[] { "000000100", "000000200", "000000150", "000000250" }, error["Params"].Select(x => (string)x).ToArray());
+        }
     }
 }

@@ -60,8 +60,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     // gets empty range lists instead.
                     result = new()
                     {
-                        W2CSerialNumbers = [],
-                        W2SerialNumbers = []
+                        W2CSerialNumbers = new(),
+                        W2SerialNumbers = new()
                     };
                 }
 
@@ -254,7 +254,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         W2CSerialNumbers = company.AnnualInformation.W2CompanyInfo.W2CSerialNumbers
                     });
 
-                    model.W2SerialNumbers = [];
+                    model.W2SerialNumbers = new();
 
                     // When no statement is unprinted, the stored ranges are left as they were. The
                     // response then carries an empty W2SerialNumbers list.
@@ -265,7 +265,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                             // No stored range exists yet, so a fresh one is sized to the
                             // not-printed statements.
                             CreateW2InitialControlNumberRange(model, 753000001, 753000000, w2sResults);
-                            company.AnnualInformation.W2CompanyInfo.W2SerialNumbers = [];
+                            company.AnnualInformation.W2CompanyInfo.W2SerialNumbers = new();
                         }
                         else
                         {
@@ -305,7 +305,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                 CreateW2InitialControlNumberRange(model, 753000001, 753000000, w2sResults);
                             }
 
-                            company.AnnualInformation.W2CompanyInfo.W2SerialNumbers = [];
+                            company.AnnualInformation.W2CompanyInfo.W2SerialNumbers = new();
                         }
 
                         // At this point every branch above has added exactly one range, so index 0
@@ -463,7 +463,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         W2CSerialNumbers = company.AnnualInformation.W2CompanyInfo.W2CSerialNumbers
                     });
 
-                    model.W2CSerialNumbers = [];
+                    model.W2CSerialNumbers = new();
 
                     // When no correction is unprinted, the stored correction ranges are left
                     // unchanged. LastValue falls back to 0.
@@ -474,7 +474,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         if (wResult.W2CSerialNumbers == null || wResult.W2CSerialNumbers.Count == 0)
                         {
                             CreateW2CInitialControlNumberRange(model, 101000001, 101000000, w2cResults);
-                            company.AnnualInformation.W2CompanyInfo.W2CSerialNumbers = [];
+                            company.AnnualInformation.W2CompanyInfo.W2CSerialNumbers = new();
                         }
                         else
                         {
@@ -511,7 +511,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                 CreateW2CInitialControlNumberRange(model, 101000001, 101000000, w2cResults);
                             }
 
-                            company.AnnualInformation.W2CompanyInfo.W2CSerialNumbers = [];
+                            company.AnnualInformation.W2CompanyInfo.W2CSerialNumbers = new();
                         }
 
                         var result = this.Map<SerialNumberModel, SerialNumber>(model.W2CSerialNumbers[0]);

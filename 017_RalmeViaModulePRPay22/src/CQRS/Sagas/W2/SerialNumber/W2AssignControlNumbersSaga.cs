@@ -6,6 +6,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.SerialNumber
     using RalmeVia.Data;
     using RalmeVia.Module.PRPay22.CQRS.Queries;
     using RalmeVia.Module.PRPay22.Data.Entities;
+    using RalmeVia.Module.PRPay22.Data.Enums;
     using RalmeVia.Utils.Helpers;
 
     using Raven.Client;
