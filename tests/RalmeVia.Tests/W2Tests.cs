@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using iTextSharp.text.pdf;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -152,16 +154,18 @@ namespace RalmeVia.Tests
             Assert.Empty(List(companyId, "c/"));
         }
 
-        // The W-2 company information the client saves before the W-2 screens (name, address, agent).
+        // The W-2 company information the client saves before the W-2 screens (name, address, agent,
+        // and a contact of the company as its authorized representative).
         void SaveW2CompanyInfo(string companyId)
         {
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101" }.ToString());
             Json("POST", "api/prpay22/company/w2/companyInfo" + Q(companyId), new JObject
             {
                 ["AnnualInformation"] = new JObject
                 {
                     ["W2CompanyInfo"] = new JObject
                     {
-                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0,
+                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"],
                         ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
                     },
                     ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R" }
@@ -220,6 +224,51 @@ namespace RalmeVia.Tests
             var error = JObject.Parse(overlapping.Body);
             Assert.Equal("UI_W2_ControlNumbers_OverlapErrorMessage", (string)error["Message"]);
             Assert.Equal(new[] { "000000100", "000000200", "000000150", "000000250" }, error["Params"].Select(x => (string)x).ToArray());
+        }
+
+        byte[] Download(string path)
+        {
+            using (var client = new WebClient())
+                return client.DownloadData(host.BaseUrl + path);
+        }
+
+        static string PdfText(byte[] pdf)
+        {
+            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+            var reader = new PdfReader(pdf);
+            var text = new StringBuilder();
+            // The text the pages draw: their decoded content streams (the flattened fields land there).
+            for (var i = 1; i < reader.XrefSize; i++)
+                if (reader.GetPdfObject(i) is PrStream stream)
+                    text.Append(Encoding.GetEncoding("ISO-8859-1").GetString(PdfReader.GetStreamBytes(stream)));
+            return text.ToString();
+        }
+
+        [Fact]
+        public void Print_PreviewPdfCarriesTheEmployeeAndWages()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Ortiz");
+            SaveW2CompanyInfo(companyId);
+            SavedW2(companyId, "2468.00");
+
+            var printed = Json("POST", "api/prpay22/company/w2/create/pdf" + Q(companyId), new JObject
+            {
+                ["Form"] = "W-2PR", ["Preview"] = true, ["FormLayoutOptions"] = "Normal", ["IndividualFormLayout"] = "Normal", ["FormSortOptions"] = "Name"
+            }.ToString());
+            var fileId = (string)printed["Data"]["ResultFileId"];
+            Assert.False(string.IsNullOrEmpty(fileId));
+
+            var zip = Download("api/prpay22/company/w2/create/pdf?fileId=" + Uri.EscapeDataString(fileId));
+            using (var archive = new ZipArchive(new MemoryStream(zip)))
+            {
+                var entry = archive.Entries.FirstOrDefault(e => e.FullName.StartsWith("Employee Copy/w2_employee_copy"));
+                Assert.True(entry != null, string.Join(" ; ", archive.Entries.Select(e => e.FullName)));
+                var pdf = new MemoryStream();
+                using (var stream = entry.Open()) stream.CopyTo(pdf);
+                var text = PdfText(pdf.ToArray());
+                Assert.Contains("Ortiz", text);
+                Assert.Contains("2,468.00", text);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using simplyCQRS;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.CQRS.Sagas;
 using RalmeVia.Module.PRPay22.Data.Entities;

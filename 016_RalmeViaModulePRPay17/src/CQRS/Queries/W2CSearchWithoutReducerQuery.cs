@@ -1,6 +1,6 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
-    using RalmeVia.Module.PRPay17.Models;
+    using RalmeVia.Module.PRPay22.Models.W2;
     using simplyCQRS.Query;
 
     /// <summary>

@@ -6,6 +6,7 @@ using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 using RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Models.W2;
 
 using Raven.Client;
 
