@@ -270,5 +270,23 @@ namespace RalmeVia.Tests
                 Assert.Contains("2,468.00", text);
             }
         }
+
+        [Fact]
+        public void Reports_DetailAndListCarryTheCompanyAndItsForms()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Medina");
+            var w2 = SavedW2(companyId, "3579.00");
+            var query = Q(companyId) + "&forceDownload=false&ReportSortOptions=Name&ReportShowOptions=All";
+
+            // The report renderer writes the report's parameters and data sets: the company, and one
+            // row per W-2 of the company.
+            foreach (var report in new[] { "detail", "list" })
+            {
+                var text = PdfText(Download("api/prpay22/company/w2/print/" + report + query + "&Report=W2Detail"));
+                Assert.Contains("CompanyName: W2 Co Medina", text);
+                Assert.Contains("w2DataSet \\(1\\)", text);
+                Assert.Contains((string)w2["Id"], text);
+            }
+        }
     }
 }

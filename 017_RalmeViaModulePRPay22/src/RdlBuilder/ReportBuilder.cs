@@ -66,7 +66,7 @@ namespace RalmeVia.Module.PRPay22.RdlBuilder
 
             // Only "Pdf", null or blank give PDF; any other value, including "pdf" in lower case,
             // gives Excel.
-            var format = string.IsNullOrWhiteSpace(reportFormat) || reportFormat == "Pdf" ? ReportEngine.ReportFormat.pdf : ReportEngine.ReportFormat.excel;
+            var format = string.IsNullOrWhiteSpace(reportFormat) || reportFormat == "Pdf" ? ReportEngine.ReportFormat.Pdf : ReportEngine.ReportFormat.Excel;
             
             return Report(System.IO.Path.Combine(_baseDirectory, reportName), reportParams, reportDataSources, format);
         }
