@@ -288,5 +288,30 @@ namespace RalmeVia.Tests
                 Assert.Contains((string)w2["Id"], text);
             }
         }
+
+        [Fact]
+        public void EFileNumbers_AssignToSelectedEditDeassign()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Cruz");
+            var w2 = SavedW2(companyId, "1200.00");
+            var path = "api/prpay22/company/w2/create/efileNumbers/";
+
+            var selected = new JObject { ["EFileConfirmationNumber"] = "ab12cd", ["FormType"] = "W-2PR", ["Ids"] = new JArray((string)w2["Id"]) };
+            Assert.Equal(200, Call("POST", path + "assignToSelected" + Q(companyId), selected.ToString()).Status);
+            Assert.Equal(new[] { "AB12CD" }, Json("GET", path + "getall" + Q(companyId))["Data"]["W2ConfirmationNumbers"].Select(x => (string)x).ToArray());
+            Assert.Equal("AB12CD", (string)Assert.Single(Json("GET", path + "getW2S" + Q(companyId))["Entity"])["EFileConfirmationNumber"]);
+
+            Assert.Equal(200, Call("POST", path + "edit" + Q(companyId) + "&EFileConfirmationNumber=AB12CD&CorrectEFileConfirmationNumber=zz99&Form=W-2PR").Status);
+            Assert.Equal("ZZ99", (string)List(companyId)[0]["EFileConfirmationNumber"]);
+
+            // A mass assign without the form type is refused before anything changes.
+            var refused = Call("POST", path + "massAssign" + Q(companyId) + "&EFileConfirmationNumber=QQ1");
+            Assert.Equal(400, refused.Status);
+            Assert.Equal("Missing EFile Confirmation Number or Form Type.", (string)JObject.Parse(refused.Body)["Data"]);
+
+            selected["EFileConfirmationNumber"] = null;
+            Assert.Equal(200, Call("POST", path + "deassignFromSelected" + Q(companyId), selected.ToString()).Status);
+            Assert.True(string.IsNullOrEmpty((string)List(companyId)[0]["EFileConfirmationNumber"]));
+        }
     }
 }
