@@ -313,5 +313,19 @@ namespace RalmeVia.Tests
             Assert.Equal(200, Call("POST", path + "deassignFromSelected" + Q(companyId), selected.ToString()).Status);
             Assert.True(string.IsNullOrEmpty((string)List(companyId)[0]["EFileConfirmationNumber"]));
         }
+
+        [Fact]
+        public void Reports_W3OfAConfirmationNumber()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Lugo");
+            SaveW2CompanyInfo(companyId);
+            var w2 = SavedW2(companyId, "4321.00");
+            var selected = new JObject { ["EFileConfirmationNumber"] = "W3TEST", ["FormType"] = "W-2PR", ["Ids"] = new JArray((string)w2["Id"]) };
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), selected.ToString()).Status);
+
+            var text = PdfText(Download("api/prpay22/company/w2/print/w3" + Q(companyId) + "&forceDownload=false&confirmationNumber=W3TEST"));
+            // The W-3 prints the confirmation number it sums.
+            Assert.Contains("(W3TEST)", text);
+        }
     }
 }
