@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using iTextSharp.text.pdf;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace RalmeVia.Tests
+{
+    // The payroll module's W-2 and W-2c forms (/api/prpay22/company/w2...) as the server loads it at
+    // its start, called over HTTP on a company, an employee and payrolls the tests create through the
+    // module's own routes (the company route and the text imports).
+    public class W2Tests : IClassFixture<ServerHost>
+    {
+        readonly ServerHost host;
+
+        public W2Tests(ServerHost host)
+        {
+            this.host = host;
+            // The client loads the application first: that creates its record, which the forms read.
+            Assert.Equal(200, Call("GET", "api/prpay22/application/").Status);
+        }
+
+        (int Status, string Body) Call(string method, string path, string json = null) => Programs.Http(method, host.BaseUrl + path, method == "GET" ? null : json ?? "{}");
+
+        JToken Json(string method, string path, string json = null)
+        {
+            var response = Call(method, path, json);
+            Assert.True(response.Status == 200, $"{method} {path}: {response.Status} {response.Body}");
+            return JToken.Parse(response.Body);
+        }
+
+        static string Unique() => new Random(Guid.NewGuid().GetHashCode()).Next(1000000, 9999999).ToString();
+
+        // Posts a text file to the module's text import, as the browser's upload form does.
+        void TextImport(string type, string content)
+        {
+            using (var client = new HttpClient())
+            using (var form = new MultipartFormDataContent())
+            {
+                form.Add(new StringContent(type), "TextImportType");
+                var file = new ByteArrayContent(Encoding.UTF8.GetBytes(content));
+                file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                form.Add(file, "file", "import.txt");
+                var response = client.PostAsync(host.BaseUrl + "api/prpay22/import/text", form).Result;
+                Assert.True(response.IsSuccessStatusCode, response.Content.ReadAsStringAsync().Result);
+            }
+        }
+
+        // A company with one employee (SSN, name, address) paid twice in the year: wages, withholding,
+        // social security and medicare as the payroll text layout carries them.
+        (string CompanyId, string Ssn) CompanyWithPayrolls(string lastName)
+        {
+            var ein = "66" + Unique();
+            var company = (JObject)Json("POST", "api/prpay22/company/", new JObject
+            {
+                ["Name"] = "W2 Co " + lastName, ["EIN"] = ein, ["Phone"] = "7875551234",
+                ["PostalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
+                ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
+            }.ToString());
+            var ssn = "58" + Unique();
+            var employee = new string[51];
+            for (int i = 0; i < employee.Length; i++) employee[i] = "";
+            employee[0] = ssn; employee[1] = ein; employee[2] = "7"; employee[4] = "Ana"; employee[6] = lastName;
+            employee[9] = "Calle Sol 3"; employee[11] = "Ponce"; employee[12] = "PR"; employee[13] = "00716";
+            TextImport("Employee", string.Join(",", employee.Select(f => "\"" + f + "\"")) + "\r\n");
+            var lines = new[] { "20220115", "20220615" }.Select(date =>
+            {
+                var payroll = new string[51];
+                for (int i = 0; i < payroll.Length; i++) payroll[i] = "0";
+                payroll[0] = date; payroll[1] = ssn; payroll[2] = ein;
+                payroll[18] = "1000.00"; payroll[20] = "1000.00"; payroll[23] = "1000.00"; // taxable, total income, wages
+                payroll[32] = "50.00"; payroll[34] = "62.00"; payroll[35] = "14.50";            // withholding, social security, medicare
+                payroll[40] = ""; payroll[42] = ""; payroll[43] = "N"; payroll[44] = ""; payroll[50] = "";
+                return string.Join(",", payroll);
+            });
+            TextImport("Payroll", string.Join("\r\n", lines) + "\r\n");
+            return ((string)company["Id"], ssn);
+        }
+
+        static string Q(string companyId) => "?companyId=" + Uri.EscapeDataString(companyId);
+
+        JArray List(string companyId, string c = "") =>
+            (JArray)Json("PUT", "api/prpay22/company/w2/" + c + "getList" + Q(companyId), new JObject { ["currentPage"] = 1, ["pageSize"] = 50, ["status"] = "" }.ToString())["Collection"];
+
+        [Fact]
+        public void W2Forms_CreateListGetSaveUpdateTotalsDelete()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Rivera");
+            var created = Call("POST", "api/prpay22/company/w2/createForms" + Q(companyId));
+            Assert.True(created.Status == 200, created.Body);
+
+            var list = List(companyId);
+            var w2 = (JObject)Assert.Single(list);
+            Assert.Equal("Rivera", (string)w2["Data"]["EmployeeLastName"]);
+            Assert.Equal(ssn, (string)w2["Data"]["EmployeeSocialSecurity"]);
+
+            var got = Json("POST", "api/prpay22/company/w2/get", new JObject { ["Id"] = w2["Id"] }.ToString());
+            Assert.Equal((string)w2["Id"], (string)got["Data"]["Id"]);
+
+            var model = (JObject)got["Data"];
+            model["Data"]["Wages"] = "2000.00";
+            model["Data"]["Commissions"] = "300.00";
+            var totals = Json("POST", "api/prpay22/company/w2/updateTotals", model.ToString());
+            Assert.Equal(2300m, decimal.Parse((string)totals["Data"]["Data"]["Total"]));
+
+            var saved = Json("POST", "api/prpay22/company/w2/save" + Q(companyId), totals["Data"].ToString());
+            Assert.Equal(300m, decimal.Parse((string)saved["Data"]["Commissions"]));
+            Assert.Equal(300m, decimal.Parse((string)List(companyId)[0]["Data"]["Commissions"]));
+
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/delete" + Q(companyId), new JArray(new JObject { ["Id"] = w2["Id"] }).ToString()).Status);
+            Assert.Empty(List(companyId));
+        }
+
+        // Creates the company's W-2s and returns the first, saved with the given wages.
+        JObject SavedW2(string companyId, string wages)
+        {
+            var created = Call("POST", "api/prpay22/company/w2/createForms" + Q(companyId));
+            Assert.True(created.Status == 200, created.Body);
+            var w2 = (JObject)List(companyId)[0];
+            w2["Data"]["Wages"] = wages;
+            return (JObject)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString());
+        }
+
+        [Fact]
+        public void W2C_NewFromW2GetSaveListDelete()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Colon");
+            var w2 = SavedW2(companyId, "1500.00");
+
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            Assert.Equal((string)w2["Id"], (string)fresh["Amends"]);
+            Assert.Equal("Colon", (string)fresh["Data"]["OriginalEmployeeLastName"]);
+            Assert.Equal(1500m, decimal.Parse((string)fresh["Data"]["Wages"]["OriginalAmount"]));
+
+            fresh["Data"]["Wages"]["CorrectAmount"] = "1750.00";
+            fresh["ReasonForChange"] = "Wages corrected";
+            var saved = (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"];
+            Assert.False(string.IsNullOrEmpty((string)saved["Id"]));
+
+            var got = (JObject)Json("POST", "api/prpay22/company/w2/c/get", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
+            Assert.Equal(1750m, decimal.Parse((string)got["Data"]["Wages"]["CorrectAmount"]));
+            Assert.Equal(1500m, decimal.Parse((string)got["Data"]["Wages"]["OriginalAmount"]));
+
+            var list = List(companyId, "c/");
+            Assert.Equal((string)saved["Id"], (string)Assert.Single(list)["Id"]);
+
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }).ToString()).Status);
+            Assert.Empty(List(companyId, "c/"));
+        }
+
+        // The W-2 company information the client saves before the W-2 screens (name, address, agent,
+        // and a contact of the company as its authorized representative).
+        void SaveW2CompanyInfo(string companyId)
+        {
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101" }.ToString());
+            Json("POST", "api/prpay22/company/w2/companyInfo" + Q(companyId), new JObject
+            {
+                ["AnnualInformation"] = new JObject
+                {
+                    ["W2CompanyInfo"] = new JObject
+                    {
+                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"],
+                        ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
+                    },
+                    ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R" }
+                }
+            }.ToString());
+        }
+
+        static string Ranges(params long[][] w2Ranges) =>
+            new JObject
+            {
+                ["W2SerialNumbers"] = new JArray(w2Ranges.Select(r => new JObject { ["Start"] = r[0], ["End"] = r[1] })),
+                ["W2CSerialNumbers"] = new JArray()
+            }.ToString();
+
+        [Fact]
+        public void ControlNumbers_SaveGetValidateAssignDeassign()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Vega");
+            SaveW2CompanyInfo(companyId);
+            var created = Call("POST", "api/prpay22/company/w2/createForms" + Q(companyId));
+            Assert.True(created.Status == 200, created.Body);
+            var path = "api/prpay22/company/w2/controlNumbers/";
+
+            var saved = Json("POST", path + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 500, 509 }));
+            Assert.Equal(10L, (long)saved["W2SerialNumbers"][0]["Available"]);
+
+            var got = Json("GET", path + Q(companyId));
+            Assert.Equal(500L, (long)got["W2SerialNumbers"][0]["Start"]);
+            Assert.Equal(509L, (long)got["W2SerialNumbers"][0]["End"]);
+
+            var valid = Json("POST", path + "validate" + Q(companyId), Ranges(new long[] { 500, 509 }));
+            Assert.Equal(0L, (long)valid["DocumentsOutsideRange"]);
+
+            var assigned = Json("POST", path + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 500, 509 }));
+            Assert.Equal(0L, (long)assigned["LeftoverCount"]);
+            Assert.Equal("000000500", (string)List(companyId)[0]["SerialNumber"]);
+            Assert.Equal(1L, (long)Json("GET", path + Q(companyId))["W2SerialNumbers"][0]["Assigned"]);
+
+            Assert.Equal(200, Call("POST", path + "deassign" + Q(companyId)).Status);
+            Assert.Equal("000000000", (string)List(companyId)[0]["SerialNumber"]);
+        }
+
+        [Fact]
+        public void ControlNumbers_InvalidOrOverlappingRangesAreRefused()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Soto");
+            SaveW2CompanyInfo(companyId);
+            var path = "api/prpay22/company/w2/controlNumbers/";
+
+            var reversed = Call("POST", path + "validate" + Q(companyId), Ranges(new long[] { 900, 800 }));
+            Assert.Equal(400, reversed.Status);
+            Assert.Equal("UI_W2_ControlNumbers_RangeErrorMessage", (string)JObject.Parse(reversed.Body)["Message"]);
+
+            var overlapping = Call("POST", path + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 100, 200 }, new long[] { 150, 250 }));
+            Assert.Equal(400, overlapping.Status);
+            var error = JObject.Parse(overlapping.Body);
+            Assert.Equal("UI_W2_ControlNumbers_OverlapErrorMessage", (string)error["Message"]);
+            Assert.Equal(new[] { "000000100", "000000200", "000000150", "000000250" }, error["Params"].Select(x => (string)x).ToArray());
+        }
+
+        byte[] Download(string path)
+        {
+            using (var client = new WebClient())
+                return client.DownloadData(host.BaseUrl + path);
+        }
+
+        static string PdfText(byte[] pdf)
+        {
+            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+            var reader = new PdfReader(pdf);
+            var text = new StringBuilder();
+            // The text the pages draw: their decoded content streams (the flattened fields land there).
+            for (var i = 1; i < reader.XrefSize; i++)
+                if (reader.GetPdfObject(i) is PrStream stream)
+                    text.Append(Encoding.GetEncoding("ISO-8859-1").GetString(PdfReader.GetStreamBytes(stream)));
+            return text.ToString();
+        }
+
+        [Fact]
+        public void Print_PreviewPdfCarriesTheEmployeeAndWages()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Ortiz");
+            SaveW2CompanyInfo(companyId);
+            SavedW2(companyId, "2468.00");
+
+            var printed = Json("POST", "api/prpay22/company/w2/create/pdf" + Q(companyId), new JObject
+            {
+                ["Form"] = "W-2PR", ["Preview"] = true, ["FormLayoutOptions"] = "Normal", ["IndividualFormLayout"] = "Normal", ["FormSortOptions"] = "Name"
+            }.ToString());
+            var fileId = (string)printed["Data"]["ResultFileId"];
+            Assert.False(string.IsNullOrEmpty(fileId));
+
+            var zip = Download("api/prpay22/company/w2/create/pdf?fileId=" + Uri.EscapeDataString(fileId));
+            using (var archive = new ZipArchive(new MemoryStream(zip)))
+            {
+                var entry = archive.Entries.FirstOrDefault(e => e.FullName.StartsWith("Employee Copy/w2_employee_copy"));
+                Assert.True(entry != null, string.Join(" ; ", archive.Entries.Select(e => e.FullName)));
+                var pdf = new MemoryStream();
+                using (var stream = entry.Open()) stream.CopyTo(pdf);
+                var text = PdfText(pdf.ToArray());
+                Assert.Contains("Ortiz", text);
+                Assert.Contains("2,468.00", text);
+            }
+        }
+
+        [Fact]
+        public void Reports_DetailAndListCarryTheCompanyAndItsForms()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Medina");
+            var w2 = SavedW2(companyId, "3579.00");
+            var query = Q(companyId) + "&forceDownload=false&ReportSortOptions=Name&ReportShowOptions=All";
+
+            // The report renderer writes the report's parameters and data sets: the company, and one
+            // row per W-2 of the company.
+            foreach (var report in new[] { "detail", "list" })
+            {
+                var text = PdfText(Download("api/prpay22/company/w2/print/" + report + query + "&Report=W2Detail"));
+                Assert.Contains("CompanyName: W2 Co Medina", text);
+                Assert.Contains("w2DataSet \\(1\\)", text);
+                Assert.Contains((string)w2["Id"], text);
+            }
+        }
+
+        [Fact]
+        public void EFileNumbers_AssignToSelectedEditDeassign()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Cruz");
+            var w2 = SavedW2(companyId, "1200.00");
+            var path = "api/prpay22/company/w2/create/efileNumbers/";
+
+            var selected = new JObject { ["EFileConfirmationNumber"] = "ab12cd", ["FormType"] = "W-2PR", ["Ids"] = new JArray((string)w2["Id"]) };
+            Assert.Equal(200, Call("POST", path + "assignToSelected" + Q(companyId), selected.ToString()).Status);
+            Assert.Equal(new[] { "AB12CD" }, Json("GET", path + "getall" + Q(companyId))["Data"]["W2ConfirmationNumbers"].Select(x => (string)x).ToArray());
+            Assert.Equal("AB12CD", (string)Assert.Single(Json("GET", path + "getW2S" + Q(companyId))["Entity"])["EFileConfirmationNumber"]);
+
+            Assert.Equal(200, Call("POST", path + "edit" + Q(companyId) + "&EFileConfirmationNumber=AB12CD&CorrectEFileConfirmationNumber=zz99&Form=W-2PR").Status);
+            Assert.Equal("ZZ99", (string)List(companyId)[0]["EFileConfirmationNumber"]);
+
+            // A mass assign without the form type is refused before anything changes.
+            var refused = Call("POST", path + "massAssign" + Q(companyId) + "&EFileConfirmationNumber=QQ1");
+            Assert.Equal(400, refused.Status);
+            Assert.Equal("Missing EFile Confirmation Number or Form Type.", (string)JObject.Parse(refused.Body)["Data"]);
+
+            selected["EFileConfirmationNumber"] = null;
+            Assert.Equal(200, Call("POST", path + "deassignFromSelected" + Q(companyId), selected.ToString()).Status);
+            Assert.True(string.IsNullOrEmpty((string)List(companyId)[0]["EFileConfirmationNumber"]));
+        }
+
+        [Fact]
+        public void Reports_W3OfAConfirmationNumber()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Lugo");
+            SaveW2CompanyInfo(companyId);
+            var w2 = SavedW2(companyId, "4321.00");
+            var selected = new JObject { ["EFileConfirmationNumber"] = "W3TEST", ["FormType"] = "W-2PR", ["Ids"] = new JArray((string)w2["Id"]) };
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), selected.ToString()).Status);
+
+            var text = PdfText(Download("api/prpay22/company/w2/print/w3" + Q(companyId) + "&forceDownload=false&confirmationNumber=W3TEST"));
+            // The W-3 prints the confirmation number it sums.
+            Assert.Contains("(W3TEST)", text);
+        }
+    }
+}
