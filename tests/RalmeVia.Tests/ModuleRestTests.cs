@@ -215,5 +215,32 @@ namespace RalmeVia.Tests
             Assert.Equal(200, Call("POST", path + "/disable?companyId=" + id, new { Report = "941" }).Status);
             Assert.False((bool)Json("GET", path + "?companyId=" + id)["Quarterly"]["941"]["IsEnabled"]);
         }
+
+        // A company with one employee and one payroll of the given wages, made through the
+        // people routes; returns the report viewer's query for the company's payrolls report.
+        string PayrollReportQuery(string company, string lastName, decimal wages)
+        {
+            var year = (int)Json("GET", "api/prpay22/application")["Year"];
+            var companyId = CreateCompany(company);
+            var employee = (string)Json("POST", "api/prpay22/employee?companyId=" + Uri.EscapeDataString(companyId),
+                new { CompanyId = companyId, SSN = "581-22-" + new Random().Next(1000, 9999), FirstName = "Ana", LastName = lastName, BirthDate = "1980-05-01", IsRegular = true })["Id"];
+            Json("PUT", "api/prpay22/payroll?employeeId=" + Uri.EscapeDataString(employee),
+                new { EmployeeId = employee, PayDate = year + "-03-15", CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = 1 } });
+            return "prpay22/reports/viewer/pdf/?forceDownload=false&CompanyId=" + Uri.EscapeDataString(companyId) + "&CompanyName=" + Uri.EscapeDataString(company)
+                + "&DataSelectionId=Employees&DataSelectionPayrollType=Payrolls&PeriodSelectionId=Dates&DataSelectionYear=" + year;
+        }
+
+        [Fact]
+        public void Report_viewer_renders_a_payrolls_report_as_PDF_with_the_employee_and_the_wages()
+        {
+            using (var client = new HttpClient())
+            {
+                var response = client.GetAsync(host.BaseUrl + PayrollReportQuery("Viewer Co", "Marrero", 1234.56m) + "&ExportType=Pdf").Result;
+                Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
+                var text = PdfText(response.Content.ReadAsByteArrayAsync().Result);
+                Assert.Contains("Marrero", text);
+                Assert.Contains("1234.56", text.Replace(",", ""));
+            }
+        }
     }
 }

@@ -25,6 +25,18 @@ namespace Nancy.Extensions
             return context.Items.TryGetValue("ERROR_TRACE", out trace) ? (string)trace : "None";
         }
     }
+
+    public static class EnumerableExtensions
+    {
+        /// <summary>The items in order, keeping the first of each key.</summary>
+        public static System.Collections.Generic.IEnumerable<TSource> DistinctBy<TSource, TKey>(this System.Collections.Generic.IEnumerable<TSource> source, System.Func<TSource, TKey> keySelector)
+        {
+            var seen = new System.Collections.Generic.HashSet<TKey>();
+            foreach (var item in source)
+                if (seen.Add(keySelector(item)))
+                    yield return item;
+        }
+    }
 }
 
 namespace Nancy.Diagnostics

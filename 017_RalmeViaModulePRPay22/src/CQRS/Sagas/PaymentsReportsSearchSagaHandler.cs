@@ -5,7 +5,6 @@ using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Models.Reports.Contractor;
-using RalmeVia.Module.PRPay22.Resources.Root;
 using Raven.Client.Linq;
 using simplyCQRS;
 using simplyCQRS.Saga;

@@ -8,7 +8,6 @@ using Nancy.Extensions;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
-using RalmeVia.Module.PRPay22.Models.Accounting;
 using RalmeVia.Module.PRPay22.Models.Company;
 using RalmeVia.Module.PRPay22.Models.Payroll;
 using RalmeVia.Module.PRPay22.Models.Reports;

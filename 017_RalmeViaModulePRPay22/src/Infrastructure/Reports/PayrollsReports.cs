@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using RalmeVia.Module.PRPay22.CQRS.CommandsResults.Payroll;
 using RalmeVia.Module.PRPay22.CQRS.Sagas;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
-using RalmeVia.Module.PRPay22.Infrastructure.Reports.Employee;
 using RalmeVia.Module.PRPay22.Models.Reports;
 using RalmeVia.Module.PRPay22.Models.Reports.Employee;
 using RalmeVia.Module.PRPay22.RdlBuilder;
