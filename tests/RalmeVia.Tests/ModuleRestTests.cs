@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Text;
 using UglyToad.PdfPig;
 using Newtonsoft.Json;
+using NPOI.HSSF.UserModel;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -241,6 +242,32 @@ namespace RalmeVia.Tests
                 Assert.Contains("Marrero", text);
                 Assert.Contains("1234.56", text.Replace(",", ""));
             }
+        }
+
+        [Fact]
+        public void Report_viewer_gives_the_payrolls_report_as_an_Excel_download()
+        {
+            using (var client = new HttpClient())
+            {
+                var response = client.GetAsync(host.BaseUrl + PayrollReportQuery("Excel Co", "Figueroa", 987.65m) + "&ExportType=Excel").Result;
+                Assert.Equal("application/vnd.ms-excel", response.Content.Headers.ContentType.MediaType);
+                Assert.Equal("PayrollsReport_ExcelCo.xls", response.Content.Headers.ContentDisposition.FileName.Trim('"'));
+                var sheet = new HSSFWorkbook(new MemoryStream(response.Content.ReadAsByteArrayAsync().Result)).GetSheetAt(0);
+                var cells = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(r => r != null).SelectMany(r => r.Cells).Select(c => c.ToString()).ToList();
+                Assert.Contains(cells, c => c.Contains("Figueroa"));
+                Assert.Contains("987.65", cells);
+            }
+        }
+
+        [Fact]
+        public void Report_viewer_shows_the_no_data_page_for_a_company_without_payrolls()
+        {
+            var year = (int)Json("GET", "api/prpay22/application")["Year"];
+            var company = CreateCompany("Empty Co");
+            var (status, body) = Call("GET", "prpay22/reports/viewer/pdf/?forceDownload=false&CompanyId=" + Uri.EscapeDataString(company)
+                + "&CompanyName=Empty%20Co&DataSelectionId=Employees&DataSelectionPayrollType=DeductionsReports&PeriodSelectionId=Dates&ExportType=Pdf&DataSelectionYear=" + year);
+            Assert.Equal(200, status);
+            Assert.True(body.Contains("No data was found with the selection criteria.") || body.Contains("No se encontraron datos"), body);
         }
     }
 }
