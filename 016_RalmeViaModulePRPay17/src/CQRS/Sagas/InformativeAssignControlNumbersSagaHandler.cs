@@ -2,22 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber
 {
     using System.Linq.Expressions;
     using simplyCQRS;
-    using simplyCQRS.Queries;
-    using simplyCQRS.Resolvers;
     using simplyCQRS.Saga;
 
     using RalmeVia.Data;
-    using RalmeVia.Module.PRPay17.CQRS.Queries;
-    using RalmeVia.Module.PRPay17.Data.Entities;
-    using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-    using RalmeVia.Module.PRPay17.Data.Enums;
-    using RalmeVia.Module.PRPay17.Data.Indexes;
-    using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
-    using RalmeVia.Module.PRPay17.Models;
+    using RalmeVia.Module.PRPay22.CQRS.Queries;
+    using RalmeVia.Module.PRPay22.Data.Entities;
+    using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+    using RalmeVia.Module.PRPay22.Data.Enums;
+    using RalmeVia.Module.PRPay22.Data.Indexes;
+    using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+    using RalmeVia.Module.PRPay22.Models;
     using RalmeVia.Utils.Helpers;
 
     using Raven.Client;

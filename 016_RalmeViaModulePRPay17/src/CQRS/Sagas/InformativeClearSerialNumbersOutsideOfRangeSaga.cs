@@ -1,22 +1,22 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Linq.Expressions;
     using simplyCQRS.Saga;
-    using global::RalmeVia.Data.Entities;
-    using global::RalmeVia.Module.PRPay17.CQRS.Queries;
-    using global::RalmeVia.Module.PRPay17.Data.Entities;
-    using global::RalmeVia.Module.PRPay17.Data.Enums;
+    using global::RalmeVia.Module.PRPay22.CQRS.Queries;
+    using global::RalmeVia.Module.PRPay22.Data.Entities;
+    using global::RalmeVia.Module.PRPay22.Data.Enums;
     using global::RalmeVia.Data;
     using simplyCQRS;
-    using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-    using RalmeVia.Module.PRPay17.Models;
-    using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
+    using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+    using RalmeVia.Module.PRPay22.Models;
+    using RalmeVia.Module.PRPay22.Models.Company;
+    using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
     using Raven.Client.Linq;
     using Raven.Client.Indexes;
-    using RalmeVia.Module.PRPay17.Data.Indexes;
+    using RalmeVia.Module.PRPay22.Data.Indexes;
     using RalmeVia.Utils.Helpers;
     using Raven.Abstractions.Data;
 
@@ -41,7 +41,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 
         public override void Handle(InformativeClearSerialNumbersOutsideOfRangeSaga saga)
         {
-            var companyId = this._session.GetStringId<global::RalmeVia.Module.PRPay17.Data.Entities.Company>(saga.CompanyId);
+            var companyId = this._session.GetStringId<global::RalmeVia.Module.PRPay22.Data.Entities.Company>(saga.CompanyId);
             ResetSerialNumbers(companyId, saga.SerialNumbers, saga.InformativeType, saga.Amended);
         }
 

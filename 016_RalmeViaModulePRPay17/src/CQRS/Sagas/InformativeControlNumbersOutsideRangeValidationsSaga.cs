@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber
 {
     using System.Linq;
     using System.Collections.Generic;
@@ -11,16 +11,16 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
     using global::RalmeVia.Data;
     using global::RalmeVia.Utils.Helpers;
     using global::RalmeVia.Utils.Exceptions;
-    using global::RalmeVia.Module.PRPay17.CQRS.Queries;
-    using global::RalmeVia.Module.PRPay17.Services;
-    using global::RalmeVia.Module.PRPay17.Infrastructure;
-    using global::RalmeVia.Module.PRPay17.Data.Entities;
-    using global::RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-    using global::RalmeVia.Module.PRPay17.Data.Indexes;
-    using global::RalmeVia.Module.PRPay17.Data.Enums;
-    using global::RalmeVia.Module.PRPay17.Models;
-    using global::RalmeVia.Module.PRPay17.Infrastructure.Helpers;
-    using global::RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
+    using global::RalmeVia.Module.PRPay22.CQRS.Queries;
+    using global::RalmeVia.Module.PRPay22.Infrastructure;
+    using global::RalmeVia.Module.PRPay22.Data.Entities;
+    using global::RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+    using global::RalmeVia.Module.PRPay22.Data.Indexes;
+    using global::RalmeVia.Module.PRPay22.Data.Enums;
+    using global::RalmeVia.Module.PRPay22.Models.Company;
+    using global::RalmeVia.Module.PRPay22.Models;
+    using global::RalmeVia.Module.PRPay22.Infrastructure.Helpers;
+    using global::RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
     using NLog;
 
     /// <summary>

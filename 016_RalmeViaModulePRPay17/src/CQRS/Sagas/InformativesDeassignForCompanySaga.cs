@@ -1,14 +1,14 @@
 using FluentValidation;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber
 {
     /// <summary>
     /// Request to reset serial numbers on one company's informative returns of one type and amended
@@ -34,7 +34,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
         {
             // The store id is rebuilt from the incoming id so the query string below matches the
             // stored CompanyId form.
-            var companyId = _session.GetStringId<RalmeVia.Module.PRPay17.Data.Entities.Company>(saga.CompanyId);
+            var companyId = _session.GetStringId<RalmeVia.Module.PRPay22.Data.Entities.Company>(saga.CompanyId);
             // Only returns that hold a serial number and have no e-file confirmation number are
             // reset; filed returns keep theirs.
             var query = "CompanyId: {0} AND InformativeType: {1} " +

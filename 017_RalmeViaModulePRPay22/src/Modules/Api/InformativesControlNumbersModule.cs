@@ -73,7 +73,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 var model = this.Bind<InformativeControlNumberScreenModel>();
                 var amended = model.FormType.Contains("Amended");
-                var result = Bus.Execute(new InformativesGetSerialNumberStatsSaga
+                var result = Bus.Execute<InformativesGetSerialNumberStatsSagaResult>(new InformativesGetSerialNumberStatsSaga
                 {
                     CompanyId = companyId,
                     InformativeType = _formTypeMap[model.FormType],
@@ -90,7 +90,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 if (company == null)
                     return Response.BadRequestAsJson("Company not found");
 
-                var result = Bus.Query(new InformativeHasEFileConfirmationNumbersQuery { CompanyId = companyId });
+                var result = Bus.Query<InformativeHasEFileConfirmationNumbersQuery.Result>(new InformativeHasEFileConfirmationNumbersQuery { CompanyId = companyId });
 
                 return Response.AsJson(result);
             };

@@ -6,6 +6,7 @@ namespace RalmeVia.Module.PRPay22.Data.Entities.Informatives
         Amended,
         Deleted,
         EFileRegenerate,
-        EFileDelete
+        EFileDelete,
+        Blank
     }
 }

@@ -1,8 +1,6 @@
-using RalmeVia.Module.PRPay22.CQRS.Sagas.Base;
 using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
-using RalmeVia.Module.PRPay22.Infrastructure.Utils;
 using Raven.Client;
 using simplyCQRS.Saga;
 
