@@ -225,5 +225,76 @@ namespace RalmeVia.Tests
             Assert.Equal(400, unknown.Status);
             Assert.Contains("Company not found", unknown.Body);
         }
+
+        const string ControlNumbers = Base + "controlNumbers/";
+
+        // The control-number screen's body: a form type and its ranges, given as start, end pairs.
+        static string Ranges(string formType, params long[] startEnd) => new JObject
+        {
+            ["FormType"] = formType,
+            ["SerialNumbers"] = new JArray(Enumerable.Range(0, startEnd.Length / 2).Select(i => new JObject { ["Start"] = startEnd[2 * i], ["End"] = startEnd[2 * i + 1] }))
+        }.ToString();
+
+        // The returns' annual information, which the control-number routes read and keep the
+        // numbering type in, saved as the company-info screen does.
+        void SaveReturnsInfo(string companyId) =>
+            Json("POST", Base + "companyInfo" + Q(companyId), new JObject { ["AnnualInformation"] = new JObject { ["InformativeReturns"] = new JObject { ["CompanyName"] = "Informativas" } } }.ToString());
+
+        [Fact]
+        public void Control_number_ranges_are_saved_assigned_validated_deassigned_and_cleared_on_a_type_change()
+        {
+            var (companyId, id) = CompanyWith4806A("Quiles");
+            SaveReturnsInfo(companyId);
+
+            var saved = Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 500, 509))["SerialNumbers"].Single();
+            Assert.Equal(10, (int)saved["Available"]);
+            Assert.Equal(0, (int)saved["Assigned"]);
+            Assert.Equal(500, (long)saved["Next"]);
+
+            Assert.Equal(0, (int)Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 500, 509))["leftUnassigned"]);
+            Assert.InRange((long)Get(companyId, id, "I480_6A")["SerialNumber"], 500, 509);
+            var stats = Json("GET", ControlNumbers + Q(companyId) + "&FormType=I4806A")["SerialNumbers"].Single();
+            Assert.Equal(1, (int)stats["Assigned"]);
+            Assert.Equal(9, (int)stats["Available"]);
+            Assert.False((bool)Json("GET", ControlNumbers + "hasEfile" + Q(companyId))["InformativeHasConfirmationNumber"]);
+
+            // The numbered form lies outside a range of 600 to 609.
+            Assert.Equal(1, (int)Json("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 600, 609))["result"]["DocumentsOutsideRange"]);
+            Assert.Equal(0, (int)Json("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 500, 509))["result"]["DocumentsOutsideRange"]);
+
+            Json("POST", ControlNumbers + "deassign" + Q(companyId), Ranges("I4806A"));
+            Assert.Equal(0, (long)Get(companyId, id, "I480_6A")["SerialNumber"]);
+
+            // A change of numbering type drops the company's ranges.
+            Json("POST", ControlNumbers + "controlNumbersTypeChanged" + Q(companyId) + "&controlNumbersType=Automatic");
+            Assert.Empty(Json("GET", ControlNumbers + Q(companyId) + "&FormType=I4806A")["SerialNumbers"]);
+        }
+
+        [Fact]
+        public void Overlapping_or_reversed_ranges_and_filed_forms_left_outside_are_refused()
+        {
+            var (companyId, id) = CompanyWith4806A("Vega");
+            SaveReturnsInfo(companyId);
+
+            var overlap = Call("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 500, 509, 505, 515));
+            Assert.Equal(400, overlap.Status);
+            Assert.Contains("UI_W2_ControlNumbers_OverlapErrorMessage", overlap.Body);
+            Assert.Contains("000000505", overlap.Body);
+
+            var reversed = Call("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 509, 500));
+            Assert.Equal(400, reversed.Status);
+            Assert.Contains("UI_W2_ControlNumbers_RangeErrorMessage", reversed.Body);
+            Assert.Equal(0, (long)Get(companyId, id, "I480_6A")["SerialNumber"]);
+
+            // A numbered form with a confirmation number cannot be left outside new ranges.
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 500, 509));
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 500, 509));
+            var form = Get(companyId, id, "I480_6A");
+            form["EFileConfirmationNumber"] = "CN-2001";
+            Save(companyId, form, "I480_6A", saveAddressChange: true);
+            var orphan = Call("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 600, 609));
+            Assert.Equal(400, orphan.Status);
+            Assert.Contains("UI_Informatives_ControlNumbers_OrphanSubmittedRecords", orphan.Body);
+        }
     }
 }
