@@ -292,6 +292,7 @@ namespace RalmeVia.Tests
             var form = Get(companyId, id, "I480_6A");
             form["EFileConfirmationNumber"] = "CN-2001";
             Save(companyId, form, "I480_6A", saveAddressChange: true);
+            Assert.True((bool)Json("GET", ControlNumbers + "hasEfile" + Q(companyId))["InformativeHasConfirmationNumber"]);
             var orphan = Call("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 600, 609));
             Assert.Equal(400, orphan.Status);
             Assert.Contains("UI_Informatives_ControlNumbers_OrphanSubmittedRecords", orphan.Body);
