@@ -1,4 +1,8 @@
+using System;
+using System.Linq;
+using System.Net;
 using Newtonsoft.Json.Linq;
+using UglyToad.PdfPig;
 using Xunit;
 
 namespace RalmeVia.Tests
@@ -16,9 +20,51 @@ namespace RalmeVia.Tests
     {
         readonly StateFixture host;
 
-        public StateTests(StateFixture host) => this.host = host;
+        public StateTests(StateFixture host)
+        {
+            this.host = host;
+            // The client loads the application first: that creates its record, which company
+            // creation reads.
+            Json("GET", "application");
+        }
 
         (int Status, string Body) Call(string method, string path, string json = null) => host.Call(method, path, json);
+
+        JToken Json(string method, string path, object body = null, int status = 200)
+        {
+            var response = Call(method, path, body == null ? (method == "GET" ? null : "{}") : JToken.FromObject(body).ToString());
+            Assert.True(response.Status == status, method + " " + path + ": " + response.Status + " " + response.Body);
+            return JToken.Parse(response.Body);
+        }
+
+        static string Q(string id) => Uri.EscapeDataString(id);
+
+        int Year => (int)Json("GET", "application")["Year"];
+
+        string NewCompany(string name, string ein)
+        {
+            return (string)Json("POST", "company", new { Name = name, EIN = ein, Phone = "7875551234" })["Id"];
+        }
+
+        string NewEmployee(string companyId, string ssn, string lastName)
+        {
+            return (string)Json("POST", "employee?companyId=" + Q(companyId), new { CompanyId = companyId, SSN = ssn, FirstName = "Ana", LastName = lastName, BirthDate = "1980-05-01", IsRegular = true })["Id"];
+        }
+
+        void NewPayroll(string employeeId, string payDate, decimal wages) =>
+            Json("PUT", "payroll?employeeId=" + Q(employeeId), new { EmployeeId = employeeId, PayDate = payDate, CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = 1 } });
+
+        byte[] Download(string path)
+        {
+            using (var client = new WebClient())
+                return client.DownloadData(host.Api + path);
+        }
+
+        static string PdfText(byte[] pdf)
+        {
+            using (var document = PdfDocument.Open(pdf))
+                return string.Join(" ", document.GetPages().SelectMany(p => p.GetWords()).Select(w => w.Text));
+        }
 
         [Fact]
         public void Cfse_licence_check_answers_the_demo_status()
@@ -47,6 +93,49 @@ namespace RalmeVia.Tests
             var codes = JObject.Parse(Call("POST", "cfse/getCodesCFSE", "{}").Body);
             Assert.Equal(1, (int)codes["Extra"]);
             Assert.Equal("Test work", (string)codes["Collection"][0]["English"]);
+        }
+    
+
+        [Fact]
+        public void Cfse_report_is_filled_from_the_company_saved_printed_and_its_payrolls_listed()
+        {
+            var company = NewCompany("Fondo Co", "66-1234567");
+            var employee = NewEmployee(company, "121-21-2121", "Cruz");
+            NewPayroll(employee, Year + "-02-15", 4000m);
+
+            var info = (JObject)Json("GET", "cfse/companyInfo?companyId=" + Q(company));
+            Assert.Equal("66-1234567", (string)info["CompanyInformation"]["EIN"]);
+            Assert.Equal("07/20/" + Year, (string)info["CompanyInformation"]["DueDate"]);
+            Assert.Equal((Year - 1) + " - " + Year, (string)info["FiscalYear"]);
+
+            info["CompanyId"] = company;
+            info["NatureOfBusiness"] = "Panaderia";
+            info["CompanyInformation"]["CompanyName"] = "Fondo Co";
+            info["PayrollsSubjectToAssessment"] = JArray.FromObject(new object[]
+            {
+                new { Code = "2003", Rate = 2.5m, NumberOfEmployees = 1, FinalPayroll = 40000m, PreliminaryPayroll = 40000m },
+                new { Code = "8811", Rate = 10m, NumberOfEmployees = 3, FinalPayroll = 1000m, PreliminaryPayroll = 1000m }
+            });
+            var saved = Json("POST", "cfse", info, 203);
+            // 40,000 at 2.5% plus 3 employees at a flat 10 under the per-employee code.
+            Assert.Equal(1030m, (decimal)saved["AmountToBePaid"]);
+
+            var text = PdfText(Download("cfse/pdfForm?forceDownload=true&companyId=" + Q(company)));
+            Assert.Contains("Fondo", text);
+            Assert.Contains("Panaderia", text);
+            Assert.Contains("66-1234567", text);
+            Assert.NotEmpty(Download("cfse/pdf?forceDownload=true"));
+
+            var payrolls = Json("POST", "cfse/getPayrolls?companyId=" + Q(company), new { currentPage = 1, pageSize = 10 });
+            // The employee has no CFSE code: the payroll lands in the no-code row.
+            Assert.Equal(1, (int)payrolls["Extra"]);
+            Assert.Equal(4000m, (decimal)payrolls["Collection"][0]["FinalPayroll"]);
+            Assert.Equal(1, (int)payrolls["Collection"][0]["NumberOfEmployees"]);
+
+            var report = PdfText(Download("cfse/payrollReport?companyId=" + Q(company) + "&extension=pdf"));
+            Assert.Contains("121-21-2121", report);
+            Assert.Contains("Cruz, Ana", report);
+            Assert.Contains("4000.0", report);
         }
     }
 }
