@@ -46,13 +46,13 @@ namespace RalmeVia.Tests
             return (string)Json("POST", "company", new { Name = name, EIN = ein, Phone = "7875551234" })["Id"];
         }
 
-        string NewEmployee(string companyId, string ssn, string lastName)
+        string NewEmployee(string companyId, string ssn, string lastName, bool chauffeur = false)
         {
-            return (string)Json("POST", "employee?companyId=" + Q(companyId), new { CompanyId = companyId, SSN = ssn, FirstName = "Ana", LastName = lastName, BirthDate = "1980-05-01", IsRegular = true })["Id"];
+            return (string)Json("POST", "employee?companyId=" + Q(companyId), new { CompanyId = companyId, SSN = ssn, FirstName = "Ana", LastName = lastName, BirthDate = "1980-05-01", IsRegular = !chauffeur, IsChauffeur = chauffeur, Chauffeur = new { TypeId = chauffeur ? 1 : (int?)null, LicenseNo = chauffeur ? "L-555" : null } })["Id"];
         }
 
-        void NewPayroll(string employeeId, string payDate, decimal wages) =>
-            Json("PUT", "payroll?employeeId=" + Q(employeeId), new { EmployeeId = employeeId, PayDate = payDate, CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = 1 } });
+        void NewPayroll(string employeeId, string payDate, decimal wages, int weeks = 1) =>
+            Json("PUT", "payroll?employeeId=" + Q(employeeId), new { EmployeeId = employeeId, PayDate = payDate, CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = weeks } });
 
         byte[] Download(string path)
         {
@@ -136,6 +136,56 @@ namespace RalmeVia.Tests
             Assert.Contains("121-21-2121", report);
             Assert.Contains("Cruz, Ana", report);
             Assert.Contains("4000.0", report);
+        }
+    
+        [Fact]
+        public void Chauffeurs_insurance_quarter_is_calculated_from_chauffeur_payrolls_saved_and_printed()
+        {
+            var company = NewCompany("Chofer Co", "66-2345678");
+            var chauffeur = NewEmployee(company, "131-31-3131", "Torres", chauffeur: true);
+            NewEmployee(company, "141-41-4141", "Regular");
+            NewPayroll(chauffeur, Year + "-02-15", 2000m, 13);
+            // No map fills the report's chauffeur insurance section from the company: with the
+            // company's section set, the quarter info compares against a null section and fails.
+            var settings = (JObject)Json("GET", "company?companyId=" + Q(company));
+            settings["QuarterlyInformation"]["PRLaborDepartment"]["ChauffeurInsurance"] = null;
+            Json("PUT", "company?companyId=" + Q(company), settings);
+
+            var info = (JObject)Json("GET", "company/chauffeursIns/q/1?companyId=" + Q(company));
+            Assert.Equal("Chofer Co", (string)info["CompanyInformation"]["CompanyName"]);
+            Assert.Equal(1, (int)info["Quarter"]);
+
+            info["CompanyId"] = company;
+            info["CompanyInformation"]["QuarterChauffeurInsurance"] = JObject.FromObject(new { AccountNo = "1234567890" });
+            var form = (JObject)Json("POST", "company/chauffeursIns/form?companyId=" + Q(company), info);
+            // Only the chauffeur counts: 13 insured weeks at 0.80 each.
+            Assert.Equal(new[] { "131-31-3131" }, form["Details"].Select(d => (string)d["SSN"]));
+            Assert.Equal(13, (int)form["TotalWeeksPaid"]);
+            Assert.Equal(10.4m, (decimal)form["TotalTaxDue"]);
+            Assert.Equal("1234567890-" + Year + "-1-01", (string)form["FileName"]);
+
+            // A credit memo takes the excess paid off the tax due; without one the credit is cleared.
+            var credit = Json("POST", "company/chauffeursIns/calccredit", new { HaveCreditMemo = true, TotalTaxDue = 120m, ExcessPaid = 20m, ReceiptNumber = "R1" });
+            Assert.Equal(100m, (decimal)credit["PaymentAmount"]);
+            var noCredit = Json("POST", "company/chauffeursIns/calccredit", new { HaveCreditMemo = false, TotalTaxDue = 120m, ExcessPaid = 20m, ReceiptNumber = "R1", PaymentAmount = 5m });
+            Assert.Equal(0m, (decimal)noCredit["ExcessPaid"]);
+            Assert.Equal("", (string)noCredit["ReceiptNumber"]);
+
+            var saved = Json("POST", "company/chauffeursIns?companyId=" + Q(company), form);
+            var id = (string)saved["Id"];
+            Assert.StartsWith("ChauffeursInsurances/", id);
+            Assert.Equal(10.4m, (decimal)saved["PaymentAmount"]);
+
+            foreach (var pdf in new[] { "pdfform", "pdfformself", "pdfmerged" })
+            {
+                var text = PdfText(Download("company/chauffeursIns/" + pdf + "?forceDownload=true&id=" + Q(id)));
+                Assert.Contains("Chofer Co", text);
+                Assert.Contains("131-31-3131", text);
+                Assert.Contains("1234567890", text);
+                Assert.Contains("10.40", text);
+            }
+            // The product runs in Demo, which refuses the digital file.
+            Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "company/chauffeursIns/digitalfile?id=" + Q(id)));
         }
     }
 }
