@@ -57,7 +57,14 @@ namespace RalmeVia.Tests
         byte[] Download(string path)
         {
             using (var client = new WebClient())
-                return client.DownloadData(host.Api + path);
+            {
+                try { return client.DownloadData(host.Api + path); }
+                catch (WebException e) when (e.Response != null)
+                {
+                    // The server's answer tells why the download failed.
+                    throw new InvalidOperationException(path + ": " + new System.IO.StreamReader(e.Response.GetResponseStream()).ReadToEnd(), e);
+                }
+            }
         }
 
         static string PdfText(byte[] pdf)
@@ -186,6 +193,62 @@ namespace RalmeVia.Tests
             }
             // The product runs in Demo, which refuses the digital file.
             Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "company/chauffeursIns/digitalfile?id=" + Q(id)));
+        }
+    
+        [Fact]
+        public void Unemployment_and_disability_quarter_is_calculated_saved_totalled_and_printed()
+        {
+            var company = NewCompany("Desempleo Co", "66-3456789");
+            // The form's PDF mapping formats the SSN from its digits: it is stored without dashes here.
+            var employee = NewEmployee(company, "151515151", "Ortiz");
+            NewPayroll(employee, Year + "-02-15", 3000m);
+
+            var info = (JObject)Json("GET", "unemployndisab/q/1?companyId=" + Q(company));
+            Assert.Equal("66-3456789", (string)info["CompanyInformation"]["EIN"]);
+            Assert.Null((string)info["FormId"]);
+            info["CompanyId"] = company;
+            info["CompanyInformation"]["CompanyId"] = company;
+            info["CompanyInformation"]["CompanyName"] = "Desempleo Co";
+            info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["AccountNo"] = "7654321";
+            info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["UnemploymentPercentage"] = 1.0;
+
+            // The form is calculated from the quarter's payrolls.
+            var form = (JObject)Json("POST", "unemployndisab/form", info);
+            Assert.Equal(3000m, (decimal)form["Form"][0]["TotalWagesPaidUnemployment"]);
+            Assert.Equal(new[] { "151515151" }, form["Form"][0]["Details"].Select(d => (string)d["SSN"]));
+
+            form["Form"][0]["Sinot"]["PolicyNo"] = "POL-77";
+            var saved = (JObject)Json("POST", "unemployndisab", form, 203);
+            var id = (string)saved["FormId"];
+            Assert.StartsWith("UnemploymentAndDisabilities/", id);
+
+            // The SINOT keeps what was saved and takes the unemployment rate on the taxable wages.
+            var sinot = (JObject)Json("POST", "unemployndisab/sinot", saved);
+            Assert.Equal("POL-77", (string)sinot["Form"][0]["Sinot"]["PolicyNo"]);
+            Assert.Equal(3000m, (decimal)sinot["Form"][0]["Sinot"]["TaxableWages"]);
+            Assert.Equal(30m, (decimal)sinot["Form"][0]["ContributionDueUnemployment"]);
+            var totals = (JObject)Json("POST", "unemployndisab/calculateTotals", saved, 203);
+            Assert.Equal(3000m, (decimal)totals["Form"][0]["TotalWagesPaidUnemployment"]);
+
+            var text = PdfText(Download("unemployndisab/pdfForm?forceDownload=true&id=" + Q(id)));
+            Assert.Contains("Desempleo Co", text);
+            Assert.Contains("7654321", text);
+            Assert.Contains("151-51-5151", text);
+            Assert.Contains("3000.00", text);
+            Assert.Contains("UnempAndDisab.pdf", PdfText(Download("unemployndisab/pdf?forceDownload=true")));
+            foreach (var pdf in new[] { "sinotPdfForm?insuranceCarrier=Mapfre&", "sinotWorksitesPdf?" })
+            {
+                text = PdfText(Download("unemployndisab/" + pdf + "forceDownload=true&id=" + Q(id)));
+                Assert.Contains("Desempleo Co", text);
+                Assert.Contains("POL-77", text);
+                Assert.Contains("3000.00", text);
+            }
+            Assert.DoesNotContain("Desempleo", PdfText(Download("unemployndisab/sinotEmptyPdf?forceDownload=true&insuranceCarrier=Mapfre")));
+
+            var detail = PdfText(Download("unemployndisab/detaillist?forceDownload=true&id=" + Q(id)));
+            Assert.Contains("Ortiz, Ana", detail);
+            Assert.Contains("3000.0", detail);
+            Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "unemployndisab/digitalFile?id=" + Q(id)));
         }
     }
 }
