@@ -250,5 +250,45 @@ namespace RalmeVia.Tests
             Assert.Contains("3000.0", detail);
             Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "unemployndisab/digitalFile?id=" + Q(id)));
         }
+    
+        [Fact]
+        public void Hacienda_499R1B_quarter_parts_are_calculated_saved_and_printed()
+        {
+            var company = NewCompany("Hacienda Co", "66-4567890");
+            var employee = NewEmployee(company, "161-61-6161", "Rosa");
+            NewPayroll(employee, Year + "-01-15", 5000m);
+
+            var info = (JObject)Json("GET", "hacienda499r1b/q/1?companyId=" + Q(company));
+            Assert.Equal("Hacienda Co", (string)info["CompanyInformation"]["CompanyName"]);
+            Assert.Equal(1, (int)info["Quarter"]);
+            info["CompanyId"] = company;
+            // No map fills the report's treasury section from the company; the client's form sends it.
+            info["CompanyInformation"]["PRTreasuryDepartmentQuarterlyInfo"] = JObject.FromObject(new { CompanyTypeId = "1" });
+
+            // Parts 1 and 2 are calculated from the quarter's payrolls before anything is saved.
+            var parts = (JObject)Json("POST", "hacienda499r1b/part1and2?companyId=" + Q(company), info);
+            Assert.Equal(1, (int)parts["Part1and2"]["NumberOfEmployeesInThePaidPeriod"]);
+            Assert.Equal(5000m, (decimal)parts["Part1and2"]["TotalWagesAndCompensationSubjectToWithholding"]);
+
+            var saved = (JObject)Json("POST", "hacienda499r1b", info);
+            var id = (string)saved["Id"];
+            Assert.StartsWith("Hacienda499R1Bs/", id);
+            Assert.Equal(5000m, (decimal)saved["Part1and2"]["TotalWagesAndCompensationSubjectToWithholding"]);
+
+            // Part 3 is recalculated on the saved report: the quarter's months, with the days of each.
+            saved["CompanyId"] = company;
+            saved["Part3"]["ForceRecalc"] = true;
+            var part3 = Json("POST", "hacienda499r1b/part3?companyId=" + Q(company), saved);
+            Assert.Equal(new[] { "January 31", "February 28", "March 31" }, part3["Months"].Select(m => m["Name"] + " " + m["Amounts"].Count()));
+            // The payroll withheld no income tax, so no day carries a liability.
+            Assert.Equal(0m, (decimal)part3["MonthTotal"]);
+            saved["Part3"]["ForceRecalc"] = false;
+            Assert.Equal(id, (string)Json("PUT", "hacienda499r1b/part3", saved)["Id"]);
+
+            var text = PdfText(Download("hacienda499r1b/pdfForm?forceDownload=true&companyId=" + Q(company) + "&id=" + Q(id)));
+            Assert.Contains("Hacienda Co", text);
+            Assert.Contains("5000", text);
+            Assert.DoesNotContain("Hacienda Co", PdfText(Download("hacienda499r1b/pdf?forceDownload=true")));
+        }
     }
 }
