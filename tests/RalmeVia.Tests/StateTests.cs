@@ -131,7 +131,11 @@ namespace RalmeVia.Tests
             Assert.Contains("Fondo", text);
             Assert.Contains("Panaderia", text);
             Assert.Contains("66-1234567", text);
-            Assert.NotEmpty(Download("cfse/pdf?forceDownload=true"));
+            // The blank form is the template, stamped in Demo, without the company's data.
+            var blank = PdfText(Download("cfse/pdf?forceDownload=true"));
+            Assert.Contains("CFSE.pdf", blank);
+            Assert.Contains("SAMPLE", blank);
+            Assert.DoesNotContain("Panaderia", blank);
 
             var payrolls = Json("POST", "cfse/getPayrolls?companyId=" + Q(company), new { currentPage = 1, pageSize = 10 });
             // The employee has no CFSE code: the payroll lands in the no-code row.
