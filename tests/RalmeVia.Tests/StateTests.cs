@@ -294,5 +294,21 @@ namespace RalmeVia.Tests
             Assert.Contains("5000", text);
             Assert.DoesNotContain("Hacienda Co", PdfText(Download("hacienda499r1b/pdf?forceDownload=true")));
         }
+    
+        [Fact]
+        public void Quarter_reports_refuse_an_unknown_company_and_saves_in_a_locked_quarter()
+        {
+            foreach (var route in new[] { "company/chauffeursIns", "unemployndisab", "hacienda499r1b" })
+                Assert.Equal((400, @"[""Company not found.""]"), Call("GET", route + "/q/1?companyId=companies/0"));
+
+            var company = NewCompany("Cerrado Co", "66-5678901");
+            Assert.Equal(200, Call("POST", "company/quarterlock/2?companyId=" + Q(company)).Status);
+            var locked = (400, @"[""Quarter is locked.""]");
+            Assert.Equal(locked, Call("POST", "company/chauffeursIns?companyId=" + Q(company), JToken.FromObject(new { CompanyId = company, Quarter = 2 }).ToString()));
+            Assert.Equal(locked, Call("POST", "unemployndisab", JToken.FromObject(new { CompanyId = company, Quarter = 2 }).ToString()));
+            Assert.Equal(locked, Call("POST", "unemployndisab/calculateTotals", JToken.FromObject(new { CompanyId = company, Quarter = 2 }).ToString()));
+            Assert.Equal(locked, Call("POST", "hacienda499r1b", JToken.FromObject(new { CompanyId = company, Quarter = 2 }).ToString()));
+            Assert.Equal(locked, Call("PUT", "hacienda499r1b/part3", JToken.FromObject(new { CompanyId = company, Quarter = 2 }).ToString()));
+        }
     }
 }
