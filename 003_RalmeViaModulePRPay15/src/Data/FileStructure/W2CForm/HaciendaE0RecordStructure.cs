@@ -1,7 +1,7 @@
 using FileHelpers;
-using RalmeVia.Module.PRPay15.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay15.Data.FileStructure.W2CForm
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm
 {
     /// <summary>
     /// An E0 correction record with the identity as first reported (the Incorrect fields) and as
