@@ -1,4 +1,6 @@
-namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
+using RalmeVia.Module.PRPay22.Data.Entities;
+
+namespace RalmeVia.Module.PRPay22.PdfMappings.Entities
 {
     /// <summary>
     /// Name and address block, with its own watermark flag and confirmation number.
@@ -32,6 +34,9 @@ namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
         public string CeaseOperationsDay { get; set; }
         public string CeaseOperationsMonth { get; set; }
         public string CeaseOperationsYear { get; set; }
+        public string FirstDateOfOperationsDay { get; set; }
+        public string FirstDateOfOperationsMonth { get; set; }
+        public string FirstDateOfOperationsYear { get; set; }
 
         public string CharityContributions { get; set; }
 
@@ -57,10 +62,14 @@ namespace RalmeVia.Module.PRPay17.PdfMappings.Entities
         public string EmployerCityStateZip { get; set; }
         public string EmployerEIN { get; set; }
         public string EmployerName { get; set; }
+        public string EmployerEmail { get; set; }
         public string EmployerPhone { get; set; }
 
         public string ExemptSalaries { get; set; }
         public string ExemptSalaryCode { get; set; }
+        public string ExemptSalariesB { get; set; }
+        public string ExemptSalaryCodeB { get; set; }
+        public W2RemunerationPayments RemunerationPayments { get; set; }
         public string HealthCoverage { get; set; }
         public string MCWithheld { get; set; }
         public string MedicareWages { get; set; }
