@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay22.eFiles._940;
+namespace RalmeVia.Module.PRPay22.eFiles;
 
 /// <summary>
 /// Header of the return, serialized under the element name ReturnHeader. Elements follow property
@@ -21,10 +21,9 @@ public class ReturnHeaderType
     private ReturnHeaderTypeReturnTypeCd returnTypeCdField;
 
     /// <summary>
-    /// DateTime is a value type, so it is always written. If it is never set, DateTime.MinValue
-    /// goes out.
+    /// The timestamp text as the mappings format it (with its UTC offset).
     /// </summary>
-    private DateTime returnTsField;
+    private string returnTsField;
 
     private string disasterReliefTxtField;
 
@@ -110,7 +109,7 @@ public class ReturnHeaderType
         }
     }
 
-    public DateTime ReturnTs
+    public string ReturnTs
     {
         get
         {

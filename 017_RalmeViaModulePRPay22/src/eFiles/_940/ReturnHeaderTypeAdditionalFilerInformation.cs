@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay22.eFiles._940;
+namespace RalmeVia.Module.PRPay22.eFiles;
 
 /// <summary>
 /// Anonymous wrapper written as the AdditionalFilerInformation element. Its one child is omitted

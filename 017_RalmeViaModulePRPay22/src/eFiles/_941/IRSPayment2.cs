@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay22.eFiles._941;
+namespace RalmeVia.Module.PRPay22.eFiles;
 
 /// <summary>
 /// Payment document in ReturnData. Its content comes from IRSPaymentType.

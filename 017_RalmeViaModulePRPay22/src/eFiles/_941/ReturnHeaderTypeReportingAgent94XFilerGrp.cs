@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay22.eFiles._941;
+namespace RalmeVia.Module.PRPay22.eFiles;
 
 /// <summary>
 /// Written as the unnamed content of the ReportingAgent94XFilerGrp element in the efile namespace.
