@@ -1,5 +1,4 @@
 using System.Linq;
-using RalmeVia.Data.Persistance;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;

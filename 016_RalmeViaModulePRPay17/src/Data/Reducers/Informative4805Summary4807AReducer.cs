@@ -1,9 +1,9 @@
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
 using Raven.Client.Indexes;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     /// <summary>
     /// 4805 Summary4807A Index

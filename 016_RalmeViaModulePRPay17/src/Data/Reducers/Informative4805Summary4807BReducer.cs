@@ -1,9 +1,9 @@
 using System.Linq;
 using Raven.Client.Indexes;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers
+namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     /// <summary>
     /// Map-Reduce index over Informative4807B documents that keeps the latest

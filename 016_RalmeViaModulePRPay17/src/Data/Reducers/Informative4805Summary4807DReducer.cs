@@ -2,10 +2,10 @@ using System.Linq;
 
 using Raven.Client.Indexes;
 
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay17.Data.Reducers {
+namespace RalmeVia.Module.PRPay22.Data.Reducers {
 
     /// <summary>
     /// One summary per company, contractor and payment, built from numbered 4807D returns.

@@ -8,6 +8,8 @@ namespace RalmeVia.Module.PRPay22.Data.Enums
         SelfEmployed,
         Company,
         // The 499R-1B form names a preparer by person (complete name) when Self.
-        Self
+        Self,
+        // EFileCommon's 480.5 record marks a specialist as self-employed when the preparer is a User.
+        User
     }
 }

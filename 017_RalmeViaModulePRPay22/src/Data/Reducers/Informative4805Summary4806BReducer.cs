@@ -1,0 +1,51 @@
+using System.Linq;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+using Raven.Client.Indexes;
+
+namespace RalmeVia.Module.PRPay22.Data.Reducers
+{
+    /// <summary>
+    /// 480.5 summary of the Informative4806B returns: the latest amounts per company, contractor and payment.
+    /// </summary>
+    public class Informative4805Summary4806BReducer : AbstractIndexCreationTask<Informative4806B, Informative4805For4806SummaryQueryResult>
+    {
+        public Informative4805Summary4806BReducer()
+        {
+            // Only numbered returns are indexed; an e-filed return that was amended counts as zero.
+            // TotalPaid and TotalWithheld are the return's paid and withheld totals.
+            Map = list => from inf in list
+                          where inf.SerialNumber > 0
+                          select new
+                          {
+                              inf.CompanyId,
+                              inf.ContractorId,
+                              inf.PaymentId,
+                              inf.DocumentType,
+                              inf.CreatedOn,
+                              TotalPaid = !string.IsNullOrWhiteSpace(inf.EFileConfirmationNumber) && !string.IsNullOrWhiteSpace(inf.AmendedBy)
+                                  ? 0m
+                                  : inf.Data.AmountPaid.Total,
+                              TotalWithheld = !string.IsNullOrWhiteSpace(inf.EFileConfirmationNumber) && !string.IsNullOrWhiteSpace(inf.AmendedBy)
+                                  ? 0m
+                                  : inf.Data.AmountWithheld.Total
+                          };
+
+            // The latest return per company, contractor and payment gives the amounts.
+            Reduce = results => from r in results
+                                orderby r.CreatedOn
+                                group r by new { r.CompanyId, r.ContractorId, r.PaymentId } into g
+                                let latest = g.OrderByDescending(x => x.CreatedOn).First()
+                                select new
+                                {
+                                    CompanyId = g.Key.CompanyId,
+                                    ContractorId = g.Key.ContractorId,
+                                    PaymentId = g.Key.PaymentId,
+                                    DocumentType = latest.DocumentType,
+                                    CreatedOn = latest.CreatedOn,
+                                    TotalPaid = latest.TotalPaid,
+                                    TotalWithheld = latest.TotalWithheld
+                                };
+        }
+    }
+}
