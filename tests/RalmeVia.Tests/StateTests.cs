@@ -51,6 +51,14 @@ namespace RalmeVia.Tests
             return (string)Json("POST", "employee?companyId=" + Q(companyId), new { CompanyId = companyId, SSN = ssn, FirstName = "Ana", LastName = lastName, BirthDate = "1980-05-01", IsRegular = !chauffeur, IsChauffeur = chauffeur, Chauffeur = new { TypeId = chauffeur ? 1 : (int?)null, LicenseNo = chauffeur ? "L-555" : null } })["Id"];
         }
 
+        // The company's quarterly settings (its departments' accounts and rates), as the company page saves them.
+        void SetQuarterly(string companyId, Action<JToken> change)
+        {
+            var settings = Json("GET", "company?companyId=" + Q(companyId));
+            change(settings["QuarterlyInformation"]);
+            Json("PUT", "company?companyId=" + Q(companyId), settings);
+        }
+
         void NewPayroll(string employeeId, string payDate, decimal wages, int weeks = 1) =>
             Json("PUT", "payroll?employeeId=" + Q(employeeId), new { EmployeeId = employeeId, PayDate = payDate, CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = weeks } });
 
@@ -112,12 +120,12 @@ namespace RalmeVia.Tests
 
             var info = (JObject)Json("GET", "cfse/companyInfo?companyId=" + Q(company));
             Assert.Equal("66-1234567", (string)info["CompanyInformation"]["EIN"]);
+            Assert.Equal("Fondo Co", (string)info["CompanyInformation"]["CompanyName"]);
             Assert.Equal("07/20/" + Year, (string)info["CompanyInformation"]["DueDate"]);
             Assert.Equal((Year - 1) + " - " + Year, (string)info["FiscalYear"]);
 
             info["CompanyId"] = company;
             info["NatureOfBusiness"] = "Panaderia";
-            info["CompanyInformation"]["CompanyName"] = "Fondo Co";
             info["PayrollsSubjectToAssessment"] = JArray.FromObject(new object[]
             {
                 new { Code = "2003", Rate = 2.5m, NumberOfEmployees = 1, FinalPayroll = 40000m, PreliminaryPayroll = 40000m },
@@ -156,18 +164,16 @@ namespace RalmeVia.Tests
             var chauffeur = NewEmployee(company, "131-31-3131", "Torres", chauffeur: true);
             NewEmployee(company, "141-41-4141", "Regular");
             NewPayroll(chauffeur, Year + "-02-15", 2000m, 13);
-            // No map fills the report's chauffeur insurance section from the company: with the
-            // company's section set, the quarter info compares against a null section and fails.
-            var settings = (JObject)Json("GET", "company?companyId=" + Q(company));
-            settings["QuarterlyInformation"]["PRLaborDepartment"]["ChauffeurInsurance"] = null;
-            Json("PUT", "company?companyId=" + Q(company), settings);
+            SetQuarterly(company, q => q["PRLaborDepartment"]["ChauffeurInsurance"]["AccountNo"] = "1234567890");
 
+            // The new report's company section comes from the company, so it matches it.
             var info = (JObject)Json("GET", "company/chauffeursIns/q/1?companyId=" + Q(company));
             Assert.Equal("Chofer Co", (string)info["CompanyInformation"]["CompanyName"]);
+            Assert.Equal("1234567890", (string)info["CompanyInformation"]["QuarterChauffeurInsurance"]["AccountNo"]);
+            Assert.False((bool)info["CompanyInformation"]["HasDifferentCompanyInformation"]);
             Assert.Equal(1, (int)info["Quarter"]);
 
             info["CompanyId"] = company;
-            info["CompanyInformation"]["QuarterChauffeurInsurance"] = JObject.FromObject(new { AccountNo = "1234567890" });
             var form = (JObject)Json("POST", "company/chauffeursIns/form?companyId=" + Q(company), info);
             // Only the chauffeur counts: 13 insured weeks at 0.80 each.
             Assert.Equal(new[] { "131-31-3131" }, form["Details"].Select(d => (string)d["SSN"]));
@@ -206,15 +212,19 @@ namespace RalmeVia.Tests
             // The form's PDF mapping formats the SSN from its digits: it is stored without dashes here.
             var employee = NewEmployee(company, "151515151", "Ortiz");
             NewPayroll(employee, Year + "-02-15", 3000m);
+            SetQuarterly(company, q =>
+            {
+                q["PRLaborDepartment"]["RegularUnemploymentDisability"]["AccountNo"] = "7654321";
+                q["PRLaborDepartment"]["RegularUnemploymentDisability"]["UnemploymentPercentage"] = 1.0;
+            });
 
+            // The company section of a quarter without a report comes from the company.
             var info = (JObject)Json("GET", "unemployndisab/q/1?companyId=" + Q(company));
             Assert.Equal("66-3456789", (string)info["CompanyInformation"]["EIN"]);
+            Assert.Equal(company, (string)info["CompanyInformation"]["CompanyId"]);
+            Assert.Equal("7654321", (string)info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["AccountNo"]);
             Assert.Null((string)info["FormId"]);
             info["CompanyId"] = company;
-            info["CompanyInformation"]["CompanyId"] = company;
-            info["CompanyInformation"]["CompanyName"] = "Desempleo Co";
-            info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["AccountNo"] = "7654321";
-            info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["UnemploymentPercentage"] = 1.0;
 
             // The form is calculated from the quarter's payrolls.
             var form = (JObject)Json("POST", "unemployndisab/form", info);
@@ -261,13 +271,14 @@ namespace RalmeVia.Tests
             var company = NewCompany("Hacienda Co", "66-4567890");
             var employee = NewEmployee(company, "161-61-6161", "Rosa");
             NewPayroll(employee, Year + "-01-15", 5000m);
+            SetQuarterly(company, q => q["PRTreasuryDepartment"]["CompanyTypeId"] = 1);
 
+            // The new report's treasury section comes from the company.
             var info = (JObject)Json("GET", "hacienda499r1b/q/1?companyId=" + Q(company));
             Assert.Equal("Hacienda Co", (string)info["CompanyInformation"]["CompanyName"]);
+            Assert.Equal(1, (int)info["CompanyInformation"]["PRTreasuryDepartmentQuarterlyInfo"]["CompanyTypeId"]);
             Assert.Equal(1, (int)info["Quarter"]);
             info["CompanyId"] = company;
-            // No map fills the report's treasury section from the company; the client's form sends it.
-            info["CompanyInformation"]["PRTreasuryDepartmentQuarterlyInfo"] = JObject.FromObject(new { CompanyTypeId = "1" });
 
             // Parts 1 and 2 are calculated from the quarter's payrolls before anything is saved.
             var parts = (JObject)Json("POST", "hacienda499r1b/part1and2?companyId=" + Q(company), info);

@@ -21,7 +21,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
             {
                 DefineMappings,
                 TemplatePreviewMap,
-                TextExportMap
+                TextExportMap,
+                StateCompanyInfoMap
             };
 
             var errors = new List<Exception>();
