@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.IO;
 using Newtonsoft.Json.Linq;
+using NPOI.HSSF.UserModel;
 using UglyToad.PdfPig;
 using Xunit;
 
@@ -201,8 +203,9 @@ namespace RalmeVia.Tests
                 Assert.Contains("1234567890", text);
                 Assert.Contains("10.40", text);
             }
-            // The product runs in Demo, which refuses the digital file.
+            // The product runs in Demo, which refuses the digital file and the Excel download.
             Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "company/chauffeursIns/digitalfile?id=" + Q(id)));
+            Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "company/chauffeursIns/downloadExcel?id=" + Q(id)));
         }
     
         [Fact]
@@ -265,6 +268,34 @@ namespace RalmeVia.Tests
             Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "unemployndisab/digitalFile?id=" + Q(id)));
         }
     
+        [Fact]
+        public void Unemployment_excel_sheet_lists_the_employees_once_the_quarter_report_holds_the_account()
+        {
+            var company = NewCompany("Hoja Co", "66-6789012");
+            SetQuarterly(company, q => q["PRLaborDepartment"]["RegularUnemploymentDisability"]["AccountNo"] = "5550001");
+            var settings = Json("GET", "company?companyId=" + Q(company));
+            settings["CommercialName"] = "Hoja Comercial";
+            settings["PostalAddress"] = JObject.FromObject(new { Street = "Calle Sol 1", City = "Ponce", State = "PR", Zip = "00716" });
+            Json("PUT", "company?companyId=" + Q(company), settings);
+            Json("POST", "employee?companyId=" + Q(company), new { CompanyId = company, SSN = "171717171", FirstName = "Luis", LastName = "Rivera", SecondLastName = "Vega", BirthDate = "1981-03-04", IsRegular = true,
+                PostalAddress = new { Street = "Calle Luna 2", City = "Ponce", State = "PR", Zip = "00717" }, Chauffeur = new { HireDate = "2020-01-02", HireState = "PR" } });
+            var sheet = "unemployndisab/downloadExcelSheet?companyId=" + Q(company) + "&quarter=1&employeeType=Regular";
+
+            // The account number comes from the quarter's saved report: without one the sheet is refused.
+            var refused = Call("GET", sheet);
+            Assert.Contains("<li>171-71-7171</li>", refused.Body);
+
+            var info = (JObject)Json("GET", "unemployndisab/q/1?companyId=" + Q(company));
+            info["CompanyId"] = company;
+            Json("POST", "unemployndisab", Json("POST", "unemployndisab/form", info), 203);
+
+            var workbook = new HSSFWorkbook(new MemoryStream(Download(sheet)));
+            var cells = Enumerable.Range(0, workbook.GetSheetAt(0).LastRowNum + 1).Select(workbook.GetSheetAt(0).GetRow).Where(r => r != null)
+                .SelectMany(r => r.Cells).Select(c => c.ToString()).ToList();
+            foreach (var value in new[] { "Hoja Co", "66-6789012", "5550001", "Calle Sol 1", "171717171", "Luis", "Vega", "03/04/1981", "Calle Luna 2", "01/02/2020" })
+                Assert.Contains(value, cells);
+        }
+
         [Fact]
         public void Hacienda_499R1B_quarter_parts_are_calculated_saved_and_printed()
         {
