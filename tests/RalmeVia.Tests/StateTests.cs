@@ -338,6 +338,36 @@ namespace RalmeVia.Tests
         }
     
         [Fact]
+        public void Hacienda_499R1B_retention_benefit_caps_the_hurricane_wages_and_is_listed_filed_and_printed()
+        {
+            var company = NewCompany("Beneficio Co", "66-7890123");
+            var first = NewEmployee(company, "181-81-8181", "Nieves");
+            var second = (string)Json("POST", "employee?companyId=" + Q(company), new { CompanyId = company, SSN = "191-91-9191", FirstName = "Rosa", LastName = "Ortega", BirthDate = "1982-05-01", IsRegular = true, Location = "Dorado" })["Id"];
+            NewPayroll(first, Year + "-01-15", 4000m);
+            NewPayroll(first, Year + "-02-15", 2500m);
+            NewPayroll(second, Year + "-02-20", 7000m);
+            var query = "?companyId=" + Q(company) + "&isLine1Checked=true&isLine2Checked=true&isSsnMasked=false&irmaDateFrom=" + Year + "-01-01&irmaDateTo=" + Year + "-01-31"
+                + "&mariaDateFrom=" + Year + "-02-01&mariaDateTo=" + Year + "-02-28&isPerLocation=";
+
+            // Irma and Maria wages together stop at 6,000 a worker.
+            var list = Json("PUT", "hacienda499r1b/retentionBenefit" + query + "false", new { currentPage = 1, pageSize = 10 });
+            Assert.Equal(2, (int)list["Extra"]);
+            Assert.Equal(new[] { "181-81-8181 4000 2000", "191-91-9191 0 6000" }, list["Collection"].Select(r => r["SSN"] + " " + (decimal)r["IrmaWages"] + " " + (decimal)r["MariaWages"]));
+            // Per location, only Irma workers of the listed towns count; the Maria wages then stand alone.
+            list = Json("PUT", "hacienda499r1b/retentionBenefit" + query + "true", new { currentPage = 1, pageSize = 10 });
+            Assert.Equal(new[] { "181-81-8181 0 2500", "191-91-9191 0 6000" }, list["Collection"].Select(r => r["SSN"] + " " + (decimal)r["IrmaWages"] + " " + (decimal)r["MariaWages"]));
+
+            var file = System.Text.Encoding.ASCII.GetString(Download("hacienda499r1b/retentionBenefitFile" + query + "false&removedEmployeesSsn=191-91-9191"));
+            Assert.Equal("181818181|Ana Nieves|2000.00|4000.00" + Environment.NewLine, file);
+
+            var text = PdfText(Download("hacienda499r1b/retentionBenefitReportPdf" + query + "false"));
+            Assert.Contains("Beneficio Co", text);
+            Assert.Contains("181-81-8181", text);
+            Assert.Contains("Ortega", text);
+            Assert.Contains("6000", text);
+        }
+
+        [Fact]
         public void Quarter_reports_refuse_an_unknown_company_and_saves_in_a_locked_quarter()
         {
             foreach (var route in new[] { "company/chauffeursIns", "unemployndisab", "hacienda499r1b" })

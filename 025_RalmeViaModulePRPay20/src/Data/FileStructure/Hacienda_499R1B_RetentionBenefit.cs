@@ -1,6 +1,6 @@
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay20.Data.FileStructure
+namespace RalmeVia.Module.PRPay22.Data.FileStructure
 {
     /// <summary>
     /// Fixed-width record: each line is 106 characters, that is 9 + 75 + 11 + 11, and field widths
