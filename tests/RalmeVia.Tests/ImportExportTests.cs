@@ -552,5 +552,90 @@ namespace RalmeVia.Tests
             Assert.Equal(1500m, (decimal)payment.SelectToken("Informative.AmountPaid.PaymentsIndividual"));
             Assert.Equal(150m, (decimal)payment.SelectToken("Informative.AmountWithheld.PaymentsIndividual"));
         }
+
+        // A company and its contractor made through the module's routes, the EIN and SSN in the
+        // digits-only form the payment import matches them on.
+        (string Company, string Contractor) Payee(string ein, string ssn)
+        {
+            var company = (string)CreateCompany("Payer Co " + Unique(), ein)["Id"];
+            var contractor = Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = company, ["FirstName"] = "Rosa", ["LastName"] = "Marin", ["SSN"] = ssn }.ToString());
+            return (company, (string)contractor["Id"]);
+        }
+
+        static string NewSsn() => "5" + new Random(Guid.NewGuid().GetHashCode()).Next(10000000, 99999999);
+
+        // The contractor's payments as the payment screen reads them: the list, then each payment.
+        JObject[] Payments(string company, string contractor)
+        {
+            var query = "?companyId=" + Uri.EscapeDataString(company) + "&contractorId=" + Uri.EscapeDataString(contractor);
+            var list = Json("PUT", "api/prpay22/payment/getList" + query + "&bypassSave=true", "{\"currentPage\":1,\"pageSize\":10,\"status\":9,\"orderBy\":\"PayDate\"}");
+            return list["Collection"].Select(p => Json("GET", "api/prpay22/payment/" + query + "&paymentId=" + Uri.EscapeDataString((string)p["Id"]))).ToArray();
+        }
+
+        // A 480.6B line: pay date, EIN, SSN, business unit, reference, the paid and withheld pairs
+        // (the dividends percent after the third pair) and the capital asset mark.
+        static string I480_6BLine(string payDate, string ein, string ssn, string paidJudicial, string withheldJudicial, string dividendsPercent)
+        {
+            var fields = new List<string> { payDate, ein, ssn, "BU1", "REF", paidJudicial, withheldJudicial, "0", "0", "0", "0", dividendsPercent };
+            fields.AddRange(Enumerable.Repeat("0", 12));
+            fields.Add("T");
+            return string.Join(",", fields) + "\r\n";
+        }
+
+        [Fact]
+        public void A_480_6B_payment_text_file_pays_the_contractors_of_its_employers()
+        {
+            var ein = NewEin().Replace("-", "");
+            var ssn = NewSsn();
+            var payee = Payee(ein, ssn);
+
+            var file = I480_6BLine("20220415", ein, ssn, "1200.50", "120.05", "10") + I480_6BLine("20220415", ein, NewSsn(), "99.00", "0", "0");
+            Assert.Contains("\"Success\":true", TextImport("I480_6B", file));
+
+            var payment = Payments(payee.Company, payee.Contractor).Single();
+            Assert.Equal("2022-04-15", (string)payment["PayDate"]);
+            Assert.Equal("I480_6B", (string)payment["InformativeTypeId"]);
+            Assert.Equal("BU1", (string)payment["BusinessUnit"]);
+            var informative = payment["Informative"];
+            Assert.Equal(1200.50m, (decimal)informative["AmountPaid"]["PaymentsJudicial"]);
+            Assert.Equal(120.05m, (decimal)informative["AmountWithheld"]["PaymentsJudicial"]);
+            Assert.Equal(10m, (decimal)informative["DividendsPercent"]);
+            Assert.True((bool)informative["CapitalAsset"]);
+        }
+
+        [Fact]
+        public void A_payment_text_file_with_a_fractional_dividends_percent_imports_none_of_its_lines()
+        {
+            var ein = NewEin().Replace("-", "");
+            var ssn = NewSsn();
+            var payee = Payee(ein, ssn);
+
+            var answer = JObject.Parse(TextImport("I480_6B", I480_6BLine("20220415", ein, ssn, "500", "50", "10") + I480_6BLine("20220416", ein, ssn, "500", "50", "12.5")));
+            var error = answer["Errors"].Single();
+            Assert.Equal("UI_DataMgmt_Import_Error_Validation_DividendsPercent", (string)error["ValidationMessage"]);
+            Assert.Equal(new[] { "Dividends Percent", "2" }, error["Parameters"].Select(p => (string)p));
+            Assert.Empty(Payments(payee.Company, payee.Contractor));
+        }
+
+        [Fact]
+        public void The_480_6SP_payment_export_writes_the_payments_of_the_company_in_its_layout()
+        {
+            var ein = NewEin().Replace("-", "");
+            var ssn = NewSsn();
+            var payee = Payee(ein, ssn);
+            var form = (JObject)Json("GET", "api/prpay22/payment/new/I480_6SP?contractorId=" + Uri.EscapeDataString(payee.Contractor))["Data"];
+            form["PayDate"] = "2022-05-20";
+            form["Informative"]["HealthServices"] = true;
+            form["Informative"]["AmountPaid"]["PaymentsServicesIndividualsWithholding"] = 2000m;
+            form["Informative"]["AmountWithheld"]["PaymentsServicesIndividualsWithholding"] = 200m;
+            form["Informative"]["AmountPaid"]["ReimbursedExpenses"] = 35.5m;
+            Json("POST", "api/prpay22/payment/?contractorId=" + Uri.EscapeDataString(payee.Contractor), form.ToString());
+
+            var record = Records(Export(payee.Company, "Payment6SP")).Single();
+            Assert.Equal(new[] { "20220520", ein, ssn }, record.Take(3));
+            Assert.Equal(new[] { "T", "F", "F", "F" }, record.Skip(5).Take(4));
+            Assert.Equal(new[] { 0m, 0m, 2000m, 200m, 0m, 0m, 0m, 35.5m, 0m }, record.Skip(9).Take(9).Select(decimal.Parse));
+            Assert.Equal("F", record[18]);
+        }
     }
 }

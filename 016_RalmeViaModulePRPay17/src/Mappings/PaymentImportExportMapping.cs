@@ -1,23 +1,25 @@
 using AutoMapper;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.FileStructure;
-using RalmeVia.Module.PRPay17.Mappings.Resolvers.Payment;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.FileStructure;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Export;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
+using RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment;
 using RalmeVia.Utils.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace RalmeVia.Module.PRPay17.Mappings
+namespace RalmeVia.Module.PRPay22.Mappings
 {
     /// <summary>
     /// Holds the AutoMapper setup and two lookup tables, keyed by InformativeType, that turn
     /// imported text records into Payment entities and turn Payment entities back into text export
     /// records.
     /// </summary>
-    public static class PaymentImportExportMapping
+    public static partial class PaymentImportExportMapping
     {
 
         #region Configuration
@@ -91,9 +93,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
             // delegate builds.
             Mapper.CreateMap<I480_6AB, PaymentI480_6ABTextExportStructure>()
                 .ForMember(t => t.PaidPaymentsIndividual, o => o.MapFrom(s => s.AmountPaid.PaymentsIndividual))
-                .ForMember(t => t.IndividualExpenses, o => o.MapFrom(s => s.IndividualExpenses))
                 .ForMember(t => t.PaidPaymentsCorporation, o => o.MapFrom(s => s.AmountPaid.PaymentsCorporation))
-                .ForMember(t => t.CorporationExpenses, o => o.MapFrom(s => s.CorporationExpenses))
                 .ForMember(t => t.PaidPaymentsJudicial, o => o.MapFrom(s => s.AmountPaid.PaymentsJudicial))
                 .ForMember(t => t.PaidCommissions, o => o.MapFrom(s => s.AmountPaid.Commissions))
                 .ForMember(t => t.PaidRents, o => o.MapFrom(s => s.AmountPaid.Rents))
@@ -152,6 +152,9 @@ namespace RalmeVia.Module.PRPay17.Mappings
                 .ForMember(t => t.WithheldServicesRenderedIndependentContractors, o => o.MapFrom(s => s.AmountWithheld.ServicesRenderedIndependentContractors))
                 .ForMember(t => t.DividendsPercent, o => o.MapFrom(s => s.DividendsPercent))
                 .ForMember(t => t.RoyaltiesPercent, o => o.MapFrom(s => s.RoyaltiesPercent))
+                .ForMember(t => t.PaymentsForServicesRenderedOutsideOfPuertoRico, o => o.MapFrom(s => s.AmountPaid.PaymentsForServicesRenderedOutsideOfPuertoRico))
+                .ForMember(t => t.OtherPaymentsNotSubjectWithholding, o => o.MapFrom(s => s.AmountPaid.OtherPaymentsNotSubjectWithholding))
+                .ForMember(t => t.ProfesionalAndAdvisorAct48, o => o.MapFrom(s => s.AmountWithheld.ProfesionalAndAdvisorAct48))
             ;
 
             // No member rules are given, so only properties whose names match between I480_6D and
@@ -200,6 +203,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
             // PaymentReceivedLine10. The import creates a line only when its account number is
             // present.
             Mapper.CreateMap<I480_7D, PaymentI480_7DTextExportStructure>()
+                .ForMember(t => t.TypeId, o => o.MapFrom(s => Enum.GetNames(typeof(EntityType)).FirstOrDefault(n => n[0].ToString() == s.TypeId)))
                 .ForMember(t => t.AccountNumber1, o => o.MapFrom(s => s.PaymentReceivedLine1.AccountNumber))
                 .ForMember(t => t.AccountNumber2, o => o.MapFrom(s => s.PaymentReceivedLine2.AccountNumber))
                 .ForMember(t => t.AccountNumber3, o => o.MapFrom(s => s.PaymentReceivedLine3.AccountNumber))
@@ -259,8 +263,6 @@ namespace RalmeVia.Module.PRPay17.Mappings
                 payment.Informative = new I480_6AB
                 {
                     DividendsPercent = cSrc.DividendsPercent,
-                    IndividualExpenses = cSrc.IndividualExpenses,
-                    CorporationExpenses = cSrc.CorporationExpenses,
                     AmountPaid = new I480_6ABAmountPaid
                     {
                         PaymentsIndividual = cSrc.PaidPaymentsIndividual,
@@ -330,7 +332,9 @@ namespace RalmeVia.Module.PRPay17.Mappings
                         Others = cSrc.PaidOthers,
                         Dividends10 = cSrc.PaidDividends10,
                         Dividends15 = cSrc.PaidDividends15,
-                        ServicesRenderedIndependentContractors = cSrc.PaidServicesRenderedIndependentContractors
+                        ServicesRenderedIndependentContractors = cSrc.PaidServicesRenderedIndependentContractors,
+                        PaymentsForServicesRenderedOutsideOfPuertoRico = cSrc.PaymentsForServicesRenderedOutsideOfPuertoRico,
+                        OtherPaymentsNotSubjectWithholding = cSrc.OtherPaymentsNotSubjectWithholding
                     },
                     AmountWithheld = new I480_6CAmountWithheld
                     {
@@ -346,7 +350,8 @@ namespace RalmeVia.Module.PRPay17.Mappings
                         Others = cSrc.WithheldOthers,
                         Dividends10 = cSrc.WithheldDividends10,
                         Dividends15 = cSrc.WithheldDividends15,
-                        ServicesRenderedIndependentContractors = cSrc.WithheldServicesRenderedIndependentContractors
+                        ServicesRenderedIndependentContractors = cSrc.WithheldServicesRenderedIndependentContractors,
+                        ProfesionalAndAdvisorAct48 = cSrc.ProfesionalAndAdvisorAct48
                     }
                 };
 
@@ -373,8 +378,6 @@ namespace RalmeVia.Module.PRPay17.Mappings
                     DistributionsAmountsSection1023_06j = cSrc.DistributionsAmountsSection1023_06j,
                     CompensationInjuriesSection1031_01b = cSrc.CompensationInjuriesSection1031_01b,
                     DistributionsNonDeductibleRetirementAccts = cSrc.DistributionsNonDeductibleRetirementAccts,
-                    CompensationLiquidationCloseBusinessAct80_May30_1976 = cSrc.CompensationLiquidationCloseBusinessAct80_May30_1976,
-                    CompensationLiquidationCloseBusinessAct80_May30_1976SubjectAlternativeTax = cSrc.CompensationLiquidationCloseBusinessAct80_May30_1976SubjectAlternativeTax,
                     RentResidentialProperty = cSrc.RentResidentialProperty,
                     InterestObligationsUSA = cSrc.InterestObligationsUSA,
                     InterestObligationsPR = cSrc.InterestObligationsPR,
@@ -398,7 +401,11 @@ namespace RalmeVia.Module.PRPay17.Mappings
                     OtherDividends = cSrc.OtherDividends,
                     OtherDividendsAlternateBasicTax = cSrc.OtherDividendsAlternateBasicTax,
                     OtherDividendsNotAlternateBasicTax = cSrc.OtherDividendsNotAlternateBasicTax,
-                    OtherPaymentsNotAlternativeTax = cSrc.OtherPaymentsNotAlternativeTax
+                    OtherPaymentsNotAlternativeTax = cSrc.OtherPaymentsNotAlternativeTax,
+                    InterestOnBondsNotesOrOtherSection607056H = cSrc.InterestOnBondsNotesOrOtherSection607056H,
+                    DividendsFromExemptBusinessUnderSection607056E = cSrc.DividendsFromExemptBusinessUnderSection607056E,
+                    Line20 = cSrc.Line20,
+                    Line21 = cSrc.Line21
                 };
 
                 return payment;
@@ -547,7 +554,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
                         SSN = cSrc.ContributorSocSecNo.ToSSN().FormatNumbers(),
                         Relationship = cSrc.ContributorRelationship,
                         Name = cSrc.ContributorName,
-                        Address = new RalmeVia.Module.PRPay17.Data.Entities.Address
+                        Address = new RalmeVia.Module.PRPay22.Data.Entities.Address
                         {
                             City = cSrc.ContributorsCity,
                             State = cSrc.ContributorsState,
@@ -679,6 +686,8 @@ namespace RalmeVia.Module.PRPay17.Mappings
 
                 // Enum.Parse is case-sensitive and throws if TypeId is null, empty or not a member
                 // name. It also accepts a numeric string, even one that matches no defined member.
+                // The form keeps the name's first letter, as the payment screens store it; the
+                // export writes the name back.
                 var type = (EntityType)Enum.Parse(typeof(EntityType), cSrc.TypeId);
 
                 // Each of the ten payment lines is created only when its account number is
@@ -686,7 +695,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
                 // the file are dropped even if they are present.
                 payment.Informative = new I480_7D
                 {
-                    TypeId = type,
+                    TypeId = type.ToString()[0].ToString(),
                     CustomerNumber = cSrc.CustomerNumber,
                     PaymentReceivedLine1 = (!String.IsNullOrEmpty(cSrc.AccountNumber1) ? new I480_7DPaymentReceived() { AccountNumber = cSrc.AccountNumber1, AmountConstituteInterest = cSrc.AmountConstituteInterest1, TotalPaymentReceived = cSrc.TotalPaymentReceivedLine1 } : null),
                     PaymentReceivedLine2 = (!String.IsNullOrEmpty(cSrc.AccountNumber2) ? new I480_7DPaymentReceived() { AccountNumber = cSrc.AccountNumber2, AmountConstituteInterest = cSrc.AmountConstituteInterest2, TotalPaymentReceived = cSrc.TotalPaymentReceivedLine2 } : null),

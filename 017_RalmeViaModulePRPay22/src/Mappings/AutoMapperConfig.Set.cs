@@ -21,7 +21,9 @@ namespace RalmeVia.Module.PRPay22.Mappings
             {
                 DefineMappings,
                 TemplatePreviewMap,
-                TextExportMap
+                TextExportMap,
+                PaymentImportExportMapping.Config,
+                PaymentImportExportMapping.ConfigTextLayouts
             };
 
             var errors = new List<Exception>();
