@@ -22,7 +22,9 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 DefineMappings,
                 TemplatePreviewMap,
                 TextExportMap,
-                StateCompanyInfoMap
+                StateCompanyInfoMap,
+                PaymentImportExportMapping.Config,
+                PaymentImportExportMapping.ConfigTextLayouts
             };
 
             var errors = new List<Exception>();
