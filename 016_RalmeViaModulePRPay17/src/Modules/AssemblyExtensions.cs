@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 
-namespace RalmeVia.Module.PRPay17.Modules
+namespace RalmeVia.Module.PRPay22.Modules
 {
     public static class AssemblyExtensions
     {

@@ -2,7 +2,7 @@ using Nancy;
 using Nancy.Responses.Negotiation;
 using RalmeVia.Config;
 
-namespace RalmeVia.Module.PRPay17.Modules {
+namespace RalmeVia.Module.PRPay22.Modules {
     public static class NancyModuleExtensions {
         public static Negotiator ViewModuleRelated(this NancyModule module, string view, dynamic model) {
             return module.View[GetViewName(module, view), model];

@@ -5,7 +5,7 @@ using Nancy;
 using Nancy.Responses;
 using RalmeVia.Config;
 
-namespace RalmeVia.Module.PRPay17.Modules
+namespace RalmeVia.Module.PRPay22.Modules
 {
     public static class NancyModuleExtentions
     {

@@ -1,17 +1,13 @@
 using System;
 using FluentValidation.Results;
 using RalmeVia.Data;
-using RalmeVia.Exceptions;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Data.Validators;
-using RalmeVia.Module.PRPay17.Security;
-using RalmeVia.Rpc;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     /// <summary>
     /// Deletes every contractor of one company through the Contractor/Search index and waits until

@@ -1,8 +1,8 @@
 using Raven.Client.Indexes;
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes {
+namespace RalmeVia.Module.PRPay22.Data.Indexes {
     /// <summary>
     /// Queries use Result's property names, so renaming them changes which index fields queries
     /// target.

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay17.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
 	public class DetailParameters
 	{
