@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Data.Enums
+namespace RalmeVia.Module.PRPay22.Data.Enums
 {
     public enum EmployeeChauffeurType
     {
