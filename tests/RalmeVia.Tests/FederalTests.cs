@@ -398,5 +398,46 @@ namespace RalmeVia.Tests
             Assert.Equal(3060m, decimal.Parse((string)form943A["YearTotal"], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
             Assert.Equal(3060m, decimal.Parse((string)form943A["Months"][2]["Total"], System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture));
         }
+
+        // The company's 940 for the application year as the client builds it: the info with the
+        // employer's lines, computed from the payrolls (POST form), then saved.
+        JObject Save940(JObject company, string name, Action<JObject> fill = null)
+        {
+            var info = Json("GET", "api/prpay22/irs940/info?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var model = Json("POST", "api/prpay22/irs940/form?companyId=" + Id(company), info.ToString());
+            model["CompanyInformation"]["CompanyName"] = name;
+            model["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            fill?.Invoke(model);
+            return Json("POST", "api/prpay22/irs940/?companyId=" + Id(company), model.ToString());
+        }
+
+        static decimal Amount(JToken token) => decimal.Parse((string)token, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture);
+
+        // The 940's totals come from the year's payrolls, each employee's wages counting for FUTA
+        // up to $7,000 (the rest goes on line 5), at 0.6%; the saved form keeps them.
+        [Fact]
+        public void Irs940_info_form_and_save_total_the_payrolls_up_to_the_7000_wage_base()
+        {
+            var company = CreateCompany("Colmado Brisa 940", digitsOnlyEin: true);
+            var ana = Hire(company, "Ana");
+            Pay(company, ana, new DateTime(2022, 1, 14), 5000m);
+            Pay(company, ana, new DateTime(2022, 3, 11), 4000m);
+            Pay(company, Hire(company, "Jose"), new DateTime(2022, 2, 11), 3000m);
+            var info = Json("GET", "api/prpay22/irs940/info?companyId=" + Id(company));
+            Assert.Equal(JTokenType.Null, info["Id"].Type);
+            Assert.Equal(company["EIN"], info["CompanyInformation"]["EIN"]);
+            var saved = Save940(company, "Colmado Brisa 940");
+            Assert.StartsWith("irs940", (string)saved["Id"], StringComparison.OrdinalIgnoreCase);
+            var form = saved["Form"];
+            Assert.Equal(12000m, Amount(form["TotalPayments"]));
+            Assert.Equal(2000m, Amount(form["PaymentsInExcessOf7000"]));
+            Assert.Equal(10000m, Amount(form["TotalTaxableFUTAWages"]));
+            Assert.Equal(60m, Amount(form["FUTATaxBeforeAdjustments"]));
+            Assert.Equal(60m, Amount(form["BalanceDue"]));
+            var again = Json("GET", "api/prpay22/irs940/info?companyId=" + Id(company));
+            Assert.Equal((string)saved["Id"], (string)again["Id"]);
+            Assert.Equal(10000m, Amount(again["Form"]["TotalTaxableFUTAWages"]));
+        }
     }
 }

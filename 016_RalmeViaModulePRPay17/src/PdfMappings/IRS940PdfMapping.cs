@@ -1,11 +1,11 @@
 using PdfEngine;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.Extensions;
 using System;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.PdfMappings
+namespace RalmeVia.Module.PRPay22.PdfMappings
 {
     /// <summary>
     /// Maps an IRS940Pdf onto the annual return's named form fields; every field key must match the
@@ -110,7 +110,7 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
                 // "01234567" becomes "P01234567" and a stored "P01234567" is kept as is.
                 maps.Add("PREPARER", pdf.Preparer.CompleteName)
                     .AddCheckbox("SELFEMPLOYED_Y", pdf.Preparer.PreparerType == PreparerType.SelfEmployed)
-                    .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.TaxPractitioner ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
+                    .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.Self ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
                     .Add("PREP_ADDRESS", pdf.Preparer.PINS.PhysicalAddress.Street)
                     .Add("PREP_CITY", pdf.Preparer.PINS.PhysicalAddress.City)
                     .Add("PREP_STATE", pdf.Preparer.PINS.PhysicalAddress.State)

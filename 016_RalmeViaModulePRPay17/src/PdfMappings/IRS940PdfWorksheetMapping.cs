@@ -1,7 +1,7 @@
 using PdfEngine;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 
-namespace RalmeVia.Module.PRPay17.PdfMappings
+namespace RalmeVia.Module.PRPay22.PdfMappings
 {
     /// <summary>
     /// Maps the credit worksheet; its amounts use AddMoney with the default format rather than

@@ -1,8 +1,8 @@
 using PdfEngine;
-using RalmeVia.Module.PRPay17.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.PdfMappings
+namespace RalmeVia.Module.PRPay22.PdfMappings
 {
     /// <summary>
     /// Maps Schedule A, the credit-reduction schedule, for a fixed list of eight jurisdictions; a

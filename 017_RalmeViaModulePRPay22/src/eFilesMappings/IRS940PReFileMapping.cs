@@ -1,6 +1,7 @@
 using AutoMapper;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.eFiles;
 using RalmeVia.Module.PRPay22.eFiles._940;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS940;
 using RalmeVia.Utils;
@@ -9,10 +10,11 @@ using RalmeVia.Utils.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IPAddressType = RalmeVia.Module.PRPay22.eFiles._940.IPAddressType;
-using ItemChoiceType = RalmeVia.Module.PRPay22.eFiles._940.ItemChoiceType;
-using TimezoneType = RalmeVia.Module.PRPay22.eFiles._940.TimezoneType;
-using USAddressType = RalmeVia.Module.PRPay22.eFiles._940.USAddressType;
+using IPAddressType = RalmeVia.Module.PRPay22.eFiles.IPAddressType;
+using ItemChoiceType = RalmeVia.Module.PRPay22.eFiles.ItemChoiceType;
+using TimezoneType = RalmeVia.Module.PRPay22.eFiles.TimezoneType;
+using USAddressType = RalmeVia.Module.PRPay22.eFiles.USAddressType;
+using IRS940ScheduleA = RalmeVia.Module.PRPay22.eFiles._940.IRS940ScheduleA;
 
 namespace RalmeVia.Module.PRPay22.eFilesMappings
 {
@@ -205,7 +207,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 		{
 			// Self-efilers file for themselves and carry no reporting-agent group; every other
 			// category uses the preparer's data, so Preparer and its Address must be set.
-			if (model.efilerCategory == EfilerCategory.SelfEfiler)
+			if (model.efilerCategory == eFilerCategory.OnlineFiler)
 				return null;
 
 			var info = new ReturnHeaderTypeReportingAgent94XFilerGrp
@@ -263,9 +265,9 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 			// takes the preparer's EFIN and the ERO type.
 			var originator = new ReturnHeaderTypeOriginatorGrp
 			{
-				EFIN = s.efilerCategory == EfilerCategory.SelfEfiler ? "000000" : s.Preparer.PINs.EFIN,
+				EFIN = s.efilerCategory == eFilerCategory.OnlineFiler ? "000000" : s.Preparer.PINs.EFIN,
 				OriginatorTypeCd =
-					s.efilerCategory == EfilerCategory.SelfEfiler
+					s.efilerCategory == eFilerCategory.OnlineFiler
 						? OriginatorType.Online
 						: OriginatorType.ERO
 			};
@@ -315,9 +317,9 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 				RoutingTransitNum = model.BankInfo.RoutingNumber,
 				BankAccountNum = model.BankInfo.AccountNumber,
 				BankAccountTypeCd =
-					model.BankInfo.AccountType == BankAccountType.Checking
-						? RalmeVia.Module.PRPay22.eFiles._940.BankAccountType.Item1
-						: RalmeVia.Module.PRPay22.eFiles._940.BankAccountType.Item2,
+					model.BankInfo.AccountType == AccountType.Checking
+						? RalmeVia.Module.PRPay22.eFiles.BankAccountType.Item1
+						: RalmeVia.Module.PRPay22.eFiles.BankAccountType.Item2,
 				PaymentAmt = model.BankInfo.PaymentAmount,
 				RequestedPaymentDt = paymentDate,
 				TaxpayerDaytimePhoneNum = model.BankInfo.TaxpayerDayTimePhone
@@ -419,7 +421,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 		private static object MapPaidPreparer(IRS940eFileModel model)
 		{
 			// Preparer info can be left out on request; then the paid-preparer group is null.
-			if (model.Preparer.DontIncludePreparerInfo)
+			if (!model.Preparer.IncludePreparerInfo)
 				return null;
 
 			var info = new ReturnHeaderTypePaidPreparerInformationGrp
@@ -474,7 +476,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 		{
 			// Self-efilers sign with the company's authorized contact and online-filer PIN; every
 			// other category signs with the reporting agent's 94x PIN.
-			if (model.efilerCategory == EfilerCategory.SelfEfiler)
+			if (model.efilerCategory == eFilerCategory.OnlineFiler)
 			{
 				var pinGroup = new ReturnHeaderTypeOnlineFilerPINGrp
 				{

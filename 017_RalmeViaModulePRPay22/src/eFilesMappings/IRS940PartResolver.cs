@@ -1,17 +1,8 @@
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using RalmeVia.Config;
-using RalmeVia.Models;
-using RalmeVia.Models.Efile;
-using RalmeVia.Module.PRPay21.Models.Efile;
-using RalmeVia.Module.PRPay21.Naming;
-using RalmeVia.Module.PRPay22.Models.ImportMappers;
-using RalmeVia.Module.PRPay22.eFiles.Return940;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS940;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
-using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941x;
-using RalmeVia.Module.PRPay22.Naming;
-using RalmeVia.Module.PRPay22.Response;
 using RalmeVia.Utils;
 using RalmeVia.Utils.Extensions;
 

@@ -2,15 +2,13 @@ using Raven.Abstractions.Data;
 using simplyCQRS;
 using simplyCQRS.Query;
 using simplyCQRS.Command;
-using simplyCQRS.Logging;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Data;
-using RalmeVia.Utils.Diagnostics;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 using Raven.Client.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Carries a CompanyId and an optional Year that is null when not set.

@@ -1,6 +1,6 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using simplyCQRS;
 using simplyCQRS.Query;
 using Raven.Client;
@@ -8,7 +8,7 @@ using Raven.Client.Linq;
 using System.Linq;
 using System.Collections.Generic;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Lists one company's payrolls, optionally limited to a single pay-date year.

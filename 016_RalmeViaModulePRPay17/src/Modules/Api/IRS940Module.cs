@@ -14,6 +14,9 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.IRS94X.IRS940;
+using RalmeVia.Module.PRPay22.Models.EFile;
+using RalmeVia.Module.PRPay22.Models.Payroll;
 using RalmeVia.Module.PRPay22.PdfMappings;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.Extensions;
@@ -307,7 +310,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 var licenseStatus = Bus.Execute<LicenseStatus>(new LicenseStatusSaga { Application = ModuleConfig.GetModuleConfigCurrent().Name });
 
-                if (licenseStatus == LicenseStatus.DemoWithActiveDate || licenseStatus == LicenseStatus.DemoWithNoDate)
+                if (licenseStatus == LicenseStatus.Demo || licenseStatus == LicenseStatus.LimitedDemo)
                 {
                     return Response.BadRequestAsJson("E-file is disable in DEMO mode");
                 }

@@ -12,6 +12,7 @@ using RalmeVia.Licensing.Data.Enums;
 using RalmeVia.Logging;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.eFiles;
 using RalmeVia.Module.PRPay22.eFiles._940;
 using RalmeVia.Module.PRPay22.Models.EFile;
@@ -23,6 +24,7 @@ using simplyCQRS;
 using simplyCQRS.Saga;
 
 using Return = RalmeVia.Module.PRPay22.eFiles._940.Return;
+using Logger = NLog.Logger;
 using BrataLorServer.Models.V1.Responses.TaxForm;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 
@@ -212,7 +214,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
         /// </summary>
         private Dictionary<string, string> GetAdditionalData(IRS940eFileModel m)
         {
-            if (m.efilerCategory == EFilerCategory.OnlineFiler)
+            if (m.efilerCategory == eFilerCategory.OnlineFiler)
             {
                 return new Dictionary<string, string>
                 {
