@@ -439,5 +439,128 @@ namespace RalmeVia.Tests
             Assert.Equal((string)saved["Id"], (string)again["Id"]);
             Assert.Equal(10000m, Amount(again["Form"]["TotalTaxableFUTAWages"]));
         }
+
+        // A multi-state employer with some wages excluded from state unemployment tax files the
+        // 940 with its Schedule A (credit reductions) and the worksheet (additional credit): the
+        // filled PDF merges the three, and the worksheet has its own route.
+        [Fact]
+        public void Irs940_filled_pdf_merges_the_schedule_a_and_the_worksheet()
+        {
+            var company = CreateCompany("Ferreteria Faro 940", digitsOnlyEin: true);
+            Pay(company, Hire(company, "Luis"), new DateTime(2022, 1, 14), 7000m);
+            var saved = Save940(company, "Ferreteria Faro 940", model =>
+            {
+                var form = model["Form"];
+                form["WhereYouRequiredToPay"] = "MoreThanOneState";
+                form["ScheduleA"] = JObject.Parse("{Items:[{State:'CA',Wages:'7000',Rate:'0.003',Reduction:'21'}],Total:'21'}");
+                form["TotalScheduleA"] = "21";
+                form["WagesExcludedFromStateUnempTax"] = "Some";
+                form["Worksheet"] = JObject.Parse("{CreditForTimelyState:'100',StateUnemploymentTaxPayLate:'0',HasAdditionalCredit:false,AdditionalCredit:{Items:[{State:'NY',Rate:'0.010',Taxable:'7000'}]}}");
+            });
+            // 0.6% of $7,000, plus the worksheet's adjustment (5.4% less the state credits: 378 - 100 - 70), plus the credit reduction.
+            Assert.Equal(208m, Amount(saved["Form"]["Worksheet"]["Adjustment"]));
+            Assert.Equal(271m, Amount(saved["Form"]["TotalTaxAfterAdjustments"]));
+            var pdf = Pdf("api/prpay22/irs940/pdfForm?forceDownload=false&languageid=1&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            var text = PdfText(pdf.Bytes);
+            Assert.Equal(3, new PdfReader(pdf.Bytes).NumberOfPages);
+            Assert.Contains("Ferreteria Faro 940", text);
+            Assert.Contains("SAMPLE", text);
+            Assert.Contains("0.003", text);
+            Assert.Contains("0.010", text);
+            Assert.Contains("208.00", text);
+            var worksheet = Pdf("api/prpay22/irs940/pdfWorksheet?forceDownload=false&companyId=" + Id(saved));
+            Assert.True(worksheet.Status == 200, Encoding.UTF8.GetString(worksheet.Bytes));
+            Assert.Contains("0.010", PdfText(worksheet.Bytes));
+        }
+
+        // The blank 940, Schedule A (English and Spanish) and worksheet carry the Demo watermark.
+        [Fact]
+        public void Irs940_blank_pdfs_carry_the_demo_watermark()
+        {
+            foreach (var blank in new[] { "pdf?languageid=1", "pdf?languageid=2", "pdfScheduleA?languageid=1", "pdfScheduleA?languageid=2", "pdfEmptyWorksheet?x=1" })
+            {
+                var pdf = Pdf("api/prpay22/irs940/" + blank + "&forceDownload=false");
+                Assert.True(pdf.Status == 200, blank);
+                Assert.Contains("SAMPLE", PdfText(pdf.Bytes));
+            }
+        }
+
+        // Line 9 adds 5.4% of the taxable FUTA wages when all were excluded from state tax, line
+        // 11 the Schedule A credit reduction; deposits beyond the total are an overpayment, short
+        // of it a balance due; past $500 the quarterly liability (line 17) is asked for and must
+        // match line 12, or the form is not printed.
+        [Fact]
+        public void Irs940_totals_add_the_excluded_wages_and_the_credit_reduction_and_line_17_must_match_line_12()
+        {
+            var company = CreateCompany("Panaderia Ola 940", digitsOnlyEin: true);
+            var model = Json("GET", "api/prpay22/irs940/info?companyId=" + Id(company));
+            var form = model["Form"];
+            form["TotalPayments"] = "20000"; form["PaymentsInExcessOf7000"] = "13000";
+            form["WagesExcludedFromStateUnempTax"] = "All"; form["TotalScheduleA"] = "30"; form["TaxDepositedForTheYear"] = "500";
+            var totals = Call("POST", "api/prpay22/irs940/calculateTotals", model.ToString());
+            Assert.Equal(203, totals.Status);
+            var result = JObject.Parse(totals.Body);
+            Assert.Equal(378m, Amount(result["AllWagesExcludedFromStateUnempTax"]));
+            Assert.Equal(450m, Amount(result["TotalTaxAfterAdjustments"]));
+            Assert.Equal(50m, Amount(result["Overpayment"]));
+            Assert.Equal(0m, Amount(result["BalanceDue"]));
+            Assert.False((bool)result["IsLine12UnMatchLine17"]);
+
+            form["TaxDepositedForTheYear"] = "0"; form["TotalScheduleA"] = "100";
+            result = JObject.Parse(Call("POST", "api/prpay22/irs940/calculateTotals", model.ToString()).Body);
+            Assert.Equal(520m, Amount(result["BalanceDue"]));
+            Assert.True((bool)result["IsLine12UnMatchLine17"]);
+
+            // Two employees over the wage base with all wages excluded: $840, and no quarter liability yet.
+            Pay(company, Hire(company, "Rosa"), new DateTime(2022, 2, 11), 9000m);
+            Pay(company, Hire(company, "Juan"), new DateTime(2022, 2, 11), 7000m);
+            var saved = Save940(company, "Panaderia Ola 940", m => m["Form"]["WagesExcludedFromStateUnempTax"] = "All");
+            Assert.Equal(840m, Amount(saved["Form"]["TotalTaxAfterAdjustments"]));
+            var pdf = Pdf("api/prpay22/irs940/pdfForm?forceDownload=false&languageid=1&id=" + Id(saved));
+            Assert.Equal(400, pdf.Status);
+            Assert.Contains("Line 12 must match with Line 17", Encoding.UTF8.GetString(pdf.Bytes));
+        }
+
+        // The 940 e-file is refused in Demo before any XML is built: the cloud receives nothing.
+        [Fact]
+        public void Irs940_efile_submit_is_refused_in_demo_and_nothing_reaches_the_cloud()
+        {
+            Assert.True(host.WaitForLog("Saving license blob for uninstaller", 60000), "the licence was not validated");
+            var company = CreateCompany("Taller Norte 940", digitsOnlyEin: true);
+            Pay(company, Hire(company, "Eva"), new DateTime(2022, 1, 14), 1000m);
+            var saved = Save940(company, "Taller Norte 940");
+            var response = Call("POST", "api/prpay22/irs940/efileSubmit", new JObject
+            {
+                ["_940PRId"] = saved["Id"], ["_940PRAmount"] = 6m, ["efilerCategory"] = "OnlineFiler",
+                ["CompanyInformation"] = new JObject { ["EIN"] = company["EIN"], ["CompanyName"] = "Taller Norte 940" },
+            }.ToString());
+            Assert.Equal(400, response.Status);
+            Assert.Contains("E-file is disable in DEMO mode", response.Body);
+            Assert.DoesNotContain(Directory.GetFiles(host.CloudData, "*", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains((string)company["EIN"]));
+        }
+
+        // A 940 filed on paper is marked submitted by hand; amending it starts a new 940 from it,
+        // which once saved is recorded as the one amending the first.
+        [Fact]
+        public void Irs940_manual_submit_and_amend()
+        {
+            var company = CreateCompany("Colmado Isla 940", digitsOnlyEin: true);
+            Pay(company, Hire(company, "Pablo"), new DateTime(2022, 4, 8), 2000m);
+            var saved = Save940(company, "Colmado Isla 940");
+            var submitted = Json("POST", "api/prpay22/irs940/manualSubmit?submit=true&id=" + Id(saved));
+            Assert.True((bool)submitted["manuallySubmitted"]);
+            Assert.Equal("NotSubmitted", (string)submitted["status"]);
+
+            var amendment = Json("POST", "api/prpay22/irs940/amend", saved.ToString());
+            Assert.Equal((string)saved["Id"], (string)amendment["Amends"]);
+            Assert.True((bool)amendment["IsAmended"]);
+            Assert.Equal(2000m, Amount(amendment["Form"]["TotalPayments"]));
+            var amended = Json("POST", "api/prpay22/irs940/?companyId=" + Id(company), amendment.ToString());
+            Assert.NotEqual((string)saved["Id"], (string)amended["Id"]);
+            var original = Json("GET", "api/prpay22/irs940/infoWithId?companyId=" + Id(company) + "&id=" + Id(saved));
+            Assert.True((bool)original["ManuallySubmitted"]);
+            Assert.Equal((string)amended["Id"], (string)original["AmendedBy"]);
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
             var pieces = new Action[]
             {
                 DefineMappings,
+                IRS940Mapping.Config,
                 TemplatePreviewMap,
                 TextExportMap
             };
