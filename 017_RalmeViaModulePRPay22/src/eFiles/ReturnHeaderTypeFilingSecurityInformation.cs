@@ -19,7 +19,6 @@ namespace RalmeVia.Module.PRPay22.eFiles
         public DateTime IPDt { get; set; }
         [XmlIgnore]
         public bool IPDtSpecified { get; set; }
-        [XmlElement(DataType = "time")]
         public string IPTm { get; set; }
         [XmlIgnore]
         public bool IPTmSpecified { get; set; }

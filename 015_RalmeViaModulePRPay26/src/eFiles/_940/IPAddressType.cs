@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay26.eFiles._940 {
+namespace RalmeVia.Module.PRPay22.eFiles {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
     [System.SerializableAttribute()]
@@ -9,7 +9,7 @@ namespace RalmeVia.Module.PRPay26.eFiles._940 {
         
         private string itemField;
         
-        private ItemChoiceType2 itemElementNameField;
+        private ItemChoiceType itemElementNameField;
         
         /// <remarks/>
         [System.Xml.Serialization.XmlElementAttribute("IPv4AddressTxt", typeof(string))]
@@ -26,7 +26,7 @@ namespace RalmeVia.Module.PRPay26.eFiles._940 {
         
         /// <remarks/>
         [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public ItemChoiceType2 ItemElementName {
+        public ItemChoiceType ItemElementName {
             get {
                 return this.itemElementNameField;
             }

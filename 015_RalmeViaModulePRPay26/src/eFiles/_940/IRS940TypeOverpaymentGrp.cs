@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay26.eFiles._940 {
+namespace RalmeVia.Module.PRPay22.eFiles._940 {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
     [System.SerializableAttribute()]
@@ -13,7 +13,7 @@ namespace RalmeVia.Module.PRPay26.eFiles._940 {
         
         private CheckboxType itemField;
         
-        private ItemChoiceType9 itemElementNameField;
+        private ItemChoiceType6 itemElementNameField;
         
         /// <remarks/>
         public decimal OverpaidAmt {
@@ -51,7 +51,7 @@ namespace RalmeVia.Module.PRPay26.eFiles._940 {
         
         /// <remarks/>
         [System.Xml.Serialization.XmlIgnoreAttribute()]
-        public ItemChoiceType9 ItemElementName {
+        public ItemChoiceType6 ItemElementName {
             get {
                 return this.itemElementNameField;
             }
