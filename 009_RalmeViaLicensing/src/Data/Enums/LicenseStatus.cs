@@ -13,6 +13,8 @@ namespace RalmeVia.Licensing.Data.Enums
         LimitedDemo,
         // Named by the module's e-file checks beside Demo; the licensing code never sets them.
         UUID,
-        Missing
+        Missing,
+        // Named by the 941 e-file check beside Demo; the licensing code never sets it.
+        Standard
     }
 }

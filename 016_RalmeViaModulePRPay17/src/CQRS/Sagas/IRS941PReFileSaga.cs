@@ -1,8 +1,8 @@
 using RalmeVia.Config;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
 using simplyCQRS.Saga;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     public class IRS941PReFileSaga : ISaga
     {

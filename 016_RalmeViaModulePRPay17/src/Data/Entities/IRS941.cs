@@ -228,6 +228,30 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
         /// 18D
         /// </summary>
         public string ApplyToNextReturnOrReimburse { get; set; }
+
+        // The lines of the 2022 form (Part 1 with the sick and family leave credits).
+        public decimal QualifiedSickLeaveWages { get; set; }
+        public decimal QualifiedSickLeaveWagesTotal { get; set; }
+        public decimal QualifiedFamilyLeaveWages { get; set; }
+        public decimal QualifiedFamilyLeaveWagesTotal { get; set; }
+        public decimal Line10 { get; set; }
+        public decimal Line11A { get; set; }
+        public decimal Line11B { get; set; }
+        public decimal Line11C { get; set; }
+        public decimal Line11D { get; set; }
+        public decimal Line11E { get; set; }
+        public int Line11F { get; set; }
+        public decimal Line11G { get; set; }
+        public decimal Line12 { get; set; }
+        public decimal Line13A { get; set; }
+        public decimal Line13B { get; set; }
+        public decimal Line13C { get; set; }
+        public decimal Line13D { get; set; }
+        public decimal Line13E { get; set; }
+        public decimal Line13F { get; set; }
+        public decimal Line13G { get; set; }
+        public decimal Line13H { get; set; }
+        public decimal Line13I { get; set; }
     }
 
     /// <summary>
@@ -326,6 +350,8 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
         public IRS941CompanyInfo CompanyInformation { get; set; }
 
         public IRS941Part1 Part1 { get; set; }
+
+        public IRS941Part3 Part3 { get; set; }
 
         public IRS941ScheduleB ScheduleB { get; set; }
     }

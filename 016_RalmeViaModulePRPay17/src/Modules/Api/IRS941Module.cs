@@ -14,6 +14,9 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Infrastructure;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.EFile;
+using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
+using RalmeVia.Module.PRPay22.Models.Payroll;
 using RalmeVia.Module.PRPay22.PdfMappings;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.CustomResponses;
@@ -449,7 +452,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 if(irs941 == null)
                 {
                     var app = Bus.Query<Application>(new ApplicationQuery());
-                    return Response.BadRequestAsJson(RalmeVia.Utils.Helpers.MessageHelper.NoData(app.SystemSetup.Preferences.LanguageId));
+                    return Response.BadRequestAsJson(RalmeVia.Utils.CustomResponses.MessageHelper.NoData(app.SystemSetup.Preferences.LanguageId));
                 }
 
                 var name = string.Format("941PR_Combined_{0}_{1}_{2}.pdf", irs941.CompanyInformation.EIN ,irs941.Quarter, irs941.Year);

@@ -40,6 +40,8 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS941
         public decimal AdjusmentForFractionsOfCents { get; set; }
         public decimal AdjusmentForSickPay { get; set; }
         public decimal AdjusmentForTipsAndGroupTermLifeInsurance { get; set; }
+        public decimal TotalTaxesAfterAdjustments { get; set; }
+        public decimal TotalDepositsForQuarterIncludingOverpaymentAppliedFromAPriorQuarter { get; set; }
         /// <summary>
         /// The three monthly liabilities and TotalLiability are stored independently; this class
         /// does not sum them.
