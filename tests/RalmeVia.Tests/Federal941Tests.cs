@@ -119,6 +119,18 @@ namespace RalmeVia.Tests
             return text.ToString();
         }
 
+        // Whether the flattened PDF's first page draws a check (the ZapfDingbats glyph of the
+        // placeholder's boxes) on the row of the field's label.
+        static bool Checked(byte[] pdf, string field)
+        {
+            using (var document = UglyToad.PdfPig.PdfDocument.Open(pdf))
+            {
+                var page = document.GetPage(1);
+                var label = page.GetWords().First(w => w.Text == field).BoundingBox;
+                return page.Letters.Any(l => l.FontName.Contains("ZapfDingbats") && Math.Abs(l.GlyphRectangle.Bottom - label.Bottom) < 6 && l.GlyphRectangle.Left > label.Right);
+            }
+        }
+
         [Fact]
         public void Quarter_info_and_form_save_total_the_quarter_payrolls()
         {
@@ -138,6 +150,140 @@ namespace RalmeVia.Tests
             Assert.Equal(1530m, Amount(saved["Part1"]["FirstMonthLiability"]));
             // The quarter's info now reads the saved return.
             Assert.Equal((string)saved["Id"], (string)Json("GET", Irs941 + "q/1?companyId=" + Id(company))["Id"]);
+        }
+
+        [Fact]
+        public void Schedule_b_calculated_for_the_quarter_saved_and_printed()
+        {
+            var company = CreateCompany("Colmado Luna 941B");
+            HireAndPay(company, "Ana", 10000m, new DateTime(2022, 2, 11));
+            var saved = Save941(company, 1);
+            var withScheduleB = Json("POST", Irs941 + "scheduleB", saved.ToString());
+            var february = withScheduleB["ScheduleB"]["Months"][1];
+            Assert.Equal("February", (string)february["Name"]);
+            Assert.Equal(1530m, (decimal)february["Amounts"][10]);
+            Assert.Equal(1530m, (decimal)withScheduleB["ScheduleB"]["MonthTotal"]);
+            // The client's edit of a day is what PUT saves; asking again returns the saved schedule.
+            var edited = (JObject)withScheduleB.DeepClone();
+            edited["ScheduleB"]["Months"][1]["Amounts"][24] = 70m;
+            edited["ScheduleB"]["Months"][1]["Total"] = 1600m;
+            edited["ScheduleB"]["MonthTotal"] = 1600m;
+            Assert.Equal(200, Call("PUT", Irs941 + "scheduleB", edited.ToString()).Status);
+            var stored = Json("POST", Irs941 + "scheduleB", withScheduleB.ToString());
+            Assert.Equal(70m, (decimal)stored["ScheduleB"]["Months"][1]["Amounts"][24]);
+
+            foreach (var route in new[] { "pdfScheduleB", "pdfScheduleBEnglish" })
+            {
+                var pdf = Pdf(Irs941 + route + "?forceDownload=false&id=" + Id(saved));
+                Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+                var text = PdfText(pdf.Bytes);
+                Assert.Contains("Colmado Luna 941B", text);
+                Assert.Contains("(1530)", text);
+                Assert.Contains("(1600)", text);
+                Assert.Contains("SAMPLE", text);
+            }
+        }
+
+        [Fact]
+        public void Spanish_and_english_pdfs_carry_the_return()
+        {
+            var company = CreateCompany("Panaderia Sol 941");
+            HireAndPay(company, "Luis", 10000m, new DateTime(2022, 1, 14));
+            var saved = Save941(company, 1);
+            foreach (var route in new[] { "pdfFormPart1", "pdfFormPart1English" })
+            {
+                var pdf = Pdf(Irs941 + route + "?forceDownload=false&id=" + Id(saved));
+                Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+                var text = PdfText(pdf.Bytes);
+                Assert.Contains("Panaderia Sol 941", text);
+                Assert.Contains("Calle Luna 12", text);
+                Assert.Contains("(10000)", text);
+                Assert.Contains("(1530)", text);
+                Assert.Contains("SAMPLE", text);
+                Assert.True(Checked(pdf.Bytes, "QUARTER1"));
+                Assert.False(Checked(pdf.Bytes, "QUARTER2"));
+            }
+            // The blank forms carry the Demo watermark only.
+            foreach (var blank in new[] { "pdfPart1", "pdfPart1English", "pdfSchB", "pdfSchBEnglish" })
+            {
+                var pdf = Pdf(Irs941 + blank + "?forceDownload=false");
+                Assert.True(pdf.Status == 200, blank);
+                var text = PdfText(pdf.Bytes);
+                Assert.Contains("SAMPLE", text);
+                Assert.DoesNotContain("Panaderia", text);
+            }
+        }
+
+        [Fact]
+        public void Combined_pdf_holds_the_return_and_its_schedule_b()
+        {
+            var company = CreateCompany("Taller Norte 941C");
+            HireAndPay(company, "Rosa", 10000m, new DateTime(2022, 3, 11));
+            var saved = Save941(company, 1);
+            var pdf = Pdf(Irs941 + "pdfCombined?forceDownload=false&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            Assert.Equal(1, new PdfReader(pdf.Bytes).NumberOfPages);
+            Assert.Equal(200, Call("PUT", Irs941 + "scheduleB", Json("POST", Irs941 + "scheduleB", saved.ToString()).ToString()).Status);
+            pdf = Pdf(Irs941 + "pdfCombined?forceDownload=false&id=" + Id(saved));
+            Assert.Equal(2, new PdfReader(pdf.Bytes).NumberOfPages);
+            var text = PdfText(pdf.Bytes);
+            Assert.Contains("Taller Norte 941C", text);
+            Assert.Contains("(10000)", text);
+            Assert.Contains("2022", text);
+            // An unknown return has nothing to print.
+            Assert.Equal(400, Pdf(Irs941 + "pdfCombined?forceDownload=false&id=IRS941s%2F999999").Status);
+        }
+
+        // Part 1 counts only the quarter's payrolls: a quarter without any totals nothing, while
+        // the earlier quarter's wages still fill the employee's social security wage base.
+        [Fact]
+        public void A_quarter_without_payrolls_totals_nothing()
+        {
+            var company = CreateCompany("Finca Baja 941");
+            HireAndPay(company, "Tomas", 10000m, new DateTime(2022, 1, 14));
+            var info = Json("GET", Irs941 + "q/2?companyId=" + Id(company));
+            info["CompanyId"] = company["Id"];
+            var form = Json("POST", Irs941 + "form", info.ToString());
+            Assert.Equal("2", (string)form["Quarter"]);
+            Assert.Equal(0, (int)form["Part1"]["NumberOfEmployeesInThePaidPeriod"]);
+            foreach (var line in new[] { "TaxableSocialSecurityWages", "TaxableMedicareWagesTips", "TotalSocialSecurityAndMedicare", "Line10", "TotalLiability" })
+                Assert.Equal(0m, Amount(form["Part1"][line]));
+        }
+
+        // The deposit lines of the printed return: below $2,500 of taxes for the quarter the
+        // employer files no deposit schedule (line 16's first box) whatever its depositor type;
+        // from $2,500 a semiweekly depositor checks the Schedule B box and a monthly one prints
+        // its month liabilities.
+        [Fact]
+        public void Deposit_schedule_turns_at_2500_of_quarter_taxes()
+        {
+            byte[] Printed(string name, int depositorType, params DateTime[] payDates)
+            {
+                var company = CreateCompany(name);
+                HireAndPay(company, "Elena", 10000m, payDates);
+                var info = Json("GET", Irs941 + "q/1?companyId=" + Id(company));
+                info["CompanyId"] = company["Id"];
+                info["CompanyInformation"]["QuarterIRSDepartment"]["TypeOfDepositorId"] = depositorType;
+                var saved = Json("POST", Irs941, info.ToString());
+                var pdf = Pdf(Irs941 + "pdfFormPart1?forceDownload=false&id=" + Id(saved));
+                Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+                return pdf.Bytes;
+            }
+
+            var small = Printed("Colmado Chico 941", 1, new DateTime(2022, 1, 14));
+            Assert.True(Checked(small, "ADJLESS2500_Y"));
+            Assert.False(Checked(small, "SEMIWEEKLY_Y"));
+
+            var semiweekly = Printed("Colmado Grande 941", 1, new DateTime(2022, 1, 14), new DateTime(2022, 2, 11));
+            Assert.False(Checked(semiweekly, "ADJLESS2500_Y"));
+            Assert.True(Checked(semiweekly, "SEMIWEEKLY_Y"));
+            // Its liabilities go on the Schedule B, not on the month lines.
+            Assert.DoesNotContain("(1530)", PdfText(semiweekly));
+
+            var monthly = Printed("Colmado Mensual 941", 2, new DateTime(2022, 1, 14), new DateTime(2022, 2, 11));
+            Assert.False(Checked(monthly, "SEMIWEEKLY_Y"));
+            Assert.True(Checked(monthly, "SEMIWEEKLY_N"));
+            Assert.Contains("(1530)", PdfText(monthly));
         }
     }
 }

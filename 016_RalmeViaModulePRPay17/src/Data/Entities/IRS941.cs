@@ -353,6 +353,31 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
 
         public IRS941Part3 Part3 { get; set; }
 
+        // Worksheet 1 of the 2022 form (the sick and family leave credits).
+        public decimal Worksheet1StepOne1C { get; set; }
+        public decimal Worksheet1StepOne1D { get; set; }
+        public decimal Worksheet1StepOne1E { get; set; }
+        public decimal Worksheet1StepOne1F { get; set; }
+        public decimal Worksheet1StepOne1G { get; set; }
+        public decimal Worksheet1StepOne1H { get; set; }
+        public decimal Worksheet1StepOne1J { get; set; }
+        public decimal Worksheet1StepOne1Ji { get; set; }
+        public decimal Worksheet1StepOne1K { get; set; }
+        public decimal Worksheet1StepOne1L { get; set; }
+        public decimal Worksheet1StepTwo2Ai { get; set; }
+        public decimal Worksheet1StepTwo2Aii { get; set; }
+        public decimal Worksheet1StepTwo2Aiii { get; set; }
+        public decimal Worksheet1StepTwo2C { get; set; }
+        public decimal Worksheet1StepTwo2D { get; set; }
+        public decimal Worksheet1StepTwo2Ei { get; set; }
+        public decimal Worksheet1StepTwo2Eii { get; set; }
+        public decimal Worksheet1StepTwo2Eiii { get; set; }
+        public decimal Worksheet1StepTwo2G { get; set; }
+        public decimal Worksheet1StepTwo2H { get; set; }
+        public decimal Worksheet1StepTwo2I { get; set; }
+        public decimal Worksheet1StepTwo2J { get; set; }
+        public decimal Worksheet1StepTwo2K { get; set; }
+
         public IRS941ScheduleB ScheduleB { get; set; }
     }
 }

@@ -727,8 +727,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             // The 2500 threshold is compared against total taxes after adjustments for the whole
             // quarter; at 2499.99 the quarterly depositor flag is set, and at exactly 2500 it is
-            // left at its default.
-            if (irs941.Part1.TotalTaxesAfterAdjustments < 2500M)
+            // left at its default. This revision's calculation writes that total to line 10.
+            if (irs941.Part1.Line10 < 2500M)
             {
                 irs941Part1.IsQuarterlyDepositor = true;
             }
