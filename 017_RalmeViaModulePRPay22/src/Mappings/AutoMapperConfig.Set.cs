@@ -21,7 +21,10 @@ namespace RalmeVia.Module.PRPay22.Mappings
             {
                 DefineMappings,
                 TemplatePreviewMap,
-                TextExportMap
+                TextExportMap,
+                StateCompanyInfoMap,
+                PaymentImportExportMapping.Config,
+                PaymentImportExportMapping.ConfigTextLayouts
             };
 
             var errors = new List<Exception>();
