@@ -285,5 +285,26 @@ namespace RalmeVia.Tests
             Assert.True(Checked(monthly, "SEMIWEEKLY_N"));
             Assert.Contains("(1530)", PdfText(monthly));
         }
+
+        // E-filing a 941 sends its XML to the cloud; in Demo (the cloud refuses every licence)
+        // the licence check refuses it before any XML is built, and the cloud receives nothing.
+        [Fact]
+        public void Efile_submit_is_refused_in_demo_and_sends_nothing()
+        {
+            // The check reads the stored licence, which the server's licence task stores a few
+            // seconds after the start.
+            Assert.True(host.WaitForLog("Saving license blob for uninstaller", 60000), "the licence was not validated");
+            var company = CreateCompany("Taller Sur 941E");
+            HireAndPay(company, "Marta", 10000m, new DateTime(2022, 1, 14));
+            var saved = Save941(company, 1);
+            var response = Call("POST", Irs941 + "efileSubmit", new JObject
+            {
+                ["_941PRId"] = saved["Id"], ["_941PRAmount"] = 1530m, ["efilerCategory"] = "OnlineFiler",
+                ["CompanyInformation"] = new JObject { ["CompanyName"] = "Taller Sur 941E", ["EIN"] = company["EIN"] },
+            }.ToString());
+            Assert.True(response.Status == 400, response.Body);
+            Assert.Contains("E-file is disable in DEMO mode", response.Body);
+            Assert.DoesNotContain(Directory.GetFiles(host.CloudData, "*", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("IRS941PR"));
+        }
     }
 }
