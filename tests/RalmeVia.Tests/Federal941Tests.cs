@@ -74,14 +74,18 @@ namespace RalmeVia.Tests
             employee[21] = "N";
             TextImport("Employee", employee);
             foreach (var payDate in payDates)
-            {
-                var payroll = Enumerable.Repeat("0", 51).ToArray();
-                payroll[0] = payDate.ToString("yyyyMMdd"); payroll[1] = ssn; payroll[2] = (string)company["EIN"];
-                payroll[18] = payroll[20] = payroll[22] = payroll[23] = wages.ToString(CultureInfo.InvariantCulture);
-                payroll[40] = payroll[42] = payroll[44] = payroll[45] = payroll[50] = "";
-                TextImport("Payroll", payroll);
-            }
+                Pay(company, ssn, payDate, wages);
             return ssn;
+        }
+
+        // Pays the employee wages on a date (through the payroll text import).
+        void Pay(JObject company, string ssn, DateTime payDate, decimal wages)
+        {
+            var payroll = Enumerable.Repeat("0", 51).ToArray();
+            payroll[0] = payDate.ToString("yyyyMMdd"); payroll[1] = ssn; payroll[2] = (string)company["EIN"];
+            payroll[18] = payroll[20] = payroll[22] = payroll[23] = wages.ToString(CultureInfo.InvariantCulture);
+            payroll[40] = payroll[42] = payroll[44] = payroll[45] = payroll[50] = "";
+            TextImport("Payroll", payroll);
         }
 
         // Saves the company's first 941 for the quarter as the client does: the quarter's info, its
@@ -235,19 +239,30 @@ namespace RalmeVia.Tests
         }
 
         // Part 1 counts only the quarter's payrolls: a quarter without any totals nothing, while
-        // the earlier quarter's wages still fill the employee's social security wage base.
+        // the earlier quarters' wages still fill the employee's social security wage base.
         [Fact]
-        public void A_quarter_without_payrolls_totals_nothing()
+        public void A_quarter_without_payrolls_totals_nothing_and_earlier_wages_fill_the_wage_base()
         {
+            var wageBase = Amount(Json("GET", "api/prpay22/application/").SelectToken("Payroll.Values.SSMaximumBaseWage"));
             var company = CreateCompany("Finca Baja 941");
-            HireAndPay(company, "Tomas", 10000m, new DateTime(2022, 1, 14));
-            var info = Json("GET", Irs941 + "q/2?companyId=" + Id(company));
-            info["CompanyId"] = company["Id"];
-            var form = Json("POST", Irs941 + "form", info.ToString());
+            var ssn = HireAndPay(company, "Tomas", wageBase - 3000m, new DateTime(2022, 1, 14));
+            JObject Form(int quarter)
+            {
+                var info = Json("GET", Irs941 + "q/" + quarter + "?companyId=" + Id(company));
+                info["CompanyId"] = company["Id"];
+                return Json("POST", Irs941 + "form", info.ToString());
+            }
+
+            var form = Form(2);
             Assert.Equal("2", (string)form["Quarter"]);
             Assert.Equal(0, (int)form["Part1"]["NumberOfEmployeesInThePaidPeriod"]);
             foreach (var line in new[] { "TaxableSocialSecurityWages", "TaxableMedicareWagesTips", "TotalSocialSecurityAndMedicare", "Line10", "TotalLiability" })
                 Assert.Equal(0m, Amount(form["Part1"][line]));
+
+            Pay(company, ssn, new DateTime(2022, 4, 8), 10000m);
+            form = Form(2);
+            Assert.Equal(3000m, Amount(form["Part1"]["TaxableSocialSecurityWages"]));
+            Assert.Equal(10000m, Amount(form["Part1"]["TaxableMedicareWagesTips"]));
         }
 
         // The deposit lines of the printed return: below $2,500 of taxes for the quarter the
