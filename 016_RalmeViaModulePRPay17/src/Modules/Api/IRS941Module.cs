@@ -14,6 +14,9 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Infrastructure;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.EFile;
+using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
+using RalmeVia.Module.PRPay22.Models.Payroll;
 using RalmeVia.Module.PRPay22.PdfMappings;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.CustomResponses;
@@ -449,7 +452,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 if(irs941 == null)
                 {
                     var app = Bus.Query<Application>(new ApplicationQuery());
-                    return Response.BadRequestAsJson(RalmeVia.Utils.Helpers.MessageHelper.NoData(app.SystemSetup.Preferences.LanguageId));
+                    return Response.BadRequestAsJson(RalmeVia.Utils.CustomResponses.MessageHelper.NoData(app.SystemSetup.Preferences.LanguageId));
                 }
 
                 var name = string.Format("941PR_Combined_{0}_{1}_{2}.pdf", irs941.CompanyInformation.EIN ,irs941.Quarter, irs941.Year);
@@ -724,8 +727,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             // The 2500 threshold is compared against total taxes after adjustments for the whole
             // quarter; at 2499.99 the quarterly depositor flag is set, and at exactly 2500 it is
-            // left at its default.
-            if (irs941.Part1.TotalTaxesAfterAdjustments < 2500M)
+            // left at its default. This revision's calculation writes that total to line 10.
+            if (irs941.Part1.Line10 < 2500M)
             {
                 irs941Part1.IsQuarterlyDepositor = true;
             }
