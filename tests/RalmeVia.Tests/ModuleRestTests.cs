@@ -97,15 +97,12 @@ namespace RalmeVia.Tests
                 Document("IRS94xPinRegistrations/900", "IRS94xPinRegistration", new { CompanyId = id, EFileId = "unknown-to-the-cloud", EFileStatus = "InProcess", SubmittedDate = "2022-07-11T00:00:00" }));
 
             var path = "api/prpay22/company/efilestatus?companyId=" + id;
-            var efiles = JArray.Parse(Call("GET", path).Body);
-            Assert.Equal(new[] { "IRS941PR 2022.2 Sent", "PIN Registration N/A InProcess" },
-                efiles.Select(e => $"{e["Form"]} {e["Period"]} {e["EFileStatus"]}").OrderBy(e => e));
-
+            // (The server's own task also asks for this update a minute after its start.)
             Assert.Equal(200, Call("GET", "api/prpay22/efilestatus/update").Status);
 
             // The cloud's status replaces the 941-PR's; the registration it does not know falls to
             // None, which the list leaves out.
-            efiles = JArray.Parse(Call("GET", path).Body);
+            var efiles = JArray.Parse(Call("GET", path).Body);
             Assert.Equal(new[] { "IRS941PR 2022.2 Queued" }, efiles.Select(e => $"{e["Form"]} {e["Period"]} {e["EFileStatus"]}"));
 
             using (var client = new HttpClient())
