@@ -1,17 +1,19 @@
 using simplyCQRS.Query;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.Indexes;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Indexes;
+using RalmeVia.Module.PRPay22.Models;
 using Raven.Client;
 using Raven.Client.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
+    // W2SearchQuery is built from 017's W2EFileConfirmationNumbersQuery.cs, which holds it with members of its own.
+#if PRPAY17
     public class W2SearchQuery : IQuery
     {
         #region Properties
@@ -30,6 +32,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Queries
 
         #endregion
     }
+#endif
 
     public class W2SearchQueryHandler : QueryHandler<W2SearchQuery, W2SearchQueryResult>
     {
