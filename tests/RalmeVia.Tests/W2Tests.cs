@@ -99,6 +99,9 @@ namespace RalmeVia.Tests
             var w2 = (JObject)Assert.Single(list);
             Assert.Equal("Rivera", (string)w2["Data"]["EmployeeLastName"]);
             Assert.Equal(ssn, (string)w2["Data"]["EmployeeSocialSecurity"]);
+            // The year's two payrolls summed: wages, withholding, social security and medicare.
+            foreach (var (box, amount) in new[] { ("Wages", 2000m), ("Total", 2000m), ("Withholding", 100m), ("SocialSecurityWages", 2000m), ("SocialSecurity", 124m), ("Medicare", 29m) })
+                Assert.Equal(amount, decimal.Parse((string)w2["Data"][box]));
 
             var got = Json("POST", "api/prpay22/company/w2/get", new JObject { ["Id"] = w2["Id"] }.ToString());
             Assert.Equal((string)w2["Id"], (string)got["Data"]["Id"]);
