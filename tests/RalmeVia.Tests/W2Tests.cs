@@ -130,20 +130,56 @@ namespace RalmeVia.Tests
             return (JObject)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString());
         }
 
+        // A W-2 saved with wages 1500 and its W-2c (new from the W-2) correcting them to 1750.
+        (JObject W2, JObject Fresh, JObject Saved) SavedW2C(string companyId)
+        {
+            var w2 = SavedW2(companyId, "1500.00");
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            fresh["Data"]["Wages"]["CorrectAmount"] = "1750.00";
+            fresh["ReasonForChange"] = "Wages corrected";
+            return (w2, fresh, (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"]);
+        }
+
+        static readonly string FirstPage = new JObject { ["currentPage"] = 1, ["pageSize"] = 1, ["status"] = "" }.ToString();
+
+        [Fact]
+        public void W2Forms_RecreateFromThePayrollsAndNavigate()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Reyes");
+            var w2 = SavedW2(companyId, "999.00");
+
+            // Recreating the form sums the payrolls again over the saved wages.
+            var recreated = Json("POST", "api/prpay22/company/w2/recreateForms" + Q(companyId), new JObject { ["Id"] = w2["Id"] }.ToString());
+            Assert.Equal(2000m, decimal.Parse((string)recreated["Data"]["Data"]["Wages"]));
+
+            var nav = Json("POST", "api/prpay22/company/w2/nav" + Q(companyId), FirstPage);
+            Assert.Equal((string)w2["Id"], (string)nav["Data"]["Id"]);
+            Assert.Equal(2000m, decimal.Parse((string)nav["Data"]["Data"]["Wages"]));
+        }
+
+        [Fact]
+        public void W2C_NewFromW2CAndNavigate()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Nieves");
+            var (w2, fresh, saved) = SavedW2C(companyId);
+
+            // A W-2c made from a W-2c amends it, rebuilt from the W-2 at the start of the chain.
+            var next = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2C", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
+            Assert.Equal((string)saved["Id"], (string)next["Amends"]);
+            Assert.Equal(1500m, decimal.Parse((string)next["Data"]["Wages"]["OriginalAmount"]));
+
+            var nav = Json("POST", "api/prpay22/company/w2/c/nav" + Q(companyId), FirstPage);
+            Assert.Equal((string)saved["Id"], (string)nav["Data"]["Id"]);
+        }
+
         [Fact]
         public void W2C_NewFromW2GetSaveListDelete()
         {
             var (companyId, ssn) = CompanyWithPayrolls("Colon");
-            var w2 = SavedW2(companyId, "1500.00");
-
-            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            var (w2, fresh, saved) = SavedW2C(companyId);
             Assert.Equal((string)w2["Id"], (string)fresh["Amends"]);
             Assert.Equal("Colon", (string)fresh["Data"]["OriginalEmployeeLastName"]);
             Assert.Equal(1500m, decimal.Parse((string)fresh["Data"]["Wages"]["OriginalAmount"]));
-
-            fresh["Data"]["Wages"]["CorrectAmount"] = "1750.00";
-            fresh["ReasonForChange"] = "Wages corrected";
-            var saved = (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"];
             Assert.False(string.IsNullOrEmpty((string)saved["Id"]));
 
             var got = (JObject)Json("POST", "api/prpay22/company/w2/c/get", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
@@ -315,6 +351,68 @@ namespace RalmeVia.Tests
             selected["EFileConfirmationNumber"] = null;
             Assert.Equal(200, Call("POST", path + "deassignFromSelected" + Q(companyId), selected.ToString()).Status);
             Assert.True(string.IsNullOrEmpty((string)List(companyId)[0]["EFileConfirmationNumber"]));
+        }
+
+        [Fact]
+        public void ControlNumbers_W2CRangesSaveAssignDeassignAndOverlapRefused()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Rosa");
+            SaveW2CompanyInfo(companyId);
+            SavedW2C(companyId);
+            var path = "api/prpay22/company/w2/controlNumbers/c";
+            string CRanges(params long[][] ranges) => new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(ranges.Select(r => new JObject { ["Start"] = r[0], ["End"] = r[1] })) }.ToString();
+
+            Assert.Equal(10L, (long)Json("POST", path + Q(companyId) + "&controlNumbersType=Manual", CRanges(new long[] { 700, 709 }))["W2CSerialNumbers"][0]["Available"]);
+            Assert.Equal(0L, (long)Json("POST", path + "/assign" + Q(companyId) + "&controlNumbersType=Manual", CRanges(new long[] { 700, 709 }))["LeftoverCount"]);
+            Assert.Equal("000000700", (string)List(companyId, "c/")[0]["SerialNumber"]);
+
+            Assert.Equal(200, Call("POST", path + "/deassign" + Q(companyId)).Status);
+            Assert.Equal("000000000", (string)List(companyId, "c/")[0]["SerialNumber"]);
+
+            var overlapping = Call("POST", path + "/assign" + Q(companyId) + "&controlNumbersType=Manual", CRanges(new long[] { 100, 200 }, new long[] { 150, 250 }));
+            Assert.Equal(400, overlapping.Status);
+            Assert.Equal("UI_W2_ControlNumbers_OverlapErrorMessage", (string)JObject.Parse(overlapping.Body)["Message"]);
+        }
+
+        [Fact]
+        public void Print_PrecheckFindsFormsOfAConfirmationNumber()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Burgos");
+            var w2 = SavedW2(companyId, "1200.00");
+            var selected = new JObject { ["EFileConfirmationNumber"] = "PC01", ["FormType"] = "W-2PR", ["Ids"] = new JArray((string)w2["Id"]) };
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), selected.ToString()).Status);
+            var path = "api/prpay22/company/w2/create/pdf/precheck" + Q(companyId);
+
+            Assert.True((bool)Json("POST", path, new JObject { ["Form"] = "W-2PR", ["EFileConfirmationNumber"] = "PC01" }.ToString())["Data"]);
+            Assert.False((bool)Json("POST", path, new JObject { ["Form"] = "W-2cPR", ["EFileConfirmationNumber"] = "PC01" }.ToString())["Data"]);
+            var blank = Call("POST", path, new JObject { ["Form"] = "W-2PR", ["EFileConfirmationNumber"] = " " }.ToString());
+            Assert.Equal(400, blank.Status);
+            Assert.Equal("Missing EFile Confirmation Number.", (string)JObject.Parse(blank.Body)["Data"]);
+        }
+
+        [Fact]
+        public void Reports_499R3AmendedW3CListOfW2CsAndW2W2C()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Pabon");
+            SaveW2CompanyInfo(companyId);
+            var (w2, fresh, w2c) = SavedW2C(companyId);
+            foreach (var (form, id) in new[] { ("W-2PR", w2["Id"]), ("W-2cPR", w2c["Id"]) })
+                Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), new JObject { ["EFileConfirmationNumber"] = "R3TEST", ["FormType"] = form, ["Ids"] = new JArray(id) }.ToString()).Status);
+            string Report(string report) => PdfText(Download("api/prpay22/company/w2/print/" + report + Q(companyId) + "&forceDownload=false&confirmationNumber=R3TEST"));
+
+            // The 499R-3 (W-2s) and its amended form (W-2cs) print the confirmation number they sum;
+            // the W-3c the application's year.
+            Assert.Contains("(R3TEST)", Report("499R3"));
+            Assert.Contains("(R3TEST)", Report("499R3Amended"));
+            Assert.Contains("(2022)", Report("w3c"));
+
+            // The list of W-2cs has a row for the W-2c; the W-2/W-2c report one for each form.
+            var listc = Report("listc");
+            Assert.Contains("CompanyName: W2 Co Pabon", listc);
+            Assert.Contains("(" + (string)w2c["Id"] + ")", listc);
+            var both = Report("w2w2c");
+            Assert.Contains("(" + (string)w2c["Id"] + ")", both);
+            Assert.Contains("(" + (string)w2["Id"] + ")", both);
         }
 
         [Fact]
