@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.IO;
 using Newtonsoft.Json.Linq;
+using NPOI.HSSF.UserModel;
 using UglyToad.PdfPig;
 using Xunit;
 
@@ -49,6 +51,14 @@ namespace RalmeVia.Tests
         string NewEmployee(string companyId, string ssn, string lastName, bool chauffeur = false)
         {
             return (string)Json("POST", "employee?companyId=" + Q(companyId), new { CompanyId = companyId, SSN = ssn, FirstName = "Ana", LastName = lastName, BirthDate = "1980-05-01", IsRegular = !chauffeur, IsChauffeur = chauffeur, Chauffeur = new { TypeId = chauffeur ? 1 : (int?)null, LicenseNo = chauffeur ? "L-555" : null } })["Id"];
+        }
+
+        // The company's quarterly settings (its departments' accounts and rates), as the company page saves them.
+        void SetQuarterly(string companyId, Action<JToken> change)
+        {
+            var settings = Json("GET", "company?companyId=" + Q(companyId));
+            change(settings["QuarterlyInformation"]);
+            Json("PUT", "company?companyId=" + Q(companyId), settings);
         }
 
         void NewPayroll(string employeeId, string payDate, decimal wages, int weeks = 1) =>
@@ -112,12 +122,12 @@ namespace RalmeVia.Tests
 
             var info = (JObject)Json("GET", "cfse/companyInfo?companyId=" + Q(company));
             Assert.Equal("66-1234567", (string)info["CompanyInformation"]["EIN"]);
+            Assert.Equal("Fondo Co", (string)info["CompanyInformation"]["CompanyName"]);
             Assert.Equal("07/20/" + Year, (string)info["CompanyInformation"]["DueDate"]);
             Assert.Equal((Year - 1) + " - " + Year, (string)info["FiscalYear"]);
 
             info["CompanyId"] = company;
             info["NatureOfBusiness"] = "Panaderia";
-            info["CompanyInformation"]["CompanyName"] = "Fondo Co";
             info["PayrollsSubjectToAssessment"] = JArray.FromObject(new object[]
             {
                 new { Code = "2003", Rate = 2.5m, NumberOfEmployees = 1, FinalPayroll = 40000m, PreliminaryPayroll = 40000m },
@@ -156,18 +166,16 @@ namespace RalmeVia.Tests
             var chauffeur = NewEmployee(company, "131-31-3131", "Torres", chauffeur: true);
             NewEmployee(company, "141-41-4141", "Regular");
             NewPayroll(chauffeur, Year + "-02-15", 2000m, 13);
-            // No map fills the report's chauffeur insurance section from the company: with the
-            // company's section set, the quarter info compares against a null section and fails.
-            var settings = (JObject)Json("GET", "company?companyId=" + Q(company));
-            settings["QuarterlyInformation"]["PRLaborDepartment"]["ChauffeurInsurance"] = null;
-            Json("PUT", "company?companyId=" + Q(company), settings);
+            SetQuarterly(company, q => q["PRLaborDepartment"]["ChauffeurInsurance"]["AccountNo"] = "1234567890");
 
+            // The new report's company section comes from the company, so it matches it.
             var info = (JObject)Json("GET", "company/chauffeursIns/q/1?companyId=" + Q(company));
             Assert.Equal("Chofer Co", (string)info["CompanyInformation"]["CompanyName"]);
+            Assert.Equal("1234567890", (string)info["CompanyInformation"]["QuarterChauffeurInsurance"]["AccountNo"]);
+            Assert.False((bool)info["CompanyInformation"]["HasDifferentCompanyInformation"]);
             Assert.Equal(1, (int)info["Quarter"]);
 
             info["CompanyId"] = company;
-            info["CompanyInformation"]["QuarterChauffeurInsurance"] = JObject.FromObject(new { AccountNo = "1234567890" });
             var form = (JObject)Json("POST", "company/chauffeursIns/form?companyId=" + Q(company), info);
             // Only the chauffeur counts: 13 insured weeks at 0.80 each.
             Assert.Equal(new[] { "131-31-3131" }, form["Details"].Select(d => (string)d["SSN"]));
@@ -195,8 +203,9 @@ namespace RalmeVia.Tests
                 Assert.Contains("1234567890", text);
                 Assert.Contains("10.40", text);
             }
-            // The product runs in Demo, which refuses the digital file.
+            // The product runs in Demo, which refuses the digital file and the Excel download.
             Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "company/chauffeursIns/digitalfile?id=" + Q(id)));
+            Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "company/chauffeursIns/downloadExcel?id=" + Q(id)));
         }
     
         [Fact]
@@ -206,15 +215,19 @@ namespace RalmeVia.Tests
             // The form's PDF mapping formats the SSN from its digits: it is stored without dashes here.
             var employee = NewEmployee(company, "151515151", "Ortiz");
             NewPayroll(employee, Year + "-02-15", 3000m);
+            SetQuarterly(company, q =>
+            {
+                q["PRLaborDepartment"]["RegularUnemploymentDisability"]["AccountNo"] = "7654321";
+                q["PRLaborDepartment"]["RegularUnemploymentDisability"]["UnemploymentPercentage"] = 1.0;
+            });
 
+            // The company section of a quarter without a report comes from the company.
             var info = (JObject)Json("GET", "unemployndisab/q/1?companyId=" + Q(company));
             Assert.Equal("66-3456789", (string)info["CompanyInformation"]["EIN"]);
+            Assert.Equal(company, (string)info["CompanyInformation"]["CompanyId"]);
+            Assert.Equal("7654321", (string)info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["AccountNo"]);
             Assert.Null((string)info["FormId"]);
             info["CompanyId"] = company;
-            info["CompanyInformation"]["CompanyId"] = company;
-            info["CompanyInformation"]["CompanyName"] = "Desempleo Co";
-            info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["AccountNo"] = "7654321";
-            info["CompanyInformation"]["QuarterRegularUnemploymentDisability"]["UnemploymentPercentage"] = 1.0;
 
             // The form is calculated from the quarter's payrolls.
             var form = (JObject)Json("POST", "unemployndisab/form", info);
@@ -256,18 +269,47 @@ namespace RalmeVia.Tests
         }
     
         [Fact]
+        public void Unemployment_excel_sheet_lists_the_employees_once_the_quarter_report_holds_the_account()
+        {
+            var company = NewCompany("Hoja Co", "66-6789012");
+            SetQuarterly(company, q => q["PRLaborDepartment"]["RegularUnemploymentDisability"]["AccountNo"] = "5550001");
+            var settings = Json("GET", "company?companyId=" + Q(company));
+            settings["CommercialName"] = "Hoja Comercial";
+            settings["PostalAddress"] = JObject.FromObject(new { Street = "Calle Sol 1", City = "Ponce", State = "PR", Zip = "00716" });
+            Json("PUT", "company?companyId=" + Q(company), settings);
+            Json("POST", "employee?companyId=" + Q(company), new { CompanyId = company, SSN = "171717171", FirstName = "Luis", LastName = "Rivera", SecondLastName = "Vega", BirthDate = "1981-03-04", IsRegular = true,
+                PostalAddress = new { Street = "Calle Luna 2", City = "Ponce", State = "PR", Zip = "00717" }, Chauffeur = new { HireDate = "2020-01-02", HireState = "PR" } });
+            var sheet = "unemployndisab/downloadExcelSheet?companyId=" + Q(company) + "&quarter=1&employeeType=Regular";
+
+            // The account number comes from the quarter's saved report: without one the sheet is refused.
+            var refused = Call("GET", sheet);
+            Assert.Contains("<li>171-71-7171</li>", refused.Body);
+
+            var info = (JObject)Json("GET", "unemployndisab/q/1?companyId=" + Q(company));
+            info["CompanyId"] = company;
+            Json("POST", "unemployndisab", Json("POST", "unemployndisab/form", info), 203);
+
+            var workbook = new HSSFWorkbook(new MemoryStream(Download(sheet)));
+            var cells = Enumerable.Range(0, workbook.GetSheetAt(0).LastRowNum + 1).Select(workbook.GetSheetAt(0).GetRow).Where(r => r != null)
+                .SelectMany(r => r.Cells).Select(c => c.ToString()).ToList();
+            foreach (var value in new[] { "Hoja Co", "66-6789012", "5550001", "Calle Sol 1", "171717171", "Luis", "Vega", "03/04/1981", "Calle Luna 2", "01/02/2020" })
+                Assert.Contains(value, cells);
+        }
+
+        [Fact]
         public void Hacienda_499R1B_quarter_parts_are_calculated_saved_and_printed()
         {
             var company = NewCompany("Hacienda Co", "66-4567890");
             var employee = NewEmployee(company, "161-61-6161", "Rosa");
             NewPayroll(employee, Year + "-01-15", 5000m);
+            SetQuarterly(company, q => q["PRTreasuryDepartment"]["CompanyTypeId"] = 1);
 
+            // The new report's treasury section comes from the company.
             var info = (JObject)Json("GET", "hacienda499r1b/q/1?companyId=" + Q(company));
             Assert.Equal("Hacienda Co", (string)info["CompanyInformation"]["CompanyName"]);
+            Assert.Equal(1, (int)info["CompanyInformation"]["PRTreasuryDepartmentQuarterlyInfo"]["CompanyTypeId"]);
             Assert.Equal(1, (int)info["Quarter"]);
             info["CompanyId"] = company;
-            // No map fills the report's treasury section from the company; the client's form sends it.
-            info["CompanyInformation"]["PRTreasuryDepartmentQuarterlyInfo"] = JObject.FromObject(new { CompanyTypeId = "1" });
 
             // Parts 1 and 2 are calculated from the quarter's payrolls before anything is saved.
             var parts = (JObject)Json("POST", "hacienda499r1b/part1and2?companyId=" + Q(company), info);
@@ -295,6 +337,36 @@ namespace RalmeVia.Tests
             Assert.DoesNotContain("Hacienda Co", PdfText(Download("hacienda499r1b/pdf?forceDownload=true")));
         }
     
+        [Fact]
+        public void Hacienda_499R1B_retention_benefit_caps_the_hurricane_wages_and_is_listed_filed_and_printed()
+        {
+            var company = NewCompany("Beneficio Co", "66-7890123");
+            var first = NewEmployee(company, "181-81-8181", "Nieves");
+            var second = (string)Json("POST", "employee?companyId=" + Q(company), new { CompanyId = company, SSN = "191-91-9191", FirstName = "Rosa", LastName = "Ortega", BirthDate = "1982-05-01", IsRegular = true, Location = "Dorado" })["Id"];
+            NewPayroll(first, Year + "-01-15", 4000m);
+            NewPayroll(first, Year + "-02-15", 2500m);
+            NewPayroll(second, Year + "-02-20", 7000m);
+            var query = "?companyId=" + Q(company) + "&isLine1Checked=true&isLine2Checked=true&isSsnMasked=false&irmaDateFrom=" + Year + "-01-01&irmaDateTo=" + Year + "-01-31"
+                + "&mariaDateFrom=" + Year + "-02-01&mariaDateTo=" + Year + "-02-28&isPerLocation=";
+
+            // Irma and Maria wages together stop at 6,000 a worker.
+            var list = Json("PUT", "hacienda499r1b/retentionBenefit" + query + "false", new { currentPage = 1, pageSize = 10 });
+            Assert.Equal(2, (int)list["Extra"]);
+            Assert.Equal(new[] { "181-81-8181 4000 2000", "191-91-9191 0 6000" }, list["Collection"].Select(r => r["SSN"] + " " + (decimal)r["IrmaWages"] + " " + (decimal)r["MariaWages"]));
+            // Per location, only Irma workers of the listed towns count; the Maria wages then stand alone.
+            list = Json("PUT", "hacienda499r1b/retentionBenefit" + query + "true", new { currentPage = 1, pageSize = 10 });
+            Assert.Equal(new[] { "181-81-8181 0 2500", "191-91-9191 0 6000" }, list["Collection"].Select(r => r["SSN"] + " " + (decimal)r["IrmaWages"] + " " + (decimal)r["MariaWages"]));
+
+            var file = System.Text.Encoding.ASCII.GetString(Download("hacienda499r1b/retentionBenefitFile" + query + "false&removedEmployeesSsn=191-91-9191"));
+            Assert.Equal("181818181|Ana Nieves|2000.00|4000.00" + Environment.NewLine, file);
+
+            var text = PdfText(Download("hacienda499r1b/retentionBenefitReportPdf" + query + "false"));
+            Assert.Contains("Beneficio Co", text);
+            Assert.Contains("181-81-8181", text);
+            Assert.Contains("Ortega", text);
+            Assert.Contains("6000", text);
+        }
+
         [Fact]
         public void Quarter_reports_refuse_an_unknown_company_and_saves_in_a_locked_quarter()
         {

@@ -22,6 +22,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 DefineMappings,
                 TemplatePreviewMap,
                 TextExportMap,
+                StateCompanyInfoMap,
                 PayrollYearSummationMap
             };
 
