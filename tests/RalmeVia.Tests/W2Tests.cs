@@ -195,17 +195,17 @@ namespace RalmeVia.Tests
 
         // The W-2 company information the client saves before the W-2 screens (name, address, agent,
         // and a contact of the company as its authorized representative).
-        void SaveW2CompanyInfo(string companyId)
+        void SaveW2CompanyInfo(string companyId, string preparerId = null)
         {
-            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101" }.ToString());
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101", ["Email"] = "luis@w2.example" }.ToString());
             Json("POST", "api/prpay22/company/w2/companyInfo" + Q(companyId), new JObject
             {
                 ["AnnualInformation"] = new JObject
                 {
                     ["W2CompanyInfo"] = new JObject
                     {
-                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"],
-                        ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
+                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"], ["Preparer"] = preparerId,
+                        ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["Urbanization"] = "Urb Sol", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
                     },
                     ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R" }
                 }
@@ -413,6 +413,41 @@ namespace RalmeVia.Tests
             var both = Report("w2w2c");
             Assert.Contains("(" + (string)w2c["Id"] + ")", both);
             Assert.Contains("(" + (string)w2["Id"] + ")", both);
+        }
+
+        [Fact]
+        public void EFile_HaciendaAndSsaFilesCarryTheFormsRecords()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Acosta");
+            var preparer = Json("POST", "api/prpay22/preparer/", new JObject
+            {
+                ["FirstName"] = "Eva", ["LastName"] = "Matos", ["SSN"] = "59" + Unique(), ["CompanyName"] = "Matos Tax",
+                ["PINS"] = new JObject { ["SSAPIN"] = "AB12CD34", ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Sol 9", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" } }
+            }.ToString());
+            SaveW2CompanyInfo(companyId, (string)preparer["Id"]);
+            var w2 = SavedW2(companyId, "2000.00");
+            // The SSA employee record needs both address lines of the form.
+            w2["Data"]["EmployeeAddress"]["Street"] = "Calle Sol 3";
+            w2["Data"]["EmployeeAddress"]["Urbanization"] = "Urb Luna";
+            Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString());
+            var path = "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2PR&Agency=";
+
+            // Forms without a control number are refused before any file is made.
+            Assert.Equal(400, Call("GET", path + "HAC").Status);
+            foreach (var step in new[] { "", "assign" })
+                Json("POST", "api/prpay22/company/w2/controlNumbers/" + step + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 500, 509 }));
+
+            // Both files open with the submitter (the preparer's SSN and SSA PIN), hold the employee's
+            // records and close with the totals of one employee.
+            foreach (var (agency, submitter) in new[] { ("HAC", ""), ("IRS", "RA") })
+            {
+                var file = Call("GET", path + agency);
+                Assert.True(file.Status == 200, agency + ": " + file.Body);
+                var records = file.Body.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.StartsWith(submitter + (string)preparer["SSN"] + "AB12CD34", records[0]);
+                Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
+                Assert.Contains(records, r => r.StartsWith("RT0000001"));
+            }
         }
 
         [Fact]

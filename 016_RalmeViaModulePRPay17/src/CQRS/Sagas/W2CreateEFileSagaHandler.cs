@@ -9,14 +9,16 @@ using simplyCQRS.Saga;
 using simplyCQRS;
 using RalmeVia.Data;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Models.W2;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
 {
+    using W2 = RalmeVia.Module.PRPay22.Data.Entities.W2;
+
     public class W2CreateEFileSagaHandler : SagaHandler<W2CreateEFileSaga, byte[]>
     {
         private readonly IDocumentSession _session;
