@@ -415,10 +415,11 @@ namespace RalmeVia.Tests
             Assert.Contains("(" + (string)w2["Id"] + ")", both);
         }
 
-        [Fact]
-        public void EFile_HaciendaAndSsaFilesCarryTheFormsRecords()
+        // A company whose W-2 information names a preparer (SSN and SSA PIN) and whose W-2 carries
+        // both address lines of the employee, as the e-files need.
+        (string CompanyId, string Ssn, JObject Preparer, JObject W2) CompanyReadyToFile(string lastName)
         {
-            var (companyId, ssn) = CompanyWithPayrolls("Acosta");
+            var (companyId, ssn) = CompanyWithPayrolls(lastName);
             var preparer = Json("POST", "api/prpay22/preparer/", new JObject
             {
                 ["FirstName"] = "Eva", ["LastName"] = "Matos", ["SSN"] = "59" + Unique(), ["CompanyName"] = "Matos Tax",
@@ -426,10 +427,17 @@ namespace RalmeVia.Tests
             }.ToString());
             SaveW2CompanyInfo(companyId, (string)preparer["Id"]);
             var w2 = SavedW2(companyId, "2000.00");
-            // The SSA employee record needs both address lines of the form.
             w2["Data"]["EmployeeAddress"]["Street"] = "Calle Sol 3";
             w2["Data"]["EmployeeAddress"]["Urbanization"] = "Urb Luna";
-            Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString());
+            return (companyId, ssn, (JObject)preparer, (JObject)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString()));
+        }
+
+        static string[] Records(string file) => file.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+
+        [Fact]
+        public void EFile_HaciendaAndSsaFilesCarryTheFormsRecords()
+        {
+            var (companyId, ssn, preparer, w2) = CompanyReadyToFile("Acosta");
             var path = "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2PR&Agency=";
 
             // Forms without a control number are refused before any file is made.
@@ -443,11 +451,38 @@ namespace RalmeVia.Tests
             {
                 var file = Call("GET", path + agency);
                 Assert.True(file.Status == 200, agency + ": " + file.Body);
-                var records = file.Body.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                var records = Records(file.Body);
                 Assert.StartsWith(submitter + (string)preparer["SSN"] + "AB12CD34", records[0]);
                 Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
                 Assert.Contains(records, r => r.StartsWith("RT0000001"));
             }
+        }
+
+        [Fact]
+        public void EFile_W2CHaciendaFileCarriesTheCorrection()
+        {
+            var (companyId, ssn, preparer, w2) = CompanyReadyToFile("Ayala");
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            fresh["Data"]["Wages"]["CorrectAmount"] = "2500.00";
+            // The W-2c screen sends the middle name it shows empty (the e-file record writes it).
+            fresh["Data"]["OriginalEmployeeMiddleName"] = "";
+            fresh["ReasonForChange"] = "Wages corrected";
+            Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString());
+            var ranges = new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(new JObject { ["Start"] = 700, ["End"] = 709 }) }.ToString();
+            foreach (var step in new[] { "", "/assign" })
+                Json("POST", "api/prpay22/company/w2/controlNumbers/c" + step + Q(companyId) + "&controlNumbersType=Manual", ranges);
+
+            var file = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=HAC");
+            Assert.True(file.Status == 200, file.Body);
+            // Submitter, employer, the employee's E0 to E3 (E1 the original wages in cents after
+            // 11 zeros, E2 the corrected ones) and the count of one.
+            var records = Records(file.Body);
+            Assert.Equal(7, records.Length);
+            Assert.StartsWith("SU2022" + (string)preparer["SSN"], records[0]);
+            Assert.Contains(ssn + "ANA", records[2]);
+            Assert.StartsWith("00000000000" + "00000200000", records[3]);
+            Assert.StartsWith("00000000000" + "00000250000", records[4]);
+            Assert.StartsWith("RF000000001", records[6]);
         }
 
         [Fact]

@@ -7,13 +7,13 @@ using System.Linq;
 using System.Text;
 using FileHelpers;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.FileStructure.W2CForm;
-using RalmeVia.Module.PRPay17.Data.Reducers;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.FileStructure.W2CForm;
+using RalmeVia.Module.PRPay22.Data.Reducers;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Models.W2;
 using RalmeVia.Utils.Extensions;
 using Raven.Client;
 using simplyCQRS;
@@ -21,7 +21,7 @@ using simplyCQRS.Saga;
 
 #endregion
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
 {
     /// <summary>
     /// Produces the correction e-file for the tax agency as a byte array. The session is injected
@@ -160,7 +160,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
         /// </summary>
         private HaciendaSURecordStructure GetHaciendaSURecord(Company company, Preparer preparer, string year)
         {
-            var contact = company.GetW2Contact(true);
+            var contact = MiscHelpers.GetW2Contact(company, true);
             // The submitter identifier is taken from the preparer's SSN field, not from the
             // company EIN.
             HaciendaSURecordStructure su = new HaciendaSURecordStructure
@@ -214,7 +214,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
         /// </summary>
         private HaciendaPARecordStructure GetHaciendaPARecord(Company company)
         {
-            var contact = company.GetW2Contact(true);
+            var contact = MiscHelpers.GetW2Contact(company, true);
 
             HaciendaPARecordStructure pa = new HaciendaPARecordStructure
             {
