@@ -459,7 +459,7 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
-        public void EFile_W2CHaciendaFileCarriesTheCorrection()
+        public void EFile_W2CHaciendaAndSsaFilesCarryTheCorrection()
         {
             var (companyId, ssn, preparer, w2) = CompanyReadyToFile("Ayala");
             var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
@@ -483,6 +483,12 @@ namespace RalmeVia.Tests
             Assert.StartsWith("00000000000" + "00000200000", records[3]);
             Assert.StartsWith("00000000000" + "00000250000", records[4]);
             Assert.StartsWith("RF000000001", records[6]);
+
+            // The SSA file: submitter, employer, the employee and the totals of one.
+            var ssa = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=IRS");
+            Assert.True(ssa.Status == 200, ssa.Body);
+            Assert.Equal(new[] { "RCA", "RCE", "RCW", "RCT", "RCF" }, Records(ssa.Body).Select(r => r.Substring(0, 3)).ToArray());
+            Assert.Contains(ssn, Records(ssa.Body)[2]);
         }
 
         [Fact]
