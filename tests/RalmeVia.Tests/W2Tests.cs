@@ -400,11 +400,15 @@ namespace RalmeVia.Tests
                 Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), new JObject { ["EFileConfirmationNumber"] = "R3TEST", ["FormType"] = form, ["Ids"] = new JArray(id) }.ToString()).Status);
             string Report(string report) => PdfText(Download("api/prpay22/company/w2/print/" + report + Q(companyId) + "&forceDownload=false&confirmationNumber=R3TEST"));
 
-            // The 499R-3 (W-2s) and its amended form (W-2cs) print the confirmation number they sum;
-            // the W-3c the application's year.
-            Assert.Contains("(R3TEST)", Report("499R3"));
+            // The 499R-3 sums the W-2s of the confirmation number under the employer; its amended
+            // form prints the number of the W-2cs; the W-3c the social security wages of the W-2c.
+            var r3 = Report("499R3");
+            foreach (var data in new[] { "(R3TEST)", "(W2 Co Pabon)", "(1,500.00)" })
+                Assert.Contains(data, r3);
             Assert.Contains("(R3TEST)", Report("499R3Amended"));
-            Assert.Contains("(2022)", Report("w3c"));
+            var w3c = Report("w3c");
+            foreach (var data in new[] { "(2022)", "(W2 Co Pabon)", "(2,000.00)" })
+                Assert.Contains(data, w3c);
 
             // The list of W-2cs has a row for the W-2c; the W-2/W-2c report one for each form.
             var listc = Report("listc");
@@ -501,8 +505,9 @@ namespace RalmeVia.Tests
             Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), selected.ToString()).Status);
 
             var text = PdfText(Download("api/prpay22/company/w2/print/w3" + Q(companyId) + "&forceDownload=false&confirmationNumber=W3TEST"));
-            // The W-3 prints the confirmation number it sums.
+            // The W-3 prints the confirmation number it sums and the wages of its W-2.
             Assert.Contains("(W3TEST)", text);
+            Assert.Contains("(4,321.00)", text);
         }
     }
 }

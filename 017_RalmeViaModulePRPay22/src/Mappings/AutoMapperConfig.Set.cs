@@ -23,7 +23,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 TemplatePreviewMap,
                 TextExportMap,
                 StateCompanyInfoMap,
-                PayrollYearSummationMap
+                PayrollYearSummationMap,
+                W2ReportFormsMap
             };
 
             var errors = new List<Exception>();
