@@ -99,6 +99,9 @@ namespace RalmeVia.Tests
             var w2 = (JObject)Assert.Single(list);
             Assert.Equal("Rivera", (string)w2["Data"]["EmployeeLastName"]);
             Assert.Equal(ssn, (string)w2["Data"]["EmployeeSocialSecurity"]);
+            // The year's two payrolls summed: wages, withholding, social security and medicare.
+            foreach (var (box, amount) in new[] { ("Wages", 2000m), ("Total", 2000m), ("Withholding", 100m), ("SocialSecurityWages", 2000m), ("SocialSecurity", 124m), ("Medicare", 29m) })
+                Assert.Equal(amount, decimal.Parse((string)w2["Data"][box]));
 
             var got = Json("POST", "api/prpay22/company/w2/get", new JObject { ["Id"] = w2["Id"] }.ToString());
             Assert.Equal((string)w2["Id"], (string)got["Data"]["Id"]);
@@ -127,20 +130,56 @@ namespace RalmeVia.Tests
             return (JObject)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString());
         }
 
+        // A W-2 saved with wages 1500 and its W-2c (new from the W-2) correcting them to 1750.
+        (JObject W2, JObject Fresh, JObject Saved) SavedW2C(string companyId)
+        {
+            var w2 = SavedW2(companyId, "1500.00");
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            fresh["Data"]["Wages"]["CorrectAmount"] = "1750.00";
+            fresh["ReasonForChange"] = "Wages corrected";
+            return (w2, fresh, (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"]);
+        }
+
+        static readonly string FirstPage = new JObject { ["currentPage"] = 1, ["pageSize"] = 1, ["status"] = "" }.ToString();
+
+        [Fact]
+        public void W2Forms_RecreateFromThePayrollsAndNavigate()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Reyes");
+            var w2 = SavedW2(companyId, "999.00");
+
+            // Recreating the form sums the payrolls again over the saved wages.
+            var recreated = Json("POST", "api/prpay22/company/w2/recreateForms" + Q(companyId), new JObject { ["Id"] = w2["Id"] }.ToString());
+            Assert.Equal(2000m, decimal.Parse((string)recreated["Data"]["Data"]["Wages"]));
+
+            var nav = Json("POST", "api/prpay22/company/w2/nav" + Q(companyId), FirstPage);
+            Assert.Equal((string)w2["Id"], (string)nav["Data"]["Id"]);
+            Assert.Equal(2000m, decimal.Parse((string)nav["Data"]["Data"]["Wages"]));
+        }
+
+        [Fact]
+        public void W2C_NewFromW2CAndNavigate()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Nieves");
+            var (w2, fresh, saved) = SavedW2C(companyId);
+
+            // A W-2c made from a W-2c amends it, rebuilt from the W-2 at the start of the chain.
+            var next = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2C", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
+            Assert.Equal((string)saved["Id"], (string)next["Amends"]);
+            Assert.Equal(1500m, decimal.Parse((string)next["Data"]["Wages"]["OriginalAmount"]));
+
+            var nav = Json("POST", "api/prpay22/company/w2/c/nav" + Q(companyId), FirstPage);
+            Assert.Equal((string)saved["Id"], (string)nav["Data"]["Id"]);
+        }
+
         [Fact]
         public void W2C_NewFromW2GetSaveListDelete()
         {
             var (companyId, ssn) = CompanyWithPayrolls("Colon");
-            var w2 = SavedW2(companyId, "1500.00");
-
-            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            var (w2, fresh, saved) = SavedW2C(companyId);
             Assert.Equal((string)w2["Id"], (string)fresh["Amends"]);
             Assert.Equal("Colon", (string)fresh["Data"]["OriginalEmployeeLastName"]);
             Assert.Equal(1500m, decimal.Parse((string)fresh["Data"]["Wages"]["OriginalAmount"]));
-
-            fresh["Data"]["Wages"]["CorrectAmount"] = "1750.00";
-            fresh["ReasonForChange"] = "Wages corrected";
-            var saved = (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"];
             Assert.False(string.IsNullOrEmpty((string)saved["Id"]));
 
             var got = (JObject)Json("POST", "api/prpay22/company/w2/c/get", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
@@ -156,17 +195,17 @@ namespace RalmeVia.Tests
 
         // The W-2 company information the client saves before the W-2 screens (name, address, agent,
         // and a contact of the company as its authorized representative).
-        void SaveW2CompanyInfo(string companyId)
+        void SaveW2CompanyInfo(string companyId, string preparerId = null)
         {
-            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101" }.ToString());
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101", ["Email"] = "luis@w2.example" }.ToString());
             Json("POST", "api/prpay22/company/w2/companyInfo" + Q(companyId), new JObject
             {
                 ["AnnualInformation"] = new JObject
                 {
                     ["W2CompanyInfo"] = new JObject
                     {
-                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"],
-                        ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
+                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"], ["Preparer"] = preparerId,
+                        ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["Urbanization"] = "Urb Sol", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
                     },
                     ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R" }
                 }
@@ -315,6 +354,148 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void ControlNumbers_W2CRangesSaveAssignDeassignAndOverlapRefused()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Rosa");
+            SaveW2CompanyInfo(companyId);
+            SavedW2C(companyId);
+            var path = "api/prpay22/company/w2/controlNumbers/c";
+            string CRanges(params long[][] ranges) => new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(ranges.Select(r => new JObject { ["Start"] = r[0], ["End"] = r[1] })) }.ToString();
+
+            Assert.Equal(10L, (long)Json("POST", path + Q(companyId) + "&controlNumbersType=Manual", CRanges(new long[] { 700, 709 }))["W2CSerialNumbers"][0]["Available"]);
+            Assert.Equal(0L, (long)Json("POST", path + "/assign" + Q(companyId) + "&controlNumbersType=Manual", CRanges(new long[] { 700, 709 }))["LeftoverCount"]);
+            Assert.Equal("000000700", (string)List(companyId, "c/")[0]["SerialNumber"]);
+
+            Assert.Equal(200, Call("POST", path + "/deassign" + Q(companyId)).Status);
+            Assert.Equal("000000000", (string)List(companyId, "c/")[0]["SerialNumber"]);
+
+            var overlapping = Call("POST", path + "/assign" + Q(companyId) + "&controlNumbersType=Manual", CRanges(new long[] { 100, 200 }, new long[] { 150, 250 }));
+            Assert.Equal(400, overlapping.Status);
+            Assert.Equal("UI_W2_ControlNumbers_OverlapErrorMessage", (string)JObject.Parse(overlapping.Body)["Message"]);
+        }
+
+        [Fact]
+        public void Print_PrecheckFindsFormsOfAConfirmationNumber()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Burgos");
+            var w2 = SavedW2(companyId, "1200.00");
+            var selected = new JObject { ["EFileConfirmationNumber"] = "PC01", ["FormType"] = "W-2PR", ["Ids"] = new JArray((string)w2["Id"]) };
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), selected.ToString()).Status);
+            var path = "api/prpay22/company/w2/create/pdf/precheck" + Q(companyId);
+
+            Assert.True((bool)Json("POST", path, new JObject { ["Form"] = "W-2PR", ["EFileConfirmationNumber"] = "PC01" }.ToString())["Data"]);
+            Assert.False((bool)Json("POST", path, new JObject { ["Form"] = "W-2cPR", ["EFileConfirmationNumber"] = "PC01" }.ToString())["Data"]);
+            var blank = Call("POST", path, new JObject { ["Form"] = "W-2PR", ["EFileConfirmationNumber"] = " " }.ToString());
+            Assert.Equal(400, blank.Status);
+            Assert.Equal("Missing EFile Confirmation Number.", (string)JObject.Parse(blank.Body)["Data"]);
+        }
+
+        [Fact]
+        public void Reports_499R3AmendedW3CListOfW2CsAndW2W2C()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Pabon");
+            SaveW2CompanyInfo(companyId);
+            var (w2, fresh, w2c) = SavedW2C(companyId);
+            foreach (var (form, id) in new[] { ("W-2PR", w2["Id"]), ("W-2cPR", w2c["Id"]) })
+                Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), new JObject { ["EFileConfirmationNumber"] = "R3TEST", ["FormType"] = form, ["Ids"] = new JArray(id) }.ToString()).Status);
+            string Report(string report) => PdfText(Download("api/prpay22/company/w2/print/" + report + Q(companyId) + "&forceDownload=false&confirmationNumber=R3TEST"));
+
+            // The 499R-3 sums the W-2s of the confirmation number under the employer; its amended
+            // form prints the number of the W-2cs; the W-3c the social security wages of the W-2c.
+            var r3 = Report("499R3");
+            foreach (var data in new[] { "(R3TEST)", "(W2 Co Pabon)", "(1,500.00)" })
+                Assert.Contains(data, r3);
+            Assert.Contains("(R3TEST)", Report("499R3Amended"));
+            var w3c = Report("w3c");
+            foreach (var data in new[] { "(2022)", "(W2 Co Pabon)", "(2,000.00)" })
+                Assert.Contains(data, w3c);
+
+            // The list of W-2cs has a row for the W-2c; the W-2/W-2c report one for each form.
+            var listc = Report("listc");
+            Assert.Contains("CompanyName: W2 Co Pabon", listc);
+            Assert.Contains("(" + (string)w2c["Id"] + ")", listc);
+            var both = Report("w2w2c");
+            Assert.Contains("(" + (string)w2c["Id"] + ")", both);
+            Assert.Contains("(" + (string)w2["Id"] + ")", both);
+        }
+
+        // A company whose W-2 information names a preparer (SSN and SSA PIN) and whose W-2 carries
+        // both address lines of the employee, as the e-files need.
+        (string CompanyId, string Ssn, JObject Preparer, JObject W2) CompanyReadyToFile(string lastName)
+        {
+            var (companyId, ssn) = CompanyWithPayrolls(lastName);
+            var preparer = Json("POST", "api/prpay22/preparer/", new JObject
+            {
+                ["FirstName"] = "Eva", ["LastName"] = "Matos", ["SSN"] = "59" + Unique(), ["CompanyName"] = "Matos Tax",
+                ["PINS"] = new JObject { ["SSAPIN"] = "AB12CD34", ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Sol 9", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" } }
+            }.ToString());
+            SaveW2CompanyInfo(companyId, (string)preparer["Id"]);
+            var w2 = SavedW2(companyId, "2000.00");
+            w2["Data"]["EmployeeAddress"]["Street"] = "Calle Sol 3";
+            w2["Data"]["EmployeeAddress"]["Urbanization"] = "Urb Luna";
+            return (companyId, ssn, (JObject)preparer, (JObject)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), w2.ToString()));
+        }
+
+        static string[] Records(string file) => file.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+
+        [Fact]
+        public void EFile_HaciendaAndSsaFilesCarryTheFormsRecords()
+        {
+            var (companyId, ssn, preparer, w2) = CompanyReadyToFile("Acosta");
+            var path = "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2PR&Agency=";
+
+            // Forms without a control number are refused before any file is made.
+            Assert.Equal(400, Call("GET", path + "HAC").Status);
+            foreach (var step in new[] { "", "assign" })
+                Json("POST", "api/prpay22/company/w2/controlNumbers/" + step + Q(companyId) + "&controlNumbersType=Manual", Ranges(new long[] { 500, 509 }));
+
+            // Both files open with the submitter (the preparer's SSN and SSA PIN), hold the employee's
+            // records and close with the totals of one employee.
+            foreach (var (agency, submitter) in new[] { ("HAC", ""), ("IRS", "RA") })
+            {
+                var file = Call("GET", path + agency);
+                Assert.True(file.Status == 200, agency + ": " + file.Body);
+                var records = Records(file.Body);
+                Assert.StartsWith(submitter + (string)preparer["SSN"] + "AB12CD34", records[0]);
+                Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
+                Assert.Contains(records, r => r.StartsWith("RT0000001"));
+            }
+        }
+
+        [Fact]
+        public void EFile_W2CHaciendaAndSsaFilesCarryTheCorrection()
+        {
+            var (companyId, ssn, preparer, w2) = CompanyReadyToFile("Ayala");
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            fresh["Data"]["Wages"]["CorrectAmount"] = "2500.00";
+            // The W-2c screen sends the middle name it shows empty (the e-file record writes it).
+            fresh["Data"]["OriginalEmployeeMiddleName"] = "";
+            fresh["ReasonForChange"] = "Wages corrected";
+            Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString());
+            var ranges = new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(new JObject { ["Start"] = 700, ["End"] = 709 }) }.ToString();
+            foreach (var step in new[] { "", "/assign" })
+                Json("POST", "api/prpay22/company/w2/controlNumbers/c" + step + Q(companyId) + "&controlNumbersType=Manual", ranges);
+
+            var file = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=HAC");
+            Assert.True(file.Status == 200, file.Body);
+            // Submitter, employer, the employee's E0 to E3 (E1 the original wages in cents after
+            // 11 zeros, E2 the corrected ones) and the count of one.
+            var records = Records(file.Body);
+            Assert.Equal(7, records.Length);
+            Assert.StartsWith("SU2022" + (string)preparer["SSN"], records[0]);
+            Assert.Contains(ssn + "ANA", records[2]);
+            Assert.StartsWith("00000000000" + "00000200000", records[3]);
+            Assert.StartsWith("00000000000" + "00000250000", records[4]);
+            Assert.StartsWith("RF000000001", records[6]);
+
+            // The SSA file: submitter, employer, the employee and the totals of one.
+            var ssa = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=IRS");
+            Assert.True(ssa.Status == 200, ssa.Body);
+            Assert.Equal(new[] { "RCA", "RCE", "RCW", "RCT", "RCF" }, Records(ssa.Body).Select(r => r.Substring(0, 3)).ToArray());
+            Assert.Contains(ssn, Records(ssa.Body)[2]);
+        }
+
+        [Fact]
         public void Reports_W3OfAConfirmationNumber()
         {
             var (companyId, ssn) = CompanyWithPayrolls("Lugo");
@@ -324,8 +505,9 @@ namespace RalmeVia.Tests
             Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), selected.ToString()).Status);
 
             var text = PdfText(Download("api/prpay22/company/w2/print/w3" + Q(companyId) + "&forceDownload=false&confirmationNumber=W3TEST"));
-            // The W-3 prints the confirmation number it sums.
+            // The W-3 prints the confirmation number it sums and the wages of its W-2.
             Assert.Contains("(W3TEST)", text);
+            Assert.Contains("(4,321.00)", text);
         }
     }
 }

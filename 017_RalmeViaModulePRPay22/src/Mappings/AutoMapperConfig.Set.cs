@@ -25,7 +25,9 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 TextExportMap,
                 StateCompanyInfoMap,
                 PaymentImportExportMapping.Config,
-                PaymentImportExportMapping.ConfigTextLayouts
+                PaymentImportExportMapping.ConfigTextLayouts,
+                PayrollYearSummationMap,
+                W2ReportFormsMap
             };
 
             var errors = new List<Exception>();
