@@ -2,7 +2,6 @@ namespace RalmeVia.Module.PRPay22.Mappings
 {
     using AutoMapper;
 
-    using RalmeVia.Data.PRPay.Entities.Informatives;
     using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
     using RalmeVia.Module.PRPay22.Data.Enums;
     using RalmeVia.Utils.Extensions;

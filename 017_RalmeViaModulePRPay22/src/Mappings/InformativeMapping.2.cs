@@ -7,7 +7,6 @@ using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
-using RalmeVia.Module.PRPay22.Services.Models.Informatives;
 using RalmeVia.Utils.Extensions;
 
 namespace RalmeVia.Module.PRPay22.Mappings

@@ -5,7 +5,6 @@ using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
 using RalmeVia.Module.PRPay22.Models.Reports.Contractor;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
-using RalmeVia.Utils.Converters;
 using RalmeVia.Utils.Extensions;
 using Informative4806B = RalmeVia.Module.PRPay22.Data.Entities.Informatives.Informative4806B;
 using Informative4806D = RalmeVia.Module.PRPay22.Data.Entities.Informatives.Informative4806D;

@@ -1,11 +1,11 @@
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay17.Data.Reducers;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Reducers;
 using Raven.Abstractions.Data;
 using Raven.Client;
 using simplyCQRS.Query;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class Informative48030SummaryQuery : IQuery
     {

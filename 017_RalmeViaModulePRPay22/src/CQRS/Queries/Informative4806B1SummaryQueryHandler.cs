@@ -1,9 +1,7 @@
-using RalmeVia.Module.PRPay22.CQRS.CommandResults.Informatives;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Module.PRPay22.Data.Reducers;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives;
-using RalmeVia.Module.PRPay22.Infrastructure.Util;
 using RalmeVia.Module.PRPay22.Models.I480;
 using Raven.Client;
 using Raven.Client.Linq;

@@ -1,4 +1,3 @@
-using RalmeVia.Module.PRPay22.CQRS.CommandResults.Informatives;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives;

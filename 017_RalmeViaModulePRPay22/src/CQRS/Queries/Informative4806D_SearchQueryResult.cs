@@ -1,5 +1,4 @@
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
-using RalmeVia.Utils.Domain;
 using System.Collections.Generic;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Queries

@@ -8,7 +8,6 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Indexes;
-using RalmeVia.Logging.Helpers;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {

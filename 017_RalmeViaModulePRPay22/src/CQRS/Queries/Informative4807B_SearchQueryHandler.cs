@@ -8,7 +8,6 @@ using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client.Document;
-using RalmeVia.Module.PRPay22.Data.Indexes.Transformers;
 using RalmeVia.Module.PRPay22.Models.I480;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives;
 

@@ -3,8 +3,6 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives;
 using RalmeVia.Module.PRPay22.Models.I480;
-using RalmeVia.Utils.Lists;
-using PRPay21.Modules.Updater;
 using Raven.Client;
 using Raven.Client.Linq;
 using simplyCQRS.Query;

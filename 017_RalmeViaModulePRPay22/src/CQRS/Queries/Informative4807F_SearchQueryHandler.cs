@@ -7,6 +7,7 @@ using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives;
 using RalmeVia.Module.PRPay22.Models.I480;
 using Raven.Client;
+using Raven.Client.Linq;
 using simplyCQRS.Query;
 
 namespace RalmeVia.Module.PRPay22.CQRS.Queries

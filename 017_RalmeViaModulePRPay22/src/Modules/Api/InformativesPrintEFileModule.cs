@@ -9,12 +9,9 @@ using Nancy.Helpers;
 using Nancy.ModelBinding;
 using PdfEngine;
 using RalmeVia.Config;
-using RalmeVia.Constants;
 using RalmeVia.Data;
-using RalmeVia.Licensing.Bindings;
 using RalmeVia.Logging;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
-using RalmeVia.Module.PRPay22.CQRS.Events;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative;
 using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile;
@@ -32,11 +29,9 @@ using RalmeVia.Module.PRPay22.Models;
 using RalmeVia.Module.PRPay22.Models.EFile;
 using RalmeVia.Module.PRPay22.Models.I480;
 using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf;
-using RalmeVia.Module.PRPay22.Validation;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Exceptions;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Utils.Extensions.NancyModule;
 using simplyCQRS;
 
 namespace RalmeVia.Module.PRPay22.Modules.Api

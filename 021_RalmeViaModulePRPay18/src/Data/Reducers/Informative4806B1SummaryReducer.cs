@@ -55,6 +55,21 @@ namespace RalmeVia.Module.PRPay22.Data.Reducers
             public decimal ReimbursedExpenses { get; set;}
             public decimal ResponsibilityPaymentHealthProviders { get; set;}
             public decimal SpecialContributionProfessionalAdvisoryAct482013 { get; set;}
+            // The per-line totals of the 480.6B lines that Informative4806B1SummaryQueryHandler adds up.
+            public decimal DividendsWithhold15 { get; set; }
+            public decimal DividendsSubjectPreferentialRateSpecialAct { get; set; }
+            public decimal CompensationPaidSport { get; set; }
+            public decimal InterestSection04 { get; set; }
+            public decimal InterestSection05B { get; set; }
+            public decimal WithheldPaymentsJudicial { get; set; }
+            public decimal WithheldDividendsWithhold15 { get; set; }
+            public decimal WithheldDividendsSubjectPreferentialRateSpecialAct { get; set; }
+            public decimal WithheldCompensationPaidSport { get; set; }
+            public decimal WithheldInterestSection04 { get; set; }
+            public decimal WithheldInterestSection05B { get; set; }
+            public decimal WithheldDividendsIndustrial { get; set; }
+            public decimal WithheldDividendsAct142017 { get; set; }
+            public decimal WithheldOtherPayments { get; set; }
 
             /// <summary>
             /// Total and TotalWh sit beside the per-category amounts, so a change to the categories

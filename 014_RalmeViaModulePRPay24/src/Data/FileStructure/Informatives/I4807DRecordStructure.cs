@@ -1,8 +1,8 @@
 using System;
 using FileHelpers;
-using RalmeVia.Module.PRPay24.Data.FileStructure.Converters;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Converters;
 
-namespace RalmeVia.Module.PRPay24.Data.FileStructure.Informatives
+namespace RalmeVia.Module.PRPay22.Data.FileStructure.Informatives
 {
     /// <summary>
     /// Represents the File Structure for 480.D Reporting of Interest earned or an 

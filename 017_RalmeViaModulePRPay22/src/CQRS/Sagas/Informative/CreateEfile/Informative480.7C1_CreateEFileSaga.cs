@@ -6,7 +6,6 @@ using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
-using RalmeVia.Module.PRPay22.Data.FileStructure.Common;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Informatives;
 using RalmeVia.Module.PRPay22.Data.Reducers;
 using RalmeVia.Module.PRPay22.Infrastructure;

@@ -12,6 +12,7 @@ using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Mappings;
 using RalmeVia.Module.PRPay22.Models.I480;
 using RalmeVia.Module.PRPay22.Data.Reducers;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Utils.Extensions;
 using Raven.Abstractions.Data;
 using Raven.Client;

@@ -8,7 +8,6 @@ using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay22.Data.Entities.Informatives.Settings;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Informatives;
 using RalmeVia.Module.PRPay22.Infrastructure;

@@ -16,7 +16,6 @@ using RalmeVia.Utils.Extensions;
 
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay22.Data.Entities.Pagination;
 using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 
 using RalmeVia.Module.PRPay22.Models.I480;

@@ -26,6 +26,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
     using Raven.Client; 
     using simplyCQRS;
     using simplyCQRS.Saga;
+    using RalmeVia.Module.PRPay22.Data.Enums;
 
     using Company = RalmeVia.Module.PRPay22.Data.Entities.Company;
     #endregion

@@ -10,6 +10,7 @@ using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Informatives;
 using RalmeVia.Module.PRPay22.Data.Reducers;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Infrastructure;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers;

@@ -19,7 +19,6 @@ using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
 using RalmeVia.Module.PRPay22.Mappings;
 using RalmeVia.Module.PRPay22.Models.I480;
-using RalmeVia.Module.PRPay22.Models.Informative;
 using RalmeVia.Utils.Exceptions;
 using RalmeVia.Utils.Extensions;
 using Raven.Client;

@@ -150,8 +150,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     var isDeleted = !string.IsNullOrWhiteSpace(info.EFileConfirmationNumber) &&
                                     info.DocumentType == DocumentType.Deleted;
 
-                    var contractorPdf = Generator.Generate(_sourcePdfPath, I480_6GPdfMapping.GetMaps(InformativeMapping.Map6GToPdf(info, company, shouldShowWatermark)), showLineOverlay: true).PdfData;
-                    var employerPdf = Generator.Generate(_sourcePdfPath, I480_6GPdfMapping.GetMaps(InformativeMapping.Map6GToPdf(info, company, shouldShowWatermark)), showLineOverlay: true).PdfData;
+                    var contractorPdf = Generator.Generate(_sourcePdfPath, I480_6GPdfMapping.GetMaps(InformativeMapping.Map6GToPdf(info, company, shouldShowWatermark))).PdfData;
+                    var employerPdf = Generator.Generate(_sourcePdfPath, I480_6GPdfMapping.GetMaps(InformativeMapping.Map6GToPdf(info, company, shouldShowWatermark))).PdfData;
                     if (isDeleted)
                     {
                         contractorPdf = Watermarker.Stamp(contractorPdf, "DELETED", RgbColor.Red);
@@ -171,13 +171,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                         var addressAndBarcodePdf = Generator.Generate(_addressWindowEnvelopeSourcePdfPath,
                             AddressPdfMapping.GetMaps(
                                 InformativeMapping.MapInformativeToAddressPdf(info.Contractor, false,
-                                    info.EFileConfirmationNumber)),
-                            showLineOverlay: true);
+                                    info.EFileConfirmationNumber)));
 
                         // The envelope page is added right after its form, in the contractor copy
                         // only, with no blank padding.
-                        batchPdfHelper.AddRecord("FullContractor", addressAndBarcodePdf.PdfData,
-                            addBlankPages: false);
+                        batchPdfHelper.AddRecord("FullContractor", addressAndBarcodePdf.PdfData);
                     }
 
                     batchPdfHelper.AddRecord("FullEmployer", employerPdf, false);

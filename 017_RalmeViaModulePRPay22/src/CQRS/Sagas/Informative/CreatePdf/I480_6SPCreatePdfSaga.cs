@@ -153,8 +153,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
 
                     // A deleted form is stamped only once it carries a confirmation number.
                     var isDeleted = !string.IsNullOrWhiteSpace(info.EFileConfirmationNumber) && info.DocumentType == DocumentType.Deleted;
-                    var contractorPdf = Generator.Generate(_contractorSourcePdfPath, I480_6SPPdfMapping.GetMaps(InformativeMapping.Map6SPToPdf(info, company, shouldShowWatermark)), showLineOverlay: true).PdfData;
-                    var employerPdf = Generator.Generate(_employerSourcePdfPath, I480_6SPPdfMapping.GetMaps(InformativeMapping.Map6SPToPdf(info, company, shouldShowWatermark)), showLineOverlay: true).PdfData;
+                    var contractorPdf = Generator.Generate(_contractorSourcePdfPath, I480_6SPPdfMapping.GetMaps(InformativeMapping.Map6SPToPdf(info, company, shouldShowWatermark))).PdfData;
+                    var employerPdf = Generator.Generate(_employerSourcePdfPath, I480_6SPPdfMapping.GetMaps(InformativeMapping.Map6SPToPdf(info, company, shouldShowWatermark))).PdfData;
                     if (isDeleted)
                     {
                         contractorPdf = Watermarker.Stamp(contractorPdf, "DELETED", RgbColor.Red);
@@ -168,10 +168,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     if (saga.PrintOptions.HasAddressPage)
                     {
                         var addressAndBarcodePdf = Generator.Generate(_addressWindowEnvelopeSourcePdfPath,
-                            AddressPdfMapping.GetMaps(InformativeMapping.MapInformativeToAddressPdf(info.Contractor, false, info.EFileConfirmationNumber)), showLineOverlay: true);
+                            AddressPdfMapping.GetMaps(InformativeMapping.MapInformativeToAddressPdf(info.Contractor, false, info.EFileConfirmationNumber)));
                         // The address page goes right after its form in the contractor copy,
                         // without blank pages.
-                        batchPdfHelper.AddRecord("FullContractor", addressAndBarcodePdf.PdfData, addBlankPages: false);
+                        batchPdfHelper.AddRecord("FullContractor", addressAndBarcodePdf.PdfData);
                     }
 
                     batchPdfHelper.AddRecord("FullEmployer", employerPdf, false);

@@ -5,7 +5,6 @@ using PdfEngine;
 using RalmeVia.Config;
 using RalmeVia.Data;
 using RalmeVia.Licensing.CQRS.Sagas;
-using RalmeVia.Licensing.Filters;
 using RalmeVia.Logging;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;

@@ -154,11 +154,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     // Contractor and employer copies come from the same template and data but are
                     // built separately so each can be stamped on its own.
                     var contractorPdf = Generator.Generate(_sourcePdfPath,
-                        I480_7GPdfMapping.GetMaps(InformativeMapping.Map7GToPdf(info, company, shouldShowWatermark)),
-                        showLineOverlay: true).PdfData;
+                        I480_7GPdfMapping.GetMaps(InformativeMapping.Map7GToPdf(info, company, shouldShowWatermark))).PdfData;
                     var employerPdf = Generator.Generate(_sourcePdfPath,
-                        I480_7GPdfMapping.GetMaps(InformativeMapping.Map7GToPdf(info, company, shouldShowWatermark)),
-                        showLineOverlay: true).PdfData;
+                        I480_7GPdfMapping.GetMaps(InformativeMapping.Map7GToPdf(info, company, shouldShowWatermark))).PdfData;
                     if (isDeleted)
                     {
                         contractorPdf = Watermarker.Stamp(contractorPdf, "DELETED", RgbColor.Red);
@@ -177,13 +175,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                         var addressAndBarcodePdf = Generator.Generate(_addressWindowEnvelopeSourcePdfPath,
                             AddressPdfMapping.GetMaps(
                                 InformativeMapping.MapInformativeToAddressPdf(info.Contractor, false,
-                                    info.EFileConfirmationNumber)),
-                            showLineOverlay: true);
+                                    info.EFileConfirmationNumber)));
 
                         // The address page follows its form in the contractor file only, with no
                         // blank pages added, so the envelope page stays next to its form.
-                        batchPdfHelper.AddRecord("FullContractor", addressAndBarcodePdf.PdfData,
-                            addBlankPages: false);
+                        batchPdfHelper.AddRecord("FullContractor", addressAndBarcodePdf.PdfData);
                     }
 
                     batchPdfHelper.AddRecord("FullEmployer", employerPdf, false);
