@@ -1,5 +1,10 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Text;
+using iTextSharp.text.pdf;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -32,14 +37,16 @@ namespace RalmeVia.Tests
 
         static string NewSsn() => "5" + Rnd().Next(10, 99) + "-" + Rnd().Next(10, 99) + "-" + Rnd().Next(1000, 9999);
 
+        static JObject PostalAddress() => new JObject { ["Street"] = "Calle Luna 10", ["Urbanization"] = "Urb Sol", ["City"] = "San Juan", ["State"] = "PR", ["Zip"] = "00901" };
+
         string CreateCompany(string name)
         {
-            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234" }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234", ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         string CreateContractor(string companyId, string firstName, string lastName, string ssn = null)
         {
-            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn() }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["ContractorTypeId"] = "Individual", ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn(), ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         // A payment of the given form, made as the client does: the new-payment route gives the
@@ -296,6 +303,117 @@ namespace RalmeVia.Tests
             var orphan = Call("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 600, 609));
             Assert.Equal(400, orphan.Status);
             Assert.Contains("UI_Informatives_ControlNumbers_OrphanSubmittedRecords", orphan.Body);
+        }
+
+        const string PrintEFile = Base + "create/";
+
+        // A 480.6A numbered from a control-number range, as printing and filing need.
+        (string CompanyId, string Id) Numbered4806A(string lastName)
+        {
+            var (companyId, id) = CompanyWith4806A(lastName);
+            SaveReturnsInfoWithPreparer(companyId);
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 700, 709));
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 700, 709));
+            return (companyId, id);
+        }
+
+        // The returns' info with its address, contact and preparer, which the forms and the
+        // e-file's submitter, payer and 480.5 records read.
+        void SaveReturnsInfoWithPreparer(string companyId)
+        {
+            var address = PostalAddress();
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), @"{""FirstName"":""Marta"",""LastName"":""Colon"",""Email"":""marta@example.com""}");
+            var preparer = Json("POST", "api/prpay22/preparer/", new JObject { ["FirstName"] = "Luis", ["LastName"] = "Ortiz", ["SSN"] = NewSsn(), ["CompanyName"] = "Ortiz Tax", ["PINS"] = new JObject { ["PhysicalAddress"] = address } }.ToString());
+            var returns = new JObject { ["CompanyName"] = "Informativas", ["Preparer"] = preparer["Id"], ["AuthorizedRepresentativeId"] = contact["Id"], ["Address"] = address };
+            Json("POST", Base + "companyInfo" + Q(companyId), new JObject { ["AnnualInformation"] = new JObject { ["InformativeReturns"] = returns } }.ToString());
+        }
+
+        (int Status, string Body) EFile(string companyId, string batchId, string fileType = "Original") =>
+            Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6A&FileType=" + fileType + "&BatchId=" + batchId);
+
+        string[] EFileNumbers(string companyId) => Json("GET", PrintEFile + "efileNumbers/getall" + Q(companyId) + "&Form=I480_6A")["data"]["ConfirmationNumbers"].Select(n => (string)n).ToArray();
+
+        static string PdfText(byte[] pdf)
+        {
+            var reader = new PdfReader(pdf);
+            var text = new StringBuilder();
+            // The decoded content streams, where the flattened fields are drawn.
+            for (var i = 1; i < reader.XrefSize; i++)
+                if (reader.GetPdfObject(i) is PrStream stream)
+                    text.Append(Encoding.GetEncoding("ISO-8859-1").GetString(PdfReader.GetStreamBytes(stream)));
+            return text.ToString();
+        }
+
+        [Fact]
+        public void The_480_6A_preview_PDF_holds_the_contractor_and_the_amount_paid()
+        {
+            var (companyId, _) = Numbered4806A("Pagan");
+
+            var fileId = (string)Json("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_6A\",\"Preview\":true}")["data"]["ResultFileId"];
+            byte[] zip;
+            using (var client = new WebClient())
+                zip = client.DownloadData(host.BaseUrl + PrintEFile + "pdf?fileId=" + Uri.EscapeDataString(fileId));
+            using (var archive = new ZipArchive(new MemoryStream(zip)))
+            {
+                var entry = archive.Entries.First(e => e.FullName.StartsWith("Contractor Copy/480.6A_contractor_copy"));
+                var pdf = new MemoryStream();
+                using (var stream = entry.Open()) stream.CopyTo(pdf);
+                var text = PdfText(pdf.ToArray());
+                Assert.Contains("Pagan", text);
+                Assert.Contains("2,000.00", text);
+            }
+        }
+
+        [Fact]
+        public void The_480_6A_e_file_holds_its_records_and_takes_the_confirmation_number_of_its_batch()
+        {
+            var (companyId, _) = Numbered4806A("Rosado");
+            SaveReturnsInfoWithPreparer(companyId);
+            var batchId = Guid.NewGuid().ToString("N");
+
+            var file = EFile(companyId, batchId);
+            Assert.True(file.Status == 200, file.Body);
+            var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(4, records.Length);
+            Assert.Contains("LUIS ORTIZ", records[0].ToUpper());
+            Assert.Contains("000000700", records[2]);
+            Assert.Contains("ROSADO", records[2].ToUpper());
+            Assert.Contains("200000", records[3]);
+
+            // The number the filing service gave for the batch is taken; a blank one or an unknown
+            // form is refused.
+            var confirm = PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=" + batchId + "&fileType=Original";
+            Assert.Equal((200, "Ok"), Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=cn-7001"));
+            Assert.Equal(400, Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=").Status);
+            Assert.Equal(400, Call("POST", confirm + "&form=I480_99&efileConfirmationNumber=cn-7001").Status);
+        }
+
+        [Fact]
+        public void E_file_numbers_are_listed_and_mass_deassigned_and_assigned()
+        {
+            var (companyId, id) = Numbered4806A("Nieves");
+            Json("POST", PrintEFile + "efileNumbers/massAssign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8001");
+            Assert.Equal(new[] { "CN-8001" }, EFileNumbers(companyId));
+            Assert.Equal("CN-8001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
+
+            Json("POST", PrintEFile + "efileNumbers/massDeassign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8001");
+            Assert.Empty(EFileNumbers(companyId));
+            Assert.True(string.IsNullOrEmpty((string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]));
+        }
+
+        [Fact]
+        public void Printing_and_filing_refuse_unnumbered_forms_unknown_forms_and_missing_batch_or_preparer()
+        {
+            var (companyId, _) = CompanyWith4806A("Lugo");
+            SaveReturnsInfo(companyId);
+            var unnumbered = Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_6A\",\"Preview\":true}");
+            Assert.Equal(400, unnumbered.Status);
+            Assert.Contains("UI_W2_Message_NoFormsToPrint", unnumbered.Body);
+            Assert.Equal(400, Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_99\"}").Status);
+
+            Assert.Equal((400, "Missing Preparer Info"), EFile(companyId, "b1"));
+            Assert.Equal(400, EFile(companyId, "").Status);
+            Assert.Equal(400, Call("POST", PrintEFile + "efileNumbers/massAssign" + Q(companyId) + "&Form=I480_6A").Status);
         }
     }
 }
