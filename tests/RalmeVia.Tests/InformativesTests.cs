@@ -41,7 +41,7 @@ namespace RalmeVia.Tests
 
         string CreateCompany(string name)
         {
-            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234", ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234", ["PostalAddress"] = PostalAddress(), ["PhysicalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         string CreateContractor(string companyId, string firstName, string lastName, string ssn = null)
@@ -414,6 +414,55 @@ namespace RalmeVia.Tests
             Assert.Equal((400, "Missing Preparer Info"), EFile(companyId, "b1"));
             Assert.Equal(400, EFile(companyId, "").Status);
             Assert.Equal(400, Call("POST", PrintEFile + "efileNumbers/massAssign" + Q(companyId) + "&Form=I480_6A").Status);
+        }
+
+        // The print and e-file sagas of the other common forms, each on a company with one
+        // contractor paid on one line of that form and its form numbered.
+        [Theory]
+        [InlineData("I480_6B", "I4806B", "OtherPayments", "480.6B")]
+        [InlineData("I480_6C", "I4806C", "Interest", "480.6C")]
+        [InlineData("I480_6D", "I4806D", "OtherPayments", "480.6D")]
+        [InlineData("I480_7", "I4807", "Contributions", "480.7")]
+        [InlineData("I480_7A", "I4807A", "InterestPaidByBorrower", "480.7A")]
+        public void Other_forms_print_and_file(string form, string controlType, string line, string copyName)
+        {
+            var lastName = "Forma" + form.Replace("_", "");
+            var companyId = CreateCompany("Informativas " + lastName);
+            var contractorId = CreateContractor(companyId, "Eva", lastName);
+            CreatePayment(contractorId, form, "2022-05-10", i =>
+            {
+                var amounts = (JObject)(form == "I480_7" ? i["Distributions"] : i["AmountPaid"] ?? i["Amount"] ?? i);
+                amounts[line] = 1234.5m;
+                if (amounts["Total"] != null) amounts["Total"] = 1234.5m;
+                // The 480.7A names the mortgaged property.
+                if (form == "I480_7A") i["Address"] = PostalAddress();
+            });
+            CreateForms(companyId, form);
+            SaveReturnsInfoWithPreparer(companyId);
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges(controlType, 800, 809));
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges(controlType, 800, 809));
+
+            var printed = Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"" + form + "\",\"Preview\":true}");
+            Assert.True(printed.Status == 200, printed.Body);
+            var fileId = (string)JToken.Parse(printed.Body)["data"]["ResultFileId"];
+            byte[] zip;
+            using (var client = new WebClient())
+                zip = client.DownloadData(host.BaseUrl + PrintEFile + "pdf?fileId=" + Uri.EscapeDataString(fileId));
+            using (var archive = new ZipArchive(new MemoryStream(zip)))
+            {
+                var entry = archive.Entries.FirstOrDefault(e => e.FullName.StartsWith("Contractor Copy/" + copyName + "_contractor_copy"));
+                Assert.True(entry != null, string.Join(" ; ", archive.Entries.Select(e => e.FullName)));
+                var pdf = new MemoryStream();
+                using (var stream = entry.Open()) stream.CopyTo(pdf);
+                var text = PdfText(pdf.ToArray());
+                Assert.Contains(lastName, text);
+                Assert.Contains("1,234.50", text);
+            }
+
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + form + "&FileType=Original&BatchId=b" + lastName);
+            Assert.True(file.Status == 200, file.Body);
+            var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Contains(records, r => r.Contains("000000800") && r.ToUpper().Contains(lastName.ToUpper()));
         }
     }
 }
