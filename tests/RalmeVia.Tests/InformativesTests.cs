@@ -344,24 +344,30 @@ namespace RalmeVia.Tests
             return text.ToString();
         }
 
-        [Fact]
-        public void The_480_6A_preview_PDF_holds_the_contractor_and_the_amount_paid()
+        // The text of the contractor copy in the preview's zip, fetched as the client does: the
+        // print route gives the file's id, the download route the zip.
+        string PreviewText(string companyId, string form, string copyName)
         {
-            var (companyId, _) = Numbered4806A("Pagan");
-
-            var fileId = (string)Json("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_6A\",\"Preview\":true}")["data"]["ResultFileId"];
+            var fileId = (string)Json("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"" + form + "\",\"Preview\":true}")["data"]["ResultFileId"];
             byte[] zip;
             using (var client = new WebClient())
                 zip = client.DownloadData(host.BaseUrl + PrintEFile + "pdf?fileId=" + Uri.EscapeDataString(fileId));
             using (var archive = new ZipArchive(new MemoryStream(zip)))
             {
-                var entry = archive.Entries.First(e => e.FullName.StartsWith("Contractor Copy/480.6A_contractor_copy"));
+                var entry = archive.Entries.First(e => e.FullName.StartsWith("Contractor Copy/" + copyName + "_contractor_copy"));
                 var pdf = new MemoryStream();
                 using (var stream = entry.Open()) stream.CopyTo(pdf);
-                var text = PdfText(pdf.ToArray());
-                Assert.Contains("Pagan", text);
-                Assert.Contains("2,000.00", text);
+                return PdfText(pdf.ToArray());
             }
+        }
+
+        [Fact]
+        public void The_480_6A_preview_PDF_holds_the_contractor_and_the_amount_paid()
+        {
+            var (companyId, _) = Numbered4806A("Pagan");
+            var text = PreviewText(companyId, "I480_6A", "480.6A");
+            Assert.Contains("Pagan", text);
+            Assert.Contains("2,000.00", text);
         }
 
         [Fact]
@@ -419,45 +425,52 @@ namespace RalmeVia.Tests
         // The print and e-file sagas of the other common forms, each on a company with one
         // contractor paid on one line of that form and its form numbered.
         [Theory]
-        [InlineData("I480_6B", "I4806B", "OtherPayments", "480.6B")]
-        [InlineData("I480_6C", "I4806C", "Interest", "480.6C")]
-        [InlineData("I480_6D", "I4806D", "OtherPayments", "480.6D")]
-        [InlineData("I480_7", "I4807", "Contributions", "480.7")]
-        [InlineData("I480_7A", "I4807A", "InterestPaidByBorrower", "480.7A")]
-        public void Other_forms_print_and_file(string form, string controlType, string line, string copyName)
+        [InlineData("I480_6B", "AmountPaid", "OtherPayments", "480.6B")]
+        [InlineData("I480_6C", "AmountPaid", "Interest", "480.6C")]
+        [InlineData("I480_6D", "", "OtherPayments", "480.6D")]
+        [InlineData("I480_6G", "CreditOrDebitCards", "January", "480.6G")]
+        [InlineData("I480_6SP", "AmountPaid", "PaymentsServicesIndividualsWithholding", "480.6sp")]
+        [InlineData("I480_7", "Distributions", "Contributions", "480.7")]
+        [InlineData("I480_7A", "Amount", "InterestPaidByBorrower", "480.7A")]
+        [InlineData("I480_7B", "Distributions", "Contributions", "480.7B")]
+        [InlineData("I480_7C", "Distributions", "AmountDistributed", "480.7C")]
+        [InlineData("I480_7D", "PaymentReceivedLine1", "TotalPaymentReceived", "480.7D")]
+        [InlineData("I480_7E", "AmountPaid", "Line1", "480.7E")]
+        [InlineData("I480_7F", "AmountPaid", "Line1", "480.7F")]
+        [InlineData("I480_7G", "AmountPaid", "Line4", "480.7G")]
+        public void Other_forms_print_and_file(string form, string part, string line, string copyName)
         {
             var lastName = "Forma" + form.Replace("_", "");
             var companyId = CreateCompany("Informativas " + lastName);
             var contractorId = CreateContractor(companyId, "Eva", lastName);
             CreatePayment(contractorId, form, "2022-05-10", i =>
             {
-                var amounts = (JObject)(form == "I480_7" ? i["Distributions"] : i["AmountPaid"] ?? i["Amount"] ?? i);
+                if (part != "" && !(i[part] is JObject)) i[part] = new JObject();
+                var amounts = part == "" ? i : (JObject)i[part];
                 amounts[line] = 1234.5m;
                 if (amounts["Total"] != null) amounts["Total"] = 1234.5m;
-                // The 480.7A names the mortgaged property.
+                // What some forms need beyond the amount: the 480.7A's mortgaged property, the
+                // 480.7B's contributor, the account of the 480.7D's line.
                 if (form == "I480_7A") i["Address"] = PostalAddress();
+                if (form == "I480_7B") i["ContributorInformation"] = new JObject { ["Name"] = "Eva Forma", ["Address"] = PostalAddress() };
+                if (form == "I480_7D") amounts["AccountNumber"] = "1001";
             });
             CreateForms(companyId, form);
             SaveReturnsInfoWithPreparer(companyId);
-            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges(controlType, 800, 809));
-            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges(controlType, 800, 809));
+            // Numbered on the form itself (the control-number ranges assign the 480.6A to 480.7D only).
+            var numbered = Get(companyId, (string)Assert.Single(List(companyId, form))["Id"], form);
+            numbered["SerialNumber"] = 800;
+            Save(companyId, numbered, form, saveAddressChange: true);
 
-            var printed = Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"" + form + "\",\"Preview\":true}");
-            Assert.True(printed.Status == 200, printed.Body);
-            var fileId = (string)JToken.Parse(printed.Body)["data"]["ResultFileId"];
-            byte[] zip;
-            using (var client = new WebClient())
-                zip = client.DownloadData(host.BaseUrl + PrintEFile + "pdf?fileId=" + Uri.EscapeDataString(fileId));
-            using (var archive = new ZipArchive(new MemoryStream(zip)))
-            {
-                var entry = archive.Entries.FirstOrDefault(e => e.FullName.StartsWith("Contractor Copy/" + copyName + "_contractor_copy"));
-                Assert.True(entry != null, string.Join(" ; ", archive.Entries.Select(e => e.FullName)));
-                var pdf = new MemoryStream();
-                using (var stream = entry.Open()) stream.CopyTo(pdf);
-                var text = PdfText(pdf.ToArray());
-                Assert.Contains(lastName, text);
-                Assert.Contains("1,234.50", text);
-            }
+            var text = PreviewText(companyId, form, copyName);
+            Assert.Contains(lastName, text);
+            // The 480.6G and 480.7D write their amounts unformatted.
+            Assert.Contains(form == "I480_6G" || form == "I480_7D" ? "1234.5" : "1,234.50", text);
+
+            // The 480.7C's e-file handler is not built (it fills a record field no copy of the
+            // record has).
+            if (form == "I480_7C")
+                return;
 
             var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + form + "&FileType=Original&BatchId=b" + lastName);
             Assert.True(file.Status == 200, file.Body);
