@@ -395,16 +395,30 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
-        public void E_file_numbers_are_listed_and_mass_deassigned_and_assigned()
+        public void E_file_numbers_are_listed_assigned_edited_and_deassigned_in_mass_and_by_form()
         {
             var (companyId, id) = Numbered4806A("Nieves");
+            string Number() => (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"];
+
             Json("POST", PrintEFile + "efileNumbers/massAssign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8001");
             Assert.Equal(new[] { "CN-8001" }, EFileNumbers(companyId));
-            Assert.Equal("CN-8001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
+            Assert.Equal("CN-8001", Number());
 
-            Json("POST", PrintEFile + "efileNumbers/massDeassign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8001");
+            Json("POST", PrintEFile + "efileNumbers/edit" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=CN-8001&CorrectEFileConfirmationNumber=cn-8002");
+            Assert.Equal("CN-8002", Number());
+            // The print precheck finds a number the company's forms hold.
+            Assert.True((bool)Json("POST", PrintEFile + "pdf/precheck" + Q(companyId), "{\"Form\":\"I480_6A\",\"EFileConfirmationNumber\":\"CN-8002\"}")["data"]);
+            Assert.False((bool)Json("POST", PrintEFile + "pdf/precheck" + Q(companyId), "{\"Form\":\"I480_6A\",\"EFileConfirmationNumber\":\"CN-9999\"}")["data"]);
+
+            Json("POST", PrintEFile + "efileNumbers/massDeassign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8002");
             Assert.Empty(EFileNumbers(companyId));
-            Assert.True(string.IsNullOrEmpty((string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]));
+            Assert.True(string.IsNullOrEmpty(Number()));
+
+            var selected = new JObject { ["FormType"] = "I480_6A", ["Ids"] = new JArray(id), ["EFileConfirmationNumber"] = "cn-8003" }.ToString();
+            Json("POST", PrintEFile + "efileNumbers/assignToSelected" + Q(companyId), selected);
+            Assert.Equal("CN-8003", Number());
+            Json("POST", PrintEFile + "efileNumbers/deassignFromSelected" + Q(companyId), selected);
+            Assert.True(string.IsNullOrEmpty(Number()));
         }
 
         [Fact]
