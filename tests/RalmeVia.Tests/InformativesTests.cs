@@ -491,5 +491,62 @@ namespace RalmeVia.Tests
             var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Contains(records, r => r.Contains("000000800") && r.ToUpper().Contains(lastName.ToUpper()));
         }
+
+        [Fact]
+        public void The_480_6SP2_summary_is_made_from_the_numbered_480_6SP_forms_saved_and_filed()
+        {
+            var companyId = CreateCompany("Informativas Resumen");
+            var contractorId = CreateContractor(companyId, "Rosa", "Beltran");
+            CreatePayment(contractorId, "I480_6SP", "2022-04-01", i => { i["AmountPaid"]["PaymentsServicesIndividualsWithholding"] = 900m; i["AmountPaid"]["Total"] = 900m; });
+            CreateForms(companyId, "I480_6SP");
+            var form = Get(companyId, (string)Assert.Single(List(companyId, "I480_6SP"))["Id"], "I480_6SP");
+            form["SerialNumber"] = 900;
+            Save(companyId, form, "I480_6SP", saveAddressChange: true);
+
+            var summary = Json("GET", PrintEFile + "i4806SP2" + Q(companyId))["data"];
+            Assert.Equal(900m, (decimal)summary["AmountPaid"]["PaymentsServicesIndividualsWithholding"]);
+            summary["AmountPaid"]["ReimbursedExpenses"] = 50m;
+            var saved = Json("POST", PrintEFile + "i4806SP2" + Q(companyId), summary.ToString())["data"];
+            Assert.False(string.IsNullOrEmpty((string)saved["Id"]), saved.ToString());
+            var read = Json("GET", PrintEFile + "i4806SP2" + Q(companyId))["data"];
+            Assert.Equal((string)saved["Id"], (string)read["Id"]);
+            Assert.Equal(50m, (decimal)read["AmountPaid"]["ReimbursedExpenses"]);
+
+            SaveReturnsInfoWithPreparer(companyId);
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6SP2&FileType=Original&BatchId=bSP2");
+            Assert.True(file.Status == 200, file.Body);
+            Assert.Contains("90000", file.Body.Split('\n').Last(r => r.Trim().Length > 0));
+        }
+
+        // The other summary forms the print module keeps (480.7C.1 of the 480.7C, 480.7B.1 of the
+        // 480.7 and of the 480.7B): their tax withheld made from the numbered forms, saved and read
+        // back, and filed.
+        [Theory]
+        [InlineData("i4807C1", "I480_7C", "Amount", "TaxWithheldAnnuityOrPeriodicPayments", "I480_7C1")]
+        [InlineData("i4807B17", "I480_7", "Amount", "TaxWithheldFromInterest", "I480_7B1_7")]
+        [InlineData("i4807B17B", "I480_7B", "Amount", "TaxWithheldInterest", "I480_7B1_7B")]
+        public void Summary_forms_are_made_saved_read_back_and_filed(string route, string form, string part, string line, string fileForm)
+        {
+            var companyId = CreateCompany("Informativas " + route);
+            var contractorId = CreateContractor(companyId, "Rosa", route);
+            CreatePayment(contractorId, form, "2022-04-01", i => i[part][line] = 4321.5m);
+            CreateForms(companyId, form);
+            var numbered = Get(companyId, (string)Assert.Single(List(companyId, form))["Id"], form);
+            numbered["SerialNumber"] = 900;
+            Save(companyId, numbered, form, saveAddressChange: true);
+
+            var summary = Json("GET", PrintEFile + route + Q(companyId))["data"];
+            Assert.Contains("4321.5", summary.ToString());
+            var saved = Json("POST", PrintEFile + route + Q(companyId), summary.ToString())["data"];
+            var read = Json("GET", PrintEFile + route + Q(companyId))["data"];
+            Assert.False(string.IsNullOrEmpty((string)read["Id"]), read.ToString());
+            Assert.Contains("4321.5", read.ToString());
+
+            // Its e-file: the submitter and payer records, then the summary's.
+            SaveReturnsInfoWithPreparer(companyId);
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + fileForm + "&FileType=Original&BatchId=b" + route);
+            Assert.True(file.Status == 200, file.Body);
+            Assert.Contains("432150", file.Body.Split('\n').Last(r => r.Trim().Length > 0));
+        }
     }
 }
