@@ -346,9 +346,11 @@ namespace RalmeVia.Tests
 
         // The text of the contractor copy in the preview's zip, fetched as the client does: the
         // print route gives the file's id, the download route the zip.
-        string PreviewText(string companyId, string form, string copyName)
+        // A final print (not a preview) gives the printed forms its confirmation number.
+        string PreviewText(string companyId, string form, string copyName, string confirmationNumber = null)
         {
-            var fileId = (string)Json("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"" + form + "\",\"Preview\":true}")["data"]["ResultFileId"];
+            var print = new JObject { ["Form"] = form, ["Preview"] = confirmationNumber == null, ["EFileConfirmationNumber"] = confirmationNumber };
+            var fileId = (string)Json("POST", PrintEFile + "pdf" + Q(companyId), print.ToString())["data"]["ResultFileId"];
             byte[] zip;
             using (var client = new WebClient())
                 zip = client.DownloadData(host.BaseUrl + PrintEFile + "pdf?fileId=" + Uri.EscapeDataString(fileId));
@@ -368,6 +370,23 @@ namespace RalmeVia.Tests
             var text = PreviewText(companyId, "I480_6A", "480.6A");
             Assert.Contains("Pagan", text);
             Assert.Contains("2,000.00", text);
+        }
+
+        [Fact]
+        public void A_final_print_gives_the_forms_its_confirmation_number_and_is_a_sample_in_Demo()
+        {
+            var (companyId, id) = Numbered4806A("Marrero");
+            var text = PreviewText(companyId, "I480_6A", "480.6A", "CN-6001");
+            Assert.Contains("Marrero", text);
+            Assert.Contains("CN-6001", text);
+            // No licence: the product runs as Demo and its forms are watermarked.
+            Assert.Contains("SAMPLE SAMPLE", text);
+            Assert.Equal("CN-6001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
+
+            // A second final print finds no form left without a number.
+            var again = Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_6A\",\"EFileConfirmationNumber\":\"CN-6002\"}");
+            Assert.Equal(400, again.Status);
+            Assert.Contains("UI_W2_Message_NoFormsToPrint", again.Body);
         }
 
         [Fact]
