@@ -1,5 +1,10 @@
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Text;
+using iTextSharp.text.pdf;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -32,14 +37,16 @@ namespace RalmeVia.Tests
 
         static string NewSsn() => "5" + Rnd().Next(10, 99) + "-" + Rnd().Next(10, 99) + "-" + Rnd().Next(1000, 9999);
 
+        static JObject PostalAddress() => new JObject { ["Street"] = "Calle Luna 10", ["Urbanization"] = "Urb Sol", ["City"] = "San Juan", ["State"] = "PR", ["Zip"] = "00901" };
+
         string CreateCompany(string name)
         {
-            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234" }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234", ["PostalAddress"] = PostalAddress(), ["PhysicalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         string CreateContractor(string companyId, string firstName, string lastName, string ssn = null)
         {
-            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn() }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["ContractorTypeId"] = "Individual", ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn(), ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         // A payment of the given form, made as the client does: the new-payment route gives the
@@ -296,6 +303,269 @@ namespace RalmeVia.Tests
             var orphan = Call("POST", ControlNumbers + "validate" + Q(companyId), Ranges("I4806A", 600, 609));
             Assert.Equal(400, orphan.Status);
             Assert.Contains("UI_Informatives_ControlNumbers_OrphanSubmittedRecords", orphan.Body);
+        }
+
+        const string PrintEFile = Base + "create/";
+
+        // A 480.6A numbered from a control-number range, as printing and filing need.
+        (string CompanyId, string Id) Numbered4806A(string lastName)
+        {
+            var (companyId, id) = CompanyWith4806A(lastName);
+            SaveReturnsInfoWithPreparer(companyId);
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 700, 709));
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 700, 709));
+            return (companyId, id);
+        }
+
+        // The returns' info with its address, contact and preparer, which the forms and the
+        // e-file's submitter, payer and 480.5 records read.
+        void SaveReturnsInfoWithPreparer(string companyId)
+        {
+            var address = PostalAddress();
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), @"{""FirstName"":""Marta"",""LastName"":""Colon"",""Email"":""marta@example.com""}");
+            var preparer = Json("POST", "api/prpay22/preparer/", new JObject { ["FirstName"] = "Luis", ["LastName"] = "Ortiz", ["SSN"] = NewSsn(), ["CompanyName"] = "Ortiz Tax", ["PINS"] = new JObject { ["PhysicalAddress"] = address } }.ToString());
+            var returns = new JObject { ["CompanyName"] = "Informativas", ["Preparer"] = preparer["Id"], ["AuthorizedRepresentativeId"] = contact["Id"], ["Address"] = address };
+            Json("POST", Base + "companyInfo" + Q(companyId), new JObject { ["AnnualInformation"] = new JObject { ["InformativeReturns"] = returns } }.ToString());
+        }
+
+        (int Status, string Body) EFile(string companyId, string batchId, string fileType = "Original") =>
+            Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6A&FileType=" + fileType + "&BatchId=" + batchId);
+
+        string[] EFileNumbers(string companyId) => Json("GET", PrintEFile + "efileNumbers/getall" + Q(companyId) + "&Form=I480_6A")["data"]["ConfirmationNumbers"].Select(n => (string)n).ToArray();
+
+        static string PdfText(byte[] pdf)
+        {
+            var reader = new PdfReader(pdf);
+            var text = new StringBuilder();
+            // The decoded content streams, where the flattened fields are drawn.
+            for (var i = 1; i < reader.XrefSize; i++)
+                if (reader.GetPdfObject(i) is PrStream stream)
+                    text.Append(Encoding.GetEncoding("ISO-8859-1").GetString(PdfReader.GetStreamBytes(stream)));
+            return text.ToString();
+        }
+
+        // The text of the contractor copy in the preview's zip, fetched as the client does: the
+        // print route gives the file's id, the download route the zip.
+        // A final print (not a preview) gives the printed forms its confirmation number.
+        string PreviewText(string companyId, string form, string copyName, string confirmationNumber = null)
+        {
+            var print = new JObject { ["Form"] = form, ["Preview"] = confirmationNumber == null, ["EFileConfirmationNumber"] = confirmationNumber };
+            var fileId = (string)Json("POST", PrintEFile + "pdf" + Q(companyId), print.ToString())["data"]["ResultFileId"];
+            byte[] zip;
+            using (var client = new WebClient())
+                zip = client.DownloadData(host.BaseUrl + PrintEFile + "pdf?fileId=" + Uri.EscapeDataString(fileId));
+            using (var archive = new ZipArchive(new MemoryStream(zip)))
+            {
+                var entry = archive.Entries.First(e => e.FullName.StartsWith("Contractor Copy/" + copyName + "_contractor_copy"));
+                var pdf = new MemoryStream();
+                using (var stream = entry.Open()) stream.CopyTo(pdf);
+                return PdfText(pdf.ToArray());
+            }
+        }
+
+        [Fact]
+        public void The_480_6A_preview_PDF_holds_the_contractor_and_the_amount_paid()
+        {
+            var (companyId, _) = Numbered4806A("Pagan");
+            var text = PreviewText(companyId, "I480_6A", "480.6A");
+            Assert.Contains("Pagan", text);
+            Assert.Contains("2,000.00", text);
+        }
+
+        [Fact]
+        public void A_final_print_gives_the_forms_its_confirmation_number_and_is_a_sample_in_Demo()
+        {
+            var (companyId, id) = Numbered4806A("Marrero");
+            var text = PreviewText(companyId, "I480_6A", "480.6A", "CN-6001");
+            Assert.Contains("Marrero", text);
+            Assert.Contains("CN-6001", text);
+            // No licence: the product runs as Demo and its forms are watermarked.
+            Assert.Contains("SAMPLE SAMPLE", text);
+            Assert.Equal("CN-6001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
+
+            // A second final print finds no form left without a number.
+            var again = Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_6A\",\"EFileConfirmationNumber\":\"CN-6002\"}");
+            Assert.Equal(400, again.Status);
+            Assert.Contains("UI_W2_Message_NoFormsToPrint", again.Body);
+        }
+
+        [Fact]
+        public void The_480_6A_e_file_holds_its_records_and_takes_the_confirmation_number_of_its_batch()
+        {
+            var (companyId, _) = Numbered4806A("Rosado");
+            SaveReturnsInfoWithPreparer(companyId);
+            var batchId = Guid.NewGuid().ToString("N");
+
+            var file = EFile(companyId, batchId);
+            Assert.True(file.Status == 200, file.Body);
+            var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(4, records.Length);
+            Assert.Contains("LUIS ORTIZ", records[0].ToUpper());
+            Assert.Contains("000000700", records[2]);
+            Assert.Contains("ROSADO", records[2].ToUpper());
+            Assert.Contains("200000", records[3]);
+
+            // The number the filing service gave for the batch is taken; a blank one or an unknown
+            // form is refused.
+            var confirm = PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=" + batchId + "&fileType=Original";
+            Assert.Equal((200, "Ok"), Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=cn-7001"));
+            Assert.Equal(400, Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=").Status);
+            Assert.Equal(400, Call("POST", confirm + "&form=I480_99&efileConfirmationNumber=cn-7001").Status);
+        }
+
+        [Fact]
+        public void E_file_numbers_are_listed_assigned_edited_and_deassigned_in_mass_and_by_form()
+        {
+            var (companyId, id) = Numbered4806A("Nieves");
+            string Number() => (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"];
+
+            Json("POST", PrintEFile + "efileNumbers/massAssign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8001");
+            Assert.Equal(new[] { "CN-8001" }, EFileNumbers(companyId));
+            Assert.Equal("CN-8001", Number());
+
+            Json("POST", PrintEFile + "efileNumbers/edit" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=CN-8001&CorrectEFileConfirmationNumber=cn-8002");
+            Assert.Equal("CN-8002", Number());
+            // The print precheck finds a number the company's forms hold.
+            Assert.True((bool)Json("POST", PrintEFile + "pdf/precheck" + Q(companyId), "{\"Form\":\"I480_6A\",\"EFileConfirmationNumber\":\"CN-8002\"}")["data"]);
+            Assert.False((bool)Json("POST", PrintEFile + "pdf/precheck" + Q(companyId), "{\"Form\":\"I480_6A\",\"EFileConfirmationNumber\":\"CN-9999\"}")["data"]);
+
+            Json("POST", PrintEFile + "efileNumbers/massDeassign" + Q(companyId) + "&Form=I480_6A&EFileConfirmationNumber=cn-8002");
+            Assert.Empty(EFileNumbers(companyId));
+            Assert.True(string.IsNullOrEmpty(Number()));
+
+            var selected = new JObject { ["FormType"] = "I480_6A", ["Ids"] = new JArray(id), ["EFileConfirmationNumber"] = "cn-8003" }.ToString();
+            Json("POST", PrintEFile + "efileNumbers/assignToSelected" + Q(companyId), selected);
+            Assert.Equal("CN-8003", Number());
+            Json("POST", PrintEFile + "efileNumbers/deassignFromSelected" + Q(companyId), selected);
+            Assert.True(string.IsNullOrEmpty(Number()));
+        }
+
+        [Fact]
+        public void Printing_and_filing_refuse_unnumbered_forms_unknown_forms_and_missing_batch_or_preparer()
+        {
+            var (companyId, _) = CompanyWith4806A("Lugo");
+            SaveReturnsInfo(companyId);
+            var unnumbered = Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_6A\",\"Preview\":true}");
+            Assert.Equal(400, unnumbered.Status);
+            Assert.Contains("UI_W2_Message_NoFormsToPrint", unnumbered.Body);
+            Assert.Equal(400, Call("POST", PrintEFile + "pdf" + Q(companyId), "{\"Form\":\"I480_99\"}").Status);
+
+            Assert.Equal((400, "Missing Preparer Info"), EFile(companyId, "b1"));
+            Assert.Equal(400, EFile(companyId, "").Status);
+            Assert.Equal(400, Call("POST", PrintEFile + "efileNumbers/massAssign" + Q(companyId) + "&Form=I480_6A").Status);
+        }
+
+        // The print and e-file sagas of the other common forms, each on a company with one
+        // contractor paid on one line of that form and its form numbered.
+        [Theory]
+        [InlineData("I480_6B", "AmountPaid", "OtherPayments", "480.6B")]
+        [InlineData("I480_6C", "AmountPaid", "Interest", "480.6C")]
+        [InlineData("I480_6D", "", "OtherPayments", "480.6D")]
+        [InlineData("I480_6G", "CreditOrDebitCards", "January", "480.6G")]
+        [InlineData("I480_6SP", "AmountPaid", "PaymentsServicesIndividualsWithholding", "480.6sp")]
+        [InlineData("I480_7", "Distributions", "Contributions", "480.7")]
+        [InlineData("I480_7A", "Amount", "InterestPaidByBorrower", "480.7A")]
+        [InlineData("I480_7B", "Distributions", "Contributions", "480.7B")]
+        [InlineData("I480_7C", "Distributions", "AmountDistributed", "480.7C")]
+        [InlineData("I480_7D", "PaymentReceivedLine1", "TotalPaymentReceived", "480.7D")]
+        [InlineData("I480_7E", "AmountPaid", "Line1", "480.7E")]
+        [InlineData("I480_7F", "AmountPaid", "Line1", "480.7F")]
+        [InlineData("I480_7G", "AmountPaid", "Line4", "480.7G")]
+        public void Other_forms_print_and_file(string form, string part, string line, string copyName)
+        {
+            var lastName = "Forma" + form.Replace("_", "");
+            var companyId = CreateCompany("Informativas " + lastName);
+            var contractorId = CreateContractor(companyId, "Eva", lastName);
+            CreatePayment(contractorId, form, "2022-05-10", i =>
+            {
+                if (part != "" && !(i[part] is JObject)) i[part] = new JObject();
+                var amounts = part == "" ? i : (JObject)i[part];
+                amounts[line] = 1234.5m;
+                if (amounts["Total"] != null) amounts["Total"] = 1234.5m;
+                // What some forms need beyond the amount: the 480.7A's mortgaged property, the
+                // 480.7B's contributor, the account of the 480.7D's line.
+                if (form == "I480_7A") i["Address"] = PostalAddress();
+                if (form == "I480_7B") i["ContributorInformation"] = new JObject { ["Name"] = "Eva Forma", ["Address"] = PostalAddress() };
+                if (form == "I480_7D") amounts["AccountNumber"] = "1001";
+            });
+            CreateForms(companyId, form);
+            SaveReturnsInfoWithPreparer(companyId);
+            // Numbered on the form itself (the control-number ranges assign the 480.6A to 480.7D only).
+            var numbered = Get(companyId, (string)Assert.Single(List(companyId, form))["Id"], form);
+            numbered["SerialNumber"] = 800;
+            Save(companyId, numbered, form, saveAddressChange: true);
+
+            var text = PreviewText(companyId, form, copyName);
+            Assert.Contains(lastName, text);
+            // The 480.6G and 480.7D write their amounts unformatted.
+            Assert.Contains(form == "I480_6G" || form == "I480_7D" ? "1234.5" : "1,234.50", text);
+
+            // The 480.7C's e-file handler is not built (it fills a record field no copy of the
+            // record has).
+            if (form == "I480_7C")
+                return;
+
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + form + "&FileType=Original&BatchId=b" + lastName);
+            Assert.True(file.Status == 200, file.Body);
+            var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Contains(records, r => r.Contains("000000800") && r.ToUpper().Contains(lastName.ToUpper()));
+        }
+
+        [Fact]
+        public void The_480_6SP2_summary_is_made_from_the_numbered_480_6SP_forms_saved_and_filed()
+        {
+            var companyId = CreateCompany("Informativas Resumen");
+            var contractorId = CreateContractor(companyId, "Rosa", "Beltran");
+            CreatePayment(contractorId, "I480_6SP", "2022-04-01", i => { i["AmountPaid"]["PaymentsServicesIndividualsWithholding"] = 900m; i["AmountPaid"]["Total"] = 900m; });
+            CreateForms(companyId, "I480_6SP");
+            var form = Get(companyId, (string)Assert.Single(List(companyId, "I480_6SP"))["Id"], "I480_6SP");
+            form["SerialNumber"] = 900;
+            Save(companyId, form, "I480_6SP", saveAddressChange: true);
+
+            var summary = Json("GET", PrintEFile + "i4806SP2" + Q(companyId))["data"];
+            Assert.Equal(900m, (decimal)summary["AmountPaid"]["PaymentsServicesIndividualsWithholding"]);
+            summary["AmountPaid"]["ReimbursedExpenses"] = 50m;
+            var saved = Json("POST", PrintEFile + "i4806SP2" + Q(companyId), summary.ToString())["data"];
+            Assert.False(string.IsNullOrEmpty((string)saved["Id"]), saved.ToString());
+            var read = Json("GET", PrintEFile + "i4806SP2" + Q(companyId))["data"];
+            Assert.Equal((string)saved["Id"], (string)read["Id"]);
+            Assert.Equal(50m, (decimal)read["AmountPaid"]["ReimbursedExpenses"]);
+
+            SaveReturnsInfoWithPreparer(companyId);
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6SP2&FileType=Original&BatchId=bSP2");
+            Assert.True(file.Status == 200, file.Body);
+            Assert.Contains("90000", file.Body.Split('\n').Last(r => r.Trim().Length > 0));
+        }
+
+        // The other summary forms the print module keeps (480.7C.1 of the 480.7C, 480.7B.1 of the
+        // 480.7 and of the 480.7B): their tax withheld made from the numbered forms, saved and read
+        // back, and filed.
+        [Theory]
+        [InlineData("i4807C1", "I480_7C", "Amount", "TaxWithheldAnnuityOrPeriodicPayments", "I480_7C1")]
+        [InlineData("i4807B17", "I480_7", "Amount", "TaxWithheldFromInterest", "I480_7B1_7")]
+        [InlineData("i4807B17B", "I480_7B", "Amount", "TaxWithheldInterest", "I480_7B1_7B")]
+        public void Summary_forms_are_made_saved_read_back_and_filed(string route, string form, string part, string line, string fileForm)
+        {
+            var companyId = CreateCompany("Informativas " + route);
+            var contractorId = CreateContractor(companyId, "Rosa", route);
+            CreatePayment(contractorId, form, "2022-04-01", i => i[part][line] = 4321.5m);
+            CreateForms(companyId, form);
+            var numbered = Get(companyId, (string)Assert.Single(List(companyId, form))["Id"], form);
+            numbered["SerialNumber"] = 900;
+            Save(companyId, numbered, form, saveAddressChange: true);
+
+            var summary = Json("GET", PrintEFile + route + Q(companyId))["data"];
+            Assert.Contains("4321.5", summary.ToString());
+            var saved = Json("POST", PrintEFile + route + Q(companyId), summary.ToString())["data"];
+            var read = Json("GET", PrintEFile + route + Q(companyId))["data"];
+            Assert.False(string.IsNullOrEmpty((string)read["Id"]), read.ToString());
+            Assert.Contains("4321.5", read.ToString());
+
+            // Its e-file: the submitter and payer records, then the summary's.
+            SaveReturnsInfoWithPreparer(companyId);
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + fileForm + "&FileType=Original&BatchId=b" + route);
+            Assert.True(file.Status == 200, file.Body);
+            Assert.Contains("432150", file.Body.Split('\n').Last(r => r.Trim().Length > 0));
         }
     }
 }
