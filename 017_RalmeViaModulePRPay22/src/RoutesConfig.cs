@@ -60,6 +60,8 @@ namespace RalmeVia.Module.PRPay22
         public string ApiInformativesPrint = $"{ApiInformatives}/print";
         public string ApiInformativesPdfEFile = $"{ApiInformatives}/create";
         public string ApiInformativesControlNumbers = $"{ApiInformatives}/controlNumbers";
+        public string ApiI4806B1 = $"{Api}/company/{{cid}}/i4806b1";
+        public string ApiI480_30 = $"{Api}/company/{{cid}}/i480_30";
         public string ApiReportsOverview = $"{Api}/company/reportstatus";
 
         public string ApiEFileStatus = $"{Api}/efilestatus";

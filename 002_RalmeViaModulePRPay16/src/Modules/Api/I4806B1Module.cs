@@ -9,21 +9,23 @@ using PdfEngine;
 using RalmeVia.Config;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Licensing.Data.Enums;
-using RalmeVia.Module.PRPay16.CQRS.Commands;
-using RalmeVia.Module.PRPay16.CQRS.Queries;
-using RalmeVia.Module.PRPay16.CQRS.Sagas;
-using RalmeVia.Module.PRPay16.Data.Entities;
-using RalmeVia.Module.PRPay16.Data.Entities.PaymentTypes;
-using RalmeVia.Module.PRPay16.Models;
-using RalmeVia.Module.PRPay16.Models.Infrastructure;
-using RalmeVia.Module.PRPay16.PdfMappings;
-using RalmeVia.Module.PRPay16.PdfMappings.Entities;
-using RalmeVia.Module.PRPay16.Infrastructure.Calculations;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.Calculation;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.I480;
+using RalmeVia.Module.PRPay22.Models.Infrastructure;
+using RalmeVia.Module.PRPay22.PdfMappings;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Extensions;
 using simplyCQRS;
 
-namespace RalmeVia.Module.PRPay16.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     public class I4806B1Module : NancyModule
     {
@@ -46,7 +48,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
             {
                 CompanyQuery query = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(query);
@@ -124,7 +126,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var status = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(status);
@@ -190,7 +192,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var status = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(status);
@@ -231,7 +233,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var status = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(status);
@@ -280,7 +282,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var status = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(status);
@@ -311,7 +313,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var status = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(status);
@@ -371,7 +373,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var status = new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 };
 
                 Company companyTemp = Bus.Query<Company>(status);
@@ -392,7 +394,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
                     var calculations = new CalculateInformative4806B1();
                     var viewModel = calculations.CalculateI4806B1(this.Map<I480_6B1NewModel>(i4806B1), yearSummations);
 
-                    viewModel.CompanyId = i4806B1.CompanyId.ToNumericId();
+                    viewModel.CompanyId = i4806B1.CompanyId.ToNumericId().ToString();
                     i4806B1.Part1 = this.Map<I480_6B1Part1>(modelTemp.Part1);
                     i4806B1.Part2 = this.Map<I480_6B1Part2>(viewModel.Part2);
 
@@ -435,7 +437,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
                 var i4806B1 = Bus.Query<I480_6B1>(new I480_6B1Query { Id = o.id });
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());

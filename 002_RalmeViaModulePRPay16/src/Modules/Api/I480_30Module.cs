@@ -9,34 +9,32 @@ using NLog;
 using RalmeVia.Licensing;
 using RalmeVia.Licensing.CQRS.Sagas;
 using RalmeVia.Licensing.Data.Enums;
-using RalmeVia.Modules;
-using RalmeVia.Modules.Location;
-using RalmeVia.Utils.Data;
 using simplyCQRS;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Utils.Mapping;
 using RalmeVia.Utils.CustomResponses;
 using RalmeVia.Utils.Exceptions;
 using RalmeVia.Config;
 using ReportEngine;
 
-using RalmeVia.Module.PRPay16.Data.Entities;
-using RalmeVia.Module.PRPay16.Data.Entities.PaymentTypes;
-using RalmeVia.Module.PRPay16.Models.Infrastructure;
-using RalmeVia.Module.PRPay16.PdfMappings;
-using RalmeVia.Module.PRPay16.PdfMappings.Entities;
-using RalmeVia.Module.PRPay16.CQRS.Queries;
-using RalmeVia.Module.PRPay16.CQRS.Commands;
-using RalmeVia.Module.PRPay16.CQRS.Sagas;
-using RalmeVia.Module.PRPay16.Data.Reducers;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Models.Infrastructure;
+using RalmeVia.Module.PRPay22.PdfMappings;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.Calculation;
+using RalmeVia.Module.PRPay22.Data.Reducers;
 
-using RalmeVia.Module.PRPay16.Models;
-using RalmeVia.Module.PRPay16.Infrastructure;
-using RalmeVia.Module.PRPay16.Infrastructure.Calculations;
+using RalmeVia.Module.PRPay22.Models;
+using RalmeVia.Module.PRPay22.Models.I480;
+using RalmeVia.Module.PRPay22.Infrastructure;
+using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 
 using PdfEngine;
 
-namespace RalmeVia.Module.PRPay16.Modules.Api
+namespace RalmeVia.Module.PRPay22.Modules.Api
 {
     /// <summary>
     /// Nancy module for the 480.30 informative return. The route prefix comes from RoutesConfig,
@@ -69,7 +67,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
                 // fails before the lookup runs.
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 if (company == null)
@@ -166,7 +164,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 if (!validationResult.IsValid)
@@ -224,7 +222,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 if (company == null)
@@ -250,7 +248,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 if (validationResult.IsValid)
@@ -310,7 +308,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 if (validationResult.IsValid)
@@ -342,7 +340,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
 
@@ -405,7 +403,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 if (validationResult.IsValid)
@@ -426,7 +424,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 
                     var updatedModel = calculator.CalculateI480_30(this.Map<I480_30NewModel>(entity), paymentsList);
                     // The entity's company id is converted back to a numeric id for the model.
-                    updatedModel.CompanyId = entity.CompanyId.ToNumericId();
+                    updatedModel.CompanyId = entity.CompanyId.ToNumericId().ToString();
 
                     // This mirrors the Part 1 import: Part 2 comes from the recalculation and Part
                     // 1 from the posted model.
@@ -468,7 +466,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
                 var model = Bus.Query<I480_30>(new I480_30Query { Id = o.id });
                 var company = Bus.Query<Company>(new CompanyQuery
                 {
-                    CompanyId = Convert.ToInt64(o.cid.ToString())
+                    CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
 
                 var application = Bus.Query<Application>(new ApplicationQuery());

@@ -1,10 +1,10 @@
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 using Raven.Client;
 using simplyCQRS.Command;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Commands
+namespace RalmeVia.Module.PRPay22.CQRS.Commands
 {
     public class I480_30SaveCommand : ICommand
     {

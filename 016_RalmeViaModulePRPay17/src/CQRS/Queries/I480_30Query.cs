@@ -1,12 +1,12 @@
 using System.Linq;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
-using RalmeVia.Module.PRPay17.Data.Indexes;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Client;
 using simplyCQRS.Query;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     public class I480_30Query : IQuery
     {

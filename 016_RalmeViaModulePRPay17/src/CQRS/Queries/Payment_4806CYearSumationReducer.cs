@@ -6,14 +6,12 @@ using Raven.Abstractions.Data;
 using simplyCQRS;
 using simplyCQRS.Query;
 using simplyCQRS.Command;
-using simplyCQRS.Logging;
-using RalmeVia.Module.PRPay17.Data.Reducers;
+using RalmeVia.Module.PRPay22.Data.Reducers;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Utils.Diagnostics;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Queries
+namespace RalmeVia.Module.PRPay22.CQRS.Queries
 {
     /// <summary>
     /// Asks for 4806C yearly total rows for one company, with both PayDate bounds inclusive.

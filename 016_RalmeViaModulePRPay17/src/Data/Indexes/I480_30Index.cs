@@ -1,8 +1,8 @@
 using Raven.Client.Indexes;
 using System.Linq;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 
-namespace RalmeVia.Module.PRPay17.Data.Indexes {
+namespace RalmeVia.Module.PRPay22.Data.Indexes {
     /// <summary>
     /// Indexes lookup-form records so queries can filter by CompanyId and order or range over
     /// CreatedOn.

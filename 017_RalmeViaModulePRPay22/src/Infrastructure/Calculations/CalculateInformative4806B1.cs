@@ -1,10 +1,117 @@
+using System.Collections.Generic;
 using System.Linq;
+using AutoMapper;
+using RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.Calculation;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Reducers;
 using RalmeVia.Module.PRPay22.Models.I480;
 
 namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 {
     public class CalculateInformative4806B1
     {
+        /// <summary>
+        /// A new return for one company: the year's sums from the saga, then the totals. The
+        /// model is mapped from a new entity so every line and month exists.
+        /// </summary>
+        public I480_6B1NewModel GetNewI4806B1(string companyId)
+        {
+            var results = simplyCQRS.Bus.Execute<List<Payment_4806ABYearSumationReducer.Result>>(new I4806B1CalculateTotalsToDateSaga() { CompanyId = companyId });
+            var model = CalculateI4806B1(Mapper.Map<I480_6B1NewModel>(new I480_6B1()), results);
+            model = CalculateTotals(model, false);
+            return model;
+        }
+
+        /// <summary>
+        /// Fills only the amounts paid and withheld of Part 1 and the months of Part 2 from the
+        /// results; credits and deposits stay as they are on the model.
+        /// </summary>
+        public I480_6B1NewModel CalculateI4806B1(I480_6B1NewModel model, List<Payment_4806ABYearSumationReducer.Result> results)
+        {
+            model.Part1.PaymentsJudicial.AmountPaid = results.Sum(s => s.PaidPaymentsJudicial);
+            model.Part1.PaymentsJudicial.TaxWithheld = results.Sum(s => s.WithheldPaymentsJudicial);
+            model.Part1.DividendsSubjectPreferentialRateSpecialAct.AmountPaid = results.Sum(s => s.PaidDividendsWithhold10);
+            model.Part1.DividendsSubjectPreferentialRateSpecialAct.TaxWithheld = results.Sum(s => s.WithheldDividendsWithhold10);
+            model.Part1.DividendsWithhold15.AmountPaid = results.Sum(s => s.PaidDividendsWithhold15);
+            model.Part1.DividendsWithhold15.TaxWithheld = results.Sum(s => s.WithheldDividendsWithhold15);
+            model.Part1.CompensationPaidSport.AmountPaid = results.Sum(s => s.PaidCompensationPaidSport);
+            model.Part1.CompensationPaidSport.TaxWithheld = results.Sum(s => s.WithheldCompensationPaidSport);
+            model.Part1.InterestSection04.AmountPaid = results.Sum(s => s.PaidInterestSection04);
+            model.Part1.InterestSection04.TaxWithheld = results.Sum(s => s.WithheldInterestSection04);
+            model.Part1.InterestSection05B.AmountPaid = results.Sum(s => s.PaidInterestSection05B);
+            model.Part1.InterestSection05B.TaxWithheld = results.Sum(s => s.WithheldInterestSection05B);
+            model.Part1.DividendsIndustrial.AmountPaid = results.Sum(s => s.PaidDividendsIndustrial);
+            model.Part1.DividendsIndustrial.TaxWithheld = results.Sum(s => s.WithheldDividendsIndustrial);
+            model.Part1.DividendsAct142017.AmountPaid = results.Sum(s => s.PaidDividendsAct142017);
+            model.Part1.DividendsAct142017.TaxWithheld = results.Sum(s => s.WithheldDividendsAct142017);
+            model.Part1.OtherPayments.AmountPaid = results.Sum(s => s.PaidOtherPayments);
+            model.Part1.OtherPayments.TaxWithheld = results.Sum(s => s.WithheldOtherPayments);
+            model.Part1.Total.AmountPaid = results.Sum(s => s.PaidTotal);
+            model.Part1.Total.TaxWithheld = results.Sum(s => s.WithheldTotal);
+
+            model.Part2.January.AmountPaid = results.Where(w => w.PayDate.Month == 1).Sum(s => s.PaidTotal);
+            model.Part2.January.TaxWithheld = results.Where(w => w.PayDate.Month == 1).Sum(s => s.WithheldTotal);
+            model.Part2.February.AmountPaid = results.Where(w => w.PayDate.Month == 2).Sum(s => s.PaidTotal);
+            model.Part2.February.TaxWithheld = results.Where(w => w.PayDate.Month == 2).Sum(s => s.WithheldTotal);
+            model.Part2.March.AmountPaid = results.Where(w => w.PayDate.Month == 3).Sum(s => s.PaidTotal);
+            model.Part2.March.TaxWithheld = results.Where(w => w.PayDate.Month == 3).Sum(s => s.WithheldTotal);
+            model.Part2.April.AmountPaid = results.Where(w => w.PayDate.Month == 4).Sum(s => s.PaidTotal);
+            model.Part2.April.TaxWithheld = results.Where(w => w.PayDate.Month == 4).Sum(s => s.WithheldTotal);
+            model.Part2.May.AmountPaid = results.Where(w => w.PayDate.Month == 5).Sum(s => s.PaidTotal);
+            model.Part2.May.TaxWithheld = results.Where(w => w.PayDate.Month == 5).Sum(s => s.WithheldTotal);
+            model.Part2.June.AmountPaid = results.Where(w => w.PayDate.Month == 6).Sum(s => s.PaidTotal);
+            model.Part2.June.TaxWithheld = results.Where(w => w.PayDate.Month == 6).Sum(s => s.WithheldTotal);
+            model.Part2.July.AmountPaid = results.Where(w => w.PayDate.Month == 7).Sum(s => s.PaidTotal);
+            model.Part2.July.TaxWithheld = results.Where(w => w.PayDate.Month == 7).Sum(s => s.WithheldTotal);
+            model.Part2.August.AmountPaid = results.Where(w => w.PayDate.Month == 8).Sum(s => s.PaidTotal);
+            model.Part2.August.TaxWithheld = results.Where(w => w.PayDate.Month == 8).Sum(s => s.WithheldTotal);
+            model.Part2.September.AmountPaid = results.Where(w => w.PayDate.Month == 9).Sum(s => s.PaidTotal);
+            model.Part2.September.TaxWithheld = results.Where(w => w.PayDate.Month == 9).Sum(s => s.WithheldTotal);
+            model.Part2.October.AmountPaid = results.Where(w => w.PayDate.Month == 10).Sum(s => s.PaidTotal);
+            model.Part2.October.TaxWithheld = results.Where(w => w.PayDate.Month == 10).Sum(s => s.WithheldTotal);
+            model.Part2.November.AmountPaid = results.Where(w => w.PayDate.Month == 11).Sum(s => s.PaidTotal);
+            model.Part2.November.TaxWithheld = results.Where(w => w.PayDate.Month == 11).Sum(s => s.WithheldTotal);
+            model.Part2.December.AmountPaid = results.Where(w => w.PayDate.Month == 12).Sum(s => s.PaidTotal);
+            model.Part2.December.TaxWithheld = results.Where(w => w.PayDate.Month == 12).Sum(s => s.WithheldTotal);
+            model.Part2.Total.AmountPaid = results.Sum(s => s.PaidTotal);
+            model.Part2.Total.TaxWithheld = results.Sum(s => s.WithheldTotal);
+
+            return model;
+        }
+
+        /// <summary>
+        /// Clears the credit from previous year of every Part 1 line and recalculates the totals.
+        /// </summary>
+        public I480_6B1NewModel ClearCredits(I480_6B1NewModel model)
+        {
+            model.Part1.PaymentsJudicial.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.DividendsSubjectPreferentialRateSpecialAct.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.DividendsWithhold15.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.CompensationPaidSport.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.InterestSection04.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.InterestSection05B.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.DividendsIndustrial.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.DividendsAct142017.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.OtherPayments.CreditFromPreviousYear = decimal.Zero;
+            model.Part1.Total.CreditFromPreviousYear = decimal.Zero;
+
+            return CalculateTotals(model);
+        }
+
+        /// <summary>
+        /// The callers that hold a return already (stored or posted) keep its dividend
+        /// withholding, as on an existing return.
+        /// </summary>
+        public I480_6B1NewModel CalculateTotals(I480_6B1NewModel model)
+        {
+            return CalculateTotals(model, true);
+        }
+
+        public I480_6B1NewModel CalculatePart2Totals(I480_6B1NewModel model)
+        {
+            return CalculatePart2Totals(model, true);
+        }
+
         /// <summary>
         /// Part 1 is summed before Part 2 and Part 3; each part writes only its own totals.
         /// </summary>

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using iTextSharp.text.pdf;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace RalmeVia.Tests
+{
+    // Informative reports (details, summaries, lists) and the 480.6B.1 and 480.30 forms of the
+    // payroll module, called over HTTP on a company, contractors and payments the tests create.
+    public class InformativesReportTests : IClassFixture<ServerHost>
+    {
+        readonly ServerHost host;
+
+        public InformativesReportTests(ServerHost host)
+        {
+            this.host = host;
+            Assert.Equal(200, Call("GET", "api/prpay22/application/").Status);
+        }
+
+        (int Status, string Body) Call(string method, string path, string json = null) => Programs.Http(method, host.BaseUrl + path, method == "GET" ? null : json ?? "{}");
+
+        JToken Json(string method, string path, string json = null)
+        {
+            var response = Call(method, path, json);
+            Assert.True(response.Status == 200, $"{method} {path}: {response.Status} {response.Body}");
+            return response.Body.Length == 0 ? null : JToken.Parse(response.Body);
+        }
+
+        static Random Rnd() => new Random(Guid.NewGuid().GetHashCode());
+
+        // A company with its returns' information: name, address and an authorized representative.
+        string CreateCompany(string name)
+        {
+            var id = (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = "66-" + Rnd().Next(1000000, 9999999), ["Phone"] = "7875551234" }.ToString())["Id"];
+            var contact = Json("POST", "api/prpay22/company/contact" + Q(id), @"{""FirstName"":""Marta"",""LastName"":""Colon"",""Title"":""Presidenta""}");
+            var returns = new JObject { ["CompanyName"] = name, ["AuthorizedRepresentativeId"] = contact["Id"], ["Address"] = new JObject { ["Street"] = "Calle Sol 5", ["City"] = "Ponce", ["Zip"] = "00730" } };
+            Json("POST", "api/prpay22/company/informatives/companyInfo" + Q(id), new JObject { ["AnnualInformation"] = new JObject { ["InformativeReturns"] = returns } }.ToString());
+            return id;
+        }
+
+        static string Q(string companyId) => "?companyId=" + Uri.EscapeDataString(companyId);
+
+        string CreateContractor(string companyId, string lastName) =>
+            (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["FirstName"] = "Ana", ["LastName"] = lastName, ["SSN"] = "5" + Rnd().Next(10, 99) + "-" + Rnd().Next(10, 99) + "-" + Rnd().Next(1000, 9999) }.ToString())["Id"];
+
+        // A payment of the given form, made as the client does: the new-payment route gives the
+        // empty form, the test fills its amounts and posts it back.
+        void CreatePayment(string contractorId, string form, string payDate, Action<JObject> fill)
+        {
+            var payment = (JObject)Json("GET", "api/prpay22/payment/new/" + form + "?contractorId=" + contractorId)["Data"];
+            payment["PayDate"] = payDate;
+            fill((JObject)payment["Informative"]);
+            Json("POST", "api/prpay22/payment/?contractorId=" + contractorId, payment.ToString());
+        }
+
+        static Action<JObject> Paid(string line, decimal paid, decimal withheld) => i =>
+        {
+            i["AmountPaid"][line] = paid;
+            i["AmountPaid"]["Total"] = paid;
+            i["AmountWithheld"][line] = withheld;
+            i["AmountWithheld"]["Total"] = withheld;
+        };
+
+        byte[] Download(string path)
+        {
+            using (var client = new WebClient())
+            {
+                try { return client.DownloadData(host.BaseUrl + path); }
+                catch (WebException e) when (e.Response != null)
+                {
+                    throw new Exception(new StreamReader(e.Response.GetResponseStream()).ReadToEnd(), e);
+                }
+            }
+        }
+
+        // The text a PDF draws: its decoded content streams (the flattened fields land there).
+        static string PdfText(byte[] pdf)
+        {
+            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
+            var reader = new PdfReader(pdf);
+            var text = new StringBuilder();
+            for (var i = 1; i < reader.XrefSize; i++)
+                if (reader.GetPdfObject(i) is PrStream stream)
+                    text.Append(Encoding.GetEncoding("ISO-8859-1").GetString(PdfReader.GetStreamBytes(stream)));
+            return text.ToString();
+        }
+
+        [Fact]
+        public void The_480_6B1_is_built_from_the_payments_saved_and_printed()
+        {
+            var companyId = CreateCompany("Informativa B1");
+            var contractorId = CreateContractor(companyId, "Judicial");
+            CreatePayment(contractorId, "I480_6AB", "2022-03-10", Paid("PaymentsJudicial", 1000m, 100m));
+            CreatePayment(contractorId, "I480_6AB", "2022-08-10", Paid("PaymentsJudicial", 500m, 50m));
+            var api = "api/prpay22/company/" + companyId.Split('/').Last() + "/i4806b1/";
+
+            // With no form stored, the new one carries the year's payments.
+            var form = (JObject)Json("GET", api);
+            Assert.Null((string)form["Id"]);
+            Assert.Equal(1500m, (decimal)form["Part1"]["PaymentsJudicial"]["AmountPaid"]);
+            Assert.Equal(150m, (decimal)form["Part1"]["Total"]["TaxWithheld"]);
+            Assert.Equal(1000m, (decimal)form["Part2"]["March"]["AmountPaid"]);
+            Assert.Equal(50m, (decimal)form["Part2"]["August"]["TaxWithheld"]);
+
+            form["Part1"]["OtherPayments"]["AmountPaid"] = 250m;
+            var saved = Json("POST", api, form.ToString());
+            var id = (string)saved["Id"];
+            Assert.NotNull(id);
+            var stored = Json("GET", api);
+            Assert.Equal(id, (string)stored["Id"]);
+            Assert.Equal(1750m, (decimal)stored["Part1"]["Total"]["AmountPaid"]);
+
+            var text = PdfText(Download(api + "pdfForm/" + id + "?forceDownload=true"));
+            Assert.Contains("1,750.00", text);
+            Assert.Contains("Informativa B1", text);
+        }
+
+        [Fact]
+        public void The_480_30_is_built_from_the_payments_recalculated_saved_and_printed()
+        {
+            var companyId = CreateCompany("Informativa Treinta");
+            var contractorId = CreateContractor(companyId, "Extranjero");
+            CreatePayment(contractorId, "I480_6C", "2022-05-10", Paid("Rents", 2000m, 200m));
+            CreatePayment(contractorId, "I480_6C", "2022-06-10", Paid("Interest", 1000m, 100m));
+            var api = "api/prpay22/company/" + companyId.Split('/').Last() + "/i480_30/";
+
+            var form = (JObject)Json("GET", api);
+            Assert.Equal(2000m, (decimal)form["Part1"]["Rents"]["AmountPaid"]);
+            Assert.Equal(300m, (decimal)form["Part1"]["Total"]["TaxWithheld"]);
+            Assert.Equal(100m, (decimal)form["Part2"]["June"]["TaxWithheld"]);
+
+            // The totals follow an edited line without anything being stored.
+            form["Part1"]["Royalties"]["AmountPaid"] = 500m;
+            Assert.Equal(3500m, (decimal)Json("POST", api + "calculate", form.ToString())["Part1"]["Total"]["AmountPaid"]);
+            Assert.Null((string)Json("GET", api)["Id"]);
+
+            var id = (string)Json("POST", api, form.ToString())["Id"];
+            Assert.Equal(id, (string)Json("GET", api)["Id"]);
+            var text = PdfText(Download(api + "pdfForm/" + id + "?forceDownload=true"));
+            Assert.Contains("3500", text);
+            Assert.Contains("Informativa Treinta", text);
+        }
+    }
+}
