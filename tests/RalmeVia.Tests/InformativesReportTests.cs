@@ -144,5 +144,36 @@ namespace RalmeVia.Tests
             Assert.Contains("3500", text);
             Assert.Contains("Informativa Treinta", text);
         }
+
+
+        [Fact]
+        public void The_480_6B1_counts_only_this_years_withheld_payments_and_its_credits_and_dividends_follow_the_form()
+        {
+            var companyId = CreateCompany("Informativa Reglas");
+            var contractorId = CreateContractor(companyId, "Reglas");
+            CreatePayment(contractorId, "I480_6AB", "2022-04-10", Paid("PaymentsJudicial", 1000m, 100m));
+            CreatePayment(contractorId, "I480_6AB", "2022-05-10", Paid("PaymentsJudicial", 700m, 0m));
+            CreatePayment(contractorId, "I480_6AB", "2021-05-10", Paid("PaymentsJudicial", 900m, 90m));
+            var api = "api/prpay22/company/" + companyId.Split('/').Last() + "/i4806b1/";
+
+            var form = (JObject)Json("GET", api);
+            Assert.Equal(1000m, (decimal)form["Part1"]["PaymentsJudicial"]["AmountPaid"]);
+            Assert.Equal(0m, (decimal)form["Part2"]["May"]["AmountPaid"]);
+
+            // A form the client holds keeps its dividend withholding, which the dividend totals
+            // take off the months' withholding, down to zero at most.
+            // (The 480.6B.1's calculations answer 203.)
+            JToken Calculate(string route) { var r = Call("POST", api + route, form.ToString()); Assert.Equal(203, r.Status); return JToken.Parse(r.Body); }
+            form["Part2"]["Dividends106213"]["TaxWithheld"] = 40m;
+            Assert.Equal(60m, (decimal)Calculate("calculate/part2")["Part2"]["DividendsTotals"]["TaxWithheld"]);
+            form["Part2"]["Dividends106213"]["TaxWithheld"] = 400m;
+            Assert.Equal(0m, (decimal)Calculate("calculate")["Part2"]["DividendsTotals"]["TaxWithheld"]);
+
+            form["Part1"]["PaymentsJudicial"]["CreditFromPreviousYear"] = 25m;
+            Assert.Equal(0m, (decimal)Json("POST", api + "clearcredits", form.ToString())["Part1"]["PaymentsJudicial"]["CreditFromPreviousYear"]);
+
+            Assert.Equal((400, @"{""Error"":""Company does not exist!"",""Exception"":null}"), Call("GET", "api/prpay22/company/999999/i4806b1/"));
+            Assert.Equal((400, @"{""Error"":""Company does not exist!"",""Exception"":null}"), Call("GET", "api/prpay22/company/999999/i480_30/"));
+        }
     }
 }
