@@ -21,7 +21,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
             {
                 DefineMappings,
                 TemplatePreviewMap,
-                TextExportMap
+                TextExportMap,
+                InformativeMapping.Config
             };
 
             var errors = new List<Exception>();

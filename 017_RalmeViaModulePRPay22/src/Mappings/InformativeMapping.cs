@@ -1,3 +1,4 @@
+using System.Linq;
 using AutoMapper;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
@@ -24,10 +25,10 @@ namespace RalmeVia.Module.PRPay22.Mappings
             // Renaming a report property needs its ForMember updated here, or that column goes
             // back to name matching.
             Mapper.CreateMap<Informative4806A, Models.Reports.Contractor.Informative4806AReportModel>()
-                .ForMember(d => d.Name, m => m.ResolveUsing(s => s.Contractor.Name))
-                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SocialSecurityNumber))
+                .ForMember(d => d.Name, m => m.ResolveUsing(s => string.Join(" ", new[] { s.Contractor.FirstName, s.Contractor.LastName, s.Contractor.CompanyName }.Where(x => !string.IsNullOrEmpty(x)))))
+                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SSN))
                 .ForMember(d => d.DocumentType, m => m.MapFrom(s => s.DocumentType.ToString()))
-                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.ID))
+                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.AlternateId))
                 .ForMember(d => d.ConfirmationNumber, m => m.MapFrom(s => s.EFileConfirmationNumber))
                 .ForMember(d => d.Rents, m => m.MapFrom(s => s.Data.AmountPaid.Rents))
                 .ForMember(d => d.InterestSection04, m => m.MapFrom(s => s.Data.AmountPaid.InterestSection04))
@@ -56,10 +57,10 @@ namespace RalmeVia.Module.PRPay22.Mappings
             // from Data.AmountWithheld under the same member name. DividendsPercent comes straight
             // from Data, not from either amount group.
             Mapper.CreateMap<Informative4806B, Models.Reports.Contractor.Informative4806BReportModel>()
-                .ForMember(d => d.Name, m => m.ResolveUsing(s => s.Contractor.Name))
-                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SocialSecurityNumber))
+                .ForMember(d => d.Name, m => m.ResolveUsing(s => string.Join(" ", new[] { s.Contractor.FirstName, s.Contractor.LastName, s.Contractor.CompanyName }.Where(x => !string.IsNullOrEmpty(x)))))
+                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SSN))
                 .ForMember(d => d.DocumentType, m => m.MapFrom(s => s.DocumentType.ToString()))
-                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.ID))
+                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.AlternateId))
                 .ForMember(d => d.ConfirmationNumber, m => m.MapFrom(s => s.EFileConfirmationNumber))
                 .ForMember(d => d.DividendsPercent, m => m.MapFrom(s => s.Data.DividendsPercent))
                 .ForMember(d => d.PaymentsJudicial, m => m.MapFrom(s => s.Data.AmountPaid.PaymentsJudicial))
@@ -94,10 +95,10 @@ namespace RalmeVia.Module.PRPay22.Mappings
             // filled by AutoMapper's name matching against the entity, or keeps its default when
             // no member of that name exists.
             Mapper.CreateMap<Informative4806C, Models.Reports.Contractor.Informative4806CReportModel>()
-                .ForMember(d => d.Name, m => m.ResolveUsing(s => s.Contractor.Name))
-                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SocialSecurityNumber))
+                .ForMember(d => d.Name, m => m.ResolveUsing(s => string.Join(" ", new[] { s.Contractor.FirstName, s.Contractor.LastName, s.Contractor.CompanyName }.Where(x => !string.IsNullOrEmpty(x)))))
+                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SSN))
                 .ForMember(d => d.DocumentType, m => m.MapFrom(s => s.DocumentType.ToString()))
-                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.ID))
+                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.AlternateId))
                 .ForMember(d => d.ConfirmationNumber, m => m.MapFrom(s => s.EFileConfirmationNumber))
                 .ForMember(d => d.SalariesWagesCompensations, m => m.MapFrom(s => s.Data.AmountPaid.SalariesWagesCompensations))
                 .ForMember(d => d.SalariesWagesCompensationsWh, m => m.MapFrom(s => s.Data.AmountWithheld.SalariesWagesCompensations))
@@ -160,10 +161,10 @@ namespace RalmeVia.Module.PRPay22.Mappings
             // The 480.6SP row also reads ExemptCode from the Contractor, not from the form. That
             // makes Contractor a hard requirement for every 480.6SP row.
             Mapper.CreateMap<Informative4806SP, Models.Reports.Contractor.Informative4806SPReportModel>()
-                .ForMember(d => d.Name, m => m.ResolveUsing(s => s.Contractor.Name))
-                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SocialSecurityNumber))
+                .ForMember(d => d.Name, m => m.ResolveUsing(s => string.Join(" ", new[] { s.Contractor.FirstName, s.Contractor.LastName, s.Contractor.CompanyName }.Where(x => !string.IsNullOrEmpty(x)))))
+                .ForMember(d => d.SocialSecurity, m => m.ResolveUsing(s => s.Contractor.SSN))
                 .ForMember(d => d.DocumentType, m => m.MapFrom(s => s.DocumentType.ToString()))
-                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.ID))
+                .ForMember(d => d.SerialNumber, m => m.ResolveUsing(s => s.Contractor.AlternateId))
                 .ForMember(d => d.ConfirmationNumber, m => m.MapFrom(s => s.EFileConfirmationNumber))
                 .ForMember(d => d.PaymentsServicesIndividualsNotWithholding, m => m.MapFrom(s => s.Data.AmountPaid.PaymentsServicesIndividualsNotWithholding))
                 .ForMember(d => d.PaymentsServicesCorporationsPartnerships, m => m.MapFrom(s => s.Data.AmountPaid.PaymentsServicesCorporationsPartnerships))
