@@ -172,6 +172,12 @@ namespace RalmeVia.Tests
             form["Part1"]["PaymentsJudicial"]["CreditFromPreviousYear"] = 25m;
             Assert.Equal(0m, (decimal)Json("POST", api + "clearcredits", form.ToString())["Part1"]["PaymentsJudicial"]["CreditFromPreviousYear"]);
 
+            // A stored form is saved again in place.
+            var stored = (JObject)Json("POST", api, form.ToString());
+            stored["Part1"]["OtherPayments"]["AmountPaid"] = 80m;
+            Json("PUT", api + ((string)stored["Id"]).Split('/').Last(), stored.ToString());
+            Assert.Equal(80m, (decimal)Json("GET", api)["Part1"]["OtherPayments"]["AmountPaid"]);
+
             Assert.Equal((400, @"{""Error"":""Company does not exist!"",""Exception"":null}"), Call("GET", "api/prpay22/company/999999/i4806b1/"));
             Assert.Equal((400, @"{""Error"":""Company does not exist!"",""Exception"":null}"), Call("GET", "api/prpay22/company/999999/i480_30/"));
         }

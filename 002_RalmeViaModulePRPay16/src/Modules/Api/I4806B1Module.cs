@@ -215,7 +215,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     }, HttpStatusCode.BadRequest);
                 }
 
-                var entity = this.Map<I480_6B1>(model);
+                var entity = existing == null ? this.Map<I480_6B1>(model) : this.Map(model, existing);
                 entity.CompanyId = companyTemp.Id;
 
                 Bus.Send(new I480_6B1SaveCommand
