@@ -27,7 +27,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 PaymentImportExportMapping.Config,
                 PaymentImportExportMapping.ConfigTextLayouts,
                 PayrollYearSummationMap,
-                W2ReportFormsMap
+                W2ReportFormsMap,
+                InformativeMapping.Config
             };
 
             var errors = new List<Exception>();
