@@ -133,6 +133,23 @@ namespace RalmeVia.Tests
             Assert.Contains(name, exported);
         }
 
+        // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields.
+        static string ContractorLine(string ein, string ssn, string street, string zip) =>
+            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip }.Concat(Enumerable.Repeat("", 17)).Select(f => "\"" + f + "\"")) + "\r\n";
+
+        [Fact]
+        public void A_contractor_text_file_adds_the_contractors_of_known_employers_and_updates_them_on_a_second_import()
+        {
+            var ein = NewEin().Replace("-", "");
+            CreateCompany("Contractor Text Co " + Unique(), ein);
+            var id = (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
+            TextImport("Contractor", ContractorLine(ein, "591112222", "9 Calle Luna", "731") + ContractorLine(NewEin(), "592223333", "1 Calle Sol", "00901"));
+            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, Records(Export(id, "Contractor")).Single().Take(9));
+
+            TextImport("Contractor", ContractorLine(ein, "591112222", "12 Calle Mar", "00731"));
+            Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single()[4]);
+        }
+
         [Fact]
         public void Text_import_answers_its_validation_errors_and_imports_nothing()
         {

@@ -1,13 +1,13 @@
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     #region
 
     using AutoMapper;
     using RalmeVia.Data;
     using RalmeVia.Logging;
-    using RalmeVia.Module.PRPay17.Data.Entities;
-    using RalmeVia.Module.PRPay17.Data.Enums;
-    using RalmeVia.Module.PRPay17.Data.FileStructure;
+    using RalmeVia.Module.PRPay22.Data.Entities;
+    using RalmeVia.Module.PRPay22.Data.Enums;
+    using RalmeVia.Module.PRPay22.Data.FileStructure.Import;
     using RalmeVia.Utils.Extensions;
     using RalmeVia.Utils.Helpers;
     using Raven.Abstractions.Data;
