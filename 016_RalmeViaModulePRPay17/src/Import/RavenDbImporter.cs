@@ -1,13 +1,11 @@
 using Raven.Imports.Newtonsoft.Json;
 using RalmeVia.Config;
 using RalmeVia.Logging;
-using RalmeVia.Module.PRPay16;
-using RalmeVia.Module.PRPay17.CQRS.Commands;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.CQRS.Sagas;
-using RalmeVia.Module.PRPay17.Data.Entities;
+using RalmeVia.Module.PRPay22.CQRS.Commands;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.CQRS.Sagas;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Utils.Reports;
 using Raven.Client;
 using Raven.Json.Linq;
 using simplyCQRS;
@@ -17,7 +15,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 
-namespace RalmeVia.Module.PRPay17.Import
+namespace RalmeVia.Module.PRPay22.Import
 {    
     public class RavenDbImporter : Importer
     {
