@@ -311,6 +311,30 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void Print_W2CPdfCarriesTheEmployeeAndCorrectedWages()
+        {
+            var (companyId, ssn) = CompanyWithPayrolls("Rosado");
+            SaveW2CompanyInfo(companyId);
+            SavedW2C(companyId);
+
+            var printed = Json("POST", "api/prpay22/company/w2/create/pdf" + Q(companyId), new JObject
+            {
+                ["Form"] = "W-2cPR", ["Preview"] = true, ["FormLayoutOptions"] = "Normal", ["IndividualFormLayout"] = "Normal", ["FormSortOptions"] = "Name"
+            }.ToString());
+            var zip = Download("api/prpay22/company/w2/create/pdf?fileId=" + Uri.EscapeDataString((string)printed["Data"]["ResultFileId"]));
+            using (var archive = new ZipArchive(new MemoryStream(zip)))
+            {
+                var entry = archive.Entries.FirstOrDefault(e => e.FullName.StartsWith("Employee Copy/w2c_employee_copy"));
+                Assert.True(entry != null, string.Join(" ; ", archive.Entries.Select(e => e.FullName)));
+                var pdf = new MemoryStream();
+                using (var stream = entry.Open()) stream.CopyTo(pdf);
+                var text = PdfText(pdf.ToArray());
+                Assert.Contains("Rosado", text);
+                Assert.Contains("1,750.00", text);
+            }
+        }
+
+        [Fact]
         public void Reports_DetailAndListCarryTheCompanyAndItsForms()
         {
             var (companyId, ssn) = CompanyWithPayrolls("Medina");

@@ -13,6 +13,7 @@ using RalmeVia.Module.PRPay22.Infrastructure.Utils;
 using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Mappings;
+using RalmeVia.Module.PRPay22.Models.W2;
 using RalmeVia.Module.PRPay22.PdfMappings;
 using Raven.Client;
 using simplyCQRS;
@@ -113,7 +114,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
 
                 // Progress is only reported between 3 and 50 here. Values that repeat the last
                 // reported one are skipped so the progress bar is not flooded with messages.
-                progress = RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2.BatchHelper.CalculateProgress(0, 20, 1, result.Total);
+                progress = RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2.BatchHelper.CalculateProgress(0, 20, 1, result.Total);
                 if (progress > 2 && progress <= 50 && previousValue != progress)
                 {
                     _logger.Info(progress.ToString(), HubType.ProcessBar);
@@ -206,14 +207,14 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                     // The address page is generated only for two-up layouts that ask for it.
                     // Otherwise it stays an empty Output and is never added to a batch.
                     PdfEngine.Output addressPageOutput = new PdfEngine.Output();
-                    if (saga.PrintOptions.FormLayoutOptions == LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
+                    if (saga.PrintOptions.FormLayoutOptions == W2LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
                     {
                         addressPageOutput = PdfEngine.Generator.Generate(_addressWindowEnvelopeSourcePdfPath, W2AddressPdfMapping.GetMaps(W2Mapping.MapW2CToAddressPdf(w2c, shouldShowWatermarks)));
                     }
 
                     if (saga.PrintOptions.CreateIndividualPdfFiles)
                     {
-                        if (saga.PrintOptions.FormLayoutOptions == LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
+                        if (saga.PrintOptions.FormLayoutOptions == W2LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
                         {
                             var individualFilePdfData = PdfEngine.Merger.Merge(new List<byte[]>
                                                     {
@@ -223,11 +224,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
 
                             // Individual file names include the serial number zero-padded to nine
                             // digits, for example 1234 becomes 000001234.
-                            File.WriteAllBytes(RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2.BatchHelper.GetIndividualFilePath(w2c, _individualFileDir, w2c.SerialNumber.ToString().PadLeft(9, '0')), individualFilePdfData);
+                            File.WriteAllBytes(RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2.BatchHelper.GetIndividualFilePath(w2c, _individualFileDir, w2c.SerialNumber.ToString().PadLeft(9, '0')), individualFilePdfData);
                         }
                         else
                         {
-                            File.WriteAllBytes(RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2.BatchHelper.GetIndividualFilePath(w2c, _individualFileDir, w2c.SerialNumber.ToString().PadLeft(9, '0')), data);
+                            File.WriteAllBytes(RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2.BatchHelper.GetIndividualFilePath(w2c, _individualFileDir, w2c.SerialNumber.ToString().PadLeft(9, '0')), data);
                         }
                     }
 
@@ -236,8 +237,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                         // The third argument is true only for two-up layouts that are not one copy
                         // per employee, so the helper duplicates the employee copy to fill both
                         // halves of the sheet.
-                        batchPdfHelper.AddRecord("InactiveEmployee", data, saga.PrintOptions.FormLayoutOptions == LayoutOptions.TwoUp && !saga.PrintOptions.OneCopyPerEmployee);
-                        if (saga.PrintOptions.FormLayoutOptions == LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
+                        batchPdfHelper.AddRecord("InactiveEmployee", data, saga.PrintOptions.FormLayoutOptions == W2LayoutOptions.TwoUp && !saga.PrintOptions.OneCopyPerEmployee);
+                        if (saga.PrintOptions.FormLayoutOptions == W2LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
                         {
                             batchPdfHelper.AddRecord("InactiveEmployee", addressPageOutput.PdfData);
                         }
@@ -245,8 +246,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                     }
                     else
                     {
-                        batchPdfHelper.AddRecord("FullEmployee", data, saga.PrintOptions.FormLayoutOptions == LayoutOptions.TwoUp && !saga.PrintOptions.OneCopyPerEmployee);
-                        if (saga.PrintOptions.FormLayoutOptions == LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
+                        batchPdfHelper.AddRecord("FullEmployee", data, saga.PrintOptions.FormLayoutOptions == W2LayoutOptions.TwoUp && !saga.PrintOptions.OneCopyPerEmployee);
+                        if (saga.PrintOptions.FormLayoutOptions == W2LayoutOptions.TwoUp && saga.PrintOptions.HasAddressPage)
                         {
                             batchPdfHelper.AddRecord("FullEmployee", addressPageOutput.PdfData);
                         }
@@ -256,7 +257,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                     // Progress is computed across pages from the page index and page size, and is
                     // only reported up to 98. Values 99 and 100 are reserved for the flush and the
                     // zip steps.
-                    batchProgress = RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2.BatchHelper.CalculateProgress(currentPage - 1, 1024, i, result.Total);
+                    batchProgress = RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2.BatchHelper.CalculateProgress(currentPage - 1, 1024, i, result.Total);
                     if (batchProgress > 2 && batchProgress <= 98 && cachedProgress != batchProgress)
                     {
                         _logger.Info(batchProgress.ToString(), HubType.ProcessBar);
