@@ -1,9 +1,9 @@
-using RalmeVia.Module.PRPay15.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities;
 using System;
 using System.Linq;
-using RalmeVia.Module.PRPay15.Infrastructure.Calculations;
+using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 
-namespace RalmeVia.Module.PRPay15.Infrastructure.Helpers.W2
+namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2
 {
     public static class PayrollHelper
     {
