@@ -372,6 +372,40 @@ namespace RalmeVia.Tests
             Assert.Contains("2,000.00", text);
         }
 
+        // A GET carrying a JSON body, as the client's selected-forms preview is called (the
+        // framework's request refuses a body on GET, so it is written on the socket).
+        (string Status, byte[] Body) GetWithBody(string path, string json)
+        {
+            var uri = new Uri(host.BaseUrl + path);
+            using (var client = new System.Net.Sockets.TcpClient(uri.Host, uri.Port))
+            using (var stream = client.GetStream())
+            {
+                var body = Encoding.UTF8.GetBytes(json);
+                var head = Encoding.ASCII.GetBytes($"GET {uri.PathAndQuery} HTTP/1.0\r\nHost: {uri.Authority}\r\nContent-Type: application/json\r\nContent-Length: {body.Length}\r\n\r\n");
+                stream.Write(head, 0, head.Length);
+                stream.Write(body, 0, body.Length);
+                var response = new MemoryStream();
+                stream.CopyTo(response);
+                var bytes = response.ToArray();
+                var text = Encoding.ASCII.GetString(bytes);
+                var end = text.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4;
+                return (text.Split(' ')[1], bytes.Skip(end).ToArray());
+            }
+        }
+
+        [Fact]
+        public void The_selected_forms_preview_is_one_PDF_of_the_chosen_returns()
+        {
+            var (companyId, id) = Numbered4806A("Velez");
+            var pdf = GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_6A", id));
+            Assert.True(pdf.Status == "200", Encoding.UTF8.GetString(pdf.Body));
+            var text = PdfText(pdf.Body);
+            Assert.Contains("Velez", text);
+            Assert.Contains("2,000.00", text);
+
+            Assert.Equal("400", GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_99", id)).Status);
+        }
+
         [Fact]
         public void A_final_print_gives_the_forms_its_confirmation_number_and_is_a_sample_in_Demo()
         {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using PdfEngine;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay22.CQRS.Sagas.Base;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay22.Data.Enums;
