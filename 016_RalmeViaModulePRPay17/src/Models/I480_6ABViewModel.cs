@@ -1,6 +1,6 @@
 using System;
 
-namespace RalmeVia.Module.PRPay17.Models
+namespace RalmeVia.Module.PRPay22.Models
 {
 
     /// <summary>

@@ -1,6 +1,6 @@
 using System;
 
-namespace RalmeVia.Module.PRPay17.Models {
+namespace RalmeVia.Module.PRPay22.Models {
     /// <summary>
     /// One row of the informative return for payments to contractors. The paid amounts and the
     /// withheld amounts are stored in separate column groups.

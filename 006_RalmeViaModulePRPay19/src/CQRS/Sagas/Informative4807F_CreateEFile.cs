@@ -1,6 +1,6 @@
-using RalmeVia.Module.PRPay19.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 
-namespace RalmeVia.Module.PRPay19.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 {
     /// <summary>
     /// Options for building a 480.7F electronic file or spreadsheet summary for one company;

@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations {
+namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations {
     /// <summary>
     /// A plain data holder for one payment. It has no logic.
     /// </summary>
@@ -13,7 +13,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations {
             set;
         }
 
-        public RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes.I480_30 I480_30 {
+        public RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes.I480_30 I480_30 {
             get;
             set;
         }

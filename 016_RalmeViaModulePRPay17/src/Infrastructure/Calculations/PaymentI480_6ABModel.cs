@@ -1,7 +1,7 @@
 using System;
-using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
+using RalmeVia.Module.PRPay22.Data.Entities.PaymentTypes;
 
-namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
+namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 {
     /// <summary>
     /// Carries one contractor payment reported on an informative return; IsLocked marks the record
