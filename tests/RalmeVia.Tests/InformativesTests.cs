@@ -44,9 +44,9 @@ namespace RalmeVia.Tests
             return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234", ["PostalAddress"] = PostalAddress(), ["PhysicalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
-        string CreateContractor(string companyId, string firstName, string lastName, string ssn = null)
+        string CreateContractor(string companyId, string firstName, string lastName, string ssn = null, string middleName = null, string secondLastName = null)
         {
-            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["ContractorTypeId"] = "Individual", ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn(), ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["ContractorTypeId"] = "Individual", ["FirstName"] = firstName, ["MiddleName"] = middleName, ["LastName"] = lastName, ["SecondLastName"] = secondLastName, ["SSN"] = ssn ?? NewSsn(), ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         // A payment of the given form, made as the client does: the new-payment route gives the
@@ -509,7 +509,8 @@ namespace RalmeVia.Tests
         {
             var lastName = "Forma" + form.Replace("_", "");
             var companyId = CreateCompany("Informativas " + lastName);
-            var contractorId = CreateContractor(companyId, "Eva", lastName);
+            // The 480.7C's e-file writes every part of an individual's name.
+            var contractorId = CreateContractor(companyId, "Eva", lastName, middleName: "Luz", secondLastName: "Soto");
             CreatePayment(contractorId, form, "2022-05-10", i =>
             {
                 if (part != "" && !(i[part] is JObject)) i[part] = new JObject();
@@ -533,11 +534,6 @@ namespace RalmeVia.Tests
             Assert.Contains(lastName, text);
             // The 480.6G and 480.7D write their amounts unformatted.
             Assert.Contains(form == "I480_6G" || form == "I480_7D" ? "1234.5" : "1,234.50", text);
-
-            // The 480.7C's e-file handler is not built (it fills a record field no copy of the
-            // record has).
-            if (form == "I480_7C")
-                return;
 
             var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + form + "&FileType=Original&BatchId=b" + lastName);
             Assert.True(file.Status == 200, file.Body);

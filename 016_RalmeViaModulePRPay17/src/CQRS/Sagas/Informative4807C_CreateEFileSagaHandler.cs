@@ -4,13 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using RalmeVia.Data;
-using RalmeVia.Module.PRPay17.CQRS.Queries;
-using RalmeVia.Module.PRPay17.Data.Entities;
-using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
-using RalmeVia.Module.PRPay17.Data.Enums;
-using RalmeVia.Module.PRPay17.Data.FileStructure.Informatives;
-using RalmeVia.Module.PRPay17.Infrastructure.Helpers.W2;
-using RalmeVia.Module.PRPay17.Models;
+using RalmeVia.Module.PRPay22.CQRS.Queries;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.FileStructure.Informatives;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2;
+using RalmeVia.Module.PRPay22.Models.I480;
 using RalmeVia.Utils.Exceptions;
 using RalmeVia.Utils.Extensions;
 using Raven.Client;
@@ -18,7 +18,7 @@ using simplyCQRS;
 using simplyCQRS.Saga;
 using FileHelpers;
 
-namespace RalmeVia.Module.PRPay17.CQRS.Sagas
+namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
 {
     public class Informative4807C_CreateEFileSagaHandler : SagaHandler<Informative4807C_CreateEFileSaga, byte[]>
     {
@@ -85,7 +85,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                 }
 
                 //Add detailed records to file
-                foreach (var form4807C in Informative4807CQuery.Informative4807C)
+                foreach (var form4807C in Informative4807CQuery.Informative480)
                 {
                     try
                     {
@@ -122,7 +122,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 
                 //Update info on page
                 currentPage++;
-            } while (Informative4807CQuery.Informative4807C.ToList().Count == 1024);
+            } while (Informative4807CQuery.Informative480.ToList().Count == 1024);
 
             //Update entities marking batch number
             _session.SaveChanges();
@@ -155,7 +155,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
         private I480SURecordStructure GetI480SURecord(Company company, bool resubmit)
         {
             var preparer = _session.Load<Preparer>(company.AnnualInformation.InformativeReturns.Preparer);
-            var informativesContact = company.GetInformativesContact(true);
+            var informativesContact = MiscHelpers.GetInformativesContact(company, true);
 
             // A blank zip becomes "00000"; a nine-digit zip splits as "00901" plus extension
             // "1234", and a five-digit zip leaves the extension empty.
@@ -195,7 +195,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 
         private I480PARecordStructure GetI480PARecord(Company company, Preparer preparer, string year, string fileType)
         {
-            var informativesContact = company.GetInformativesContact(true);
+            var informativesContact = MiscHelpers.GetInformativesContact(company, true);
             var employerZip = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip)
                 ? string.Empty.PadLeft(5, '0')
                 : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
