@@ -402,6 +402,14 @@ namespace RalmeVia.Tests
             var text = PdfText(pdf.Body);
             Assert.Contains("Velez", text);
             Assert.Contains("2,000.00", text);
+            Assert.DoesNotContain("DELETED", text);
+
+            // A filed form marked deleted is stamped so.
+            var form = Get(companyId, id, "I480_6A");
+            form["EFileConfirmationNumber"] = "CN-3001";
+            form["DocumentType"] = "Deleted";
+            Save(companyId, form, "I480_6A", saveAddressChange: true);
+            Assert.Contains("DELETED", PdfText(GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_6A", id)).Body));
 
             Assert.Equal("400", GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_99", id)).Status);
         }
