@@ -44,9 +44,9 @@ namespace RalmeVia.Tests
             return (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = NewEin(), ["Phone"] = "7875551234", ["PostalAddress"] = PostalAddress(), ["PhysicalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
-        string CreateContractor(string companyId, string firstName, string lastName, string ssn = null)
+        string CreateContractor(string companyId, string firstName, string lastName, string ssn = null, string middleName = null, string secondLastName = null)
         {
-            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["ContractorTypeId"] = "Individual", ["FirstName"] = firstName, ["LastName"] = lastName, ["SSN"] = ssn ?? NewSsn(), ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
+            return (string)Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = companyId, ["ContractorTypeId"] = "Individual", ["FirstName"] = firstName, ["MiddleName"] = middleName, ["LastName"] = lastName, ["SecondLastName"] = secondLastName, ["SSN"] = ssn ?? NewSsn(), ["PostalAddress"] = PostalAddress() }.ToString())["Id"];
         }
 
         // A payment of the given form, made as the client does: the new-payment route gives the
@@ -372,6 +372,48 @@ namespace RalmeVia.Tests
             Assert.Contains("2,000.00", text);
         }
 
+        // A GET carrying a JSON body, as the client's selected-forms preview is called (the
+        // framework's request refuses a body on GET, so it is written on the socket).
+        (string Status, byte[] Body) GetWithBody(string path, string json)
+        {
+            var uri = new Uri(host.BaseUrl + path);
+            using (var client = new System.Net.Sockets.TcpClient(uri.Host, uri.Port))
+            using (var stream = client.GetStream())
+            {
+                var body = Encoding.UTF8.GetBytes(json);
+                var head = Encoding.ASCII.GetBytes($"GET {uri.PathAndQuery} HTTP/1.0\r\nHost: {uri.Authority}\r\nContent-Type: application/json\r\nContent-Length: {body.Length}\r\n\r\n");
+                stream.Write(head, 0, head.Length);
+                stream.Write(body, 0, body.Length);
+                var response = new MemoryStream();
+                stream.CopyTo(response);
+                var bytes = response.ToArray();
+                var text = Encoding.ASCII.GetString(bytes);
+                var end = text.IndexOf("\r\n\r\n", StringComparison.Ordinal) + 4;
+                return (text.Split(' ')[1], bytes.Skip(end).ToArray());
+            }
+        }
+
+        [Fact]
+        public void The_selected_forms_preview_is_one_PDF_of_the_chosen_returns()
+        {
+            var (companyId, id) = Numbered4806A("Velez");
+            var pdf = GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_6A", id));
+            Assert.True(pdf.Status == "200", Encoding.UTF8.GetString(pdf.Body));
+            var text = PdfText(pdf.Body);
+            Assert.Contains("Velez", text);
+            Assert.Contains("2,000.00", text);
+            Assert.DoesNotContain("DELETED", text);
+
+            // A filed form marked deleted is stamped so.
+            var form = Get(companyId, id, "I480_6A");
+            form["EFileConfirmationNumber"] = "CN-3001";
+            form["DocumentType"] = "Deleted";
+            Save(companyId, form, "I480_6A", saveAddressChange: true);
+            Assert.Contains("DELETED", PdfText(GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_6A", id)).Body));
+
+            Assert.Equal("400", GetWithBody(PrintEFile + "pdf/selected" + Q(companyId), Ids("I480_99", id)).Status);
+        }
+
         [Fact]
         public void A_final_print_gives_the_forms_its_confirmation_number_and_is_a_sample_in_Demo()
         {
@@ -475,7 +517,8 @@ namespace RalmeVia.Tests
         {
             var lastName = "Forma" + form.Replace("_", "");
             var companyId = CreateCompany("Informativas " + lastName);
-            var contractorId = CreateContractor(companyId, "Eva", lastName);
+            // The 480.7C's e-file writes every part of an individual's name.
+            var contractorId = CreateContractor(companyId, "Eva", lastName, middleName: "Luz", secondLastName: "Soto");
             CreatePayment(contractorId, form, "2022-05-10", i =>
             {
                 if (part != "" && !(i[part] is JObject)) i[part] = new JObject();
@@ -499,11 +542,6 @@ namespace RalmeVia.Tests
             Assert.Contains(lastName, text);
             // The 480.6G and 480.7D write their amounts unformatted.
             Assert.Contains(form == "I480_6G" || form == "I480_7D" ? "1234.5" : "1,234.50", text);
-
-            // The 480.7C's e-file handler is not built (it fills a record field no copy of the
-            // record has).
-            if (form == "I480_7C")
-                return;
 
             var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + form + "&FileType=Original&BatchId=b" + lastName);
             Assert.True(file.Status == 200, file.Body);
