@@ -15,5 +15,10 @@ namespace RalmeVia.Module.PRPay22.eFiles
         ERO,
         [XmlEnum("OnlineFiler")]
         Online,
+        // The 941 mapping's originators: a software developer (EFIN 000000) or the preparer.
+        [XmlEnum("SoftwareDeveloper")]
+        SOFTWAREDEVELOPER,
+        [XmlEnum("TaxReturnPreparer")]
+        TAXRETURNPREPARER,
     }
 }

@@ -2,6 +2,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 {
     using RalmeVia.Module.PRPay22.Data.Entities;
     using RalmeVia.Module.PRPay22.Data.Enums;
+    using RalmeVia.Module.PRPay22.eFiles;
     using RalmeVia.Module.PRPay22.eFiles._941;
     using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
     using RalmeVia.Utils;
@@ -10,6 +11,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using IRS941ScheduleB = RalmeVia.Module.PRPay22.eFiles._941.IRS941ScheduleB;
 
     public class IRS941PReFileMapping
     {
@@ -167,11 +169,11 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
                 TotalTaxAmt = model.IRS941.Part1.Line12,
                 TotalTaxDepositAmt = model.IRS941.Part1.Line13A,
                 TotalTaxDepositAmtSpecified = true,
-                DeferredPaymentEmplrShrSSTAmt = model.IRS941.Part1.DeferredAmountEmployerShareSocialSecurityTax,
+                DeferredPaymentEmplrShrSSTAmt = model.IRS941.Part1.Line13B,
                 DeferredPaymentEmplrShrSSTAmtSpecified = true,
                 RfdblCrQlfySLFMLWagesAmt = model.IRS941.Part1.Line13C,
                 RfdblCrQlfySLFMLWagesAmtSpecified = true,
-                RfdblEmplRtntnCrCOVIDAmt = model.IRS941.Part1.RefundablePortionEmployeeRetentionCredit,
+                RfdblEmplRtntnCrCOVIDAmt = model.IRS941.Part1.Line13D,
                 RfdblEmplRtntnCrCOVIDAmtSpecified = true,
                 RfdblCrQlfySLFMLWagesAftrAmt = model.IRS941.Part1.Line13E,
                 RfdblCrQlfySLFMLWagesAftrAmtSpecified = true,
@@ -203,18 +205,9 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
                 ret.QlfyWgsPdRtnEmplCOVIDAmtSpecified = true;
                 ret.QHPExpnssWgsPdRtnEmplCOVIDAmt = model.IRS941.Part3.QualifiedHealthPlanOnLine21;
                 ret.QHPExpnssWgsPdRtnEmplCOVIDAmtSpecified = true;
-                ret.QlfySLWgsAftrAmt = model.IRS941.Part3.CreditForm5884C;
-                ret.QlfySLWgsAftrAmtSpecified = true;
-                ret.QHPExpnssQlfySLWgsAftrAmt = model.IRS941.Part3.QualifiedWagesPaidMarch13;
-                ret.QHPExpnssQlfySLWgsAftrAmtSpecified = true;
-                ret.CrtnBrgnAgrmtQlfySLWgsAftrAmt = model.IRS941.Part3.WagesReportedLine24;
-                ret.CrtnBrgnAgrmtQlfySLWgsAftrAmtSpecified = true;
-                ret.QlfyFMLWgsAftrAmt = model.IRS941.Part3.Line26;
-                ret.QlfyFMLWgsAftrAmtSpecified = true;
-                ret.QHPExpnssQlfyFMLWgsAftrAmt = model.IRS941.Part3.Line27;
-                ret.QHPExpnssQlfyFMLWgsAftrAmtSpecified = true;
-                ret.CrtnBrgnAgrmtQlfyFMLWgsAftrAmt = model.IRS941.Part3.Line28;
-                ret.CrtnBrgnAgrmtQlfyFMLWgsAftrAmtSpecified = true;
+                // Lines 23 to 28 are the choice elements of the 941 type's Items, each named in ItemsElementName.
+                ret.Items = new[] { model.IRS941.Part3.CreditForm5884C, model.IRS941.Part3.QualifiedWagesPaidMarch13, model.IRS941.Part3.WagesReportedLine24, model.IRS941.Part3.Line26, model.IRS941.Part3.Line27, model.IRS941.Part3.Line28 };
+                ret.ItemsElementName = new[] { ItemsChoiceType.QlfySLWgsAftrAmt, ItemsChoiceType.QHPExpnssQlfySLWgsAftrAmt, ItemsChoiceType.CrtnBrgnAgrmtQlfySLWgsAftrAmt, ItemsChoiceType.QlfyFMLWgsAftrAmt, ItemsChoiceType.QHPExpnssQlfyFMLWgsAftrAmt, ItemsChoiceType.CrtnBrgnAgrmtQlfyFMLWgsAftrAmt };
             }
                
             return ret;
@@ -329,7 +322,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
                 documentId = (Guid.NewGuid().ToString().Substring(0, 29)),
                 RoutingTransitNum = model.BankInfo.RoutingNumber,
                 BankAccountNum = model.BankInfo.AccountNumber,
-                BankAccountTypeCd = model.BankInfo.AccountType == BankAccountTypes.Checking ? BankAccountType.CHECKING : BankAccountType.SAVINGS,
+                BankAccountTypeCd = model.BankInfo.AccountType == AccountType.Checking ? BankAccountType.Item1 : BankAccountType.Item2,
                 PaymentAmt = model.BankInfo.PaymentAmount,
                 RequestedPaymentDt = paymentDate,
                 TaxpayerDaytimePhoneNum = model.BankInfo.TaxpayerDayTimePhone

@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay21.eFiles._941 {
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
     
     
     /// <remarks/>

@@ -31,7 +31,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
     {
         private readonly IRestClient _client;
         private readonly IComputerIdentifier _computerIdentifier;
-        private Logger _nlog = LogManager.GetLogger("Server");
+        private NLog.Logger _nlog = LogManager.GetLogger("Server");
 
         public IRS941PReFileSagaHandler(IRestClient client, IComputerIdentifier computerIdentifier)
         {
@@ -44,7 +44,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
             var license = Bus.Query<Licensing.Data.Entities.License>(new LicenseByApplicationQuery { Application = saga.Config.Name });
             // Demo and Expired licenses stop here, before any query or network call, so no XML is
             // returned for them.
-            if (license.ApplicationData.Status == LicenseStatus.Demo || license.ApplicationData.Status == LicenseStatus.Expired)
+            if (license.ApplicationData.Status == LicenseStatus.Demo || license.ApplicationData.Status == LicenseStatus.DemoExpired)
             {
                 return new EFileSubmitModel { Error = true, ErrorMessage = "e-File is disabled in \"Demo\" mode." };
             }

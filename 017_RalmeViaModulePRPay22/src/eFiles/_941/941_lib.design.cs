@@ -1206,3 +1206,309 @@ namespace RalmeVia.Module.PRPay22.eFiles._941 {
     }
     
 }
+// Schedule D and its groups, taken from 011's eFiles/_941/_941.cs (the only copy; its other classes repeat this file's).
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlType(Namespace="http://www.irs.gov/efile")]
+    public class IRS941ScheduleDType {
+        private string itemField;
+        private ItemChoiceType7 itemElementNameField;
+        private string discrepancyTaxYrField;
+        private object item1Field;
+        private System.DateTime consolidationAcquisitionDtField;
+        private IRS941ScheduleDTypeOtherPartyGrp otherPartyGrpField;
+        private IRS941ScheduleDTypeDiscrepancyAmtGrp discrepancyAmtGrpField;
+        private IRS941ScheduleDTypeTrDiscrepancyAmtGrp[] trDiscrepancyAmtGrpField;
+        [System.Xml.Serialization.XmlElementAttribute("ForeignPhoneNum", typeof(string))]
+        [System.Xml.Serialization.XmlElementAttribute("PhoneNum", typeof(string))]
+        [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemElementName")]
+        public string Item {
+            get {
+                return this.itemField;
+            }
+            set {
+                this.itemField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public ItemChoiceType7 ItemElementName {
+            get {
+                return this.itemElementNameField;
+            }
+            set {
+                this.itemElementNameField = value;
+            }
+        }
+        /// <summary>
+        /// Kept as a string, so it is written exactly as given with no year-format check.
+        /// </summary>
+        public string DiscrepancyTaxYr {
+            get {
+                return this.discrepancyTaxYrField;
+            }
+            set {
+                this.discrepancyTaxYrField = value;
+            }
+        }
+        /// <summary>
+        /// The runtime type of Item1 decides between AcquisitionAlternateProcGrp and
+        /// AfterMergerConsolGrp; no identifier property is needed because the types differ.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute("AcquisitionAlternateProcGrp", typeof(IRS941ScheduleDTypeAcquisitionAlternateProcGrp))]
+        [System.Xml.Serialization.XmlElementAttribute("AfterMergerConsolGrp", typeof(IRS941ScheduleDTypeAfterMergerConsolGrp))]
+        public object Item1 {
+            get {
+                return this.item1Field;
+            }
+            set {
+                this.item1Field = value;
+            }
+        }
+        /// <summary>
+        /// Date only; an unset value is written as 0001-01-01 because DateTime is always
+        /// serialized.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute(DataType="date")]
+        public System.DateTime ConsolidationAcquisitionDt {
+            get {
+                return this.consolidationAcquisitionDtField;
+            }
+            set {
+                this.consolidationAcquisitionDtField = value;
+            }
+        }
+        public IRS941ScheduleDTypeOtherPartyGrp OtherPartyGrp {
+            get {
+                return this.otherPartyGrpField;
+            }
+            set {
+                this.otherPartyGrpField = value;
+            }
+        }
+        public IRS941ScheduleDTypeDiscrepancyAmtGrp DiscrepancyAmtGrp {
+            get {
+                return this.discrepancyAmtGrpField;
+            }
+            set {
+                this.discrepancyAmtGrpField = value;
+            }
+        }
+        /// <summary>
+        /// Repeated TrDiscrepancyAmtGrp elements with no wrapper; null writes none.
+        /// </summary>
+        [System.Xml.Serialization.XmlElementAttribute("TrDiscrepancyAmtGrp")]
+        public IRS941ScheduleDTypeTrDiscrepancyAmtGrp[] TrDiscrepancyAmtGrp {
+            get {
+                return this.trDiscrepancyAmtGrpField;
+            }
+            set {
+                this.trDiscrepancyAmtGrpField = value;
+            }
+        }
+    }
+}
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlType(AnonymousType=true, Namespace="http://www.irs.gov/efile")]
+    public class IRS941ScheduleDTypeAcquisitionAlternateProcGrp {
+        private CheckboxType acquisitionAlternateProcIndField;
+        private CheckboxType itemField;
+        private ItemChoiceType9 itemElementNameField;
+        public CheckboxType AcquisitionAlternateProcInd {
+            get {
+                return this.acquisitionAlternateProcIndField;
+            }
+            set {
+                this.acquisitionAlternateProcIndField = value;
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute("PredecessorEmployerInd", typeof(CheckboxType))]
+        [System.Xml.Serialization.XmlElementAttribute("SuccessorEmployerInd", typeof(CheckboxType))]
+        [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemElementName")]
+        public CheckboxType Item {
+            get {
+                return this.itemField;
+            }
+            set {
+                this.itemField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public ItemChoiceType9 ItemElementName {
+            get {
+                return this.itemElementNameField;
+            }
+            set {
+                this.itemElementNameField = value;
+            }
+        }
+    }
+}
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlType(AnonymousType=true, Namespace="http://www.irs.gov/efile")]
+    public class IRS941ScheduleDTypeAfterMergerConsolGrp {
+        private CheckboxType afterMergerConsolIndField;
+        private CheckboxType itemField;
+        private ItemChoiceType8 itemElementNameField;
+        public CheckboxType AfterMergerConsolInd {
+            get {
+                return this.afterMergerConsolIndField;
+            }
+            set {
+                this.afterMergerConsolIndField = value;
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute("AcquiredCorpInd", typeof(CheckboxType))]
+        [System.Xml.Serialization.XmlElementAttribute("SurvivingCorpInd", typeof(CheckboxType))]
+        [System.Xml.Serialization.XmlChoiceIdentifierAttribute("ItemElementName")]
+        public CheckboxType Item {
+            get {
+                return this.itemField;
+            }
+            set {
+                this.itemField = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public ItemChoiceType8 ItemElementName {
+            get {
+                return this.itemElementNameField;
+            }
+            set {
+                this.itemElementNameField = value;
+            }
+        }
+    }
+}
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlType(AnonymousType=true, Namespace="http://www.irs.gov/efile")]
+    public class IRS941ScheduleDTypeOtherPartyGrp {
+        private string eINField;
+        private BusinessNameType businessNameField;
+        private BusinessNameType tradeNameField;
+        private object itemField;
+        private string item1Field;
+        private Item1ChoiceType1 item1ElementNameField;
+        public string EIN {
+            get {
+                return this.eINField;
+            }
+            set {
+                this.eINField = value;
+            }
+        }
+        public BusinessNameType BusinessName {
+            get {
+                return this.businessNameField;
+            }
+            set {
+                this.businessNameField = value;
+            }
+        }
+        public BusinessNameType TradeName {
+            get {
+                return this.tradeNameField;
+            }
+            set {
+                this.tradeNameField = value;
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute("ForeignAddress", typeof(ForeignAddressType))]
+        [System.Xml.Serialization.XmlElementAttribute("USAddress", typeof(USAddressType))]
+        public object Item {
+            get {
+                return this.itemField;
+            }
+            set {
+                this.itemField = value;
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute("ForeignPhoneNum", typeof(string))]
+        [System.Xml.Serialization.XmlElementAttribute("PhoneNum", typeof(string))]
+        [System.Xml.Serialization.XmlChoiceIdentifierAttribute("Item1ElementName")]
+        public string Item1 {
+            get {
+                return this.item1Field;
+            }
+            set {
+                this.item1Field = value;
+            }
+        }
+        
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public Item1ChoiceType1 Item1ElementName {
+            get {
+                return this.item1ElementNameField;
+            }
+            set {
+                this.item1ElementNameField = value;
+            }
+        }
+    }
+}
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlType(AnonymousType=true, Namespace="http://www.irs.gov/efile")]
+    public class IRS941ScheduleDTypeDiscrepancyAmtGrp {
+        private SSWagesGrpType sSWagesGrpField;
+        private MdcrWagesGrpType mdcrWagesGrpField;
+        private SSTipsGrpType sSTipsGrpField;
+        private FedIncmTaxWthldGrpType fedIncmTaxWthldGrpField;
+        private AdvanceEICPymtGrpType advanceEICPymtGrpField;
+        public SSWagesGrpType SSWagesGrp {
+            get {
+                return this.sSWagesGrpField;
+            }
+            set {
+                this.sSWagesGrpField = value;
+            }
+        }
+        public MdcrWagesGrpType MdcrWagesGrp {
+            get {
+                return this.mdcrWagesGrpField;
+            }
+            set {
+                this.mdcrWagesGrpField = value;
+            }
+        }
+        public SSTipsGrpType SSTipsGrp {
+            get {
+                return this.sSTipsGrpField;
+            }
+            set {
+                this.sSTipsGrpField = value;
+            }
+        }
+        public FedIncmTaxWthldGrpType FedIncmTaxWthldGrp {
+            get {
+                return this.fedIncmTaxWthldGrpField;
+            }
+            set {
+                this.fedIncmTaxWthldGrpField = value;
+            }
+        }
+        public AdvanceEICPymtGrpType AdvanceEICPymtGrp {
+            get {
+                return this.advanceEICPymtGrpField;
+            }
+            set {
+                this.advanceEICPymtGrpField = value;
+            }
+        }
+    }
+}
