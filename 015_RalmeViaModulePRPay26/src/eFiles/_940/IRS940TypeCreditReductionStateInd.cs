@@ -1,4 +1,4 @@
-namespace RalmeVia.Module.PRPay26.eFiles._940 {
+namespace RalmeVia.Module.PRPay22.eFiles._940 {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
     [System.SerializableAttribute()]
