@@ -1,9 +1,9 @@
 using AutoMapper;
- using RalmeVia.Module.PRPay15.eFiles;
- using RalmeVia.Module.PRPay15.Models;
+ using RalmeVia.Module.PRPay22.eFiles;
+ using RalmeVia.Module.PRPay22.Models.IRS94X.IRS941;
  using RalmeVia.Utils.Extensions;
  
- namespace RalmeVia.Module.PRPay15.eFilesMappings
+ namespace RalmeVia.Module.PRPay22.eFilesMappings
  {
      /// <summary>
      /// Maps a whole 941 e-file model to a part type T through the static Mapper, so a map from

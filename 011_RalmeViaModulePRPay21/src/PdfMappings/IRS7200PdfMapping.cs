@@ -1,10 +1,10 @@
 using System;
 using PdfEngine;
-using RalmeVia.Module.PRPay21.Data.Enums;
-using RalmeVia.Module.PRPay21.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.Extensions;
 
-namespace RalmeVia.Module.PRPay21.PdfMappings
+namespace RalmeVia.Module.PRPay22.PdfMappings
 {
     /// <summary>
     /// Builds the field map for the request for an advance of employer credits. Keys are PDF form
@@ -90,7 +90,7 @@ namespace RalmeVia.Module.PRPay21.PdfMappings
                 .AddMoney("Line9", pdf.TaxReport.Part2.Line9)
 
                 .Add("EID_", pdf.TaxReport.CompanyInformation.EIN.ToEIN())
-                .Add("SELFEMPLOYED_Y", pdf.Preparer != null && pdf.Preparer.PreparerType == PreparerType.SelfPreparer ? "Yes" : string.Empty)
+                .Add("SELFEMPLOYED_Y", pdf.Preparer != null && pdf.Preparer.PreparerType == PreparerType.SelfEmployed ? "Yes" : string.Empty)
                 .Add("COMPANYC", string.IsNullOrEmpty(pdf.TaxReport.CompanyInformation.CommercialName) ? pdf.TaxReport.CompanyInformation.CompanyName : pdf.TaxReport.CompanyInformation.CommercialName)
                 .Add("ADDRESSC", pdf.TaxReport.CompanyInformation.PostalAddress.Street)
                 .Add("CSZC", $"{pdf.TaxReport.CompanyInformation.PostalAddress.City} {pdf.TaxReport.CompanyInformation.PostalAddress.State} {pdf.TaxReport.CompanyInformation.PostalAddress.Zip.ToZipCode()}")
@@ -110,7 +110,7 @@ namespace RalmeVia.Module.PRPay21.PdfMappings
                 // and as an SSN for everyone else.
                 definitions.Add("PREPARER", pdf.Preparer.CompleteName)
                            .Add("PREPARERSS", pdf.Preparer.PINS?.PTIN != null ? pdf.Preparer.PINS.PTIN.Contains("P") ? pdf.Preparer.PINS.PTIN : $"P{pdf.Preparer.PINS.PTIN}" : string.Empty)
-                           .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.SelfPreparer ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
+                           .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.Self ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
                            .Add("PREP_DATE", pdf.TaxReport.CompanyInformation.PrintDateOnForms ? $"{DateTime.Now.Month}         {DateTime.Now.Day}        {DateTime.Now.Year}" : string.Empty)
                            .Add("EMPLOYERID", pdf.Preparer.SSN == null ? string.Empty : pdf.Preparer.PreparerType == PreparerType.Company ? pdf.Preparer.SSN.ToEIN() : pdf.Preparer.SSN.ToSSN())
                            .Add("PREP_ADDRESS", pdf.Preparer.Address.Street)

@@ -1,12 +1,10 @@
 using PdfEngine;
-using RalmeVia.Models.Entity;
-using RalmeVia.Module.PRPay26.Data.Entities;
-using RalmeVia.Module.PRPay26.Data.Report;
-using RalmeVia.Module.PRPay26.Data.Enums;
+using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Utils.Extensions;
-using RalmeVia.Module.PRPay26.PdfMappings.Entities;
+using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 
-namespace RalmeVia.Module.PRPay26.PdfMappings
+namespace RalmeVia.Module.PRPay22.PdfMappings
 {
     /// <summary>
     /// Fills the e-file signature authorization form for either the annual or the quarterly return,

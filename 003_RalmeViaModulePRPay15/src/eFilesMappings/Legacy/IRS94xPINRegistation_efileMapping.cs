@@ -1,11 +1,11 @@
 using AutoMapper;
-using RalmeVia.Module.PRPay15.eFiles.Legacy._941xPINRegistation;
-using RalmeVia.Module.PRPay15.Models;
+using RalmeVia.Module.PRPay22.eFiles.Legacy._941xPINRegistation;
+using RalmeVia.Module.PRPay22.Models.Company;
 using RalmeVia.Utils.Extensions;
 using System;
 using System.Linq;
 
-namespace RalmeVia.Module.PRPay15.eFilesMappings.Legacy
+namespace RalmeVia.Module.PRPay22.eFilesMappings.Legacy
 {
     public class IRS94xPINRegistation_efileMapping
     {
@@ -17,11 +17,11 @@ namespace RalmeVia.Module.PRPay15.eFilesMappings.Legacy
         /// </summary>
         public static void Config()
         {
-            Mapper.CreateMap<PINRegistrationModel, RegisterPINType>()
+            Mapper.CreateMap<PinRegistrationModel, RegisterPINType>()
                 .ForMember(t => t.ContentLocation, o => o.UseValue("ContentLocation"))
                 .ForMember(t => t.PINRegistration, o => o.MapFrom(s => new PINRegistrationType()
                 {
-                    EIN = s.EIN,
+                    EIN = s.Ein,
                     EmployerName1 = s.Company.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true),
                     EmployerAddress1 = s.Address.Street.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true),
                     City = s.Address.City.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true),

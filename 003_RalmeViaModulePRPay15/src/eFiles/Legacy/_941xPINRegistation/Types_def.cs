@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace RalmeVia.Module.PRPay15.eFiles.Legacy._941xPINRegistation {
+namespace RalmeVia.Module.PRPay22.eFiles.Legacy._941xPINRegistation {
 
 /// <remarks/>
 [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.33440")]

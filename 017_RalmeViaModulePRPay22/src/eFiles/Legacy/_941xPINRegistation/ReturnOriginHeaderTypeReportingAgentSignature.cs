@@ -1,0 +1,14 @@
+using System;
+using System.Xml.Serialization;
+
+namespace RalmeVia.Module.PRPay22.eFiles.Legacy._941xPINRegistation
+{
+    /// <summary>
+    /// The reporting agent signature of a legacy return origin header; nothing built fills it.
+    /// </summary>
+    [Serializable]
+    [XmlType(AnonymousType = true, Namespace = "http://www.irs.gov/efile")]
+    public class ReturnOriginHeaderTypeReportingAgentSignature
+    {
+    }
+}
