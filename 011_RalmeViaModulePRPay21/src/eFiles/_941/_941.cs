@@ -1,3 +1,5 @@
+// The classes before Schedule D are built from 017's 941_lib.design.cs; Schedule D and its groups stand only here.
+#if PRPAY21
 namespace RalmeVia.Module.PRPay21.eFiles._941 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -659,7 +661,8 @@ namespace RalmeVia.Module.PRPay21.eFiles._941 {
         }
     }
 }
-namespace RalmeVia.Module.PRPay21.eFiles._941 {
+#endif
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -762,7 +765,7 @@ namespace RalmeVia.Module.PRPay21.eFiles._941 {
         }
     }
 }
-namespace RalmeVia.Module.PRPay21.eFiles._941 {
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -802,7 +805,7 @@ namespace RalmeVia.Module.PRPay21.eFiles._941 {
         }
     }
 }
-namespace RalmeVia.Module.PRPay21.eFiles._941 {
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -842,7 +845,7 @@ namespace RalmeVia.Module.PRPay21.eFiles._941 {
         }
     }
 }
-namespace RalmeVia.Module.PRPay21.eFiles._941 {
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
@@ -911,7 +914,7 @@ namespace RalmeVia.Module.PRPay21.eFiles._941 {
         }
     }
 }
-namespace RalmeVia.Module.PRPay21.eFiles._941 {
+namespace RalmeVia.Module.PRPay22.eFiles._941 {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
