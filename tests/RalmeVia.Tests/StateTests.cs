@@ -61,8 +61,8 @@ namespace RalmeVia.Tests
             Json("PUT", "company?companyId=" + Q(companyId), settings);
         }
 
-        void NewPayroll(string employeeId, string payDate, decimal wages, int weeks = 1) =>
-            Json("PUT", "payroll?employeeId=" + Q(employeeId), new { EmployeeId = employeeId, PayDate = payDate, CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = weeks } });
+        void NewPayroll(string employeeId, string payDate, decimal wages, int weeks = 1, decimal chauffeur = 0m) =>
+            Json("PUT", "payroll?employeeId=" + Q(employeeId), new { EmployeeId = employeeId, PayDate = payDate, CalculateDeductions = true, Taxable = new { Wages = wages }, Deductions = new { TotalWeeks = weeks, Chauffeur = chauffeur } });
 
         byte[] Download(string path)
         {
@@ -119,6 +119,8 @@ namespace RalmeVia.Tests
             var company = NewCompany("Fondo Co", "66-1234567");
             var employee = NewEmployee(company, "121-21-2121", "Cruz");
             NewPayroll(employee, Year + "-02-15", 4000m);
+            // The fiscal year starts in the previous July.
+            NewPayroll(employee, (Year - 1) + "-09-15", 1000m);
 
             var info = (JObject)Json("GET", "cfse/companyInfo?companyId=" + Q(company));
             Assert.Equal("66-1234567", (string)info["CompanyInformation"]["EIN"]);
@@ -150,7 +152,7 @@ namespace RalmeVia.Tests
             var payrolls = Json("POST", "cfse/getPayrolls?companyId=" + Q(company), new { currentPage = 1, pageSize = 10 });
             // The employee has no CFSE code: the payroll lands in the no-code row.
             Assert.Equal(1, (int)payrolls["Extra"]);
-            Assert.Equal(4000m, (decimal)payrolls["Collection"][0]["FinalPayroll"]);
+            Assert.Equal(5000m, (decimal)payrolls["Collection"][0]["FinalPayroll"]);
             Assert.Equal(1, (int)payrolls["Collection"][0]["NumberOfEmployees"]);
 
             var report = PdfText(Download("cfse/payrollReport?companyId=" + Q(company) + "&extension=pdf"));
@@ -215,6 +217,11 @@ namespace RalmeVia.Tests
             // The form's PDF mapping formats the SSN from its digits: it is stored without dashes here.
             var employee = NewEmployee(company, "151515151", "Ortiz");
             NewPayroll(employee, Year + "-02-15", 3000m);
+            // Last year's wages count neither toward this year's wage base nor in the quarter.
+            NewPayroll(employee, (Year - 1) + "-09-15", 5000m);
+            // A chauffeur's salary is paid in the quarter but the SINOT does not tax it.
+            var chauffeur = NewEmployee(company, "161616161", "Rosa", chauffeur: true);
+            NewPayroll(chauffeur, Year + "-03-15", 4800m, 13, 6.5m);
             SetQuarterly(company, q =>
             {
                 q["PRLaborDepartment"]["RegularUnemploymentDisability"]["AccountNo"] = "7654321";
@@ -231,8 +238,13 @@ namespace RalmeVia.Tests
 
             // The form is calculated from the quarter's payrolls.
             var form = (JObject)Json("POST", "unemployndisab/form", info);
-            Assert.Equal(3000m, (decimal)form["Form"][0]["TotalWagesPaidUnemployment"]);
-            Assert.Equal(new[] { "151515151" }, form["Form"][0]["Details"].Select(d => (string)d["SSN"]));
+            Assert.Equal(7800m, (decimal)form["Form"][0]["TotalWagesPaidUnemployment"]);
+            Assert.Equal(new[] { "151515151", "161616161" }, form["Form"][0]["Details"].Select(d => (string)d["SSN"]));
+            Assert.Equal(3000m, (decimal)form["Form"][0]["Details"][0]["TotalWages"]);
+            Assert.Equal(3000m, (decimal)form["Form"][0]["Details"][0]["Unemployment"]);
+            Assert.Equal(4800m, (decimal)form["Form"][0]["Sinot"]["SalariesPaidToChauffeurs"]);
+            Assert.Equal(4800m, (decimal)form["Form"][0]["Sinot"]["NonTaxableWages"]);
+            Assert.Equal(3000m, (decimal)form["Form"][0]["Sinot"]["TaxableWages"]);
 
             form["Form"][0]["Sinot"]["PolicyNo"] = "POL-77";
             var saved = (JObject)Json("POST", "unemployndisab", form, 203);
@@ -243,9 +255,9 @@ namespace RalmeVia.Tests
             var sinot = (JObject)Json("POST", "unemployndisab/sinot", saved);
             Assert.Equal("POL-77", (string)sinot["Form"][0]["Sinot"]["PolicyNo"]);
             Assert.Equal(3000m, (decimal)sinot["Form"][0]["Sinot"]["TaxableWages"]);
-            Assert.Equal(30m, (decimal)sinot["Form"][0]["ContributionDueUnemployment"]);
+            Assert.Equal(78m, (decimal)sinot["Form"][0]["ContributionDueUnemployment"]);
             var totals = (JObject)Json("POST", "unemployndisab/calculateTotals", saved, 203);
-            Assert.Equal(3000m, (decimal)totals["Form"][0]["TotalWagesPaidUnemployment"]);
+            Assert.Equal(7800m, (decimal)totals["Form"][0]["TotalWagesPaidUnemployment"]);
 
             var text = PdfText(Download("unemployndisab/pdfForm?forceDownload=true&id=" + Q(id)));
             Assert.Contains("Desempleo Co", text);

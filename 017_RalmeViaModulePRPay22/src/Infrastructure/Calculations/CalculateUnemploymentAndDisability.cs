@@ -709,7 +709,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         private static IList<Payroll> GetPayrolls(string companyId, List<string> employeesId, string appYear, DateTime? from, DateTime to)
         {
             var payrollYear = int.Parse(appYear);
-            var results = Bus.Query<PayrollsByEmployeesIdByPayDateFromToQueryResult>(new PayrollsByEmployeesIdByPayDateFromToQuery { CompanyId = companyId, EmployeesId = employeesId, Year = payrollYear, PayDateFrom = from, PayDateTo = to });
+            var results = Bus.Query<PayrollsByEmployeesIdByPayDateFromToQueryResult>(new PayrollsByEmployeesIdByPayDateFromToQuery { CompanyId = companyId, EmployeesId = employeesId, Year = payrollYear, PayDateFrom = from ?? new DateTime(payrollYear, 1, 1), PayDateTo = to });
             return results.Payrolls.ToList();
         }
 
@@ -735,29 +735,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
             var priorPayrolls = quarter == 1 ? new List<Payroll>() : GetPayrolls(companyInformation.CompanyId, employeesId, app.Year, null, previousTo);
 
-            if (payrolls != null && payrolls.Count > 0)
-            {
-                var payrollCalc = Mapper.Map<List<Models.Payroll.PayrollCalculationModel>>(priorPayrolls);
-                var tax = GetPayrollsInExcessOf9000(Mapper.Map<List<Models.Payroll.PayrollCalculationModel>>(payrolls), payrollCalc);
-
-                decimal wags = 0.0m;
-                foreach (var p in tax)
-                {
-                    wags += p.Taxable.Sum();
-                }
-
-                unemploymentDisability.Sinot.WagesPaidInExcessOf9000 = wags;
-                // This uses the SalariesPaidToChauffeurs value already on the form when this line
-                // runs. The chauffeur total is recomputed further down.
-                unemploymentDisability.Sinot.NonTaxableWages = unemploymentDisability.Sinot.WagesPaidInExcessOf9000 + unemploymentDisability.Sinot.SalariesPaidToChauffeurs;
-                // Taxable wages are floored at zero when the non-taxable amounts exceed the wages
-                // paid.
-                unemploymentDisability.Sinot.TaxableWages = unemploymentDisability.TotalWagesPaidUnemployment - unemploymentDisability.Sinot.NonTaxableWages < 0.0m ? 0.0m : (unemploymentDisability.TotalWagesPaidUnemployment - unemploymentDisability.Sinot.NonTaxableWages);
-                // Rate is a percentage. Example: 20000 taxable at a rate of 1 gives 200.
-                unemploymentDisability.Sinot.PremiumDue = unemploymentDisability.Sinot.TaxableWages * (unemploymentDisability.Sinot.Rate / 100);
-            }
-
-
             var employeesChauffeur = employees.Where(x => x.IsChauffeur == true).Select(a => a.Id).ToList();
             var payrollsChauffeur = GetPayrolls(companyInformation.CompanyId, employeesChauffeur, app.Year, from, to);
             if (payrollsChauffeur != null && payrollsChauffeur.Count > 0)
@@ -777,6 +754,28 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 unemploymentDisability.Sinot.SalariesPaidToChauffeurs = wagsC;
             }
             else { unemploymentDisability.Sinot.SalariesPaidToChauffeurs = 0m; }
+
+            if (payrolls != null && payrolls.Count > 0)
+            {
+                var payrollCalc = Mapper.Map<List<Models.Payroll.PayrollCalculationModel>>(priorPayrolls);
+                var tax = GetPayrollsInExcessOf9000(Mapper.Map<List<Models.Payroll.PayrollCalculationModel>>(payrolls), payrollCalc);
+
+                decimal wags = 0.0m;
+                foreach (var p in tax)
+                {
+                    wags += p.Taxable.Sum();
+                }
+
+                unemploymentDisability.Sinot.WagesPaidInExcessOf9000 = wags;
+                unemploymentDisability.Sinot.NonTaxableWages = unemploymentDisability.Sinot.WagesPaidInExcessOf9000 + unemploymentDisability.Sinot.SalariesPaidToChauffeurs;
+                // Taxable wages are floored at zero when the non-taxable amounts exceed the wages
+                // paid.
+                unemploymentDisability.Sinot.TaxableWages = unemploymentDisability.TotalWagesPaidUnemployment - unemploymentDisability.Sinot.NonTaxableWages < 0.0m ? 0.0m : (unemploymentDisability.TotalWagesPaidUnemployment - unemploymentDisability.Sinot.NonTaxableWages);
+                // Rate is a percentage. Example: 20000 taxable at a rate of 1 gives 200.
+                unemploymentDisability.Sinot.PremiumDue = unemploymentDisability.Sinot.TaxableWages * (unemploymentDisability.Sinot.Rate / 100);
+            }
+
+
 
 
 
