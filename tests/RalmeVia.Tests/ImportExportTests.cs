@@ -480,14 +480,17 @@ namespace RalmeVia.Tests
             var id = CompanyWithEmployee(ein);
             var template = (string)SaveTemplate(new JObject { ["Name"] = "QB " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary" })["Id"];
 
+            Assert.Equal(200, TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2022", "700.00"), false).Status);
             var negative = TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2022", "-900.00"), false);
             Assert.Equal("UI_Import_NegativeValue", (string)JObject.Parse(negative.Body)["Type"]);
+            // The refused import leaves the payroll it would replace as it was.
+            Assert.Contains(Records(Export(id, "Payroll")).Single(p => p[0] == "20220610"), v => v.StartsWith("700"));
 
             var outOfRange = TemplateImport(id, template, QuickbooksCsv("581234567", "06/10/2021", "900.00"), false);
             Assert.Equal(400, outOfRange.Status);
             Assert.Equal("UI_Import_Message_PayrollsOutPayDateRange", (string)JObject.Parse(outOfRange.Body)["Errors"].Single()["Type"]);
 
-            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610" || p[0] == "20210610");
+            Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20210610");
 
             var csvOutside = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "outside-" + Unique() + ".csv");
             File.WriteAllText(csvOutside, "x");

@@ -150,6 +150,7 @@ namespace RalmeVia.Module.PRPay22.Import
                 _session.Query<Payroll>().Customize(o => { o.WaitForNonStaleResults(); }).FirstOrDefault();
 
                 //Delete existent payrolls in DB
+                var oldPayrolls = new List<Payroll>();
                 foreach (ConversionTemplatePayrollData payroll in payrollsOnRange)
                 {
                     // The employee is matched either by SSN with dashes removed or by EmployeeNo
@@ -157,13 +158,25 @@ namespace RalmeVia.Module.PRPay22.Import
                     var employee = _session.Query<Employee>().FirstOrDefault(e => (e.SSN == payroll.SSN.Replace("-", string.Empty) || e.EmployeeNo == payroll.SSN) && e.CompanyId == _company.Id);
                     if (employee != null)
                     {
+                        // The negative check covers only the four taxable fields. A negative value
+                        // aborts a real import before any payroll is deleted. Preview never rejects.
+                        if (!allowImportWithNegativeValues
+                                && (payroll.GetValue(_template.Wages) < 0
+                                    || payroll.GetValue(_template.Tips) < 0
+                                    || payroll.GetValue(_template.Commissions) < 0
+                                    || payroll.GetValue(_template.Allowances) < 0
+                                   ))
+                        {
+                            throw new ImportValidationException("UI_Import_NegativeValue");
+                        }
                         var oldPayroll = _session.Query<Payroll>().FirstOrDefault(p => p.EmployeeId == employee.Id && p.PayDate == payroll.PayDate);
                         if (oldPayroll != null)
                         {
-                            _session.Delete(oldPayroll);
+                            oldPayrolls.Add(oldPayroll);
                         }
                     }
                 }
+                oldPayrolls.ForEach(oldPayroll => _session.Delete(oldPayroll));
                 // Deletions are committed before the bulk insert. A failure later in the loop
                 // leaves them deleted without the replacements.
                 _session.SaveChanges();
@@ -193,19 +206,6 @@ namespace RalmeVia.Module.PRPay22.Import
 
                         continue;
                     }
-                    // The negative check covers only the four taxable fields. A negative value
-                    // aborts a real import, possibly mid-loop after deletions were saved. Preview
-                    // never rejects.
-                    if (!preview && !allowImportWithNegativeValues
-                            && (payroll.GetValue(_template.Wages) < 0
-                                || payroll.GetValue(_template.Tips) < 0
-                                || payroll.GetValue(_template.Commissions) < 0
-                                || payroll.GetValue(_template.Allowances) < 0
-                               ))
-                    {
-                        throw new ImportValidationException("UI_Import_NegativeValue");
-                    }
-
                     _currentPayrollData = payroll;
                     var p = new Payroll
                     {
