@@ -128,7 +128,7 @@ namespace RalmeVia.Tests
             {
                 var saved = client.PutAsync(host.BaseUrl + "api/prpay22/application/", new StringContent(settings.ToString(), Encoding.UTF8, "application/json")).Result;
                 Assert.Equal(200, (int)saved.StatusCode);
-                Assert.StartsWith("language=" + "EN_US", saved.Headers.GetValues("Set-Cookie").Single());
+                Assert.StartsWith("language=English", saved.Headers.GetValues("Set-Cookie").Single());
             }
 
             var read = Json("GET", "api/prpay22/application/?id=" + Uri.EscapeDataString((string)settings["Id"]));

@@ -23,14 +23,14 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
             // Spanish ones give only the month; the day fields still fall back to "1" and "31" on
             // their own.
             maps
-                .Add("FISCALYEARBEGINMONTH_SP", pdf.BeginFiscalYearDate.HasValue ? Language.ES_PR.GetMonthName(pdf.BeginFiscalYearDate.Value.Month) : "enero")
+                .Add("FISCALYEARBEGINMONTH_SP", pdf.BeginFiscalYearDate.HasValue ? Language.Spanish.GetMonthName(pdf.BeginFiscalYearDate.Value.Month) : "enero")
                 .Add("FISCALYEARBEGINDAY", pdf.BeginFiscalYearDate?.Day.ToString() ?? "1")
-                .Add("FISCALYEARBEGINMONTH_EN", pdf.BeginFiscalYearDate.HasValue ? Language.EN_US.GetMonthName(pdf.BeginFiscalYearDate.Value.Month) : "January 1st")
+                .Add("FISCALYEARBEGINMONTH_EN", pdf.BeginFiscalYearDate.HasValue ? Language.English.GetMonthName(pdf.BeginFiscalYearDate.Value.Month) : "January 1st")
                 .Add("FISCALYEARBEGINYEAR", pdf.EndFiscalYearDate?.Year.ToString() ?? pdf.AppYear)
                 .Add("FISCALYEARENDDAY", pdf.EndFiscalYearDate?.Day.ToString() ?? "31")
                 .Add("FISCALYEARENDYEAR", pdf.EndFiscalYearDate?.Year.ToString() ?? pdf.AppYear)
-                .Add("FISCALYEARENDMONTH_SP", pdf.EndFiscalYearDate.HasValue ? Language.ES_PR.GetMonthName(pdf.EndFiscalYearDate.Value.Month) : "diciembre")
-                .Add("FISCALYEARENDMONTH_EN", pdf.EndFiscalYearDate.HasValue ? Language.EN_US.GetMonthName(pdf.EndFiscalYearDate.Value.Month) : "December 31st")
+                .Add("FISCALYEARENDMONTH_SP", pdf.EndFiscalYearDate.HasValue ? Language.Spanish.GetMonthName(pdf.EndFiscalYearDate.Value.Month) : "diciembre")
+                .Add("FISCALYEARENDMONTH_EN", pdf.EndFiscalYearDate.HasValue ? Language.English.GetMonthName(pdf.EndFiscalYearDate.Value.Month) : "December 31st")
                 .Add("EFILECONFIRMATION", pdf.EFileConfirmationNumber)
                 .Add("EIN", pdf.EmployerEIN.ToEIN())
                 .Add("PHONE", pdf.EmployerPhone.PhoneFormat())
