@@ -550,6 +550,46 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void The_480_6B_made_from_payments_totals_its_lines_and_its_480_5_summary_and_record_carry_the_sums()
+        {
+            var companyId = CreateCompany("Informativas Dividendos");
+            SaveReturnsInfoWithPreparer(companyId);
+            void Pay(string contractorId, string payDate, string line, decimal paid, decimal withheld) => CreatePayment(contractorId, "I480_6B", payDate, i =>
+            {
+                i["AmountPaid"][line] = paid;
+                i["AmountPaid"]["Total"] = paid;
+                i["AmountWithheld"][line] = withheld;
+                i["AmountWithheld"]["Total"] = withheld;
+            });
+            var cruz = CreateContractor(companyId, "Ana", "Cruz");
+            Pay(cruz, "2022-03-10", "PaymentsJudicial", 1200m, 120m);
+            Pay(cruz, "2022-08-10", "OtherPayments", 300m, 31m);
+            var diaz = CreateContractor(companyId, "Luis", "Diaz");
+            Pay(diaz, "2022-04-10", "InterestSection04", 2100m, 210m);
+            Pay(diaz, "2022-09-10", "OtherPayments", 400m, 42m);
+            CreateForms(companyId, "I480_6B");
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806B", 600, 609));
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806B", 600, 609));
+
+            var forms = List(companyId, "I480_6B").Select(f => Get(companyId, (string)f["Id"], "I480_6B")["Data"]).OrderBy(d => (decimal)d["AmountPaid"]["PaymentsJudicial"]).ToArray();
+            Assert.Equal(new[] { 2500m, 1500m }, forms.Select(d => (decimal)d["AmountPaid"]["Total"]));
+            Assert.Equal(new[] { 252m, 151m }, forms.Select(d => (decimal)d["AmountWithheld"]["Total"]));
+
+            // The 480.5 of the 480.6B forms and the e-file's 480.5 record (its last) carry the sums.
+            byte[] pdf;
+            using (var client = new WebClient())
+                pdf = client.DownloadData(host.BaseUrl + Base + "print/summary/I4805" + Q(companyId) + "&forceDownload=true&Report=I480_5_I480_6B");
+            var summary = PdfText(pdf);
+            Assert.Contains("4,000.00", summary);
+            Assert.Contains("403.00", summary);
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6B&FileType=Original&BatchId=bDividendos");
+            Assert.True(file.Status == 200, file.Body);
+            var record4805 = file.Body.Split('\n').Last(r => r.Trim().Length > 0);
+            Assert.Contains("400000", record4805);
+            Assert.Contains("40300", record4805);
+        }
+
+        [Fact]
         public void The_480_6SP2_summary_is_made_from_the_numbered_480_6SP_forms_saved_and_filed()
         {
             var companyId = CreateCompany("Informativas Resumen");

@@ -76,6 +76,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                     accumulatorPayment.AmountWithheld.DividendsAct142017 += item.AmountWithheld.DividendsAct142017;
                     accumulatorPayment.AmountPaid.OtherPayments += item.AmountPaid.OtherPayments;
                     accumulatorPayment.AmountWithheld.OtherPayments += item.AmountWithheld.OtherPayments;
+                    accumulatorPayment.AmountPaid.Total += GetTotalForAmountPaid(item.AmountPaid);
+                    accumulatorPayment.AmountWithheld.Total += GetTotalForTaxWithheld(item.AmountWithheld);
 
                     // The seed Payment is returned on every step, so all payments fold into the
                     // same seed object.
