@@ -272,6 +272,16 @@ namespace RalmeVia.Tests
             Json("POST", ControlNumbers + "deassign" + Q(companyId), Ranges("I4806A"));
             Assert.Equal(0, (long)Get(companyId, id, "I480_6A")["SerialNumber"]);
 
+            // The newer forms are numbered from their ranges too: a 480.7E here.
+            var contractorId = (string)Get(companyId, id, "I480_6A")["ContractorId"];
+            CreatePayment(contractorId, "I480_7E", "2022-05-10", i => { i["AmountPaid"]["Line1"] = 650m; i["AmountPaid"]["Total"] = 650m; });
+            CreateForms(companyId, "I480_7E");
+            var form7E = (string)Assert.Single(List(companyId, "I480_7E"))["Id"];
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4807E", 900, 904));
+            Assert.Equal(0, (int)Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4807E", 900, 904))["leftUnassigned"]);
+            Assert.InRange((long)Get(companyId, form7E, "I480_7E")["SerialNumber"], 900, 904);
+            Assert.Equal(1, (int)Json("GET", ControlNumbers + Q(companyId) + "&FormType=I4807E")["SerialNumbers"].Single()["Assigned"]);
+
             // A change of numbering type drops the company's ranges.
             Json("POST", ControlNumbers + "controlNumbersTypeChanged" + Q(companyId) + "&controlNumbersType=Automatic");
             Assert.Empty(Json("GET", ControlNumbers + Q(companyId) + "&FormType=I4806A")["SerialNumbers"]);
@@ -533,7 +543,7 @@ namespace RalmeVia.Tests
             });
             CreateForms(companyId, form);
             SaveReturnsInfoWithPreparer(companyId);
-            // Numbered on the form itself (the control-number ranges assign the 480.6A to 480.7D only).
+            // Numbered on the form itself.
             var numbered = Get(companyId, (string)Assert.Single(List(companyId, form))["Id"], form);
             numbered["SerialNumber"] = 800;
             Save(companyId, numbered, form, saveAddressChange: true);

@@ -53,11 +53,16 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber
                 case InformativeType.I480_6B: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4806B, I4806BIndex>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_6C: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4806C, I4806CIndex>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_6D: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4806D, I4806DIndex>(company, saga.InformativeType, saga.Amended); break;
+                case InformativeType.I480_6G: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4806G, I4806GIndex>(company, saga.InformativeType, saga.Amended); break;
+                case InformativeType.I480_6SP: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4806SP, I4806SPIndex>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_7: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807, I4807Index>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_7A: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807A, I4807AIndex>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_7B: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807B, I4807BIndex>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_7C: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807C, I4807CIndex>(company, saga.InformativeType, saga.Amended); break;
                 case InformativeType.I480_7D: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807D, I4807DIndex>(company, saga.InformativeType, saga.Amended); break;
+                case InformativeType.I480_7E: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807E, I4807EIndex>(company, saga.InformativeType, saga.Amended); break;
+                case InformativeType.I480_7F: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807F, I4807FIndex>(company, saga.InformativeType, saga.Amended); break;
+                case InformativeType.I480_7G: result.LeftUnassigned = this.AssignAndReturnUnassignedTotal<Informative4807G, I4807GIndex>(company, saga.InformativeType, saga.Amended); break;
 
                 // Form types not listed leave LeftUnassigned at its default of zero.
                 default: break;
