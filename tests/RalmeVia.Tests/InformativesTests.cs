@@ -444,7 +444,7 @@ namespace RalmeVia.Tests
         [Fact]
         public void The_480_6A_e_file_holds_its_records_and_takes_the_confirmation_number_of_its_batch()
         {
-            var (companyId, _) = Numbered4806A("Rosado");
+            var (companyId, id) = Numbered4806A("Rosado");
             SaveReturnsInfoWithPreparer(companyId);
             var batchId = Guid.NewGuid().ToString("N");
 
@@ -461,6 +461,7 @@ namespace RalmeVia.Tests
             // form is refused.
             var confirm = PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=" + batchId + "&fileType=Original";
             Assert.Equal((200, "Ok"), Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=cn-7001"));
+            Assert.Equal("CN-7001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=").Status);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_99&efileConfirmationNumber=cn-7001").Status);
         }
@@ -557,6 +558,9 @@ namespace RalmeVia.Tests
             Assert.True(file.Status == 200, file.Body);
             var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Contains(records, r => r.Contains("000000800") && r.ToUpper().Contains(lastName.ToUpper()));
+            // The confirmation number of the batch reaches the filed form.
+            Assert.Equal((200, "Ok"), Call("POST", PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=b" + lastName + "&fileType=Original&form=" + form + "&efileConfirmationNumber=cn-" + lastName));
+            Assert.Equal("CN-" + lastName.ToUpper(), (string)Get(companyId, (string)numbered["Id"], form)["EFileConfirmationNumber"]);
         }
 
         [Fact]

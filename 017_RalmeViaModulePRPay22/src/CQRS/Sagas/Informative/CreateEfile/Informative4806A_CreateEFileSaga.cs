@@ -109,6 +109,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         records.Add(GetInformative4806As(company, informative4806A,
                             informative4806A.Contractor, saga.RecordType, application.Year, saga.FileType));
                         informative4806A.BatchId = saga.BatchId;
+                        _session.Store(informative4806A);
                         // The summary record gets the amendment reason of the last form added
                         // successfully, or an empty string if none was added.
                         amendmentReason = informative4806A.AmendmentReason;

@@ -121,6 +121,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // The batch is stamped only after the record is built, so forms that fail
                         // are not marked with this batch.
                         i480.BatchId = saga.BatchId;
+                        _session.Store(i480);
                     }
                     catch (Exception)
                     {

@@ -133,6 +133,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // successfully. It is what the 480.30 and 480.5 records receive.
                         amendedReason = i4806C.AmendmentReason;
                         i4806C.BatchId = saga.BatchId;
+                        _session.Store(i4806C);
                     }
                     catch (Exception)
                     {

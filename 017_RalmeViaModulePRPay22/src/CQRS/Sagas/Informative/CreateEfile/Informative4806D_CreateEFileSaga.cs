@@ -168,6 +168,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         //Set up the batchId
                         //-----------------------
                         i4806D.BatchId = saga.BatchId;
+                        _session.Store(i4806D);
                     }
                     catch (Exception)
                     {

@@ -133,6 +133,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         lastAmendmentReasonUsed = item.AmendmentReason;
 
                         item.BatchId = saga.BatchId;
+                        _session.Store(item);
                     }
                     catch (Exception)
                     {
@@ -174,9 +175,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 informative.AmendmentReason = businessInfo.AmendmentReason;
             }
 
-            // Saves the amendment reasons copied above; the searched items came from an untracked
-            // collection, so changes on them alone, such as BatchId, are not persisted by this
-            // call.
+            // Saves the amendment reasons copied above and the forms stored with their BatchId;
+            // the searched items came from an untracked collection, so only what the session
+            // holds is persisted by this call.
             _session.SaveChanges();
 
             return eFileContent.ToArray();

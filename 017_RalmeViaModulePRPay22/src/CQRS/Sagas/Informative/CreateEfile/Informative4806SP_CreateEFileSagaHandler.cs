@@ -121,6 +121,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // Tags the form with this batch. This happens only after its record is
                         // built, so forms that fail are not tagged.
                         informative480.BatchId = saga.BatchId;
+                        _session.Store(informative480);
                     }
                     catch (Exception)
                     {

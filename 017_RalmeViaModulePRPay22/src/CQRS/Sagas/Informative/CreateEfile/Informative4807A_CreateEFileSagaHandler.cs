@@ -139,6 +139,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // BatchId is set only after the record builds. A form that throws keeps
                         // its old batch.
                         i4807A.BatchId = saga.BatchId;
+                        this._session.Store(i4807A);
                         amendmentReason = i4807A.AmendmentReason;
                     }
                     catch (Exception)
@@ -174,9 +175,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // is not disposed, so the stream stays readable.
             sw.Flush();
 
-            // The query returned an untracked collection, so changes made in the loop are not
-            // saved. Amended forms are loaded into the session again and their reasons copied
-            // over. Only the last page's forms are covered, and BatchId is not copied.
+            // The query returned an untracked collection, so the loop stores each stamped form
+            // in the session. Amended forms of the last page are loaded again and their reasons
+            // copied over.
             foreach (var informative in this._session.Load<Data.Entities.Informatives.Informative4807A>(i480.Informative4807A.Select(i => i.Id)).Where(x => x.Amended))
             {
                 informative.AmendmentReason = i480.Informative4807A.Find(x => x.Id == informative.Id).AmendmentReason;

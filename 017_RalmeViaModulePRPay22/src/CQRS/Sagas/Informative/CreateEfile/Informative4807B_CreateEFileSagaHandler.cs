@@ -128,6 +128,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // The batch id is set only after the record has built, so a form that
                         // fails is not tied to this batch.
                         informative.BatchId = saga.BatchId;
+                        _session.Store(informative);
                         amendedReason = informative.AmendmentReason;
                     }
                     catch (Exception)

@@ -123,6 +123,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // BatchId is set only after the detail record builds without error, so a
                         // form that fails keeps its previous batch.
                         item.BatchId = saga.BatchId;
+                        _session.Store(item);
                         // The control record receives the amendment reason of the last
                         // successfully processed form, not one per form.
                         amendmentReason = item.AmendmentReason;
@@ -157,8 +158,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // from the returned bytes.
             writer.Flush();
 
-            // Only the last page's forms are reloaded here, so amendment reasons are copied back
-            // to tracked documents for that page alone; earlier pages were queried untracked.
+            // The forms were queried untracked and stored in the session as they were stamped;
+            // the last page's amended forms get their reasons copied again here.
             foreach (var informativeAmended in _session.Load<Informative4807D>(result.Informative4807D.Select(i => i.Id)).Where(x => x.Amended))
             {
                 informativeAmended.AmendmentReason = result.Informative4807D.Find(x => x.Id == informativeAmended.Id).AmendmentReason;

@@ -112,6 +112,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // record.
                         reason = informative480_7E.AmendmentReason;
                         informative480_7E.BatchId = saga.BatchId;
+                        _session.Store(informative480_7E);
                     }
                     catch (Exception)
                     {

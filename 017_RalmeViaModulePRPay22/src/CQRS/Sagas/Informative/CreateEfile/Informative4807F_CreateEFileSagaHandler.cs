@@ -126,6 +126,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // record receives.
                         amendmentReason = temp.AmendmentReason;
                         temp.BatchId = saga.BatchId;
+                        _session.Store(temp);
                     }
                     catch (Exception)
                     {

@@ -109,6 +109,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // record, so the summary carries a single reason for the whole file.
                         reason = informative480_7G.AmendmentReason;
                         informative480_7G.BatchId = saga.BatchId;
+                        _session.Store(informative480_7G);
                     }
                     catch (Exception)
                     {

@@ -110,6 +110,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         i4807.AmendmentReason = i4807.Amended ? saga.AmendmentReason : i4807.AmendmentReason;
                         informative4807Records.AddRange(GetInformative4807s(company, i4807, i4807.Contractor, saga.RecordType, application.Year,saga.FileType));
                         i4807.BatchId = saga.BatchId;
+                        _session.Store(i4807);
                         // The amendment reason kept for the 7B1 and 4805 records comes from the
                         // last form that succeeded. When forms differ, earlier reasons are not
                         // used there.
