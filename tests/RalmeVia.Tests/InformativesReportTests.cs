@@ -217,6 +217,15 @@ namespace RalmeVia.Tests
             var summary = PdfText(Download(Print + "summary/I4805" + query + "&Report=I480_5_I480_6A"));
             Assert.Contains("2,000.00", summary);
             Assert.Contains("Reportes Sol", summary);
+
+            // A filed form toggled deleted adds its e-file delete document, which the details list.
+            var informatives = "api/prpay22/company/informatives/";
+            var id = (string)((JArray)Json("PUT", informatives + "getList/I480_6A" + Q(companyId), "{\"currentPage\":1,\"pageSize\":20}")["Collection"]).Single()["Id"];
+            var form = Json("POST", informatives + "get" + Q(companyId) + "&id=" + Uri.EscapeDataString(id) + "&form=I480_6A")["Informative"];
+            form["EFileConfirmationNumber"] = "CN-4001";
+            Json("POST", informatives + "saveI480" + Q(companyId) + "&form=I480_6A&saveAddressChange=true", form.ToString());
+            Json("POST", informatives + "toggleDeleteSelected" + Q(companyId), new JObject { ["FormType"] = "I480_6A", ["Ids"] = new JArray(id) }.ToString());
+            Assert.Contains("EFileDelete", PdfText(Download(Print + "detail/I4806A" + query)));
         }
 
         [Fact]

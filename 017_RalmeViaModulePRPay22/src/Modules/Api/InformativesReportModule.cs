@@ -779,6 +779,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {"Original","Original"},
                 {"Amended","Enmendada"},
                 {"Deleted","Borrada"},
+                {"EFileRegenerate","EFileRegenerate"},
+                {"EFileDelete","EFileDelete"},
             };
             return documentTypes[documentType];
         }
