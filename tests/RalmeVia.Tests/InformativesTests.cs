@@ -272,6 +272,16 @@ namespace RalmeVia.Tests
             Json("POST", ControlNumbers + "deassign" + Q(companyId), Ranges("I4806A"));
             Assert.Equal(0, (long)Get(companyId, id, "I480_6A")["SerialNumber"]);
 
+            // The newer forms are numbered from their ranges too: a 480.7E here.
+            var contractorId = (string)Get(companyId, id, "I480_6A")["ContractorId"];
+            CreatePayment(contractorId, "I480_7E", "2022-05-10", i => { i["AmountPaid"]["Line1"] = 650m; i["AmountPaid"]["Total"] = 650m; });
+            CreateForms(companyId, "I480_7E");
+            var form7E = (string)Assert.Single(List(companyId, "I480_7E"))["Id"];
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4807E", 900, 904));
+            Assert.Equal(0, (int)Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4807E", 900, 904))["leftUnassigned"]);
+            Assert.InRange((long)Get(companyId, form7E, "I480_7E")["SerialNumber"], 900, 904);
+            Assert.Equal(1, (int)Json("GET", ControlNumbers + Q(companyId) + "&FormType=I4807E")["SerialNumbers"].Single()["Assigned"]);
+
             // A change of numbering type drops the company's ranges.
             Json("POST", ControlNumbers + "controlNumbersTypeChanged" + Q(companyId) + "&controlNumbersType=Automatic");
             Assert.Empty(Json("GET", ControlNumbers + Q(companyId) + "&FormType=I4806A")["SerialNumbers"]);
@@ -434,7 +444,7 @@ namespace RalmeVia.Tests
         [Fact]
         public void The_480_6A_e_file_holds_its_records_and_takes_the_confirmation_number_of_its_batch()
         {
-            var (companyId, _) = Numbered4806A("Rosado");
+            var (companyId, id) = Numbered4806A("Rosado");
             SaveReturnsInfoWithPreparer(companyId);
             var batchId = Guid.NewGuid().ToString("N");
 
@@ -451,6 +461,7 @@ namespace RalmeVia.Tests
             // form is refused.
             var confirm = PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=" + batchId + "&fileType=Original";
             Assert.Equal((200, "Ok"), Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=cn-7001"));
+            Assert.Equal("CN-7001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=").Status);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_99&efileConfirmationNumber=cn-7001").Status);
         }
@@ -533,7 +544,7 @@ namespace RalmeVia.Tests
             });
             CreateForms(companyId, form);
             SaveReturnsInfoWithPreparer(companyId);
-            // Numbered on the form itself (the control-number ranges assign the 480.6A to 480.7D only).
+            // Numbered on the form itself.
             var numbered = Get(companyId, (string)Assert.Single(List(companyId, form))["Id"], form);
             numbered["SerialNumber"] = 800;
             Save(companyId, numbered, form, saveAddressChange: true);
@@ -547,6 +558,49 @@ namespace RalmeVia.Tests
             Assert.True(file.Status == 200, file.Body);
             var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Contains(records, r => r.Contains("000000800") && r.ToUpper().Contains(lastName.ToUpper()));
+            // The confirmation number of the batch reaches the filed form.
+            Assert.Equal((200, "Ok"), Call("POST", PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=b" + lastName + "&fileType=Original&form=" + form + "&efileConfirmationNumber=cn-" + lastName));
+            Assert.Equal("CN-" + lastName.ToUpper(), (string)Get(companyId, (string)numbered["Id"], form)["EFileConfirmationNumber"]);
+        }
+
+        [Fact]
+        public void The_480_6B_made_from_payments_totals_its_lines_and_its_480_5_summary_and_record_carry_the_sums()
+        {
+            var companyId = CreateCompany("Informativas Dividendos");
+            SaveReturnsInfoWithPreparer(companyId);
+            void Pay(string contractorId, string payDate, string line, decimal paid, decimal withheld) => CreatePayment(contractorId, "I480_6B", payDate, i =>
+            {
+                i["AmountPaid"][line] = paid;
+                i["AmountPaid"]["Total"] = paid;
+                i["AmountWithheld"][line] = withheld;
+                i["AmountWithheld"]["Total"] = withheld;
+            });
+            var cruz = CreateContractor(companyId, "Ana", "Cruz");
+            Pay(cruz, "2022-03-10", "PaymentsJudicial", 1200m, 120m);
+            Pay(cruz, "2022-08-10", "OtherPayments", 300m, 31m);
+            var diaz = CreateContractor(companyId, "Luis", "Diaz");
+            Pay(diaz, "2022-04-10", "InterestSection04", 2100m, 210m);
+            Pay(diaz, "2022-09-10", "OtherPayments", 400m, 42m);
+            CreateForms(companyId, "I480_6B");
+            Json("POST", ControlNumbers + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806B", 600, 609));
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806B", 600, 609));
+
+            var forms = List(companyId, "I480_6B").Select(f => Get(companyId, (string)f["Id"], "I480_6B")["Data"]).OrderBy(d => (decimal)d["AmountPaid"]["PaymentsJudicial"]).ToArray();
+            Assert.Equal(new[] { 2500m, 1500m }, forms.Select(d => (decimal)d["AmountPaid"]["Total"]));
+            Assert.Equal(new[] { 252m, 151m }, forms.Select(d => (decimal)d["AmountWithheld"]["Total"]));
+
+            // The 480.5 of the 480.6B forms and the e-file's 480.5 record (its last) carry the sums.
+            byte[] pdf;
+            using (var client = new WebClient())
+                pdf = client.DownloadData(host.BaseUrl + Base + "print/summary/I4805" + Q(companyId) + "&forceDownload=true&Report=I480_5_I480_6B");
+            var summary = PdfText(pdf);
+            Assert.Contains("4,000.00", summary);
+            Assert.Contains("403.00", summary);
+            var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6B&FileType=Original&BatchId=bDividendos");
+            Assert.True(file.Status == 200, file.Body);
+            var record4805 = file.Body.Split('\n').Last(r => r.Trim().Length > 0);
+            Assert.Contains("400000", record4805);
+            Assert.Contains("40300", record4805);
         }
 
         [Fact]
