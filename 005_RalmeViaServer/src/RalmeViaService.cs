@@ -73,7 +73,7 @@ namespace RalmeVia.Server
 			{
 				token.ThrowIfCancellationRequested();
 				new UpdateEFileStatusTask().Do(_logger, _port);
-				await TaskEx.Delay(TimeSpan.FromMinutes(2), token);
+				await TaskEx.Delay(TimeSpan.FromMinutes(2), token).ContinueWith(t => { });
 			}
 		}
 
@@ -86,7 +86,7 @@ namespace RalmeVia.Server
 			{
 				token.ThrowIfCancellationRequested();
 				new ValidateLicenseTask().Do();
-				await TaskEx.Delay(TimeSpan.FromHours(1), token);
+				await TaskEx.Delay(TimeSpan.FromHours(1), token).ContinueWith(t => { });
 			}
 		}
 
@@ -99,7 +99,7 @@ namespace RalmeVia.Server
 			{
 				token.ThrowIfCancellationRequested();
 				new AutomaticBackupTask().Do();
-				await TaskEx.Delay(TimeSpan.FromHours(1), token);
+				await TaskEx.Delay(TimeSpan.FromHours(1), token).ContinueWith(t => { });
 			}
 		}
 

@@ -29,6 +29,8 @@ namespace RalmeVia.Tests
         public string RavenData { get; }
         public string CloudData { get; }
         public string Exe => Path.Combine(Folder, "RalmeVia.Server.exe");
+        // The server's exit code once Dispose has closed its input (null if it did not end then).
+        public int? ExitCode { get; private set; }
 
         public ServerHost()
         {
@@ -118,6 +120,7 @@ namespace RalmeVia.Tests
             {
                 server.StandardInput.Close();
                 server.WaitForExit(10000);
+                ExitCode = server.ExitCode;
             }
             catch (InvalidOperationException)
             {

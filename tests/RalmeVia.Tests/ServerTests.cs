@@ -262,5 +262,22 @@ namespace RalmeVia.Module.PRPay99
             Assert.Contains("Updater version is " + version, host.Log);
             Assert.DoesNotContain("Stopping Updater Service", host.Log);
         }
+
+        [Fact]
+        public void The_console_stop_ends_the_server_with_exit_code_0()
+        {
+            // Closing the input stops it once the licence loop, done with its first pass, waits with
+            // the token.
+            var server = new ServerWithModule();
+            try
+            {
+                Assert.True(server.WaitForLog("Done with N-PRPay99 license check.", 30000), server.Log);
+            }
+            finally
+            {
+                server.Dispose();
+            }
+            Assert.True(server.ExitCode == 0, server.Output);
+        }
     }
 }
