@@ -117,7 +117,8 @@ namespace RalmeVia.Tests
 
         // Publishes a version on the Command Center stand-in: versions/<version>/prpay.patch, a patch
         // made as the updater reads it (one zip entry "update" holding the Update JSON, each file's
-        // data the base64 of its zipped bytes).
+        // data the base64 of its zipped bytes): it adds the version's notes file and deletes the
+        // previous version's.
         internal static byte[] Publish(string versionsFolder, string from, string to)
         {
             var update = new Update { FromVersion = from, ToVersion = to };
@@ -127,6 +128,7 @@ namespace RalmeVia.Tests
                 Change = ChangeType.Added,
                 Data = Convert.ToBase64String(CompressFileProcess.Compress(Encoding.UTF8.GetBytes("Version " + to)))
             });
+            update.Changes.Add(new FileChange { File = "Modules/notes-" + from + ".txt", Change = ChangeType.Deleted });
             var patch = CompressFileProcess.Compress(Encoding.Default.GetBytes(JsonConvert.SerializeObject(update)));
             Directory.CreateDirectory(Path.Combine(versionsFolder, to));
             File.WriteAllBytes(Path.Combine(versionsFolder, to, "prpay.patch"), patch);
@@ -230,11 +232,14 @@ namespace RalmeVia.Tests
         // The patch is read and parsed, the server root comes from the server (GET api/app/location),
         // RavenDB's port is read through the custom actions, the server's files are copied to the work
         // folder, the services' stop fails (no Service Control Manager) and is passed over; then the
-        // changes are applied and moved into the server's folder and its configs rewritten.
+        // changes are applied and moved into the server's folder (a deleted file gone from both) and
+        // its configs rewritten.
         [Fact]
         public void Install_applies_the_downloaded_patch_to_the_server_folder()
         {
             LayOutInstallation(server.Folder);
+            var deleted = Path.Combine(server.Folder, "Modules", "notes-1.0.0.txt");
+            File.WriteAllText(deleted, "Version 1.0.0");
             Publish(Versions, "1.0.0", "2.0.0");
             Assert.True((bool)Call("POST", "/update/download", new { DownloadUrl = UpdateUrl(CommandCenterUrl, "1.0.0", "2.0.0") })["Success"]);
             WithChromium(() => Assert.Empty(Messages(Call("POST", "/update/install"))));
@@ -242,6 +247,7 @@ namespace RalmeVia.Tests
             // The custom actions' exit code keeps the low 8 bits of RavenDB's port on Unix.
             Assert.Contains("INFO RavenDB port is " + (8080 & 0xFF) + ".", Output);
             Assert.Equal("Version 2.0.0", File.ReadAllText(Path.Combine(server.Folder, "Modules", "notes-2.0.0.txt")));
+            Assert.False(File.Exists(deleted));
         }
 
         // Mono's ServiceController throws NotImplementedException for the service's status: start

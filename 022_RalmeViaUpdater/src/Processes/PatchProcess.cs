@@ -125,6 +125,7 @@ namespace RalmeVia.Updater.Processes
                             try
                             {
                                 File.Delete(serverFilePath);
+                                File.Delete(updateFilePath);
                             }
                             catch (Exception ex)
                             {
