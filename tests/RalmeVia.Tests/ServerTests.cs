@@ -263,6 +263,37 @@ namespace RalmeVia.Module.PRPay99
             Assert.DoesNotContain("Stopping Updater Service", host.Log);
         }
 
+        // An updater of another file version is replaced from LatestUpdater.zip, beside the server in
+        // its build output; the task then starts the updater service through ServiceController (Refresh,
+        // Start), which Mono does not implement, so the start ends there.
+        [Fact]
+        public void The_updater_update_task_replaces_an_updater_of_another_version_from_LatestUpdater_zip()
+        {
+            var folder = Programs.CopyOutput("005_RalmeViaServer");
+            try
+            {
+                File.Copy(host.Exe + ".config", Path.Combine(folder, "RalmeVia.Server.exe.config"), true);
+                var updater = Path.Combine(folder, "Updater", "RalmeVia.Updater.exe");
+                host.Compile(@"[assembly: System.Reflection.AssemblyFileVersion(""0.0.0.1"")] class Program { static void Main() { } }", updater);
+                using (var process = Programs.Start(Path.Combine(folder, "RalmeVia.Server.exe"), "/c", folder))
+                {
+                    var output = process.StandardOutput.ReadToEndAsync();
+                    var errors = process.StandardError.ReadToEndAsync();
+                    Assert.True(process.WaitForExit(60000));
+                    Assert.Equal(1, process.ExitCode);
+                    Assert.Contains("Unhandled Exception:\nSystem.NotImplementedException", errors.Result.Replace("\r", ""));
+                }
+                Assert.Contains("Updater version is 0.0.0.1", File.ReadAllText(Path.Combine(folder, "Logs", "server.log")));
+                var built = Programs.OutputOf("022_RalmeViaUpdater");
+                foreach (var file in new[] { "*.exe", "*.dll", "*.pdb" }.SelectMany(pattern => Directory.GetFiles(built, pattern)))
+                    Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(folder, "Updater", Path.GetFileName(file))));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void The_console_stop_ends_the_server_with_exit_code_0()
         {
