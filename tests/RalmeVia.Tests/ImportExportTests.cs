@@ -11,14 +11,24 @@ using Xunit;
 
 namespace RalmeVia.Tests
 {
+    // The server with the previous year's module stand-in in Modules/ beside PRPay22, as the README
+    // says a user puts it there, so the import from the previous year's database has its PRPay21.
+    public class ServerWithPreviousYear : ServerHost
+    {
+        protected override void AddModules(string modules)
+        {
+            File.Copy(Path.Combine(Programs.OutputOf("stubs/RalmeVia.Module.PRPay21"), "RalmeVia.Module.PRPay21.dll"), Path.Combine(modules, "RalmeVia.Module.PRPay21.dll"));
+        }
+    }
+
     // The payroll module's imports and exports (/api/prpay22/import, /api/prpay22/export) as the
     // server loads it at its start (one server for the class), called over HTTP with files the
     // tests write: text files, conversion templates, backups the server's own backup route wrote.
-    public class ImportExportTests : IClassFixture<ServerHost>
+    public class ImportExportTests : IClassFixture<ServerWithPreviousYear>
     {
         readonly ServerHost host;
 
-        public ImportExportTests(ServerHost host)
+        public ImportExportTests(ServerWithPreviousYear host)
         {
             this.host = host;
             // The client loads the application first: that creates its record, which the imports read.
@@ -173,12 +183,34 @@ namespace RalmeVia.Tests
             Assert.Contains("UI_Import_Message_NoImportTypeSelected", response.Body);
         }
 
-        [Fact]
-        public void Import_from_the_previous_years_database_answers_that_it_cannot_connect()
+        // A document of a PRPay21 backup: the previous year's entity of the same shape, with its key.
+        static JObject PreviousYearDoc(string key, string collection, string type, JObject values)
         {
+            values["@metadata"] = new JObject { ["@id"] = key, ["Raven-Entity-Name"] = collection, ["Raven-Clr-Type"] = "RalmeVia.Module.PRPay21.Data.Entities." + type + ", RalmeVia.Module.PRPay21" };
+            return values;
+        }
+
+        [Fact]
+        public void Import_from_the_previous_years_database_brings_its_companies_and_employees()
+        {
+            string ein1 = NewEin(), ein2 = NewEin(), name = "Previous Co " + Unique();
+            var backup = WriteBackup(new JObject
+            {
+                ["Docs"] = new JArray(
+                    PreviousYearDoc("companies/1", "Companies", "Company", new JObject { ["Name"] = name + " A", ["EIN"] = ein1 }),
+                    PreviousYearDoc("companies/2", "Companies", "Company", new JObject { ["Name"] = name + " B", ["EIN"] = ein2 }),
+                    PreviousYearDoc("employees/1", "Employees", "Employee", new JObject { ["CompanyId"] = "companies/2", ["FirstName"] = "Ana", ["LastName"] = "Rivera", ["SSN"] = "581234567" }))
+            });
+            var restored = Upload("api/app/restore/PRPay21", "PRPay21.backup", backup);
+            Assert.Equal((200, @"{""IsValid"":true}"), restored);
+
             var response = Call("POST", "api/prpay22/import/fromPRPayPreviousVersion?skipExistingCompanies=3");
-            Assert.Equal(400, response.Status);
-            Assert.Equal("UI_DataMgmt_Import_PRPayNext_Message_UnableToConnectToInternal", (string)JObject.Parse(response.Body)["Errors"].Single()["Type"]);
+            Assert.True(response.Status == 200, response.Body);
+            var companies = Info()["Companies"];
+            Assert.Equal(name + " A", (string)companies.Single(c => (string)c["EIN"] == ein1)["Name"]);
+            var id = (string)companies.Single(c => (string)c["EIN"] == ein2)["Id"];
+            var employee = Json("PUT", "api/prpay22/employee/getAll?companyId=" + Uri.EscapeDataString(id), "{}")["Collection"].Single();
+            Assert.Equal(new[] { "Ana", "Rivera", "581234567" }, new[] { (string)employee["FirstName"], (string)employee["LastName"], (string)employee["SSN"] });
         }
 
         byte[] Backup()
