@@ -199,7 +199,7 @@ namespace RalmeVia.Tests
         public void A_company_created_takes_the_payroll_preferences_of_the_settings_and_is_read_back()
         {
             var ein = NewEin();
-            var company = CreateCompany("Panaderia La Estrella", ein);
+            var company = Json("POST", "api/prpay22/company/", new JObject { ["Name"] = "Panaderia La Estrella", ["EIN"] = ein, ["Phone"] = "7875551234", ["BusinessUnits"] = new JArray(new JObject { ["Unit"] = "Tienda Norte" }) }.ToString());
             Assert.StartsWith("companies/", (string)company["Id"]);
             Assert.True((bool)company["Preferences"]["Payroll"]["IncludeTipsLine2BPRDisability"]);
 
@@ -207,6 +207,7 @@ namespace RalmeVia.Tests
             Assert.Equal("Panaderia La Estrella", (string)read["Name"]);
             Assert.Equal(ein, (string)read["EIN"]);
             Assert.False((bool)read["IsInactive"]);
+            Assert.Equal(@"[{""Unit"":""Tienda Norte""}]", read["BusinessUnits"].ToString(Newtonsoft.Json.Formatting.None));
 
             // Without an id the route gives a blank company; an unknown id is refused.
             Assert.Null((string)Json("GET", "api/prpay22/company/")["Name"]);
@@ -248,10 +249,12 @@ namespace RalmeVia.Tests
             var company = CreateCompany("Colmado Sol");
             company["Name"] = "Colmado Sol y Luna";
             company["Email"] = "ventas@colmadosol.example";
+            company["BusinessUnits"] = new JArray(new JObject { ["Unit"] = "Tienda Norte" }, new JObject { ["Unit"] = "Tienda Sur" });
             Assert.Equal("Colmado Sol y Luna", (string)Json("PUT", Company(company), company.ToString())["Name"]);
             var read = Json("GET", Company(company));
             Assert.Equal("Colmado Sol y Luna", (string)read["Name"]);
             Assert.Equal("ventas@colmadosol.example", (string)read["Email"]);
+            Assert.Equal(@"[{""Unit"":""Tienda Norte""},{""Unit"":""Tienda Sur""}]", read["BusinessUnits"].ToString(Newtonsoft.Json.Formatting.None));
 
             Assert.Equal((400, @"{""Error"":""Error"",""Exception"":""Company Not Found""}"), Call("PUT", "api/prpay22/company/?companyId=companies/0", company.ToString()));
         }

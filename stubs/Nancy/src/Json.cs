@@ -1,10 +1,13 @@
 // Stand-in for Nancy 1.x (no registry serves it): JSON through Newtonsoft.Json with property names as
 // written, used by AsJson, negotiated models and model binding.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 namespace Nancy.Json
 {
@@ -28,7 +31,26 @@ namespace Nancy.Json
         internal static object Deserialize(string json, Type type)
         {
             CheckLength(json);
-            return JsonConvert.DeserializeObject(json, type);
+            return JsonConvert.DeserializeObject(json, type, new JsonSerializerSettings { ContractResolver = ListsReplaced.Instance });
+        }
+
+        /// <summary>
+        /// The body's lists replace those the model's constructor fills, as in Nancy; the objects it
+        /// fills take the body's values.
+        /// </summary>
+        private class ListsReplaced : DefaultContractResolver
+        {
+            public static readonly ListsReplaced Instance = new ListsReplaced();
+
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (property.PropertyType != typeof(string) && typeof(IEnumerable).IsAssignableFrom(property.PropertyType))
+                {
+                    property.ObjectCreationHandling = ObjectCreationHandling.Replace;
+                }
+                return property;
+            }
         }
 
         private static void CheckLength(string json)
