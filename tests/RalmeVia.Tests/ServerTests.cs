@@ -141,10 +141,13 @@ namespace RalmeVia.Module.PRPay99
         }
 
         [Fact]
-        public async Task A_backup_taken_then_restored_gives_the_data_back()
+        public async Task A_backup_taken_then_restored_gives_the_data_back_and_leaves_the_replication_pairing()
         {
             using (var client = new HttpClient { BaseAddress = new Uri(host.BaseUrl) })
             {
+                // PRPay99 paired as the server of another machine: the restore leaves the pairing.
+                var pairing = @"{""DBName"":""PRPay99"",""RavenDBServer"":""http://caja2:8080""}";
+                Assert.Equal(200, Call("POST", "api/app/replication/client", pairing).Status);
                 Assert.Equal(200, Call("POST", "api/prpay99/notes/kept").Status);
                 var backup = await client.GetAsync("api/app/backup/PRPay99");
                 Assert.Matches(@"^PRPay99_\d+\.\d+\.\d+_\d+\.\d+\.backup$", backup.Content.Headers.ContentDisposition.FileName.Trim('"'));
@@ -157,6 +160,8 @@ namespace RalmeVia.Module.PRPay99
                 Assert.Equal(@"[""kept""]", Call("GET", "api/prpay99/notes").Body);
                 var info = Call("GET", "api/app/backupinfo/PRPay99").Body;
                 Assert.Matches(@"""Backups"":\[""[^]]+""\],""Restores"":\[""[^]]+""\]", info);
+                Assert.Contains(@"""Url"":""http://caja2:8080""", Programs.Http("GET", host.RavenUrl + "databases/PRPay99/docs?id=Raven/Replication/Destinations").Body);
+                Assert.Equal(200, Call("DELETE", "api/app/replication/client", pairing).Status);
             }
         }
 

@@ -96,14 +96,15 @@ namespace Raven.Client.Document
 
         /// <summary>
         /// The entries of an index by name, for the set-based operations. The built-in
-        /// Raven/DocumentsByEntityName has one entry (field Tag) per document of any collection.
+        /// Raven/DocumentsByEntityName has one entry (field Tag) per document of any collection,
+        /// leaving out the system documents (keys under Raven/), which RavenDB never indexes.
         /// </summary>
         public static List<Row> RowsOf(ServerClient commands, string indexName)
         {
             if (string.Equals(indexName, DocumentsByEntityName, StringComparison.OrdinalIgnoreCase))
             {
                 return commands.StartsWith(string.Empty)
-                    .Where(d => d["@metadata"]["Raven-Entity-Name"] != null)
+                    .Where(d => d["@metadata"]["Raven-Entity-Name"] != null && !((string)d["@metadata"]["@id"]).StartsWith("Raven/", StringComparison.OrdinalIgnoreCase))
                     .Select(d => new Row
                     {
                         Fields = new JObject { { "Tag", d["@metadata"]["Raven-Entity-Name"] } },
