@@ -149,6 +149,7 @@ namespace RalmeVia.Module.PRPay99
                 var pairing = @"{""DBName"":""PRPay99"",""RavenDBServer"":""http://caja2:8080""}";
                 Assert.Equal(200, Call("POST", "api/app/replication/client", pairing).Status);
                 Assert.Equal(200, Call("POST", "api/prpay99/notes/kept").Status);
+                Assert.Equal((200, ""), Call("GET", "api/app/backup/PRPay00"));
                 var backup = await client.GetAsync("api/app/backup/PRPay99");
                 Assert.Matches(@"^PRPay99_\d+\.\d+\.\d+_\d+\.\d+\.backup$", backup.Content.Headers.ContentDisposition.FileName.Trim('"'));
                 var bytes = await backup.Content.ReadAsByteArrayAsync();

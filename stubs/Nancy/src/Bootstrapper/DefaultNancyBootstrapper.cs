@@ -204,7 +204,8 @@ namespace Nancy
             {
                 if (result == null)
                 {
-                    throw new InvalidOperationException("The route returned no response.");
+                    // Nancy negotiates a null model as an empty 200 response.
+                    return new Response();
                 }
 
                 if (result is Response)
