@@ -239,9 +239,11 @@ namespace RalmeVia.Tests
         }
 
         // Part 1 counts only the quarter's payrolls: a quarter without any totals nothing, while
-        // the earlier quarters' wages still fill the employee's social security wage base.
+        // the earlier wages still fill the employee's social security wage base. The month
+        // liabilities (line 16) add up to line 10 in the quarter the base is crossed, on the JSON
+        // and on both PDFs, and in a later quarter, where the wages owe Medicare only.
         [Fact]
-        public void A_quarter_without_payrolls_totals_nothing_and_earlier_wages_fill_the_wage_base()
+        public void A_quarter_without_payrolls_totals_nothing_and_the_month_liabilities_follow_the_wage_base()
         {
             var wageBase = Amount(Json("GET", "api/prpay22/application/").SelectToken("Payroll.Values.SSMaximumBaseWage"));
             var company = CreateCompany("Finca Baja 941");
@@ -259,10 +261,31 @@ namespace RalmeVia.Tests
             foreach (var line in new[] { "TaxableSocialSecurityWages", "TaxableMedicareWagesTips", "TotalSocialSecurityAndMedicare", "Line10", "TotalLiability" })
                 Assert.Equal(0m, Amount(form["Part1"][line]));
 
+            // February crosses the base: 3,000 at 12.4% and 10,000 at 2.9%.
+            Pay(company, ssn, new DateTime(2022, 2, 11), 10000m);
+            var info1 = Json("GET", Irs941 + "q/1?companyId=" + Id(company));
+            info1["CompanyId"] = company["Id"];
+            info1["CompanyInformation"]["QuarterIRSDepartment"]["TypeOfDepositorId"] = 2;
+            var saved = Json("POST", Irs941, info1.ToString());
+            var part1 = saved["Part1"];
+            Assert.Equal(wageBase, Amount(part1["TaxableSocialSecurityWages"]));
+            Assert.Equal(662m, Amount(part1["SecondMonthLiability"]));
+            Assert.Equal(Amount(part1["Line10"]), Amount(part1["FirstMonthLiability"]) + 662m);
+            Assert.Equal(Amount(part1["Line10"]), Amount(part1["TotalLiability"]));
+            foreach (var route in new[] { "pdfFormPart1", "pdfFormPart1English" })
+            {
+                var pdf = Pdf(Irs941 + route + "?forceDownload=false&id=" + Id(saved));
+                Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+                Assert.Contains("(662)", PdfText(pdf.Bytes));
+            }
+
+            // Past the base, April's wages owe Medicare only.
             Pay(company, ssn, new DateTime(2022, 4, 8), 10000m);
             form = Form(2);
-            Assert.Equal(3000m, Amount(form["Part1"]["TaxableSocialSecurityWages"]));
+            Assert.Equal(0m, Amount(form["Part1"]["TaxableSocialSecurityWages"]));
             Assert.Equal(10000m, Amount(form["Part1"]["TaxableMedicareWagesTips"]));
+            Assert.Equal(290m, Amount(form["Part1"]["Line10"]));
+            Assert.Equal(290m, Amount(form["Part1"]["FirstMonthLiability"]));
         }
 
         // The deposit lines of the printed return: below $2,500 of taxes for the quarter the

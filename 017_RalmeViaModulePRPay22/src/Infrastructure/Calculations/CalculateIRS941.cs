@@ -72,12 +72,14 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // Additional Medicare applies only to the excess over the wage base, at 0.009.
             var additionalMedicareTotal = (additionalMedicare * 0.009M).RoundEven(decimals);
 
+            // One calculation of the quarter serves both recalculations: it caps the payrolls in
+            // place, so a second one would take the Medicare wages from the capped amounts.
+            var calculation = part1.ForceRecalcPart1 || part1.ForceRecalc ? GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter) : null;
+
             // Rebuilds lines 5a to 5d from payrolls and zeroes the manual adjustments, leave wages
             // and credits so stale entries do not carry into the recalculated totals.
             if (part1.ForceRecalcPart1)
             {
-                var calculation = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
-
                 // The wage amount is left unrounded while every other recalculated figure is
                 // rounded to the system decimals.
                 ssWages = calculation.Months.Sum(x => x.TaxableSsnWagesAmounts.Sum());
@@ -109,11 +111,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 part1.Line13H = 0;
             }
 
-            // Independent of ForceRecalcPart1; when both are set the quarter is calculated twice
-            // from the same payrolls.
+            // Independent of ForceRecalcPart1; both read the same calculation.
             if (part1.ForceRecalc)
             {
-                var calculation = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
                 // Months always holds three entries for the quarter, so indexes 0 to 2 are the
                 // quarter's months in order.
                 firstMonth = calculation.Months[0].Total;
