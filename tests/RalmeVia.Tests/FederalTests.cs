@@ -225,7 +225,7 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
-        public void Irs943x_offered_after_the_943_saved_printed_and_deleted()
+        public void Irs943x_offered_after_the_943_saved_corrected_again_printed_and_deleted()
         {
             var company = CreateCompany("Finca Mango 943X");
             AddSigner(company, "Ana");
@@ -234,9 +234,14 @@ namespace RalmeVia.Tests
             var form = Json("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company));
             Assert.Equal("Ana Rivera", (string)form["IrsAuthorizedContactName"]);
             form["ExplanationForCorrections"] = "Salarios agricolas omitidos";
+            form["TaxableSSWages"] = new JObject { ["OriginalAmount"] = 0m, ["CorrectedAmount"] = 500m, ["Difference"] = 500m };
             var saved = Json("POST", "api/prpay22/company/irs943x/?companyId=" + Id(company), form.ToString());
             var id = (string)saved["Id"];
             Assert.StartsWith("irs943x", id, StringComparison.OrdinalIgnoreCase);
+            // A second correction starts from the first one's corrected amounts.
+            var second = Json("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company));
+            Assert.Equal(id, (string)second["AmendedDocumentId"]);
+            Assert.Equal(500m, (decimal)second["TaxableSSWages"]["OriginalAmount"]);
             var list = JArray.Parse(Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company)).Body);
             Assert.Contains(id, list.Select(x => (string)x["Id"]));
             var pdf = Pdf("api/prpay22/company/irs943x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
@@ -250,7 +255,7 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
-        public void Irs941x_needs_a_941_and_is_saved_printed_and_deleted()
+        public void Irs941x_needs_a_941_or_an_earlier_941x_and_is_saved_printed_and_deleted()
         {
             var company = CreateCompany("Panaderia Sol 941X");
             AddSigner(company, "Luis");
@@ -260,6 +265,7 @@ namespace RalmeVia.Tests
             {
                 ["Quarter"] = 1, ["Year"] = 2022, ["Process"] = "Adjustment", ["HasReturnedExcess"] = true,
                 ["ExplanationForCorrections"] = "Propinas omitidas",
+                ["TaxableSSWages"] = new JObject { ["OriginalAmount"] = 10000m, ["CorrectedAmount"] = 12000m, ["Difference"] = 2000m },
                 ["CompanyInformation"] = new JObject { ["Id"] = company["Id"], ["Ein"] = company["EIN"], ["Name"] = "Panaderia Sol 941X", ["PostalAddress"] = company["PostalAddress"] },
             };
             var saved = Json("POST", "api/prpay22/company/irs941x/?companyId=" + Id(company), model.ToString());
@@ -268,6 +274,10 @@ namespace RalmeVia.Tests
             // An adjustment keeps none of the claim's certifications.
             Assert.False((bool)saved["HasReturnedExcess"]);
             Assert.Equal("Luis Rivera", (string)saved["IrsAuthorizedContactName"]);
+            // A second correction of the quarter starts from this one's corrected amounts.
+            var second = Json("GET", "api/prpay22/company/irs941x/forQuarter/1?companyId=" + Id(company));
+            Assert.Equal(id, (string)second["AmendedDocumentId"]);
+            Assert.Equal(12000m, (decimal)second["TaxableSSWages"]["OriginalAmount"]);
             var pdf = Pdf("api/prpay22/company/irs941x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
             Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
             var text = PdfText(pdf.Bytes);
@@ -322,7 +332,7 @@ namespace RalmeVia.Tests
         }
 
         // A 944-X starts from the filed 944: its original column holds what the 944 reported, and
-        // lines the 944 left at zero are not offered.
+        // lines the 944 left at zero are not offered; a second 944-X starts from the first.
         [Fact]
         public void Irs944x_amends_the_amounts_the_filed_944_reported()
         {
@@ -349,6 +359,10 @@ namespace RalmeVia.Tests
             var text = PdfText(pdf.Bytes);
             Assert.Matches("8,?000", text);
             Assert.Matches("9,?000", text);
+            // A second 944-X starts from the first one's corrected amounts.
+            var second = Json("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
+            Assert.Equal((string)saved["Id"], (string)second["AmendedDocumentId"]);
+            Assert.Equal(9000m, (decimal)second["TaxableSSWages"]["OriginalAmount"]);
         }
 
         // The 94x PIN registration is an e-file: the licence check refuses it in Demo before any
