@@ -88,6 +88,8 @@ namespace Raven.Client.Document
 
         public void ExecuteIndex(AbstractIndexCreationTask indexCreationTask)
         {
+            if (indexCreationTask.Definition.Maps.Count == 0)
+                throw new InvalidOperationException("Map is required to generate an index, you cannot create an index without a valid Map property (in index " + indexCreationTask.IndexName + ").");
             IndexRunner.Register(indexCreationTask);
             AddIndexName(DefaultDatabase, indexCreationTask.IndexName);
         }

@@ -140,12 +140,6 @@ namespace Raven.Client.Document
         static List<Row> IndexRows(ServerClient commands, AbstractIndexCreationTask index)
         {
             var definition = index.Definition;
-            if (definition.Maps.Count == 0)
-            {
-                // An index written without a map (a Result class only) lists its documents.
-                return definition.DocumentType == null ? new List<Row>() : Collection(commands, DocumentConvention.TypeTagName(definition.DocumentType)).Rows;
-            }
-
             var sources = definition.Maps.Select(m => Collection(commands, DocumentConvention.TypeTagName(m.Item1))).ToList();
             var etags = string.Join(",", sources.Select(s => s.Etag));
             var cacheKey = commands.Url + "|" + commands.Database + "|" + index.GetType().AssemblyQualifiedName;

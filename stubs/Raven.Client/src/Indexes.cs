@@ -30,11 +30,6 @@ namespace Raven.Client.Indexes
         public LambdaExpression Reduce { get; set; }
         public Type ReduceResultType { get; set; }
 
-        /// <summary>
-        /// For an index written without a map: its entries are the documents of this type.
-        /// </summary>
-        public Type DocumentType { get; set; }
-
         public Dictionary<string, SortOptions> SortOptions { get; private set; }
     }
 
@@ -108,7 +103,6 @@ namespace Raven.Client.Indexes
             get
             {
                 var definition = BaseDefinition();
-                definition.DocumentType = typeof(TDocument);
                 if (Map != null)
                 {
                     definition.Maps.Add(Tuple.Create(typeof(TDocument), (LambdaExpression)Map));

@@ -1,10 +1,22 @@
 using System;
+using System.Linq;
 using RalmeVia.Module.PRPay22.Data.Entities.Informatives;
 using Raven.Client.Indexes;
 namespace RalmeVia.Module.PRPay22.Data.Reducers
 {
     public partial class Informative4806B1SummaryReducer : AbstractIndexCreationTask<Informative4806B, Informative4806B1SummaryReducer.Result>
     {
+        public Informative4806B1SummaryReducer()
+        {
+            // No built query reads this index (the summary query adds the returns up itself); the
+            // company is what the 2017 summary query filtered it on.
+            Map = informatives => from i in informatives
+                                  select new
+                                  {
+                                      i.CompanyId
+                                  };
+        }
+
         /// <summary>
         /// Result is the shape of one index entry; with a partial class the map and reduce can sit
         /// in another file, and their field names must match these properties exactly.
