@@ -52,24 +52,28 @@ namespace RalmeVia.Tests
             }
         }
 
-        // A company with one employee (SSN, name, address) paid twice in the year: wages, withholding,
-        // social security and medicare as the payroll text layout carries them.
-        (string CompanyId, string Ssn) CompanyWithPayrolls(string lastName)
+        // A company with an employee (SSN, name, address) for each last name, each paid twice in the
+        // year: wages, withholding, social security and medicare as the payroll text layout carries
+        // them. The SSN returned is the first employee's.
+        (string CompanyId, string Ssn) CompanyWithPayrolls(params string[] lastNames)
         {
             var ein = "66" + Unique();
             var company = (JObject)Json("POST", "api/prpay22/company/", new JObject
             {
-                ["Name"] = "W2 Co " + lastName, ["EIN"] = ein, ["Phone"] = "7875551234",
+                ["Name"] = "W2 Co " + lastNames[0], ["EIN"] = ein, ["Phone"] = "7875551234",
                 ["PostalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
                 ["PhysicalAddress"] = new JObject { ["Street"] = "Calle Luna 12", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" },
             }.ToString());
-            var ssn = "58" + Unique();
-            var employee = new string[51];
-            for (int i = 0; i < employee.Length; i++) employee[i] = "";
-            employee[0] = ssn; employee[1] = ein; employee[2] = "7"; employee[4] = "Ana"; employee[6] = lastName;
-            employee[9] = "Calle Sol 3"; employee[11] = "Ponce"; employee[12] = "PR"; employee[13] = "00716";
-            TextImport("Employee", string.Join(",", employee.Select(f => "\"" + f + "\"")) + "\r\n");
-            var lines = new[] { "20220115", "20220615" }.Select(date =>
+            var ssns = lastNames.Select(_ => "58" + Unique()).ToArray();
+            for (int e = 0; e < lastNames.Length; e++)
+            {
+                var employee = new string[51];
+                for (int i = 0; i < employee.Length; i++) employee[i] = "";
+                employee[0] = ssns[e]; employee[1] = ein; employee[2] = (7 + e).ToString(); employee[4] = "Ana"; employee[6] = lastNames[e];
+                employee[9] = "Calle Sol 3"; employee[11] = "Ponce"; employee[12] = "PR"; employee[13] = "00716";
+                TextImport("Employee", string.Join(",", employee.Select(f => "\"" + f + "\"")) + "\r\n");
+            }
+            var lines = ssns.SelectMany(ssn => new[] { "20220115", "20220615" }.Select(date =>
             {
                 var payroll = new string[51];
                 for (int i = 0; i < payroll.Length; i++) payroll[i] = "0";
@@ -78,9 +82,9 @@ namespace RalmeVia.Tests
                 payroll[32] = "50.00"; payroll[34] = "62.00"; payroll[35] = "14.50";            // withholding, social security, medicare
                 payroll[40] = ""; payroll[42] = ""; payroll[43] = "N"; payroll[44] = ""; payroll[50] = "";
                 return string.Join(",", payroll);
-            });
+            }));
             TextImport("Payroll", string.Join("\r\n", lines) + "\r\n");
-            return ((string)company["Id"], ssn);
+            return ((string)company["Id"], ssns[0]);
         }
 
         static string Q(string companyId) => "?companyId=" + Uri.EscapeDataString(companyId);
@@ -140,6 +144,16 @@ namespace RalmeVia.Tests
             return (w2, fresh, (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"]);
         }
 
+        // The company's W-2 other than the given one (wages 2000) and its W-2c correcting them to 2250.
+        (JObject W2, JObject Saved) OtherW2C(string companyId, JObject w2)
+        {
+            var other = (JObject)List(companyId).Single(x => (string)x["Id"] != (string)w2["Id"]);
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = other["Id"] }.ToString())["Data"];
+            fresh["Data"]["Wages"]["CorrectAmount"] = "2250.00";
+            fresh["ReasonForChange"] = "Wages corrected";
+            return (other, (JObject)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString())["Data"]);
+        }
+
         static readonly string FirstPage = new JObject { ["currentPage"] = 1, ["pageSize"] = 1, ["status"] = "" }.ToString();
 
         [Fact]
@@ -175,7 +189,7 @@ namespace RalmeVia.Tests
         [Fact]
         public void W2C_NewFromW2GetSaveListDelete()
         {
-            var (companyId, ssn) = CompanyWithPayrolls("Colon");
+            var (companyId, ssn) = CompanyWithPayrolls("Colon", "Lebron");
             var (w2, fresh, saved) = SavedW2C(companyId);
             Assert.Equal((string)w2["Id"], (string)fresh["Amends"]);
             Assert.Equal("Colon", (string)fresh["Data"]["OriginalEmployeeLastName"]);
@@ -186,10 +200,20 @@ namespace RalmeVia.Tests
             Assert.Equal(1750m, decimal.Parse((string)got["Data"]["Wages"]["CorrectAmount"]));
             Assert.Equal(1500m, decimal.Parse((string)got["Data"]["Wages"]["OriginalAmount"]));
 
+            // The list's rows carry each W-2c's employee as the index holds it.
+            var (w2b, savedB) = OtherW2C(companyId, w2);
             var list = List(companyId, "c/");
-            Assert.Equal((string)saved["Id"], (string)Assert.Single(list)["Id"]);
+            Assert.Equal(2, list.Count);
+            foreach (var (form, w2Of) in new[] { (saved, w2), (savedB, w2b) })
+            {
+                var row = (JObject)list.Single(x => (string)x["Id"] == (string)form["Id"]);
+                Assert.Equal((string)w2Of["Data"]["EmployeeLastName"], (string)row["Data"]["OriginalEmployeeLastName"]);
+                Assert.Equal((string)w2Of["Data"]["EmployeeSocialSecurity"], (string)row["Data"]["OriginalEmployeeSocialSecurity"]);
+                Assert.Equal((string)w2Of["Data"]["EmployeeNumber"], (string)row["Data"]["EmployeeNumber"]);
+                Assert.Equal((string)w2Of["Data"]["EmployeeId"], (string)row["Data"]["EmployeeId"]);
+            }
 
-            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }).ToString()).Status);
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }, new JObject { ["Id"] = savedB["Id"] }).ToString()).Status);
             Assert.Empty(List(companyId, "c/"));
         }
 
@@ -337,18 +361,28 @@ namespace RalmeVia.Tests
         [Fact]
         public void Reports_DetailAndListCarryTheCompanyAndItsForms()
         {
-            var (companyId, ssn) = CompanyWithPayrolls("Medina");
+            var (companyId, ssn) = CompanyWithPayrolls("Medina", "Quiles");
             var w2 = SavedW2(companyId, "3579.00");
+            var other = (JObject)List(companyId).Single(x => (string)x["Id"] != (string)w2["Id"]);
             var query = Q(companyId) + "&forceDownload=false&ReportSortOptions=Name&ReportShowOptions=All";
 
             // The report renderer writes the report's parameters and data sets: the company, and one
-            // row per W-2 of the company.
+            // row per W-2 of the company with its employee ("Last, First Middle", the SSN dashed)
+            // and amounts.
             foreach (var report in new[] { "detail", "list" })
             {
                 var text = PdfText(Download("api/prpay22/company/w2/print/" + report + query + "&Report=W2Detail"));
                 Assert.Contains("CompanyName: W2 Co Medina", text);
-                Assert.Contains("w2DataSet \\(1\\)", text);
-                Assert.Contains((string)w2["Id"], text);
+                Assert.Contains("w2DataSet \\(2\\)", text);
+                foreach (var form in new[] { w2, other })
+                {
+                    Assert.Contains("(" + (string)form["Id"] + ")", text);
+                    Assert.Contains("(" + (string)form["Data"]["EmployeeLastName"] + ", Ana", text);
+                    var digits = (string)form["Data"]["EmployeeSocialSecurity"];
+                    Assert.Contains("(" + digits.Substring(0, 3) + "-" + digits.Substring(3, 2) + "-" + digits.Substring(5) + ")", text);
+                }
+                foreach (var amount in new[] { "(3579.00)", "(2000.00)", "(100.00)", "(124.00)", "(29.00)" })
+                    Assert.Contains(amount, text);
             }
         }
 
@@ -417,30 +451,43 @@ namespace RalmeVia.Tests
         [Fact]
         public void Reports_499R3AmendedW3CListOfW2CsAndW2W2C()
         {
-            var (companyId, ssn) = CompanyWithPayrolls("Pabon");
+            var (companyId, ssn) = CompanyWithPayrolls("Pabon", "Irizarry");
             SaveW2CompanyInfo(companyId);
             var (w2, fresh, w2c) = SavedW2C(companyId);
-            foreach (var (form, id) in new[] { ("W-2PR", w2["Id"]), ("W-2cPR", w2c["Id"]) })
+            var (w2b, w2cB) = OtherW2C(companyId, w2);
+            foreach (var (form, id) in new[] { ("W-2PR", w2["Id"]), ("W-2cPR", w2c["Id"]), ("W-2cPR", w2cB["Id"]) })
                 Assert.Equal(200, Call("POST", "api/prpay22/company/w2/create/efileNumbers/assignToSelected" + Q(companyId), new JObject { ["EFileConfirmationNumber"] = "R3TEST", ["FormType"] = form, ["Ids"] = new JArray(id) }.ToString()).Status);
             string Report(string report) => PdfText(Download("api/prpay22/company/w2/print/" + report + Q(companyId) + "&forceDownload=false&confirmationNumber=R3TEST"));
 
             // The 499R-3 sums the W-2s of the confirmation number under the employer; its amended
-            // form prints the number of the W-2cs; the W-3c the social security wages of the W-2c.
+            // form the number of the W-2cs and their corrected wages (1750 + 2250); the W-3c the
+            // social security wages of the W-2cs.
             var r3 = Report("499R3");
             foreach (var data in new[] { "(R3TEST)", "(W2 Co Pabon)", "(1,500.00)" })
                 Assert.Contains(data, r3);
-            Assert.Contains("(R3TEST)", Report("499R3Amended"));
+            var amended = Report("499R3Amended");
+            foreach (var data in new[] { "(R3TEST)", "(2)", "(4,000.00)" })
+                Assert.Contains(data, amended);
             var w3c = Report("w3c");
-            foreach (var data in new[] { "(2022)", "(W2 Co Pabon)", "(2,000.00)" })
+            foreach (var data in new[] { "(2022)", "(W2 Co Pabon)", "(4,000.00)" })
                 Assert.Contains(data, w3c);
 
-            // The list of W-2cs has a row for the W-2c; the W-2/W-2c report one for each form.
+            // The list of W-2cs has a row for each W-2c, with its employee and corrected wages; the
+            // W-2/W-2c report one for each form, each W-2c beside the W-2 of its employee's SSN.
             var listc = Report("listc");
             Assert.Contains("CompanyName: W2 Co Pabon", listc);
-            Assert.Contains("(" + (string)w2c["Id"] + ")", listc);
+            foreach (var (form, name, wages) in new[] { (w2c, "Pabon", "(1750.00)"), (w2cB, "Irizarry", "(2250.00)") })
+            {
+                Assert.Contains("(" + (string)form["Id"] + ")", listc);
+                Assert.Contains("(" + name + ", Ana", listc);
+                var digits = (string)form["Data"]["OriginalEmployeeSocialSecurity"];
+                Assert.Contains("(" + digits.Substring(0, 3) + "-" + digits.Substring(3, 2) + "-" + digits.Substring(5) + ")", listc);
+                Assert.Contains(wages, listc);
+            }
             var both = Report("w2w2c");
-            Assert.Contains("(" + (string)w2c["Id"] + ")", both);
-            Assert.Contains("(" + (string)w2["Id"] + ")", both);
+            Assert.Contains("w2DataSet \\(4\\)", both);
+            foreach (var form in new[] { w2, w2b, w2c, w2cB })
+                Assert.Contains("(" + (string)form["Id"] + ")", both);
         }
 
         // A company whose W-2 information names a preparer (SSN and SSA PIN) and whose W-2 carries

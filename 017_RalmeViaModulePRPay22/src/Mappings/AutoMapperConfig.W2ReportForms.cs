@@ -12,11 +12,12 @@ namespace RalmeVia.Module.PRPay22.Mappings
         static string CityStateZip(Address address) => address == null ? null : $"{address.City}, {address.State} {address.Zip}";
 
         /// <summary>
-        /// The maps W2ReportModule's 499R-3, W-3 and W-3c use (Mapper.Map&lt;W2, H499R3Pdf&gt;(summary),
-        /// then Mapper.Map(company, data)), which the mapping pieces hold only on another revision's
-        /// members (W2Mapping.cs of 016 and 017): the amounts come from the summary's Data, the
-        /// number of forms from its SerialNumber (the summary queries count the forms there), and
-        /// the employer block from the company's W-2 information and W-2 contact.
+        /// The maps W2ReportModule's 499R-3 (and amended 499R-3), W-3 and W-3c use
+        /// (Mapper.Map&lt;W2, H499R3Pdf&gt;(summary), then Mapper.Map(company, data)), which the
+        /// mapping pieces hold only on another revision's members (W2Mapping.cs of 016 and 017): the
+        /// amounts come from the summary's Data, the number of forms from its SerialNumber (the
+        /// summary queries count the forms there), and the employer block from the company's W-2
+        /// information and W-2 contact.
         /// </summary>
         static void W2ReportFormsMap()
         {
@@ -34,6 +35,21 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 .ForMember(d => d.UncollectedSSTips, o => o.MapFrom(s => Money(s.Data.UncollectedSSTaxTips)))
                 .ForMember(d => d.UncollectedMCTips, o => o.MapFrom(s => Money(s.Data.UncollectedMCTaxTips)))
                 .ForMember(d => d.NumberOfW2, o => o.MapFrom(s => (int)s.SerialNumber));
+
+            // The amended 499R-3 prints the corrected amounts the W-2c summary adds up.
+            Mapper.CreateMap<W2C, H499R3Pdf>()
+                .ForMember(d => d.Wages, o => o.MapFrom(s => Money(s.Data.Wages.CorrectAmount)))
+                .ForMember(d => d.Commissions, o => o.MapFrom(s => Money(s.Data.Commissions.CorrectAmount)))
+                .ForMember(d => d.Allowances, o => o.MapFrom(s => Money(s.Data.Allowances.CorrectAmount)))
+                .ForMember(d => d.Tips, o => o.MapFrom(s => Money(s.Data.Tips.CorrectAmount)))
+                .ForMember(d => d.Total, o => o.MapFrom(s => Money(s.Data.Total.CorrectAmount)))
+                .ForMember(d => d.Reimbursement, o => o.MapFrom(s => Money(s.Data.Reimbursement.CorrectAmount)))
+                .ForMember(d => d.Withholding, o => o.MapFrom(s => Money(s.Data.Withholding.CorrectAmount)))
+                .ForMember(d => d.Retirement, o => o.MapFrom(s => Money(s.Data.OtherRetirement.CorrectAmount)))
+                .ForMember(d => d.Coda, o => o.MapFrom(s => Money(s.Data.CODA401K.CorrectAmount)))
+                .ForMember(d => d.ExemptSalaries, o => o.MapFrom(s => Money(s.Data.Law324.CorrectAmount)))
+                .ForMember(d => d.SavingsProgram, o => o.MapFrom(s => Money(s.Data.SavingProgram.CorrectAmount)))
+                .ForMember(d => d.NumberOfW2S, o => o.MapFrom(s => (int)s.SerialNumber));
 
             // Each W-3c amount in its three columns: as first reported (O), corrected (C) and the
             // difference (D).
