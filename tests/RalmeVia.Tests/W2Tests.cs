@@ -113,12 +113,18 @@ namespace RalmeVia.Tests
             var model = (JObject)got["Data"];
             model["Data"]["Wages"] = "2000.00";
             model["Data"]["Commissions"] = "300.00";
+            model["Data"]["EmployeeBirthDate"] = "1980-03-05";
+            model["Data"]["ExemptSalaryCode"] = "E";
             var totals = Json("POST", "api/prpay22/company/w2/updateTotals", model.ToString());
             Assert.Equal(2300m, decimal.Parse((string)totals["Data"]["Data"]["Total"]));
 
+            // The birth date shows as yyyy-MM-dd, and is kept only with an exempt code holding "E".
             var saved = Json("POST", "api/prpay22/company/w2/save" + Q(companyId), totals["Data"].ToString());
             Assert.Equal(300m, decimal.Parse((string)saved["Data"]["Commissions"]));
+            Assert.Equal("1980-03-05", (string)saved["Data"]["EmployeeBirthDate"]);
             Assert.Equal(300m, decimal.Parse((string)List(companyId)[0]["Data"]["Commissions"]));
+            saved["Data"]["ExemptSalaryCode"] = "";
+            Assert.Null((string)Json("POST", "api/prpay22/company/w2/save" + Q(companyId), saved.ToString())["Data"]["EmployeeBirthDate"]);
 
             Assert.Equal(200, Call("POST", "api/prpay22/company/w2/delete" + Q(companyId), new JArray(new JObject { ["Id"] = w2["Id"] }).ToString()).Status);
             Assert.Empty(List(companyId));
@@ -199,6 +205,8 @@ namespace RalmeVia.Tests
             var got = (JObject)Json("POST", "api/prpay22/company/w2/c/get", new JObject { ["Id"] = saved["Id"] }.ToString())["Data"];
             Assert.Equal(1750m, decimal.Parse((string)got["Data"]["Wages"]["CorrectAmount"]));
             Assert.Equal(1500m, decimal.Parse((string)got["Data"]["Wages"]["OriginalAmount"]));
+            got["Data"]["CorrectEmployeeBirthDate"] = "1981-04-06";
+            Assert.Equal("1981-04-06", (string)Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), got.ToString())["Data"]["Data"]["CorrectEmployeeBirthDate"]);
 
             // The list's rows carry each W-2c's employee as the index holds it.
             var (w2b, savedB) = OtherW2C(companyId, w2);

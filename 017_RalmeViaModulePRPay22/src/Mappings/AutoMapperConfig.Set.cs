@@ -29,6 +29,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 PayrollYearSummationMap,
                 W2ReportFormsMap,
                 W2Mapping.ConfigReports,
+                W2Mapping.ConfigBirthDates,
                 InformativeMapping.Config
             };
 
