@@ -28,6 +28,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 PaymentImportExportMapping.ConfigTextLayouts,
                 PayrollYearSummationMap,
                 W2ReportFormsMap,
+                W2Mapping.ConfigReports,
+                W2Mapping.ConfigBirthDates,
                 InformativeMapping.Config
             };
 
