@@ -161,13 +161,14 @@ namespace RalmeVia.Tests
             Assert.Null((string)Json("GET", "contractor?companyId=" + Q(company))["SSN"]);
         }
 
-        object Payroll(string employeeId, string payDate, decimal wages, int weeks = 1) => new
+        object Payroll(string employeeId, string payDate, decimal wages, int weeks = 1, decimal cafeteria = 0m, decimal withholding = 0m) => new
         {
             EmployeeId = employeeId,
             PayDate = payDate,
             CalculateDeductions = true,
             Taxable = new { Wages = wages },
-            Deductions = new { TotalWeeks = weeks }
+            NonTaxable = new { Cafeteria = cafeteria },
+            Deductions = new { TotalWeeks = weeks, Withholding = withholding }
         };
 
         [Fact]
@@ -186,11 +187,19 @@ namespace RalmeVia.Tests
             var id = (string)saved["Id"];
             Assert.StartsWith("payrolls/", id);
             Assert.Equal(1000m, (decimal)saved["Taxable"]["TotalYear"]);
-            Json("PUT", "payroll?employeeId=" + Q(employee), Payroll(employee, Year + "-03-15", 500m));
+            Json("PUT", "payroll?employeeId=" + Q(employee), Payroll(employee, Year + "-03-15", 500m, cafeteria: 200m, withholding: 30m));
 
+            // An edit named by payrollId alone (the body carries no Id) replaces the payroll: the
+            // year counts 1,200 and 500, not the old 1,000 besides.
+            var edited = Json("PUT", "payroll?employeeId=" + Q(employee) + "&payrollId=" + Q(id), Payroll(employee, payDate, 1200m));
+            Assert.Equal(id, (string)edited["Id"]);
+            Assert.Equal(1700m, (decimal)edited["Taxable"]["TotalYear"]);
+
+            // Each row sums its payroll: taxable, gross (taxable and non-taxable) and deductions.
             var list = Json("PUT", "payroll/getList?companyId=" + Q(company) + "&employeeId=" + Q(employee) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 7, orderBy = "PayDate" });
             Assert.Equal(2, (int)list["Extra"]);
             Assert.Equal(new[] { new DateTime(Year, 2, 15), new DateTime(Year, 3, 15) }, list["Collection"].Select(p => (DateTime)p["PayDate"]).OrderBy(d => d));
+            Assert.Equal(new[] { (1200m, 1200m, 0m), (500m, 700m, 30m) }, list["Collection"].OrderBy(p => (DateTime)p["PayDate"]).Select(p => ((decimal)p["TotalTaxable"], (decimal)p["GrossIncome"], (decimal)p["TotalDeductions"])));
 
             Assert.Equal(200, Call("POST", "payroll/delete", new[] { new { Id = id } }).Status);
             var left = Json("PUT", "payroll/getList?companyId=" + Q(company) + "&employeeId=" + Q(employee) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 7, orderBy = "PayDate" });

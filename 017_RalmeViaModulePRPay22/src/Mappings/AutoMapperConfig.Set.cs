@@ -28,6 +28,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 PaymentImportExportMapping.ConfigTextLayouts,
                 PayrollYearSummationMap,
                 W2ReportFormsMap,
+                PayrollPaymentMap,
                 InformativeMapping.Config
             };
 
