@@ -272,24 +272,33 @@ namespace RalmeVia.Tests
             Assert.NotNull(blank["Data"]["Informative"]["AmountPaid"]);
             Assert.Equal("Error parsing Informative Type", (string)Json("GET", "payment/new/Nothing?contractorId=" + Q(contractor), null, 400)["Error"]);
 
+            // The form sends its total with the amounts.
             var form = (JObject)blank["Data"];
+            form["PayDate"] = Year + "-03-31";
+            form["Informative"]["AmountPaid"]["Rents"] = form["Informative"]["AmountPaid"]["Total"] = 400m;
+            var earlier = (string)Json("POST", "payment?contractorId=" + Q(contractor), form)["Id"];
             form["PayDate"] = Year + "-06-30";
-            form["Informative"]["AmountPaid"]["Rents"] = 750m;
+            form["Informative"]["AmountPaid"]["Rents"] = form["Informative"]["AmountPaid"]["Total"] = 750m;
             var created = Json("POST", "payment?contractorId=" + Q(contractor), form);
             var id = (string)created["Id"];
             Assert.StartsWith("payments/", id);
             Assert.Equal(company, (string)created["CompanyId"]);
 
+            // Read, a payment carries the contractor's year to its date, and the year before it.
             var read = (JObject)Json("GET", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q(id));
             Assert.Equal(750m, (decimal)read["Informative"]["AmountPaid"]["Rents"]);
+            Assert.Equal((1150m, 400m), ((decimal)read["Informative"]["YTDPaidTotal"], (decimal)read["Informative"]["SubYTDPaidTotal"]));
+            var first = Json("GET", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q(earlier));
+            Assert.Equal((400m, 0m), ((decimal)first["Informative"]["YTDPaidTotal"], (decimal)first["Informative"]["SubYTDPaidTotal"]));
             var list = Json("PUT", "payment/getList?companyId=" + Q(company) + "&contractorId=" + Q(contractor) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 9, orderBy = "PayDate" });
-            Assert.Equal(new[] { id }, list["Collection"].Select(p => (string)p["Id"]));
+            Assert.Equal(new[] { earlier, id }.OrderBy(x => x), list["Collection"].Select(p => (string)p["Id"]).OrderBy(x => x));
 
             read["Informative"]["AmountPaid"]["Rents"] = 900m;
             Assert.Equal(900m, (decimal)Json("PUT", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q(id), read)["Informative"]["AmountPaid"]["Rents"]);
             Assert.Equal("Contractor Id Mismatch!", (string)Json("GET", "payment?contractorId=contractors/0&paymentId=" + Q(id), null, 400)["Error"]);
 
             Assert.Equal(200, Call("DELETE", "payment?paymentId=" + Q(id)).Status);
+            Assert.Equal(200, Call("DELETE", "payment?paymentId=" + Q(earlier)).Status);
             Assert.Empty(Json("PUT", "payment/getList?companyId=" + Q(company) + "&contractorId=" + Q(contractor) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 9, orderBy = "PayDate" })["Collection"]);
         }
 

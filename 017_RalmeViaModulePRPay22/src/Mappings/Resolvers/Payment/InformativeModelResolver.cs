@@ -23,6 +23,9 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
             var informativeType = (InformativeType)source.GetType().GetProperty("InformativeTypeId").GetValue(source, null);
             switch (informativeType)
             {
+                // No 6AB view model in this revision: the document is read as the entity.
+                case InformativeType.I480_6AB:
+                    return InformativeJsonDocumentConverter<I480_6AB>.Convert(source);
                 case InformativeType.I480_6A:
                     // Each case casts the converter result to its view model. When the Informative
                     // value is not valid JSON, the converter returns it unchanged, so this cast
@@ -77,8 +80,17 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                     return Mapper.Map<I480_6B1ViewModel, I480_6B1>((I480_6B1ViewModel)InformativeJsonDocumentConverter<I480_6B1ViewModel>.Convert(source));
                 // A new InformativeType needs its own case here, otherwise mapping throws.
                 default:
-                    throw new InstanceNotFoundException("Informative Type not supported yet!");
+                    throw TypeNotSupported();
             }
+        }
+
+        /// <summary>
+        /// Made apart from the switches: Mono's System.Core lacks InstanceNotFoundException, so there
+        /// only this method fails to compile (a TypeLoadException), not the resolvers that call it.
+        /// </summary>
+        internal static Exception TypeNotSupported()
+        {
+            return new InstanceNotFoundException("Informative Type not supported yet!");
         }
 
         /// <summary>

@@ -52,6 +52,22 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
             object informativeObj;
             switch ((InformativeType) source.GetType().GetProperty("InformativeTypeId").GetValue(source, null))
             {
+                // The combined 6AB form (016's case) has no view model in this revision: the
+                // calculated document itself is returned.
+                case InformativeType.I480_6AB:
+                    informativeObj = InformativeJsonDocumentConverter<I480_6AB>.Convert(source);
+                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    {
+                        var payment = (Data.Entities.Payment)source;
+                        if (!informativeObj.IsValidJson())
+                        {
+                            informativeObj = _payment6AbCalculator.CalculateTotals(payment.ContractorId,
+                                payment.PayDate,
+                                (I480_6AB)informativeObj);
+                        }
+                    }
+
+                    return informativeObj;
                 case InformativeType.I480_6A:
                     informativeObj = InformativeJsonDocumentConverter<I480_6A>.Convert(source);
                     // The recalculation branch needs ContractorId and PayDate, which it reads only
@@ -198,7 +214,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                 default:
                     // Any type without a case throws here instead of returning null, so adding an
                     // InformativeType value also needs a case in this switch.
-                    throw new InstanceNotFoundException("Informative Type not supported yet!");
+                    throw InformativeModelResolver.TypeNotSupported();
             }
         }
     }
