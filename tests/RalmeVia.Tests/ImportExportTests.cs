@@ -150,6 +150,33 @@ namespace RalmeVia.Tests
             Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single()[4]);
         }
 
+        // An employee line of the text layout (51 fields): SSN, employer, number, inactive, names,
+        // birth date, address 1 and 2, city, state, zip, the marks (F), ..., NewEmployeeAct4 (41st).
+        static string EmployeeLine(string ein, string ssn, string firstName, string address1, string address2, string newEmployeeAct4)
+        {
+            var fields = Enumerable.Repeat("", 51).ToArray();
+            new[] { ssn, ein, "E1", "F", firstName, "", "Rivera", "", "19800214", address1, address2, "Ponce", "PR", "00731" }.CopyTo(fields, 0);
+            foreach (var mark in new[] { 15, 16, 21, 26, 30, 32, 36, 37, 44, 45, 46, 47, 48 })
+                fields[mark] = "F";
+            fields[19] = fields[50] = "0";
+            fields[40] = newEmployeeAct4;
+            return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        [Fact]
+        public void An_employee_text_file_adds_the_employees_of_known_employers_as_the_employee_export_writes_them()
+        {
+            var ein = NewEin().Replace("-", "");
+            var id = (string)CreateCompany("Employee Text Co " + Unique(), ein)["Id"];
+            Assert.Contains("\"Success\":true", TextImport("Employee", EmployeeLine(ein, "58123456", "Pedro", "5 Calle Mar", "Urb Sol", "N") + EmployeeLine(ein, "582223333", "Marta", "7 Calle Luna", "Urb Mar", "Y")));
+
+            // The SSN of eight digits is padded, the addresses and the Act 4 marks come back as imported.
+            var employees = Records(Export(id, "Employee")).ToDictionary(e => e[0]);
+            Assert.Equal(new[] { "058123456", "582223333" }, employees.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "Pedro", "5 Calle Mar", "Urb Sol", "N" }, new[] { 4, 9, 10, 40 }.Select(i => employees["058123456"][i]));
+            Assert.Equal(new[] { "Marta", "7 Calle Luna", "Urb Mar", "Y" }, new[] { 4, 9, 10, 40 }.Select(i => employees["582223333"][i]));
+        }
+
         [Fact]
         public void Text_import_answers_its_validation_errors_and_imports_nothing()
         {

@@ -29,6 +29,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 PayrollYearSummationMap,
                 W2ReportFormsMap,
                 PayrollPaymentMap,
+                TextImportMap,
                 InformativeMapping.Config
             };
 
