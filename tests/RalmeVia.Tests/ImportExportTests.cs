@@ -133,9 +133,10 @@ namespace RalmeVia.Tests
             Assert.Contains(name, exported);
         }
 
-        // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields.
-        static string ContractorLine(string ein, string ssn, string street, string zip) =>
-            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip }.Concat(Enumerable.Repeat("", 17)).Select(f => "\"" + f + "\"")) + "\r\n";
+        // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields
+        // (retirement plan code, ..., waiver certificate, waiver type, waiver number, inactive, ..., exemption code).
+        static string ContractorLine(string ein, string ssn, string street, string zip, string retirement = "", string waiver = "", string waiverType = "", string inactive = "", string exempt = "") =>
+            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip, retirement, "", "", "", "", "", "", "", waiver, waiverType, "", inactive, "", "", "", "", exempt }.Select(f => "\"" + f + "\"")) + "\r\n";
 
         [Fact]
         public void A_contractor_text_file_adds_the_contractors_of_known_employers_and_updates_them_on_a_second_import()
@@ -143,11 +144,17 @@ namespace RalmeVia.Tests
             var ein = NewEin().Replace("-", "");
             CreateCompany("Contractor Text Co " + Unique(), ein);
             var id = (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
-            TextImport("Contractor", ContractorLine(ein, "591112222", "9 Calle Luna", "731") + ContractorLine(NewEin(), "592223333", "1 Calle Sol", "00901"));
-            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, Records(Export(id, "Contractor")).Single().Take(9));
+            // The marks read T/F (or Y/N), an SSN of eight digits is padded, and an exemption code
+            // overrides a waiver.
+            TextImport("Contractor", ContractorLine(ein, "591112222", "9 Calle Luna", "731", "R", "T", "P", "F") + ContractorLine(NewEin(), "592223333", "1 Calle Sol", "00901")
+                + ContractorLine(ein, "59333444", "3 Calle Sol", "00731", "C", "T", "T", "T", " B "));
+            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, Records(Export(id, "Contractor")).Single(c => c[1] == "591112222").Take(9));
+            var marks = new[] { "591112222", "059333444" }.Select(ssn => Json("GET", "api/prpay22/contractor/GIDLocal?companyId=" + Uri.EscapeDataString(id) + "&gid=" + ssn)["Data"])
+                .Select(c => string.Join(" ", new[] { "IsInactive", "HasWaiverCertificate", "WaiverTypeId", "RetirementPlansAndAnnuitiesTypeId", "HasExemptCode", "ExemptCode" }.Select(m => (string)c[m])));
+            Assert.Equal(new[] { "False True Partial Resident False ", "True False  NonresidentUSCitizen True b" }, marks);
 
             TextImport("Contractor", ContractorLine(ein, "591112222", "12 Calle Mar", "00731"));
-            Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single()[4]);
+            Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single(c => c[1] == "591112222")[4]);
         }
 
         // An employee line of the text layout (51 fields): SSN, employer, number, inactive, names,

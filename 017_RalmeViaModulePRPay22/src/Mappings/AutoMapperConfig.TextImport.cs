@@ -8,10 +8,11 @@ namespace RalmeVia.Module.PRPay22.Mappings
     public static partial class AutoMapperConfig
     {
         /// <summary>
-        /// The maps the employee text import uses, from AutoMapperConfig.9 on this revision's member
-        /// names: the SSN padded to nine digits, the Y/N and T/F mark read as a boolean. No piece maps
-        /// the employee's address: its Address1 and Address2 are the street and urbanization, as the
-        /// employee export writes them.
+        /// The maps the employee and contractor text imports use, from AutoMapperConfig.9 on this
+        /// revision's member names: the SSN padded to nine digits, the Y/N and T/F marks read as
+        /// booleans, the contractor's waiver, exemption and retirement plan codes through the
+        /// helpers of AutoMapperConfig.cs. No piece maps the employee's address: its Address1 and
+        /// Address2 are the street and urbanization, as the employee export writes them.
         /// </summary>
         static void TextImportMap()
         {
@@ -22,6 +23,18 @@ namespace RalmeVia.Module.PRPay22.Mappings
             Mapper.CreateMap<EmployeeTextImportStructure, Address>()
                 .ForMember(d => d.Street, s => s.MapFrom(p => p.Address1))
                 .ForMember(d => d.Urbanization, s => s.MapFrom(p => p.Address2));
+
+            Mapper.CreateMap<ContractorTextImportStructure, Contractor>()
+                .ForMember(d => d.SSN, s => s.MapFrom(p => p.SSN.PadLeft(9, '0')))
+                .ForMember(d => d.IsInactive, s => s.MapFrom(p => p.IsInactive.ToUpper() == "T" || p.IsInactive.ToUpper() == "Y"))
+                .ForMember(d => d.HasWaiverCertificate, s => s.MapFrom(p => !AutoMapperConfig.HasExemptCode(p) && (p.HasWaiverCertificate.ToUpper() == "T" || p.HasWaiverCertificate.ToUpper() == "Y")))
+                .ForMember(d => d.WaiverTypeId, s => s.MapFrom(p => AutoMapperConfig.GetWaiverType(p)))
+                .ForMember(d => d.RetirementPlansAndAnnuitiesTypeId, s => s.MapFrom(p => AutoMapperConfig.GetRetirementPlansAndAnnuitiesType(p)))
+                .ForMember(d => d.HasExemptCode, s => s.MapFrom(p => AutoMapperConfig.HasExemptCode(p)))
+                .ForMember(d => d.ExemptCode, s => s.MapFrom(p => AutoMapperConfig.HasExemptCode(p) ? p.ExemptCode.Trim().ToLower() : string.Empty));
+
+            Mapper.CreateMap<ContractorTextImportStructure, Address>()
+                .ForMember(d => d.Zip, s => s.MapFrom(p => p.Zip.Replace("-", string.Empty)));
         }
     }
 }
