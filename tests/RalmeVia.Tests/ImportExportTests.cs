@@ -398,19 +398,43 @@ namespace RalmeVia.Tests
             Assert.Equal(name, (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Name"]);
         }
 
-        // A payroll line of TuChequera's layout: the payroll text layout (pay date, SSN, EIN, twenty
-        // amounts, wages, sixteen amounts, filler, Law 324, filler, HIRE act, reference, five
-        // amounts, filler) and the TuChequera transaction id.
-        static string TuChequeraLine(string payDate, string ssn, string ein, string wages, string transactionId)
+        // A payroll line of the payroll text layout: pay date, SSN, EIN, twenty amounts (five custom
+        // deductions, incomes and non-taxables, five totals), wages, sixteen amounts (other
+        // deductions last), filler, Law 324, filler, HIRE act, reference, five amounts, filler.
+        // TuChequera's layout adds the transaction id.
+        static string PayrollLine(string payDate, string ssn, string ein, string wages, string transactionId = null, string[] custom = null, string otherDeductions = "0.00")
         {
             var fields = new List<string> { payDate, ssn, ein };
-            fields.AddRange(Enumerable.Repeat("0.00", 20));
+            fields.AddRange(custom ?? Enumerable.Repeat("0.00", 15));
+            fields.AddRange(Enumerable.Repeat("0.00", 5));
             fields.Add(wages);
-            fields.AddRange(Enumerable.Repeat("0.00", 16));
+            fields.AddRange(Enumerable.Repeat("0.00", 15));
+            fields.Add(otherDeductions);
             fields.AddRange(new[] { "", "0.00", "", "N", "REF" });
             fields.AddRange(Enumerable.Repeat("0.00", 5));
-            fields.AddRange(new[] { "", transactionId });
+            fields.Add("");
+            if (transactionId != null)
+                fields.Add(transactionId);
             return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        static string TuChequeraLine(string payDate, string ssn, string ein, string wages, string transactionId, string[] custom = null, string otherDeductions = "0.00") =>
+            PayrollLine(payDate, ssn, ein, wages, transactionId, custom, otherDeductions);
+
+        // Custom deductions 10, incomes 25 and 50, non-taxable 7: with other deductions of 5, the
+        // payroll's parts hold Other 75 (taxable), 7 (non-taxable) and 15 (deductions).
+        static readonly string[] Custom = { "10.00", "0", "0", "0", "0", "25.00", "50.00", "0", "0", "0", "7.00", "0", "0", "0", "0" };
+
+        // The Other of each part of the employee's payroll of that date, as the payroll screen's
+        // calculation reads the stored payroll.
+        decimal[] Others(string companyId, string ssn, DateTime payDate)
+        {
+            var employee = (string)Json("GET", "api/prpay22/employee/SSN/CompanySearch/" + ssn + "?companyId=" + Uri.EscapeDataString(companyId))["Data"]["Id"];
+            var list = Json("PUT", "api/prpay22/payroll/getList?companyId=" + Uri.EscapeDataString(companyId) + "&employeeId=" + Uri.EscapeDataString(employee) + "&bypassSave=true", "{\"currentPage\":1,\"pageSize\":10,\"status\":7,\"orderBy\":\"PayDate\"}");
+            var payroll = (string)list["Collection"].Single(p => (DateTime)p["PayDate"] == payDate)["Id"];
+            var calculated = Call("POST", "api/prpay22/payroll/calculate?empId=" + Uri.EscapeDataString(employee) + "&payrollId=" + Uri.EscapeDataString(payroll));
+            var parts = JObject.Parse(calculated.Body);
+            return new[] { "Taxable", "NonTaxable", "Deductions" }.Select(part => (decimal)parts[part]["Other"]).ToArray();
         }
 
         (int Status, string Body) TuChequera(string companyId, string content) =>
@@ -428,7 +452,7 @@ namespace RalmeVia.Tests
         {
             var ein = NewEin();
             var id = CompanyWithEmployee(ein);
-            var file = TuChequeraLine("20220610", "581234567", ein, "700.25", "TC-" + Unique()) + TuChequeraLine("20220610", "11111111", ein, "50.00", "TC-" + Unique());
+            var file = TuChequeraLine("20220610", "581234567", ein, "700.25", "TC-" + Unique(), Custom, "5.00") + TuChequeraLine("20220610", "11111111", ein, "50.00", "TC-" + Unique());
 
             var answer = TuChequera(id, file);
             Assert.True(answer.Status == 200, answer.Body);
@@ -442,6 +466,20 @@ namespace RalmeVia.Tests
             var payrolls = Records(Export(id, "Payroll")).Where(p => p.Any(v => v.StartsWith("700.25"))).ToList();
             Assert.Equal("20220610", payrolls.Single()[0]);
             Assert.Equal("581234567", payrolls.Single()[1]);
+            // The custom columns reach the payroll.
+            Assert.Equal(new[] { 75m, 7m, 15m }, Others(id, "581234567", new DateTime(2022, 6, 10)));
+        }
+
+        [Fact]
+        public void A_payroll_text_file_adds_the_payrolls_of_known_employees_with_their_custom_columns()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            Assert.Contains("\"Success\":true", TextImport("Payroll", PayrollLine("20220610", "581234567", ein, "700.00", custom: Custom, otherDeductions: "5.00") + PayrollLine("20220710", "581234567", ein, "800.00")));
+
+            Assert.Equal(new[] { "20220315", "20220610", "20220710" }, Records(Export(id, "Payroll")).Select(p => p[0]).OrderBy(d => d));
+            Assert.Equal(new[] { 75m, 7m, 15m }, Others(id, "581234567", new DateTime(2022, 6, 10)));
+            Assert.Equal(new[] { 0m, 0m, 0m }, Others(id, "581234567", new DateTime(2022, 7, 10)));
         }
 
         [Fact]

@@ -8,11 +8,13 @@ namespace RalmeVia.Module.PRPay22.Mappings
     public static partial class AutoMapperConfig
     {
         /// <summary>
-        /// The maps the employee and contractor text imports use, from AutoMapperConfig.9 on this
-        /// revision's member names: the SSN padded to nine digits, the Y/N and T/F marks read as
-        /// booleans, the contractor's waiver, exemption and retirement plan codes through the
-        /// helpers of AutoMapperConfig.cs. No piece maps the employee's address: its Address1 and
-        /// Address2 are the street and urbanization, as the employee export writes them.
+        /// The maps the employee, contractor and payroll text imports and the TuChequera import use,
+        /// from AutoMapperConfig.9 on this revision's member names: the SSN padded to nine digits,
+        /// the Y/N and T/F marks read as booleans, the contractor's waiver, exemption and retirement
+        /// plan codes through the helpers of AutoMapperConfig.cs; and from 016's AutoMapperConfig.6,
+        /// the payroll's custom income, non-taxable and deduction columns summed into each part's
+        /// Other. No piece maps the employee's address: its Address1 and Address2 are the street and
+        /// urbanization, as the employee export writes them.
         /// </summary>
         static void TextImportMap()
         {
@@ -35,6 +37,19 @@ namespace RalmeVia.Module.PRPay22.Mappings
 
             Mapper.CreateMap<ContractorTextImportStructure, Address>()
                 .ForMember(d => d.Zip, s => s.MapFrom(p => p.Zip.Replace("-", string.Empty)));
+
+            Mapper.CreateMap<PayrollTextImportStructure, PayrollTaxable>()
+                .ForMember(s => s.Other, o => o.MapFrom(s => s.CustomIncome1 + s.CustomIncome2 + s.CustomIncome3 + s.CustomIncome4 + s.CustomIncome5));
+            Mapper.CreateMap<PayrollTextImportStructure, PayrollNonTaxable>()
+                .ForMember(s => s.Other, o => o.MapFrom(s => s.CustomNonTaxable1 + s.CustomNonTaxable2 + s.CustomNonTaxable3 + s.CustomNonTaxable4 + s.CustomNonTaxable5));
+            Mapper.CreateMap<PayrollTextImportStructure, PayrollDeductions>()
+                .ForMember(s => s.Other, o => o.MapFrom(s => s.CustomDeduction1 + s.CustomDeduction2 + s.CustomDeduction3 + s.CustomDeduction4 + s.CustomDeduction5 + s.OtherDeductions));
+            Mapper.CreateMap<PayrollTuChequeraImportStructure, PayrollTaxable>()
+                .ForMember(s => s.Other, o => o.MapFrom(s => s.CustomIncome1 + s.CustomIncome2 + s.CustomIncome3 + s.CustomIncome4 + s.CustomIncome5));
+            Mapper.CreateMap<PayrollTuChequeraImportStructure, PayrollNonTaxable>()
+                .ForMember(s => s.Other, o => o.MapFrom(s => s.CustomNonTaxable1 + s.CustomNonTaxable2 + s.CustomNonTaxable3 + s.CustomNonTaxable4 + s.CustomNonTaxable5));
+            Mapper.CreateMap<PayrollTuChequeraImportStructure, PayrollDeductions>()
+                .ForMember(s => s.Other, o => o.MapFrom(s => s.CustomDeduction1 + s.CustomDeduction2 + s.CustomDeduction3 + s.CustomDeduction4 + s.CustomDeduction5 + s.OtherDeductions));
         }
     }
 }
