@@ -63,9 +63,10 @@ namespace RalmeVia.Tests
 
         JObject SaveTemplate(JObject template) => (JObject)Json("PUT", "api/prpay22/import/template", template.ToString())["Data"];
 
-        // A company line of the text layout: EIN, name, first name, address, city, state, zip, phone...
-        static string CompanyLine(string ein, string name, string zip) =>
-            $"\"{ein}\",\"{name}\",\"\",\"100 Calle Luna\",\"\",\"San Juan\",\"PR\",\"{zip}\",\"7875550000\",\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"{name}\",\"N\",\"11\",\"C\",\"\",\"\",\"\",\"\",\"00901\"";
+        // A company line of the text layout: EIN, name, first name, address, urbanization, city, state, zip, phone, filler, email,
+        // the default contact (first and last name, filler, phone, email), commercial name, inactive, industrial code, entity type, physical address.
+        static string CompanyLine(string ein, string name, string zip, string contact = "Ana", string industrialCode = "11", string entityType = "C") =>
+            $"\"{ein}\",\"{name}\",\"\",\"100 Calle Luna\",\"Urb Sol\",\"San Juan\",\"PR\",\"{zip}\",\"7875550000\",\"\",\"\",\"{contact}\",\"Rivera\",\"\",\"7875550101\",\"{contact}@example.com\",\"{name}\",\"N\",\"{industrialCode}\",\"{entityType}\",\"\",\"\",\"\",\"\",\"00901\"";
 
         string TextImport(string type, string content)
         {
@@ -121,16 +122,18 @@ namespace RalmeVia.Tests
         [Fact]
         public void A_company_text_file_is_imported_and_the_company_export_writes_it_back()
         {
-            var ein = NewEin();
-            var name = "Text Co " + Unique();
-            Assert.Contains("\"Success\":true", TextImport("Company", CompanyLine(ein, name, "00901") + "\r\n"));
+            var lines = new[] { CompanyLine(NewEin(), "Text Co " + Unique(), "00901"), CompanyLine(NewEin(), "Text Co " + Unique(), "00731", "Luis", "23", "P") };
+            Assert.Contains("\"Success\":true", TextImport("Company", string.Join("\r\n", lines) + "\r\n"));
 
-            var company = Info()["Companies"].Single(c => (string)c["EIN"] == ein);
-            Assert.Equal(name, (string)company["Name"]);
-
-            var exported = Export((string)company["Id"], "Company");
-            Assert.Contains(ein, exported);
-            Assert.Contains(name, exported);
+            // Each company's file holds what was imported (the inactive mark written F), postal
+            // address, default contact, industrial code and entity type included, so it imports back.
+            foreach (var line in Records(string.Join("\r\n", lines)))
+            {
+                var company = Info()["Companies"].Single(c => (string)c["EIN"] == line[0]);
+                Assert.Equal(line[1], (string)company["Name"]);
+                line[17] = "F";
+                Assert.Equal(line, Records(Export((string)company["Id"], "Company")).Single());
+            }
         }
 
         // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields

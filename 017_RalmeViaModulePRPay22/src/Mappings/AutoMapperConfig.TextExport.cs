@@ -1,7 +1,9 @@
+using System.Linq;
 using AutoMapper;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.FileStructure.Export;
+using RalmeVia.Module.PRPay22.Infrastructure.Helpers;
 
 namespace RalmeVia.Module.PRPay22.Mappings
 {
@@ -13,6 +15,9 @@ namespace RalmeVia.Module.PRPay22.Mappings
         /// revision's member names: the address comes from the postal address, the chauffeur and
         /// W-2 fields from their parts, and the employer id from the employee's EIN. A contractor's
         /// Name is its company name, or its last names for an individual, as the text import reads it.
+        /// A company's file (TextExporter.ExportCompanies), which no piece maps on these members, is
+        /// what CompanyTextImportSaga reads back: the postal address, the default contact, the
+        /// industrial code and the entity type's letter.
         /// </summary>
         static void TextExportMap()
         {
@@ -52,6 +57,19 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 .ForMember(d => d.Zip, s => s.MapFrom(p => p.PostalAddress.Zip))
                 .ForMember(d => d.IsForeign, s => s.MapFrom(p => p.PostalAddress.IsForeign))
                 .ForMember(d => d.Country, s => s.MapFrom(p => p.PostalAddress.IsForeign ? p.PostalAddress.Country : string.Empty));
+
+            Mapper.CreateMap<Company, CompanyTextExportStructure>()
+                .ForMember(d => d.Street, s => s.MapFrom(p => p.PostalAddress.Street))
+                .ForMember(d => d.Urbanization, s => s.MapFrom(p => p.PostalAddress.Urbanization))
+                .ForMember(d => d.City, s => s.MapFrom(p => p.PostalAddress.City))
+                .ForMember(d => d.State, s => s.MapFrom(p => p.PostalAddress.State))
+                .ForMember(d => d.Zip, s => s.MapFrom(p => p.PostalAddress.Zip))
+                .ForMember(d => d.ContactFirstName, s => s.MapFrom(p => p.Contacts.FirstOrDefault(c => c.IsDefaultContact).FirstName))
+                .ForMember(d => d.ContactLastName, s => s.MapFrom(p => p.Contacts.FirstOrDefault(c => c.IsDefaultContact).LastName))
+                .ForMember(d => d.ContactPhone, s => s.MapFrom(p => p.Contacts.FirstOrDefault(c => c.IsDefaultContact).MainPhone))
+                .ForMember(d => d.ContactEmail, s => s.MapFrom(p => p.Contacts.FirstOrDefault(c => c.IsDefaultContact).Email))
+                .ForMember(d => d.IndustrialCode, s => s.MapFrom(p => p.IndustrialCodeId))
+                .ForMember(d => d.EntityType, s => s.MapFrom(p => CompanyHelper.ConvertEntityTypeIdToLetter(p.EntityTypeId)));
         }
     }
 }
