@@ -606,6 +606,9 @@ namespace RalmeVia.Tests
             var payrolls = Records(Export(id, "Payroll"));
             Assert.Equal(new[] { "20220315", "20220620" }, payrolls.Select(p => p[0]).OrderBy(d => d));
             Assert.Contains(payrolls.Single(p => p[1] == "581234567"), v => v.StartsWith("1250.5"));
+            // The five totals: taxable, non-taxable, gross, deductions and net.
+            Assert.Equal(new[] { 1250.50m, 0m, 1250.50m, 80.25m, 1170.25m }, payrolls.Single(p => p[1] == "581234567").Skip(18).Take(5).Select(decimal.Parse));
+            Assert.Equal(new[] { 800m, 0m, 800m, 40m, 760m }, payrolls.Single(p => p[1] == "582223333").Skip(18).Take(5).Select(decimal.Parse));
             var fromApril = Records(Export(id, "Payroll", "2022-04-01", "2022-12-31")).Single();
             Assert.Equal(new[] { "20220620", "582223333", ein }, fromApril.Take(3));
         }

@@ -17,7 +17,9 @@ namespace RalmeVia.Module.PRPay22.Mappings
         /// Name is its company name, or its last names for an individual, as the text import reads it.
         /// A company's file (TextExporter.ExportCompanies), which no piece maps on these members, is
         /// what CompanyTextImportSaga reads back: the postal address, the default contact, the
-        /// industrial code and the entity type's letter.
+        /// industrial code and the entity type's letter. The payroll file's maps are 016's
+        /// AutoMapperConfig.6 on this structure's names: its five totals (gross is taxable plus
+        /// non-taxable, net is gross less deductions), and each part's Other in its first custom column.
         /// </summary>
         static void TextExportMap()
         {
@@ -70,6 +72,19 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 .ForMember(d => d.ContactEmail, s => s.MapFrom(p => p.Contacts.FirstOrDefault(c => c.IsDefaultContact).Email))
                 .ForMember(d => d.IndustrialCode, s => s.MapFrom(p => p.IndustrialCodeId))
                 .ForMember(d => d.EntityType, s => s.MapFrom(p => CompanyHelper.ConvertEntityTypeIdToLetter(p.EntityTypeId)));
+
+            Mapper.CreateMap<Payroll, PayrollTextExportStructure>()
+                .ForMember(s => s.TotalTaxableIncome, o => o.MapFrom(s => s.Taxable.Sum()))
+                .ForMember(s => s.TotalNonTaxableIncome, o => o.MapFrom(s => s.NonTaxable.Sum()))
+                .ForMember(s => s.TotalIncome, o => o.MapFrom(s => s.Taxable.Sum() + s.NonTaxable.Sum()))
+                .ForMember(s => s.TotalDeductions, o => o.MapFrom(s => s.Deductions.Sum()))
+                .ForMember(s => s.NetIncome, o => o.MapFrom(s => s.Taxable.Sum() + s.NonTaxable.Sum() - s.Deductions.Sum()));
+            Mapper.CreateMap<PayrollTaxable, PayrollTextExportStructure>()
+                .ForMember(s => s.CustomIncome1, o => o.MapFrom(s => s.Other));
+            Mapper.CreateMap<PayrollNonTaxable, PayrollTextExportStructure>()
+                .ForMember(s => s.CustomNonTaxable1, o => o.MapFrom(s => s.Other));
+            Mapper.CreateMap<PayrollDeductions, PayrollTextExportStructure>()
+                .ForMember(s => s.CustomDeduction1, o => o.MapFrom(s => s.Other));
         }
     }
 }
