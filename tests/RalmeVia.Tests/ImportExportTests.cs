@@ -73,9 +73,10 @@ namespace RalmeVia.Tests
 
         JObject SaveTemplate(JObject template) => (JObject)Json("PUT", "api/prpay22/import/template", template.ToString())["Data"];
 
-        // A company line of the text layout: EIN, name, first name, address, city, state, zip, phone...
-        static string CompanyLine(string ein, string name, string zip) =>
-            $"\"{ein}\",\"{name}\",\"\",\"100 Calle Luna\",\"\",\"San Juan\",\"PR\",\"{zip}\",\"7875550000\",\"\",\"\",\"\",\"\",\"\",\"\",\"\",\"{name}\",\"N\",\"11\",\"C\",\"\",\"\",\"\",\"\",\"00901\"";
+        // A company line of the text layout: EIN, name, first name, address, urbanization, city, state, zip, phone, filler, email,
+        // the default contact (first and last name, filler, phone, email), commercial name, inactive, industrial code, entity type, physical address.
+        static string CompanyLine(string ein, string name, string zip, string contact = "Ana", string industrialCode = "11", string entityType = "C") =>
+            $"\"{ein}\",\"{name}\",\"\",\"100 Calle Luna\",\"Urb Sol\",\"San Juan\",\"PR\",\"{zip}\",\"7875550000\",\"\",\"\",\"{contact}\",\"Rivera\",\"\",\"7875550101\",\"{contact}@example.com\",\"{name}\",\"N\",\"{industrialCode}\",\"{entityType}\",\"\",\"\",\"\",\"\",\"00901\"";
 
         string TextImport(string type, string content)
         {
@@ -131,21 +132,24 @@ namespace RalmeVia.Tests
         [Fact]
         public void A_company_text_file_is_imported_and_the_company_export_writes_it_back()
         {
-            var ein = NewEin();
-            var name = "Text Co " + Unique();
-            Assert.Contains("\"Success\":true", TextImport("Company", CompanyLine(ein, name, "00901") + "\r\n"));
+            var lines = new[] { CompanyLine(NewEin(), "Text Co " + Unique(), "00901"), CompanyLine(NewEin(), "Text Co " + Unique(), "00731", "Luis", "23", "P") };
+            Assert.Contains("\"Success\":true", TextImport("Company", string.Join("\r\n", lines) + "\r\n"));
 
-            var company = Info()["Companies"].Single(c => (string)c["EIN"] == ein);
-            Assert.Equal(name, (string)company["Name"]);
-
-            var exported = Export((string)company["Id"], "Company");
-            Assert.Contains(ein, exported);
-            Assert.Contains(name, exported);
+            // Each company's file holds what was imported (the inactive mark written F), postal
+            // address, default contact, industrial code and entity type included, so it imports back.
+            foreach (var line in Records(string.Join("\r\n", lines)))
+            {
+                var company = Info()["Companies"].Single(c => (string)c["EIN"] == line[0]);
+                Assert.Equal(line[1], (string)company["Name"]);
+                line[17] = "F";
+                Assert.Equal(line, Records(Export((string)company["Id"], "Company")).Single());
+            }
         }
 
-        // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields.
-        static string ContractorLine(string ein, string ssn, string street, string zip) =>
-            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip }.Concat(Enumerable.Repeat("", 17)).Select(f => "\"" + f + "\"")) + "\r\n";
+        // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields
+        // (retirement plan code, ..., waiver certificate, waiver type, waiver number, inactive, ..., exemption code).
+        static string ContractorLine(string ein, string ssn, string street, string zip, string retirement = "", string waiver = "", string waiverType = "", string inactive = "", string exempt = "") =>
+            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip, retirement, "", "", "", "", "", "", "", waiver, waiverType, "", inactive, "", "", "", "", exempt }.Select(f => "\"" + f + "\"")) + "\r\n";
 
         [Fact]
         public void A_contractor_text_file_adds_the_contractors_of_known_employers_and_updates_them_on_a_second_import()
@@ -153,11 +157,44 @@ namespace RalmeVia.Tests
             var ein = NewEin().Replace("-", "");
             CreateCompany("Contractor Text Co " + Unique(), ein);
             var id = (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
-            TextImport("Contractor", ContractorLine(ein, "591112222", "9 Calle Luna", "731") + ContractorLine(NewEin(), "592223333", "1 Calle Sol", "00901"));
-            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, Records(Export(id, "Contractor")).Single().Take(9));
+            // The marks read T/F (or Y/N), an SSN of eight digits is padded, and an exemption code
+            // overrides a waiver.
+            TextImport("Contractor", ContractorLine(ein, "591112222", "9 Calle Luna", "731", "R", "T", "P", "F") + ContractorLine(NewEin(), "592223333", "1 Calle Sol", "00901")
+                + ContractorLine(ein, "59333444", "3 Calle Sol", "00731", "C", "T", "T", "T", " B "));
+            Assert.Equal(new[] { ein, "591112222", "Torres Diaz", "Luis", "9 Calle Luna", "", "Ponce", "PR", "00731" }, Records(Export(id, "Contractor")).Single(c => c[1] == "591112222").Take(9));
+            var marks = new[] { "591112222", "059333444" }.Select(ssn => Json("GET", "api/prpay22/contractor/GIDLocal?companyId=" + Uri.EscapeDataString(id) + "&gid=" + ssn)["Data"])
+                .Select(c => string.Join(" ", new[] { "IsInactive", "HasWaiverCertificate", "WaiverTypeId", "RetirementPlansAndAnnuitiesTypeId", "HasExemptCode", "ExemptCode" }.Select(m => (string)c[m])));
+            Assert.Equal(new[] { "False True Partial Resident False ", "True False  NonresidentUSCitizen True b" }, marks);
 
             TextImport("Contractor", ContractorLine(ein, "591112222", "12 Calle Mar", "00731"));
-            Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single()[4]);
+            Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single(c => c[1] == "591112222")[4]);
+        }
+
+        // An employee line of the text layout (51 fields): SSN, employer, number, inactive, names,
+        // birth date, address 1 and 2, city, state, zip, the marks (F), ..., NewEmployeeAct4 (41st).
+        static string EmployeeLine(string ein, string ssn, string firstName, string address1, string address2, string newEmployeeAct4)
+        {
+            var fields = Enumerable.Repeat("", 51).ToArray();
+            new[] { ssn, ein, "E1", "F", firstName, "", "Rivera", "", "19800214", address1, address2, "Ponce", "PR", "00731" }.CopyTo(fields, 0);
+            foreach (var mark in new[] { 15, 16, 21, 26, 30, 32, 36, 37, 44, 45, 46, 47, 48 })
+                fields[mark] = "F";
+            fields[19] = fields[50] = "0";
+            fields[40] = newEmployeeAct4;
+            return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        [Fact]
+        public void An_employee_text_file_adds_the_employees_of_known_employers_as_the_employee_export_writes_them()
+        {
+            var ein = NewEin().Replace("-", "");
+            var id = (string)CreateCompany("Employee Text Co " + Unique(), ein)["Id"];
+            Assert.Contains("\"Success\":true", TextImport("Employee", EmployeeLine(ein, "58123456", "Pedro", "5 Calle Mar", "Urb Sol", "N") + EmployeeLine(ein, "582223333", "Marta", "7 Calle Luna", "Urb Mar", "Y")));
+
+            // The SSN of eight digits is padded, the addresses and the Act 4 marks come back as imported.
+            var employees = Records(Export(id, "Employee")).ToDictionary(e => e[0]);
+            Assert.Equal(new[] { "058123456", "582223333" }, employees.Keys.OrderBy(k => k));
+            Assert.Equal(new[] { "Pedro", "5 Calle Mar", "Urb Sol", "N" }, new[] { 4, 9, 10, 40 }.Select(i => employees["058123456"][i]));
+            Assert.Equal(new[] { "Marta", "7 Calle Luna", "Urb Mar", "Y" }, new[] { 4, 9, 10, 40 }.Select(i => employees["582223333"][i]));
         }
 
         [Fact]
@@ -396,19 +433,43 @@ namespace RalmeVia.Tests
             Assert.Equal(name, (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Name"]);
         }
 
-        // A payroll line of TuChequera's layout: the payroll text layout (pay date, SSN, EIN, twenty
-        // amounts, wages, sixteen amounts, filler, Law 324, filler, HIRE act, reference, five
-        // amounts, filler) and the TuChequera transaction id.
-        static string TuChequeraLine(string payDate, string ssn, string ein, string wages, string transactionId)
+        // A payroll line of the payroll text layout: pay date, SSN, EIN, twenty amounts (five custom
+        // deductions, incomes and non-taxables, five totals), wages, sixteen amounts (other
+        // deductions last), filler, Law 324, filler, HIRE act, reference, five amounts, filler.
+        // TuChequera's layout adds the transaction id.
+        static string PayrollLine(string payDate, string ssn, string ein, string wages, string transactionId = null, string[] custom = null, string otherDeductions = "0.00")
         {
             var fields = new List<string> { payDate, ssn, ein };
-            fields.AddRange(Enumerable.Repeat("0.00", 20));
+            fields.AddRange(custom ?? Enumerable.Repeat("0.00", 15));
+            fields.AddRange(Enumerable.Repeat("0.00", 5));
             fields.Add(wages);
-            fields.AddRange(Enumerable.Repeat("0.00", 16));
+            fields.AddRange(Enumerable.Repeat("0.00", 15));
+            fields.Add(otherDeductions);
             fields.AddRange(new[] { "", "0.00", "", "N", "REF" });
             fields.AddRange(Enumerable.Repeat("0.00", 5));
-            fields.AddRange(new[] { "", transactionId });
+            fields.Add("");
+            if (transactionId != null)
+                fields.Add(transactionId);
             return string.Join(",", fields.Select(f => "\"" + f + "\"")) + "\r\n";
+        }
+
+        static string TuChequeraLine(string payDate, string ssn, string ein, string wages, string transactionId, string[] custom = null, string otherDeductions = "0.00") =>
+            PayrollLine(payDate, ssn, ein, wages, transactionId, custom, otherDeductions);
+
+        // Custom deductions 10, incomes 25 and 50, non-taxable 7: with other deductions of 5, the
+        // payroll's parts hold Other 75 (taxable), 7 (non-taxable) and 15 (deductions).
+        static readonly string[] Custom = { "10.00", "0", "0", "0", "0", "25.00", "50.00", "0", "0", "0", "7.00", "0", "0", "0", "0" };
+
+        // The Other of each part of the employee's payroll of that date, as the payroll screen's
+        // calculation reads the stored payroll.
+        decimal[] Others(string companyId, string ssn, DateTime payDate)
+        {
+            var employee = (string)Json("GET", "api/prpay22/employee/SSN/CompanySearch/" + ssn + "?companyId=" + Uri.EscapeDataString(companyId))["Data"]["Id"];
+            var list = Json("PUT", "api/prpay22/payroll/getList?companyId=" + Uri.EscapeDataString(companyId) + "&employeeId=" + Uri.EscapeDataString(employee) + "&bypassSave=true", "{\"currentPage\":1,\"pageSize\":10,\"status\":7,\"orderBy\":\"PayDate\"}");
+            var payroll = (string)list["Collection"].Single(p => (DateTime)p["PayDate"] == payDate)["Id"];
+            var calculated = Call("POST", "api/prpay22/payroll/calculate?empId=" + Uri.EscapeDataString(employee) + "&payrollId=" + Uri.EscapeDataString(payroll));
+            var parts = JObject.Parse(calculated.Body);
+            return new[] { "Taxable", "NonTaxable", "Deductions" }.Select(part => (decimal)parts[part]["Other"]).ToArray();
         }
 
         (int Status, string Body) TuChequera(string companyId, string content) =>
@@ -426,7 +487,7 @@ namespace RalmeVia.Tests
         {
             var ein = NewEin();
             var id = CompanyWithEmployee(ein);
-            var file = TuChequeraLine("20220610", "581234567", ein, "700.25", "TC-" + Unique()) + TuChequeraLine("20220610", "11111111", ein, "50.00", "TC-" + Unique());
+            var file = TuChequeraLine("20220610", "581234567", ein, "700.25", "TC-" + Unique(), Custom, "5.00") + TuChequeraLine("20220610", "11111111", ein, "50.00", "TC-" + Unique());
 
             var answer = TuChequera(id, file);
             Assert.True(answer.Status == 200, answer.Body);
@@ -440,6 +501,20 @@ namespace RalmeVia.Tests
             var payrolls = Records(Export(id, "Payroll")).Where(p => p.Any(v => v.StartsWith("700.25"))).ToList();
             Assert.Equal("20220610", payrolls.Single()[0]);
             Assert.Equal("581234567", payrolls.Single()[1]);
+            // The custom columns reach the payroll.
+            Assert.Equal(new[] { 75m, 7m, 15m }, Others(id, "581234567", new DateTime(2022, 6, 10)));
+        }
+
+        [Fact]
+        public void A_payroll_text_file_adds_the_payrolls_of_known_employees_with_their_custom_columns()
+        {
+            var ein = NewEin();
+            var id = CompanyWithEmployee(ein);
+            Assert.Contains("\"Success\":true", TextImport("Payroll", PayrollLine("20220610", "581234567", ein, "700.00", custom: Custom, otherDeductions: "5.00") + PayrollLine("20220710", "581234567", ein, "800.00")));
+
+            Assert.Equal(new[] { "20220315", "20220610", "20220710" }, Records(Export(id, "Payroll")).Select(p => p[0]).OrderBy(d => d));
+            Assert.Equal(new[] { 75m, 7m, 15m }, Others(id, "581234567", new DateTime(2022, 6, 10)));
+            Assert.Equal(new[] { 0m, 0m, 0m }, Others(id, "581234567", new DateTime(2022, 7, 10)));
         }
 
         [Fact]
@@ -566,6 +641,9 @@ namespace RalmeVia.Tests
             var payrolls = Records(Export(id, "Payroll"));
             Assert.Equal(new[] { "20220315", "20220620" }, payrolls.Select(p => p[0]).OrderBy(d => d));
             Assert.Contains(payrolls.Single(p => p[1] == "581234567"), v => v.StartsWith("1250.5"));
+            // The five totals: taxable, non-taxable, gross, deductions and net.
+            Assert.Equal(new[] { 1250.50m, 0m, 1250.50m, 80.25m, 1170.25m }, payrolls.Single(p => p[1] == "581234567").Skip(18).Take(5).Select(decimal.Parse));
+            Assert.Equal(new[] { 800m, 0m, 800m, 40m, 760m }, payrolls.Single(p => p[1] == "582223333").Skip(18).Take(5).Select(decimal.Parse));
             var fromApril = Records(Export(id, "Payroll", "2022-04-01", "2022-12-31")).Single();
             Assert.Equal(new[] { "20220620", "582223333", ein }, fromApril.Take(3));
         }

@@ -30,6 +30,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 W2ReportFormsMap,
                 W2Mapping.ConfigReports,
                 W2Mapping.ConfigBirthDates,
+                PayrollPaymentMap,
+                TextImportMap,
                 InformativeMapping.Config
             };
 
