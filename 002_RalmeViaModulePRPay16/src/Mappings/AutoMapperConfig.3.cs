@@ -49,7 +49,7 @@ namespace RalmeVia.Module.PRPay16.Mappings
                 .ForMember(x => x.CompanyId, m => m.Ignore())
                 .ForMember(x => x.EmployeeId, m => m.Ignore())
                 .ForMember(x => x.EmployeeNumericId, m => m.MapFrom(s => Convert.ToInt64(s.EmployeeId.Split('/')[1])))
-                .ForMember(x => x.NumericId, m => m.Ignore())
+                .ForMember(x => x.NumericId, m => m.MapFrom(s => s.NumericId))
                 .ForMember(x => x.ModificationStatus, m => m.Ignore());
 
             // Builds the per-payroll totals row. TotalIncome adds the taxable and non-taxable
