@@ -112,11 +112,11 @@ namespace RalmeVia.Module.PRPay16.Mappings
           .ForMember(m => m.CompanyNumericId, o => o.Ignore())
           .ForMember(m => m.CompanyId, o => o.MapFrom(s => String.Format("companies/{0}", s.CompanyId)));
 
-      // The CompanyId value is prefixed again here. If the source value already holds
-      // "companies/7", the result is "companies/companies/7".
+      // The CompanyId value is prefixed here only when it does not already hold the
+      // "companies/" prefix, so "companies/7" stays "companies/7".
       Mapper.CreateMap<ContractorNewModel, ContractorEditModel>()
           .ForMember(m => m.Id, o => o.Ignore())
-          .ForMember(m => m.CompanyId, o => o.MapFrom(s => String.Format("companies/{0}", s.CompanyId)))
+          .ForMember(m => m.CompanyId, o => o.MapFrom(s => s.CompanyId != null && s.CompanyId.StartsWith("companies/", StringComparison.Ordinal) ? s.CompanyId : String.Format("companies/{0}", s.CompanyId)))
           .ForMember(m => m.ContractorTypeId, o => o.Ignore())
           .ForMember(m => m.NumericId, o => o.Ignore())
           .ForMember(m => m.CompanyNumericId, o => o.Ignore());
