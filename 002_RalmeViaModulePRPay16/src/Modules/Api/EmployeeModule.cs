@@ -121,6 +121,11 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
 					var query = new EmployeeQuery { EmployeeId = id };
 					var employee = simplyCQRS.Bus.Query<Employee>(query);
 
+					if (employee != null && employee.CompanyId != string.Format("companies/{0}", Convert.ToString(o.id)))
+					{
+						return this.Response.AsJson(new ErrorResponse() { Error = "Company Mismatch!" }, HttpStatusCode.BadRequest);
+					}
+
 					if (employee == null)
 					{
 						employee = new Employee { IsRegular = true };
