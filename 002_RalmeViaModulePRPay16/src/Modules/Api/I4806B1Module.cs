@@ -257,12 +257,21 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     return Response.AsJson(modelTemp);
                 }
 
+                if (taxes.CompanyId != companyTemp.Id)
+                {
+                    return Response.AsJson(new ErrorResponse
+                    {
+                        Error = "Informative return does not exist for this company!",
+                        Exception = ""
+                    }, HttpStatusCode.BadRequest);
+                }
+
                 var entity = this.Map<I480_6B1>(modelTemp);
                 entity.Part1 = taxes.Part1;
 
                 var yearSumations =
                     Bus.Execute<List<Data.Reducers.Payment_4806ABYearSumationReducer.Result>>(
-                        new I4806B1CalculateTotalsToDateSaga { CompanyId = modelTemp.CompanyId });
+                        new I4806B1CalculateTotalsToDateSaga { CompanyId = companyTemp.Id });
 
 
                 var calculations = new CalculateInformative4806B1();
@@ -356,14 +365,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     }, HttpStatusCode.BadRequest);
                 }
 
-                var i480NEW = this.Map<I480_6B1>(modelTemp);
-
-                Bus.Send(new I480_6B1SaveCommand
-                {
-                    I480_6B1 = i480NEW
-                });
-
-                return Response.AsJson(this.Map<I480_6B1ViewModel>(i480NEW), HttpStatusCode.OK);
+                return Response.BadRequestAsJson(validationResult);
             };
 
             Post["/importdetail/part2/"] = o =>
@@ -380,7 +382,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 if (validationResult.IsValid)
                 {
-                    var i4806B1 = Bus.Query<I480_6B1>(new I480_6B1Query { CompanyId = o.cid.ToString() });
+                    var i4806B1 = Bus.Query<I480_6B1>(new I480_6B1Query { CompanyId = companyTemp.Id });
 
                     if (i4806B1 == null)
                     {
@@ -418,14 +420,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     }, HttpStatusCode.BadRequest);
                 }
 
-                var i480NEW = this.Map<I480_6B1>(modelTemp);
-
-                Bus.Send(new I480_6B1SaveCommand
-                {
-                    I480_6B1 = i480NEW
-                });
-
-                return Response.AsJson(this.Map<I480_6B1ViewModel>(i480NEW), HttpStatusCode.OK);
+                return Response.BadRequestAsJson(validationResult);
             };
 
             #region PDFForms
@@ -439,6 +434,15 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {
                     CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
+
+                if (i4806B1 != null && i4806B1.CompanyId != company.Id)
+                {
+                    return Response.AsJson(new ErrorResponse
+                    {
+                        Error = "Informative return does not exist for this company!",
+                        Exception = ""
+                    }, HttpStatusCode.BadRequest);
+                }
 
                 var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
 
