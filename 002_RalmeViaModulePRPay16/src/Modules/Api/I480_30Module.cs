@@ -270,17 +270,24 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     if (entity == null)
                         return Response.AsJson(model, HttpStatusCode.OK);
 
+                    if (entity.CompanyId != company.Id)
+                    {
+                        return Response.AsJson(new ErrorResponse
+                        {
+                            Error = "Informative return does not exist for this company!",
+                            Exception = ""
+                        }, HttpStatusCode.BadRequest);
+                    }
+
                     // The stored Part 1 replaces the posted one, so this route only changes Part 2
                     // from the client's data.
                     var bindEntity = this.Map<I480_30>(model);
                     bindEntity.Part1 = entity.Part1;
 
 
-                    // Payments are summed for the company id in the posted model, not the one from
-                    // the route.
                     var paymentsList = Bus.Execute<List<Payment_4806CYearSumationReducer.Result>>(new I480_30CalculateTotalsToDateSaga
                     {
-                        CompanyId = model.CompanyId
+                        CompanyId = company.Id
                     });
 
                     var calculator = new CalculateInformative480_30();
@@ -388,11 +395,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         }, HttpStatusCode.BadRequest);
                     }
 
-                    I480_30 entity = this.Map<I480_30>(model);
-
-                    Bus.Send(new I480_30SaveCommand() { I480_30 = entity });
-
-                    return Response.AsJson(this.Map<I480_30ViewModel>(entity), HttpStatusCode.OK);
+                    return Response.BadRequestAsJson(validationResult);
                 }
             };
 
@@ -408,9 +411,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 if (validationResult.IsValid)
                 {
-                    // The lookup uses the route value as a string, unlike the Part 1 route, which
-                    // uses the loaded company's id.
-                    var entity = Bus.Query<I480_30>(new I480_30Query { CompanyId = o.cid.ToString() });
+                    var entity = Bus.Query<I480_30>(new I480_30Query { CompanyId = company.Id });
 
                     if (entity == null)
                         return Response.AsJson(model, HttpStatusCode.OK);
@@ -449,11 +450,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                                    }, HttpStatusCode.BadRequest);
                     }
 
-                    I480_30 entity = this.Map<I480_30>(model);
-
-                    Bus.Send(new I480_30SaveCommand() { I480_30 = entity });
-
-                    return Response.AsJson(this.Map<I480_30ViewModel>(entity), HttpStatusCode.OK);
+                    return Response.BadRequestAsJson(validationResult);
                 }
             };
             
@@ -468,6 +465,15 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {
                     CompanyId = $"companies/{Environment.MachineName}/{Convert.ToInt64(o.cid.ToString())}"
                 });
+
+                if (model != null && model.CompanyId != company.Id)
+                {
+                    return Response.AsJson(new ErrorResponse
+                    {
+                        Error = "Informative return does not exist for this company!",
+                        Exception = ""
+                    }, HttpStatusCode.BadRequest);
+                }
 
                 var application = Bus.Query<Application>(new ApplicationQuery());
 
@@ -507,10 +513,10 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     NAICSCodeId = company.NAICSCodeId.ToString(),
                     MunicipalCodeId = company.MunicipalCodeId.ToString(),
 
-                    ContactName = AuthorizedRepresentative.CompleteName,
-                    Title = AuthorizedRepresentative.Title,
+                    ContactName = AuthorizedRepresentative == null ? null : AuthorizedRepresentative.CompleteName,
+                    Title = AuthorizedRepresentative == null ? null : AuthorizedRepresentative.Title,
 
-                    ContactPhone = AuthorizedRepresentative.MainPhone,
+                    ContactPhone = AuthorizedRepresentative == null ? null : AuthorizedRepresentative.MainPhone,
 
                     Year = application.Year,
 
