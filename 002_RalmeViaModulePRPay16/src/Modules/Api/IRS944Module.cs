@@ -223,10 +223,6 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
                 {
                     dbValues.Part2 = new IRS944Part2();
                 }
-                else
-                {
-                    dbValues.Part2 = this.Map<IRS944Part2>(model.Part2);
-                }
 
                 Bus.Send(new IRS944AnnualReturnSaveCommand { IRS944 = dbValues });
                 return Response.AsJson(this.Map<IRS944ResultModel>(this.Map<IRS944Model>(dbValues)));
@@ -288,7 +284,7 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
         private System.IO.MemoryStream GetPdf(IRS944 irs944, string pdfPath)
         {
             var shouldShowWatermarks = Bus.Execute(new ShouldShowWatermarksSaga { Application = ModuleConfig.GetModuleConfigCurrent().Name });
-            var includePart2 = irs944.Part1 != null && (irs944.Part1.TotalTaxesAfterAdjustments >= 2500 && irs944.Part2.Total >= 2500);
+            var includePart2 = irs944.Part1 != null && (irs944.Part1.TotalTaxesAfterAdjustments >= 2500 && irs944.Part2 != null && irs944.Part2.Total >= 2500);
 
             var idModel = new PdfMappings.Entities.IRS944Pdf { TaxReturn = irs944, HasWatermark = shouldShowWatermarks, IncludePart2 = includePart2 };
 

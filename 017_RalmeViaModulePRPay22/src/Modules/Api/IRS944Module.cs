@@ -197,6 +197,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 form.CompanyInformation.CompanyNameChange = this.HasCompanyNameChange(company, form.CompanyInformation);
                 form.CompanyInformation.AddressChange = this.HasAddressChange(company, form.CompanyInformation);
+                form.CompanyInformation.HasDifferentCompanyInformation = form.CompanyInformation.CompanyNameChange || form.CompanyInformation.AddressChange;
 
                 // Ids of null or "0" both mean the return has never been saved, so it is created
                 // and its preparer defaults to the active preparer marked as default.
@@ -274,16 +275,9 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     }
                 }
 
-                // After the branches above, an existing Part 2 is replaced by the Part 2 the
-                // client posted, so the value saved is the client's and not the one just
-                // calculated.
                 if (irs944.Part2 == null)
                 {
                     irs944.Part2 = new IRS944Part2();
-                }
-                else
-                {
-                    irs944.Part2 = this.Map<IRS944Part2>(form.Part2);
                 }
 
                 Bus.Send(new IRS944AnnualReturnSaveCommand { IRS944 = irs944 });
@@ -467,7 +461,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 				// counts as empty, so a foreign model address with a country against none on file
 				// is a change.
 				var compCountry = postalAddress.Country ?? string.Empty;
-				if (modelAddress.IsForeign && compCountry.Trim() != modelAddress.Country.Trim())
+				if (modelAddress.IsForeign && compCountry.Trim() != (modelAddress.Country ?? string.Empty).Trim())
 				{
 					return true;
 				}
