@@ -154,6 +154,16 @@ namespace RalmeVia.Module.PRPay16.Modules.Api
                 baseQuery.Id = _.pid.ToString();
                 payment = SC.Bus.Query<Payment>(baseQuery);
 
+                if (payment == null)
+                {
+                    return Response.AsJson(new ErrorResponse
+                                                    {
+                                                        Error = "Payment Do Not Exist!",
+                                                        Exception = null
+                                                    },
+                                    HttpStatusCode.BadRequest);
+                }
+
                 if (contractorId != Convert.ToInt64(payment.ContractorId.Split('/')[1]))
                 {
                     return Response.AsJson(

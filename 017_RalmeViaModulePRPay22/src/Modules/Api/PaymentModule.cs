@@ -181,6 +181,15 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
 				var payment = Bus.Query<Payment>(getPayment);
 
+				if (payment == null)
+				{
+					return Response.AsJson<ErrorResponse>(new ErrorResponse
+					{
+						Error = "Payment Do Not Exist!"
+					},
+						HttpStatusCode.BadRequest);
+				}
+
 				if (contractorId != payment.ContractorId)
 				{
 					return Response.AsJson<ErrorResponse>(new ErrorResponse
