@@ -141,7 +141,7 @@ namespace RalmeVia.Module.PRPay15.CQRS.Sagas
                         }
                         // Rows already handled in this import, keyed by SSN and alternate id, are
                         // stored only once. The first row wins.
-                        if (!tempTable.Any(c => c.Item1.Contains(rawContractor.SSN) && c.Item2.Contains(rawContractor.AlternateId)))
+                        if (!tempTable.Any(c => string.Equals(c.Item1, rawContractor.SSN) && string.Equals(c.Item2, rawContractor.AlternateId)))
                         {
                             // A zero-SSN match by alternate id takes precedence. Otherwise it
                             // falls back to an SSN match within the same company, and only when
