@@ -76,7 +76,7 @@ namespace RalmeVia.Module.PRPay15.CQRS.Sagas
                 {
                     // A form whose id is missing from the response is treated as not submitted,
                     // and its rejected reason is cleared.
-                    var status = response.Data.EfileStatus.GetOrDefault(form.EFileId);
+                    var status = string.IsNullOrEmpty(form.EFileId) ? null : response.Data.EfileStatus.GetOrDefault(form.EFileId);
 
                     if (status == null)
                     {
