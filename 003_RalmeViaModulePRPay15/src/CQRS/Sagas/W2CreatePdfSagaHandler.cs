@@ -237,8 +237,9 @@ namespace RalmeVia.Module.PRPay15.CQRS.Sagas
                 case W2LayoutOptions.TwoUp:
                     sourcePDFToBeUsedForEmployeeForIndividualSheet = _employeeTwoUpSourcePdfPath;
                     // This copy goes into the Individual folder, which exists only when
-                    // CreateIndividualPdfFiles is set, so File.Copy fails otherwise.
-                    File.Copy(Path.Combine(PathHelper.GetApplicationFolder(), "PDF", "w2_2up-instructions.pdf"), Path.Combine(_individualDestinationFileDir, "_w2-instructions.pdf"), true);
+                    // CreateIndividualPdfFiles is set, so the copy is made only then.
+                    if (saga.PrintOptions.CreateIndividualPdfFiles)
+                        File.Copy(Path.Combine(PathHelper.GetApplicationFolder(), "PDF", "w2_2up-instructions.pdf"), Path.Combine(_individualDestinationFileDir, "_w2-instructions.pdf"), true);
                     break;
             }
 
