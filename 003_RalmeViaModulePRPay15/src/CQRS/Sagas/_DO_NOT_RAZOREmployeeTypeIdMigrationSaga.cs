@@ -56,7 +56,7 @@ namespace RalmeVia.Module.PRPay15.CQRS.Sagas
 							.Customize(x => x.WaitForNonStaleResultsAsOfNow())
 							.Statistics(out stats)
 							.Where(x => x.SchemaVersion == null || x.SchemaVersion.Value < 2)
-							.Skip(page*1024 + skippedTotal)
+							.Skip(skippedTotal)
 							.Take(1024)
 							.As<Employee>()
 							.ToList();
