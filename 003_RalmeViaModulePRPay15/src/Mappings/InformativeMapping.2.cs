@@ -42,7 +42,7 @@ namespace RalmeVia.Module.PRPay15.Mappings
             // The account stored on this form takes priority over the contractor's account. The
             // contractor's account is the fallback, and the field is empty when both are blank or
             // whitespace.
-            result.PayeeBankAccountNo = string.IsNullOrWhiteSpace(i4806D.Data.BankAccountNo) ? (string.IsNullOrWhiteSpace(i4806D.Contractor.BankAccountNo) ? string.Empty : i4806D.Contractor.BankAccountNo) : i4806D.Data.BankAccountNo;
+            result.PayeeBankAccountNo = string.IsNullOrWhiteSpace(i4806D.Data?.BankAccountNo) ? (string.IsNullOrWhiteSpace(i4806D.Contractor.BankAccountNo) ? string.Empty : i4806D.Contractor.BankAccountNo) : i4806D.Data.BankAccountNo;
             // Income
             result.AccumulatedGain = i4806D.Data?.AccumulatedGain.ToString(MoneyFormat) ?? string.Empty;
             result.DistributionsAmountsSection1023_06j = i4806D.Data?.DistributionsAmountsSection1023_06j.ToString(MoneyFormat) ?? string.Empty;
@@ -89,6 +89,7 @@ namespace RalmeVia.Module.PRPay15.Mappings
             // eligible interest and other income are not added a second time. Example: 1,000.00 in
             // contributions, 250.50 in exempt interest and a pensioners subtotal of 300.00, with
             // the rest zero, gives 1,550.50.
+            if (distributions != null)
             distributions.Total = (distributions.Contributions
                                     + distributions.VoluntaryContributions 
                                     + distributions.ExemptInterest 

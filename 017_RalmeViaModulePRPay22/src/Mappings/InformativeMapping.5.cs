@@ -63,15 +63,15 @@ namespace RalmeVia.Module.PRPay22.Mappings
 
             // Each flag is checked on its own, not as an else-if chain, so a bankrupt and
             // insolvent payee gets both "A" and "B".
-            if (i4806D.Data.Bankruptcy) limitationCodesList.Add("A");
-            if (i4806D.Data.Insolvence) limitationCodesList.Add("B");
-            if (i4806D.Data.StudentLoan) limitationCodesList.Add("C");
-            if (i4806D.Data.MortgageLoan) limitationCodesList.Add("D");
+            if (i4806D.Data?.Bankruptcy == true) limitationCodesList.Add("A");
+            if (i4806D.Data?.Insolvence == true) limitationCodesList.Add("B");
+            if (i4806D.Data?.StudentLoan == true) limitationCodesList.Add("C");
+            if (i4806D.Data?.MortgageLoan == true) limitationCodesList.Add("D");
 
             // Amounts use MoneyFormat and fall back to an empty string only when Data is null, so
-            // a zero amount still prints as a formatted zero. The bank account and debt-discharge
-            // flags read Data without the null check. Two values are taken from the same source
-            // with different formats. ControlNumber comes from SerialNumber and
+            // a zero amount still prints as a formatted zero. A null Data sets no debt-discharge
+            // flag and falls back to the contractor's bank account. Two values are taken from the
+            // same source with different formats. ControlNumber comes from SerialNumber and
             // ControlNumberOriginal from OriginalSerialNumber. Both are zero-padded to nine
             // digits, so 1234 becomes "000001234", and longer numbers are not truncated.
             var pdf = new I480_6DPdf()
@@ -92,7 +92,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
                               PayeeSSN = i4806D.Contractor.ContractorTypeId == RalmeVia.Module.PRPay22.Data.Enums.ContractorType.Individual ? i4806D.Contractor.SSN.ToSSN() : i4806D.Contractor.SSN.ToEIN(),
                               PayeeName = i4806D.Contractor.ContractorTypeId == RalmeVia.Module.PRPay22.Data.Enums.ContractorType.Individual ? string.Format("{0} {1}{2}{3} {4}", i4806D.Contractor.FirstName, string.IsNullOrWhiteSpace(i4806D.Contractor.MiddleName) ? string.Empty : i4806D.Contractor.MiddleName.ToUpperInvariant(), string.IsNullOrWhiteSpace(i4806D.Contractor.MiddleName) ? string.Empty : ". ", i4806D.Contractor.LastName, i4806D.Contractor.SecondLastName) : i4806D.Contractor.CompanyName,
                               PayeeAddress = i4806D.Contractor.PostalAddress,
-                              PayeeBankAccountNo = string.IsNullOrWhiteSpace(i4806D.Data.BankAccountNo) ? string.IsNullOrWhiteSpace(i4806D.Contractor.BankAccountNo) ? string.Empty : i4806D.Contractor.BankAccountNo : i4806D.Data.BankAccountNo,
+                              PayeeBankAccountNo = string.IsNullOrWhiteSpace(i4806D.Data?.BankAccountNo) ? string.IsNullOrWhiteSpace(i4806D.Contractor.BankAccountNo) ? string.Empty : i4806D.Contractor.BankAccountNo : i4806D.Data.BankAccountNo,
                               // Balances
                               AccumulatedGain = i4806D.Data?.AccumulatedGain.ToString(MoneyFormat) ?? string.Empty,
                               DistributionsAmountsSection1023_06j = i4806D.Data?.DistributionsAmountsSection1023_06j.ToString(MoneyFormat) ?? string.Empty,

@@ -19,9 +19,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
         /// </summary>
         public static I480_7Pdf Map7ToPdf(Informative4807 i4807, Company company, bool printWatermark)
         {
-            // This local is dereferenced on the next statement without a null check, so a null
-            // Distributions throws here. The later "?." checks and the null test on Total
-            // therefore never reach their empty-string branch for Distributions.
+            // A null Distributions skips the recomputed total; the later "?." checks and the null
+            // test on Total then print those fields blank.
             var distributions = i4807.Data.Distributions;
 
             // The total adds only the two section subtotals for government pensioners and economic
@@ -29,6 +28,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
             // Rounding happens once on the sum, not per term, and RoundAway(2) presumably rounds
             // midpoints away from zero, e.g. 100.125 becomes 100.13 rather than the banker's
             // 100.12.
+            if (distributions != null)
             distributions.Total =
                     (distributions.Contributions +
                     distributions.VoluntaryContributions +
