@@ -18,9 +18,8 @@ namespace RalmeVia.Module.PRPay15.PdfMappings
         /// <summary>
         /// Expects pdf.TaxReport, its CompanyInformation and QuarterChauffeurInsurance to be
         /// non-null, because several fields read them without a check. The form has ten driver
-        /// rows; details past index 9 are not mapped. Only row 1 checks for an empty SSN, and rows
-        /// 2 to 10 call long.Parse directly, so a blank or non-digit SSN in those rows throws
-        /// FormatException.
+        /// rows; details past index 9 are not mapped. Row 1 checks for an empty SSN, and rows
+        /// 2 to 10 print blank for a blank or non-digit SSN.
         /// </summary>
         public static MapDefinitions GetMaps( ChauffeursInsurancePdf pdf )
         {
@@ -62,39 +61,39 @@ namespace RalmeVia.Module.PRPay15.PdfMappings
                 Add( "EMP12", pdf.TaxReport.Details.Count > 0 ? GetFirstLineText(pdf.TaxReport.Details[0]) : string.Empty ).
                 Add( "EMP13", pdf.TaxReport.Details.Count > 0 ? pdf.TaxReport.Details[0].LicenseNumber : string.Empty ).
                 Add( "EMP14", pdf.TaxReport.Details.Count > 0 ? (pdf.TaxReport.Details[0].Weeks == 0 ? string.Empty : pdf.TaxReport.Details[0].Weeks.ToString()) : string.Empty ).
-                Add( "EMP21", pdf.TaxReport.Details.Count > 1 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[1].SSN) )  : string.Empty ).
+                Add( "EMP21", pdf.TaxReport.Details.Count > 1 ? FormatSsn(pdf.TaxReport.Details[1].SSN)  : string.Empty ).
                 Add( "EMP22", pdf.TaxReport.Details.Count > 1 ? FormatCompleteName( pdf.TaxReport.Details[1] ) : string.Empty ).
                 Add( "EMP23", pdf.TaxReport.Details.Count > 1 ? pdf.TaxReport.Details[1].LicenseNumber : string.Empty ).
                 Add( "EMP24", pdf.TaxReport.Details.Count > 1 ? pdf.TaxReport.Details[1].Weeks.ToString() : string.Empty ).
-                Add( "EMP31", pdf.TaxReport.Details.Count > 2 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[2].SSN)) : string.Empty ).
+                Add( "EMP31", pdf.TaxReport.Details.Count > 2 ? FormatSsn(pdf.TaxReport.Details[2].SSN) : string.Empty ).
                 Add( "EMP32", pdf.TaxReport.Details.Count > 2 ? FormatCompleteName( pdf.TaxReport.Details[2] ) : string.Empty ).
                 Add( "EMP33", pdf.TaxReport.Details.Count > 2 ? pdf.TaxReport.Details[2].LicenseNumber : string.Empty ).
                 Add( "EMP34", pdf.TaxReport.Details.Count > 2 ? pdf.TaxReport.Details[2].Weeks.ToString() : string.Empty ).
-                Add( "EMP41", pdf.TaxReport.Details.Count > 3 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[3].SSN)) : string.Empty ).
+                Add( "EMP41", pdf.TaxReport.Details.Count > 3 ? FormatSsn(pdf.TaxReport.Details[3].SSN) : string.Empty ).
                 Add( "EMP42", pdf.TaxReport.Details.Count > 3 ? FormatCompleteName( pdf.TaxReport.Details[3] ) : string.Empty ).
                 Add( "EMP43", pdf.TaxReport.Details.Count > 3 ? pdf.TaxReport.Details[3].LicenseNumber : string.Empty ).
                 Add( "EMP44", pdf.TaxReport.Details.Count > 3 ? pdf.TaxReport.Details[3].Weeks.ToString() : string.Empty ).
-                Add( "EMP51", pdf.TaxReport.Details.Count > 4 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[4].SSN)) : string.Empty ).
+                Add( "EMP51", pdf.TaxReport.Details.Count > 4 ? FormatSsn(pdf.TaxReport.Details[4].SSN) : string.Empty ).
                 Add( "EMP52", pdf.TaxReport.Details.Count > 4 ? FormatCompleteName( pdf.TaxReport.Details[4] ) : string.Empty ).
                 Add( "EMP53", pdf.TaxReport.Details.Count > 4 ? pdf.TaxReport.Details[4].LicenseNumber : string.Empty ).
                 Add( "EMP54", pdf.TaxReport.Details.Count > 4 ? pdf.TaxReport.Details[4].Weeks.ToString() : string.Empty ).
-                Add( "EMP61", pdf.TaxReport.Details.Count > 5 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[5].SSN )) : string.Empty ).
+                Add( "EMP61", pdf.TaxReport.Details.Count > 5 ? FormatSsn(pdf.TaxReport.Details[5].SSN ) : string.Empty ).
                 Add( "EMP62", pdf.TaxReport.Details.Count > 5 ? FormatCompleteName( pdf.TaxReport.Details[5] ) : string.Empty ).
                 Add( "EMP63", pdf.TaxReport.Details.Count > 5 ? pdf.TaxReport.Details[5].LicenseNumber : string.Empty ).
                 Add( "EMP64", pdf.TaxReport.Details.Count > 5 ? pdf.TaxReport.Details[5].Weeks.ToString() : string.Empty ).
-                Add( "EMP71", pdf.TaxReport.Details.Count > 6 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[6].SSN)) : string.Empty ).
+                Add( "EMP71", pdf.TaxReport.Details.Count > 6 ? FormatSsn(pdf.TaxReport.Details[6].SSN) : string.Empty ).
                 Add( "EMP72", pdf.TaxReport.Details.Count > 6 ? FormatCompleteName( pdf.TaxReport.Details[6] ) : string.Empty ).
                 Add( "EMP73", pdf.TaxReport.Details.Count > 6 ? pdf.TaxReport.Details[6].LicenseNumber : string.Empty ).
                 Add( "EMP74", pdf.TaxReport.Details.Count > 6 ? pdf.TaxReport.Details[6].Weeks.ToString() : string.Empty ).
-                Add( "EMP81", pdf.TaxReport.Details.Count > 7 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[7].SSN)) : string.Empty ).
+                Add( "EMP81", pdf.TaxReport.Details.Count > 7 ? FormatSsn(pdf.TaxReport.Details[7].SSN) : string.Empty ).
                 Add( "EMP82", pdf.TaxReport.Details.Count > 7 ? FormatCompleteName( pdf.TaxReport.Details[7] ) : string.Empty ).
                 Add( "EMP83", pdf.TaxReport.Details.Count > 7 ? pdf.TaxReport.Details[7].LicenseNumber : string.Empty ).
                 Add( "EMP84", pdf.TaxReport.Details.Count > 7 ? pdf.TaxReport.Details[7].Weeks.ToString() : string.Empty ).
-                Add( "EMP91", pdf.TaxReport.Details.Count > 8 ? string.Format("{0:000-00-0000}", long.Parse(pdf.TaxReport.Details[8].SSN)) : string.Empty ).
+                Add( "EMP91", pdf.TaxReport.Details.Count > 8 ? FormatSsn(pdf.TaxReport.Details[8].SSN) : string.Empty ).
                 Add( "EMP92", pdf.TaxReport.Details.Count > 8 ? FormatCompleteName( pdf.TaxReport.Details[8] ) : string.Empty ).
                 Add( "EMP93", pdf.TaxReport.Details.Count > 8 ? pdf.TaxReport.Details[8].LicenseNumber : string.Empty ).
                 Add( "EMP94", pdf.TaxReport.Details.Count > 8 ? pdf.TaxReport.Details[8].Weeks.ToString() : string.Empty ).
-                Add( "EMP101", pdf.TaxReport.Details.Count > 9 ? string.Format("{0:000-00-0000}", long.Parse( pdf.TaxReport.Details[9].SSN )) : string.Empty ).
+                Add( "EMP101", pdf.TaxReport.Details.Count > 9 ? FormatSsn( pdf.TaxReport.Details[9].SSN ) : string.Empty ).
                 Add( "EMP102", pdf.TaxReport.Details.Count > 9 ? FormatCompleteName( pdf.TaxReport.Details[9] ) : string.Empty ).
                 Add( "EMP103", pdf.TaxReport.Details.Count > 9 ? pdf.TaxReport.Details[9].LicenseNumber : string.Empty ).
                 Add( "EMP104", pdf.TaxReport.Details.Count > 9 ? pdf.TaxReport.Details[9].Weeks.ToString() : string.Empty ).
@@ -113,6 +112,15 @@ namespace RalmeVia.Module.PRPay15.PdfMappings
             // test and then fails long.Parse. A null or MinValue sticker payment date prints
             // blank. SIGN_DATE uses the local clock at build time.
             return maps;
+        }
+
+        /// <summary>
+        /// Formats an SSN as 000-00-0000, or returns blank when it is not a whole number.
+        /// </summary>
+        private static string FormatSsn(string ssn)
+        {
+            long number;
+            return long.TryParse(ssn, out number) ? string.Format("{0:000-00-0000}", number) : string.Empty;
         }
 
         /// <summary>
