@@ -64,28 +64,28 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                 .AddCheckbox("FINAL_RETURN_Y", pdf.Form499R1B.CompanyInformation.FinalReturn)
                 .AddCheckbox("TEMPORARILY_Y", pdf.Form499R1B.CompanyInformation.Temporarily)
                 .AddCheckbox("INDIVID_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.Individual)
                 .AddCheckbox("PARTNER_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.SharedBusiness)
                 .AddCheckbox("PRIVATE_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.PrivateCorporation)
                 .AddCheckbox("PUBLIC_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.PublicCorporation)
                 .AddCheckbox("FEDERAL_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.GovernmentOfThePuertoRico)
                 .AddCheckbox("STATE_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.GovernmentOfOtherState)
                 .AddCheckbox("MUNICIPAL_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.GovernmentOfPRMunicipios)
                 .AddCheckbox("OTHER_Y",
-                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId ==
+                    pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId ==
                     (int) BusinessType.Others)
                 .AddCheckbox("SEMIWEEKLY_Y", IsSemiWeeklyDepositor(pdf))
                 .AddCheckbox("MONTHLY_Y", IsMonthlyDepositor(pdf))
