@@ -103,7 +103,7 @@ namespace RalmeVia.Module.PRPay15.PdfMappings
                        .Add("WITH6",                pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.TaxWithheld.ToString()                                            : string.Empty)
                        .Add("PREVCRED6",            pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.CreditFromPreviousYear.ToString()                                 : string.Empty)
                        .Add("ADJ6",                 pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.AdjustedTotalTaxWithheld.ToString()                               : string.Empty)
-                       .Add("CREDDIV6",             pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends10.CreditFromDeemedDividends.ToString()                              : string.Empty)
+                       .Add("CREDDIV6",             pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.CreditFromDeemedDividends.ToString()                              : string.Empty)
                        .Add("DEPOSIT6",             pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.TaxDeposited.ToString()                                           : string.Empty)
                        .Add("EXCESS6",              pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.TaxDepositedInExcess.ToString()                                   : string.Empty)
                        .Add("DUE6",                 pdf.Form.Part1 != null ? pdf.Form.Part1.Dividends15.BalanceDue.ToString()                                             : string.Empty)
@@ -247,14 +247,14 @@ namespace RalmeVia.Module.PRPay15.PdfMappings
                        .AddCheckbox("PREPARER_SELF_EMPLOYED", pdf.Preparer?.PreparerType == Data.Enums.PreparerType.SelfEmployed)
 
                        .Add("PREPARER_COMPANY_NAME", pdf.Preparer != null ? (pdf.Preparer.PreparerType == Data.Enums.PreparerType.SelfEmployed ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName) : string.Empty)
-                       .Add("PREPARER_ADDRESS", pdf.Preparer != null ?
+                       .Add("PREPARER_ADDRESS", pdf.Preparer != null && pdf.Preparer.PINS != null ?
                                                 $"{pdf.Preparer.PINS.PhysicalAddress.Street} {pdf.Preparer.PINS.PhysicalAddress.Urbanization} {pdf.Preparer.PINS.PhysicalAddress.City}, {pdf.Preparer.PINS.PhysicalAddress.State}"
                                                 : string.Empty)
-                       .Add("PREPARER_ZIP", pdf.Preparer != null ? pdf.Preparer.PINS.PhysicalAddress.Zip.ToZipCode() : string.Empty)
+                       .Add("PREPARER_ZIP", pdf.Preparer != null && pdf.Preparer.PINS != null ? pdf.Preparer.PINS.PhysicalAddress.Zip.ToZipCode() : string.Empty)
                        .Add("PREPARER_PHONE", pdf.Preparer != null ? pdf.Preparer.Phone.PhoneFormat() : string.Empty)
                        .Add("PREPARER_EIN", pdf.Preparer != null ? pdf.Preparer.SSN.ToEIN() : string.Empty)
                        .Add("PREPARER_DATE", pdf.SetupPrintDateOnForms ? DateTime.Now.ToString("MM/dd/yyyy") : string.Empty)
-                       .Add("PREPARER_PTIN", pdf.Preparer != null ? pdf.Preparer.PINS.PTIN : string.Empty);
+                       .Add("PREPARER_PTIN", pdf.Preparer != null && pdf.Preparer.PINS != null ? pdf.Preparer.PINS.PTIN : string.Empty);
             #endregion
 
             // The map is returned unfilled by any engine call. The caller applies it to the form,
