@@ -35,10 +35,10 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                 .Add("ADDRESS_1", $"{pdf.IRS940.CompanyInformation.PostalAddress.Street} {pdf.IRS940.CompanyInformation.PostalAddress.Urbanization}")
                 .Add("ADDRESS_CITY", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? string.Empty : pdf.IRS940.CompanyInformation.PostalAddress.City)
                 .Add("ADDRESS_STATE", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? string.Empty : pdf.IRS940.CompanyInformation.PostalAddress.State)
-                .Add("ADDRESS_ZIP", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? string.Empty : pdf.IRS940.CompanyInformation.PostalAddress.Zip)
+                .Add("ADDRESS_ZIP", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? string.Empty : pdf.IRS940.CompanyInformation.PostalAddress.Zip.ToZipCode())
                 .Add("ADDRESS_F_COUNTRY", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? pdf.IRS940.CompanyInformation.PostalAddress.Country : string.Empty)
                 .Add("ADDRESS_F_CITY", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? pdf.IRS940.CompanyInformation.PostalAddress.City : string.Empty)
-                .Add("ADDRESS_F_ZIP", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? pdf.IRS940.CompanyInformation.PostalAddress.Zip.ToZipCode() : string.Empty)
+                .Add("ADDRESS_F_ZIP", pdf.IRS940.CompanyInformation.PostalAddress.IsForeign ? pdf.IRS940.CompanyInformation.PostalAddress.Zip : string.Empty)
                 .Add("YEAR", pdf.IRS940.Year.ToString())
                 .AddCheckbox("FUTAAMENDED_Y", pdf.IRS940.IsAmended)
                 .AddCheckbox("FUTASUCCESSOR_Y", pdf.IRS940.HasSuccessorEmployer)
@@ -100,9 +100,9 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
             else
                 maps.AddCheckbox("DISCUSS_N", true);
 
-            // The preparer block is skipped entirely when there is no preparer. Inside it, PINS,
-            // PhysicalAddress and Phone are dereferenced without checks, while only the PTIN line
-            // guards PINS.
+            // The preparer block is skipped entirely when there is no preparer. Inside it, a missing
+            // PINS leaves the address and PTIN lines blank; PhysicalAddress and Phone are
+            // dereferenced without checks.
             if (pdf.Preparer != null)
             {
                 // For a tax practitioner the firm field repeats the person's name rather than
@@ -111,10 +111,10 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                 maps.Add("PREPARER", pdf.Preparer.CompleteName)
                     .AddCheckbox("SELFEMPLOYED_Y", pdf.Preparer.PreparerType == PreparerType.SelfEmployed)
                     .Add("PREPARERCOMPANY", pdf.Preparer.PreparerType == PreparerType.Self ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
-                    .Add("PREP_ADDRESS", pdf.Preparer.PINS.PhysicalAddress.Street)
-                    .Add("PREP_CITY", pdf.Preparer.PINS.PhysicalAddress.City)
-                    .Add("PREP_STATE", pdf.Preparer.PINS.PhysicalAddress.State)
-                    .Add("PREP_ZIP", pdf.Preparer.PINS.PhysicalAddress.Zip.ToZipCode())
+                    .Add("PREP_ADDRESS", pdf.Preparer.PINS?.PhysicalAddress.Street)
+                    .Add("PREP_CITY", pdf.Preparer.PINS?.PhysicalAddress.City)
+                    .Add("PREP_STATE", pdf.Preparer.PINS?.PhysicalAddress.State)
+                    .Add("PREP_ZIP", pdf.Preparer.PINS?.PhysicalAddress.Zip.ToZipCode())
                     .Add("TELEPHONE", pdf.Preparer.Phone.PhoneFormat())
                     .Add("EMPLOYERID", pdf.Preparer.SSN.ToEIN())
                     .Add("PREPARERSS", pdf.Preparer != null && pdf.Preparer.PINS != null && pdf.Preparer.PINS.PTIN != null ? pdf.Preparer.PINS.PTIN.Contains("P") ? pdf.Preparer.PINS.PTIN : string.Format("P{0}", pdf.Preparer.PINS.PTIN) : string.Empty);
