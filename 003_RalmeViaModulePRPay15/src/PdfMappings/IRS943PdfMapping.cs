@@ -100,7 +100,7 @@ namespace RalmeVia.Module.PRPay15.PdfMappings
 				.Add("PREP_CITY", pdf.Preparer != null ? pdf.Preparer.Address.City : string.Empty)
 				.Add("PREP_STATE", pdf.Preparer != null ? pdf.Preparer.Address.State : string.Empty)
 				.Add("PREP_ZIP", pdf.Preparer != null ? pdf.Preparer.Address.Zip.ToZipCode() : string.Empty)
-				.Add("EIDC1", pdf.Preparer != null ? pdf.TaxReturn.CompanyInformation.EIN.ToEIN() : string.Empty)
+				.Add("EIDC1", pdf.TaxReturn.CompanyInformation != null ? pdf.TaxReturn.CompanyInformation.EIN.ToEIN() : string.Empty)
 				.Add("COMPANYC", pdf.TaxReturn.CompanyInformation != null ? pdf.TaxReturn.CompanyInformation.CommercialName : string.Empty)
 				.Add("ADDRESSC", pdf.TaxReturn.CompanyInformation != null ? pdf.TaxReturn.CompanyInformation.PostalAddress.Street : string.Empty)
 				.Add("CSZC", pdf.TaxReturn.CompanyInformation != null ? $"{pdf.TaxReturn.CompanyInformation.PostalAddress.City} {pdf.TaxReturn.CompanyInformation.PostalAddress.State} {pdf.TaxReturn.CompanyInformation.PostalAddress.Zip.ToZipCode()}" : string.Empty);

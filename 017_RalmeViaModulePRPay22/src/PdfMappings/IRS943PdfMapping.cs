@@ -118,6 +118,7 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
 				.Add("PRINTNAME", pdf.TaxReturn.CompanyInformation.Contact?.CompleteName)
 				.Add("PRINTTITLE", pdf.TaxReturn.CompanyInformation.Contact?.Title)
 				.Add("PRINTDATE", pdf.TaxReturn.CompanyInformation.PrintDateOnForms ? DateTime.Now.ToString("MM/dd/yyyy") : string.Empty)
+				.Add("EIDC1", pdf.TaxReturn.CompanyInformation.EIN.ToEIN())
 				.Add("COMPANYC", pdf.TaxReturn.CompanyInformation.CommercialName)
 				.Add("ADDRESSC", pdf.TaxReturn.CompanyInformation.PostalAddress.Street)
 				.Add("CSZC", string.Format("{0} {1} {2}", pdf.TaxReturn.CompanyInformation.PostalAddress.City, pdf.TaxReturn.CompanyInformation.PostalAddress.State, pdf.TaxReturn.CompanyInformation.PostalAddress.Zip.ToZipCode()));
@@ -138,8 +139,7 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
 					.Add("TELEPHONE", pdf.Preparer.Phone.PhoneFormat())
 					.Add("PREP_CITY", pdf.Preparer.Address.City)
 					.Add("PREP_STATE", pdf.Preparer.Address.State)
-					.Add("PREP_ZIP", pdf.Preparer.Address.Zip.ToZipCode())
-					.Add("EIDC1", pdf.TaxReturn.CompanyInformation.EIN.ToEIN());
+					.Add("PREP_ZIP", pdf.Preparer.Address.Zip.ToZipCode());
 			}
 
 			// Only the map is returned. The caller fills the PDF from it.
