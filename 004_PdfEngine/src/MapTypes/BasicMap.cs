@@ -17,8 +17,12 @@ namespace PdfEngine.MapTypes
         {
             try
             {
-                form.SetField(Field, Value);
-                // Only reached when SetField does not throw; a null results object turns all
+                if (!form.SetField(Field, Value))
+                {
+                    results?.FieldsNotInPdf.Add(Field);
+                    return results;
+                }
+                // Only reached when SetField succeeds; a null results object turns all
                 // reporting into no-ops.
                 results?.MappedFields.Add(Field);
                 results?.FieldsNotInMapDefinition.Remove(Field);

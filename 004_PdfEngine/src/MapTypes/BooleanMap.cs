@@ -19,7 +19,11 @@ namespace PdfEngine.MapTypes
                 // "Si" is written only for true with UseEnglish off; the field must accept these
                 // exact values.
                 var valueToMap = Value ? (UseEnglish ? "Yes" : "Si") : "No";
-                form.SetField(Field, valueToMap);
+                if (!form.SetField(Field, valueToMap))
+                {
+                    results?.FieldsNotInPdf.Add(Field);
+                    return results;
+                }
                 results?.MappedFields.Add(Field);
                 results?.FieldsNotInMapDefinition.Remove(Field);
             }
