@@ -24,9 +24,15 @@ namespace PdfEngine.MapTypes
 
                 try
                 {
-                    form.SetField(fieldName, Values[i]);
-                    results?.MappedFields.Add(fieldName);
-                    results?.FieldsNotInMapDefinition.Remove(fieldName);
+                    if (form.SetField(fieldName, Values[i]))
+                    {
+                        results?.MappedFields.Add(fieldName);
+                        results?.FieldsNotInMapDefinition.Remove(fieldName);
+                    }
+                    else
+                    {
+                        results?.FieldsNotInPdf.Add(fieldName);
+                    }
                 }
                 catch (Exception)
                 {
