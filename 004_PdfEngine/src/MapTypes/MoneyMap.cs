@@ -23,7 +23,11 @@ namespace PdfEngine.MapTypes
                                   (Options == MoneyMapOptions.BlankIfNull && Value == null)
                                       ? string.Empty
                                       : (Value ?? decimal.Zero).ToString(Format);
-                form.SetField(Field, stringValue);
+                if (!form.SetField(Field, stringValue))
+                {
+                    results?.FieldsNotInPdf.Add(Field);
+                    return results;
+                }
                 results?.MappedFields.Add(Field);
                 results?.FieldsNotInMapDefinition.Remove(Field);
             }
