@@ -32,9 +32,15 @@ namespace PdfEngine.MapTypes
                                (Options == MoneyMapOptions.BlankIfNull && Value == null)
                                    ? string.Empty
                                    : GetIntegerPart(Value ?? decimal.Zero);
-                form.SetField(Field, integras);
-                results?.MappedFields.Add(Field);
-                results?.FieldsNotInMapDefinition.Remove(Field);
+                if (form.SetField(Field, integras))
+                {
+                    results?.MappedFields.Add(Field);
+                    results?.FieldsNotInMapDefinition.Remove(Field);
+                }
+                else
+                {
+                    results?.FieldsNotInPdf.Add(Field);
+                }
             }
             catch (Exception)
             {
@@ -47,9 +53,15 @@ namespace PdfEngine.MapTypes
                                (Options == MoneyMapOptions.BlankIfNull && Value == null)
                                    ? string.Empty
                                    : GetDecimalPart(Value ?? decimal.Zero, DecimalPlaces);
-                form.SetField(decimalFieldName, decimals);
-                results?.MappedFields.Add(decimalFieldName);
-                results?.FieldsNotInMapDefinition.Remove(decimalFieldName);
+                if (form.SetField(decimalFieldName, decimals))
+                {
+                    results?.MappedFields.Add(decimalFieldName);
+                    results?.FieldsNotInMapDefinition.Remove(decimalFieldName);
+                }
+                else
+                {
+                    results?.FieldsNotInPdf.Add(decimalFieldName);
+                }
             }
             catch (Exception)
             {
