@@ -145,9 +145,9 @@ namespace RalmeVia.Module.PRPay19.CQRS.Sagas
                     page++;
                 }
 
-                // After an empty last page no workbook is written, so 2048 forms give two pages
+                // A workbook with no rows written is not saved, so 2048 forms give two pages
                 // and no empty extra file.
-                if (informativeCount > 0)
+                if (row > 15)
                 {
                     using (MemoryStream stream = new MemoryStream())
                     {
