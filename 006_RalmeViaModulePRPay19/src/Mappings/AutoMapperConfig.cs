@@ -21,7 +21,7 @@ namespace RalmeVia.Module.PRPay19.Mappings
         {
            
             //MAPPING DE I480.6A
-            Mapper.CreateMap<IntermediateInformativeModel, I480_6AViewModel>().AfterMap((isrc, i480) => i480.CopyPropertiesTo(isrc));
+            Mapper.CreateMap<IntermediateInformativeModel, I480_6AViewModel>().AfterMap((isrc, i480) => isrc.CopyPropertiesTo(i480));
 
             // Every source expression casts s.Informative to I480_6AViewModel. Mapping a record
             // whose Informative holds another form's model fails with an InvalidCastException. So
@@ -47,7 +47,7 @@ namespace RalmeVia.Module.PRPay19.Mappings
 
             // MAPPING I480.6B PAYEE STATEMENT (LINE 13)
 
-            Mapper.CreateMap<IntermediateInformativeModel, I480_6BViewModel>().AfterMap((isrc, i480) => i480.CopyPropertiesTo(isrc));
+            Mapper.CreateMap<IntermediateInformativeModel, I480_6BViewModel>().AfterMap((isrc, i480) => isrc.CopyPropertiesTo(i480));
 
             // Form 480.6B keeps two parallel groups, AmountPaid and AmountWithheld, with the same
             // nine categories in the same order. A category added to one group needs its twin in
@@ -77,7 +77,7 @@ namespace RalmeVia.Module.PRPay19.Mappings
 
             // MAPPING I480.6C PAYEE STATEMENT(LINE 14)
 
-            Mapper.CreateMap<IntermediateInformativeModel, I480_6CViewModel>().AfterMap((isrc, i480) => i480.CopyPropertiesTo(isrc));
+            Mapper.CreateMap<IntermediateInformativeModel, I480_6CViewModel>().AfterMap((isrc, i480) => isrc.CopyPropertiesTo(i480));
 
             // Form 480.6C follows the same paired layout, but the groups are not exact mirrors.
             // AmountPaid ends with PaymentsNotSubjectToWithholding, and AmountWithheld ends with
@@ -118,7 +118,7 @@ namespace RalmeVia.Module.PRPay19.Mappings
 
 
             // MAPPING I480.6D  PAYEE STATEMENT (Line 15)
-            Mapper.CreateMap<IntermediateInformativeModel, I480_6DViewModel>().AfterMap((isrc, i480) => i480.CopyPropertiesTo(isrc));
+            Mapper.CreateMap<IntermediateInformativeModel, I480_6DViewModel>().AfterMap((isrc, i480) => isrc.CopyPropertiesTo(i480));
 
             // Form 480.6D maps flat members on the view model itself, not on AmountPaid or
             // AmountWithheld sub-objects, and it has no withheld group here. Informative must hold
