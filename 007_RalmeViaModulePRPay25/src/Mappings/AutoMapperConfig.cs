@@ -11,7 +11,7 @@ namespace RalmeVia.Module.PRPay25.Mappings
 	/// Mapping setup that turns informative-return view models into the record layouts used for
 	/// electronic filing.
 	/// </summary>
-	public static class AutoMapperConfig
+	public static partial class AutoMapperConfig
 	{
 		/// <summary>
 		/// Registers one map per record type, all from the same IntermediateInformativeModel
