@@ -134,9 +134,9 @@ namespace RalmeVia.Module.PRPay21.Infrastructure
                 TaxPayerType = CompanyHelper.GetTaxPayerType(efileValues.Company) // Government Entity (Y:Yes, N:No)
             };
 
-            // The reason is set only for file type "A", though other non-"O" types are also sent
-            // as amendments; a blank reason falls back to "Correcciones".
-            if (efileValues.FileType == "A")
+            // The reason is set for every non-"O" file type, since those are all sent as
+            // amendments; a blank reason falls back to "Correcciones".
+            if (efileValues.FileType != "O")
             {
                 resultObj.ReasonForChange = !string.IsNullOrEmpty(efileValues.AmendedReason) ? efileValues.AmendedReason : "Correcciones";
             }

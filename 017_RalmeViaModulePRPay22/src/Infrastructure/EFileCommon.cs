@@ -191,7 +191,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure
 
             // Amended files require a reason, and it defaults to "Correcciones" when none is
             // given.
-            if (fileType == "A")
+            if (fileType != "O")
             {
                 data.ReasonForChange = string.IsNullOrEmpty(amendedReason) ? "Correcciones" : amendedReason;
             }
