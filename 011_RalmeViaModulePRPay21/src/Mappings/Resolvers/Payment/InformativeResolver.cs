@@ -48,10 +48,9 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_6A:
                     var result6A = InformativeJsonDocumentConverter<I480_6A>.Convert(source);
                     
-                    // Note the direction: this asks whether Payment can be assigned to the
-                    // source's type, so it holds for Payment itself but not for types derived from
-                    // it.
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    // Note the direction: this asks whether the source's type can be assigned to
+                    // Payment, so it holds for Payment itself and for types derived from it.
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay6A = (Data.Entities.Payment) source;
                         // Totals are rebuilt only when the stored document fails validation; a
@@ -71,7 +70,7 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_6B:
                     var result6B = InformativeJsonDocumentConverter<I480_6B>.Convert(source);
                     
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay6B = (Data.Entities.Payment) source;
                         if (!result6B.IsValidJson())
@@ -84,7 +83,7 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_6C:
                     var result6C = InformativeJsonDocumentConverter<I480_6C>.Convert(source);
                     
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay6C = (Data.Entities.Payment) source;
                         if (!result6C.IsValidJson())
@@ -111,7 +110,7 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_6SP:
                     var result6Sp = InformativeJsonDocumentConverter<I480_6SP>.Convert(source);
                     
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay6Sp = (Data.Entities.Payment) source;
                         if (!result6Sp.IsValidJson())
@@ -144,7 +143,7 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_7E:
                     var result7E = InformativeJsonDocumentConverter<I480_7E>.Convert(source);
                     
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay7E = (Data.Entities.Payment) source;
                         if (!result7E.IsValidJson())
@@ -157,7 +156,7 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_7F:
                     var result7F = InformativeJsonDocumentConverter<I480_7F>.Convert(source);
                     
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay7F = (Data.Entities.Payment) source;
                         if (!result7F.IsValidJson())
@@ -170,7 +169,7 @@ namespace RalmeVia.Module.PRPay21.Mappings.Resolvers.Payment
                 case InformativeType.I480_7G:
                     var result7G = InformativeJsonDocumentConverter<I480_7G>.Convert(source);
                     
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var pay7G = (Data.Entities.Payment) source;
                         if (!result7G.IsValidJson())
