@@ -43,9 +43,11 @@ namespace RalmeVia.Module.PRPay24.Infrastructure.Calculations
 
         public static IRS943Form CalculateForm(IEnumerable<PayrollCalculationModel> payrolls, Company company, Application app, Models.IRS94X.IRS943.IRS943Model model)
         {
+            // A Year of 0 or less falls back to the application year.
+            var year = model.Year > 0 ? model.Year : int.Parse(app.Year);
             // This counts distinct employees with any payroll dated before April 1 of the
-            // application year; it is not limited to model.Year.
-            var numberEmployeesInThePaidPeriod = payrolls.Where(prl => prl.PayDate < new DateTime(int.Parse(app.Year), 4, 1))
+            // report year.
+            var numberEmployeesInThePaidPeriod = payrolls.Where(prl => prl.PayDate < new DateTime(year, 4, 1))
                 .GroupBy(ge => new { empId = ge.EmployeeId })
                 .Select(ge => new List<string> { ge.Key.empId })
                 .Count();
@@ -55,7 +57,7 @@ namespace RalmeVia.Module.PRPay24.Infrastructure.Calculations
             // When neither flag is set, the calculation is left empty. This is harmless only
             // because CalculateMonthlyTaxLiability does not read it when RecalcTaxLiability is
             // false.
-            var calculations = model.RecalculateForm || model.RecalcTaxLiability ? GetNewIRS943Calculation(payrolls, app, company.Id, model.Year) : new Models.IRS94X.IRS943.IRS943CalculationModel();
+            var calculations = model.RecalculateForm || model.RecalcTaxLiability ? GetNewIRS943Calculation(payrolls, app, company.Id, year) : new Models.IRS94X.IRS943.IRS943CalculationModel();
             monthlyTaxLiability = CalculateMonthlyTaxLiability(calculations, model);
 
             // A recalculation takes wages and tax from the payroll months, rounded to the system
