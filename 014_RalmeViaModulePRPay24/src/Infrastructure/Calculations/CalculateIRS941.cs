@@ -48,10 +48,11 @@ namespace RalmeVia.Module.PRPay24.Infrastructure.Calculations {
             // 90.
             decimal line5d2 = (line5d * 0.009m).RoundAway(app.SystemSetup.NumberRoundDecimals);
             // If there's something changed. Recalculate part 1
+            IRS941CalculationModel quarterCalculation = null;
             if (part1.ForceRecalcPart1) {
                 // Replaces the stored 5a to 5d figures with values rebuilt from payrolls and
                 // clears the manual adjustment lines, so stale adjustments are not added on top.
-                IRS941CalculationModel newCalculation = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
+                IRS941CalculationModel newCalculation = quarterCalculation = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
                 // Wages total is left unrounded while the other recalculated figures are rounded.
                 line5a = newCalculation.Months.Sum(x => x.TaxableSsnWagesAmounts.Sum());
                 line5a2 = newCalculation.Months.Sum(x => x.TaxableSsnWagesAmountsPercent.Sum()).RoundAway(app.SystemSetup.NumberRoundDecimals);
@@ -69,8 +70,8 @@ namespace RalmeVia.Module.PRPay24.Infrastructure.Calculations {
             }
             if (part1.ForceRecalc) {
                 // Each call to GetNewIRS941Calculation rebuilds the whole quarter and rewrites
-                // paycheck amounts, so setting both flags rebuilds it twice.
-                IRS941CalculationModel newCalculation = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
+                // paycheck amounts, so the calculation made above is reused when both flags are set.
+                IRS941CalculationModel newCalculation = quarterCalculation ?? GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
                 // Months holds three entries, one for each month of the quarter, in order.
                 line2 = newCalculation.Months[0].Total;
                 line4 = newCalculation.Months[1].Total;
