@@ -15,11 +15,11 @@ namespace RalmeVia.Module.PRPay24.Infrastructure.Helpers.Informatives
             if (untrackedCollection)
             {
                 // Untracked results skip session change tracking, so edits to these records are
-                // not saved by the session. Here Total is only this page's count, not the full
-                // match count, and Skipped stays unset.
+                // not saved by the session. Total is the full match count, read by a count query.
                 var lst480 = session.GetUntrackedCollection(qr.Skip((pagingModel.currentPage - 1) * pagingModel.pageSize).Take(pagingModel.pageSize).As<T>());
                 result.Informative480 = lst480;
-                result.Total = lst480.Count;
+                result.Total = qr.Count();
+                result.Skipped = stats.SkippedResults;
             }
             else
             {

@@ -17,9 +17,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives
                 // takes 20. A currentPage of 0 gives a negative skip.
                 var tmp = session.GetUntrackedCollection<T>(qr.Skip((pagingModel.currentPage - 1) * pagingModel.pageSize).Take(pagingModel.pageSize).As<T>());
                 result.Informative480 = tmp;
-                // Total here is only the count of this page, not the overall match count, because
-                // the stats are not read on this path.
-                result.Total = tmp.Count;
+                // Total is the full match count, read by a count query.
+                result.Total = qr.Count();
+                result.Skipped = stats.SkippedResults;
                 return result;
             }
             else
