@@ -167,11 +167,16 @@ namespace RalmeVia.Module.PRPay26.CQRS.Sagas.Informative.CreateEfile
             // the returned bytes.
             writer.Flush();
 
-            // Only the amended forms are reloaded through the session so their amendment reasons,
-            // copied from the query results, are persisted by SaveChanges.
-            var informativeList = _session.Load<Informative4806B>(informativeResult.Informative480.Select(i => i.Id)).Where(x => x.Amended);
+            // The forms are reloaded through the session so their batch id, and for amended forms
+            // the amendment reasons copied from the query results, are persisted by SaveChanges.
+            var informativeList = _session.Load<Informative4806B>(informativeResult.Informative480.Select(i => i.Id));
             foreach (var informative in informativeList)
             {
+                informative.BatchId = saga.BatchId;
+                if (!informative.Amended)
+                {
+                    continue;
+                }
                 var reason = informativeResult.Informative480.Find(x => x.Id == informative.Id).AmendmentReason;
                 informative.AmendmentReason = reason;
             }
@@ -411,9 +416,10 @@ namespace RalmeVia.Module.PRPay26.CQRS.Sagas.Informative.CreateEfile
                 // This needs at least 5 leading digits in the preparer zip, or Substring or
                 // int.Parse throws and the whole file fails.
                 record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                // The extension is taken from the company physical zip, physicalZip, and not from
-                // the preparer zip, whose length only decides whether it is used at all.
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? physicalZip.Substring(5, physicalZip.Length - 5).PadLeft(4, '0') : "0000");
+                // The extension is taken from the formatted preparer zip, whose raw length decides
+                // whether it is used at all.
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             return record;
