@@ -250,13 +250,13 @@ namespace RalmeVia.Module.PRPay26.Export
                     new UnemploymentAndDisabilityStructure
                     {
                         Ssn = t.SSN,
-                        First4DigitsLastName = t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Length > 3 ? t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Substring(0, 4).ToUpper() : t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),
+                        First4DigitsLastName = t.LastName == null ? String.Empty : t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Length > 3 ? t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Substring(0, 4).ToUpper() : t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),
                         YearQuarter = String.Format("{0}{1}", app.Year.Substring(2, 2), form.Quarter),
                         Wages = t.TotalWages > 100000 ? "9999999" : String.Format("{0}{1}", t.TotalWages.GetIntegerPart().PadLeft(5, '0'), t.TotalWages.GetDecimalPart(2)),
                         AccountNo =
                             form.EmployeeType == EmployeeType.Regular
-                                ? form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo
-                                : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.AccountNo,
+                                ? (form.CompanyInformation.QuarterRegularUnemploymentDisability == null ? null : form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo)
+                                : (form.CompanyInformation.QuarterAgricultureUnemploymentDisability == null ? null : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.AccountNo),
                         WagesSentOnMagneticMedia = form.WagesSentOnMagneticMedia ? "02" : "04",
                         FirstName = t.FirstName == null ? String.Empty : t.FirstName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),
                         MiddleName = t.MiddleName == null ? String.Empty : t.MiddleName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),
@@ -360,7 +360,9 @@ namespace RalmeVia.Module.PRPay26.Export
 
                 // The account follows the form's employee type: the regular account for regular
                 // employees, otherwise the agriculture account.
-                var accountNo = form.EmployeeType == EmployeeType.Regular ? form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.AccountNo;
+                var accountNo = form.EmployeeType == EmployeeType.Regular
+                    ? (form.CompanyInformation.QuarterRegularUnemploymentDisability == null ? null : form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo)
+                    : (form.CompanyInformation.QuarterAgricultureUnemploymentDisability == null ? null : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.AccountNo);
 
                 if (accountNo == null)
                     accountNo = string.Empty;
@@ -453,7 +455,7 @@ namespace RalmeVia.Module.PRPay26.Export
             list.AddRange(
                 form.Details.Where(x => x.Weeks > 0).Select(t => new ChauffeursInsuranceFileStructure
                 {
-                    AccountNumber = form.CompanyInformation.QuarterChauffeurInsurance.AccountNo ?? String.Empty,
+                    AccountNumber = form.CompanyInformation.QuarterChauffeurInsurance == null ? String.Empty : (form.CompanyInformation.QuarterChauffeurInsurance.AccountNo ?? String.Empty),
                     CommercialName = form.CompanyName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true).ToUpper(),
                     SocialSecurity = String.IsNullOrEmpty(t.SSN) ? String.Empty : t.SSN,
                     FirstName = String.IsNullOrEmpty(t.FirstName) ? String.Empty : t.FirstName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),

@@ -275,8 +275,8 @@ namespace RalmeVia.Module.PRPay22.Export
             var exportResult = new ExportResultModel { MessageList = new List<string>() };
 
             // The account segment falls back to "PPPPPPPPPP" when the regular account is missing.
-            // The record body does not fall back: it reads the regular or agriculture account
-            // directly and throws when that account is null. A year of "2014" and quarter 3 gives
+            // The record body leaves the account blank when the regular or agriculture account
+            // is null. A year of "2014" and quarter 3 gives
             // "WAGES_<account>_20143".
             var fileName = string.Format("WAGES_{0}_{1}{2}", 
                 form.CompanyInformation.QuarterRegularUnemploymentDisability == null ? "PPPPPPPPPP" : form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo,
@@ -284,20 +284,20 @@ namespace RalmeVia.Module.PRPay22.Export
             exportResult.FileName = fileName;
 
             var formattedListForExport = new List<UnemploymentAndDisabilityStructure>();
-            // Each detail row becomes one fixed-format record. A null LastName throws here,
-            // because Length and Substring run before the null checks further down. Surnames of
+            // Each detail row becomes one fixed-format record. A null LastName gives an empty
+            // surname prefix and is reported by the check further down. Surnames of
             // four or more characters are cut to their first four, shorter ones are kept whole,
             // and both are upper-cased after special characters and symbols are stripped.
             formattedListForExport.AddRange(employeesWithWages.Select( t => 
                 new UnemploymentAndDisabilityStructure
                 {
                     Ssn                        = t.SSN,
-                    First4DigitsLastName       = t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Length >3 
+                    First4DigitsLastName       = t.LastName == null ? string.Empty : t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Length >3 
                                                  ? t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).Substring(0, 4).ToUpper() 
                                                  : t.LastName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),
                     YearQuarter                = string.Format("{0}{1}", app.Year.Substring(2,2), form.Quarter),
                     Wages                      = t.TotalWages >= 100000 ? "9999999" : string.Format("{0}{1}", t.TotalWages.GetIntegerPart().PadLeft(5,'0'), t.TotalWages.GetDecimalPart(2)),
-                    AccountNo                  = form.EmployeeType == EmployeeType.Regular ? form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.AccountNo,
+                    AccountNo                  = form.EmployeeType == EmployeeType.Regular ? form.CompanyInformation.QuarterRegularUnemploymentDisability?.AccountNo : form.CompanyInformation.QuarterAgricultureUnemploymentDisability?.AccountNo,
                     WagesSentOnMagneticMedia   = form.WagesSentOnMagneticMedia ? "02" : "04",
                     FirstName                  = t.FirstName != null ?  t.FirstName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper() : string.Empty,
                     MiddleName                 = t.MiddleName != null ? t.MiddleName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper() : string.Empty,
@@ -374,12 +374,11 @@ namespace RalmeVia.Module.PRPay22.Export
             // Only chauffeurs with more than zero weeks are exported. Weeks is rendered as at
             // least two digits, so 3 becomes "03". CommercialName calls
             // ReplaceSpecialSymbols(true) where the person fields pass false. A null CompanyName
-            // throws, and a null QuarterChauffeurInsurance throws inside the record even though
-            // the file name tolerates it.
+            // throws; a null QuarterChauffeurInsurance leaves the account number empty.
             formattedListForExport.AddRange(form.Details.Where(x => x.Weeks > 0).Select( t => 
                 new ChauffeursInsuranceFileStructure
                 {
-                    AccountNumber        = form.CompanyInformation.QuarterChauffeurInsurance.AccountNo ?? string.Empty,
+                    AccountNumber        = form.CompanyInformation.QuarterChauffeurInsurance?.AccountNo ?? string.Empty,
                     CommercialName       = form.CompanyName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true).ToUpper(),
                     SocialSecurity       = string.IsNullOrEmpty(t.SSN) ? string.Empty : t.SSN,
                     FirstName            = string.IsNullOrEmpty(t.FirstName) ? string.Empty : t.FirstName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(false).ToUpper(),
