@@ -14,12 +14,12 @@ namespace RalmeVia.Module.PRPay26.Import
             var terms = new List<string>();
             var values = new List<string>();
 
-            // Terms are not trimmed, so "A + B" looks up "A " and " B".
+            // Terms are trimmed at lookup, so "A + B" looks up "A" and "B".
             terms.AddRange(template.Split('+'));
 
             foreach (var t in terms)
             {
-                var val = !data.Accounts.ContainsKey(t) ? decimal.Zero : data.Accounts[t];
+                var val = !data.Accounts.ContainsKey(t.Trim()) ? decimal.Zero : data.Accounts[t.Trim()];
                 // Invariant culture keeps "." as the decimal separator, so the NCalc expression
                 // parses the same under any thread culture; 1234,5 would otherwise break the sum.
                 values.Add(val.ToString(CultureInfo.InvariantCulture));

@@ -20,10 +20,10 @@ namespace RalmeVia.Module.PRPay22.Import
 
             foreach (var item in expressions)
             {
-                // Keys are matched as split, with no trimming, so "A + B" looks up "A " and " B".
-                decimal value = !data.Accounts.ContainsKey(item)
+                // Keys are matched trimmed, so "A + B" looks up "A" and "B".
+                decimal value = !data.Accounts.ContainsKey(item.Trim())
                     ? decimal.Zero
-                    : data.Accounts[item];
+                    : data.Accounts[item.Trim()];
                 // Invariant culture keeps the decimal point a period, so NCalc parses the joined
                 // text the same way under any thread culture.
                 expressionVals.Add(value.ToString(CultureInfo.InvariantCulture));
