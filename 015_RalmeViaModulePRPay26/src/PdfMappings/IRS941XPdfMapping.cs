@@ -89,10 +89,10 @@ namespace RalmeVia.Module.PRPay26.PdfMappings
 
             // Page 2
 
-            maps.Add("PAGE2_COMPANY_NAME", pdf.Data.CompanyInformation.Name);
-            maps.Add("PAGE3_COMPANY_NAME", pdf.Data.CompanyInformation.Name);
-            maps.Add("PAGE2_EIN", pdf.Data.CompanyInformation.Ein);
-            maps.Add("PAGE3_EIN", pdf.Data.CompanyInformation.Ein);
+            maps.Add("PAGE2_COMPANY_NAME", pdf.Data.CompanyInformation?.Name ?? string.Empty);
+            maps.Add("PAGE3_COMPANY_NAME", pdf.Data.CompanyInformation?.Name ?? string.Empty);
+            maps.Add("PAGE2_EIN", pdf.Data.CompanyInformation?.Ein ?? string.Empty);
+            maps.Add("PAGE3_EIN", pdf.Data.CompanyInformation?.Ein ?? string.Empty);
             // The quarter on the later pages is printed as a plain number, while the first page
             // shows it through checkboxes.
             maps.Add("PAGE2_QUARTER", pdf.Data.Quarter.ToString());
@@ -161,6 +161,7 @@ namespace RalmeVia.Module.PRPay26.PdfMappings
             maps.AddSplitMoney("Line18D_1", pdf.Data.Line18D?.CorrectedAmount);
             maps.AddSplitMoney("Line18D_2", pdf.Data.Line18D?.OriginalAmount);
             maps.AddSplitMoney("Line18D_3", pdf.Data.Line18D?.Difference);
+            maps.AddSplitMoney("Line18D_4", pdf.Data.Line18D?.TaxCorrection);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_1", pdf.Data.SpecialAdditionWagesSSTax?.CorrectedAmount);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_2", pdf.Data.SpecialAdditionWagesSSTax?.OriginalAmount);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_3", pdf.Data.SpecialAdditionWagesSSTax?.Difference);
@@ -268,7 +269,7 @@ namespace RalmeVia.Module.PRPay26.PdfMappings
             maps.Add("EXPLANATION", pdf.Data.ExplanationForCorrections);
 
             // Date
-            maps.Add("SIGNATURE_DATE", pdf.Data.CompanyInformation.PrintDateOnForms ? DateTime.Now.ToString("MM/dd/yyyy") : string.Empty);
+            maps.Add("SIGNATURE_DATE", pdf.Data.CompanyInformation?.PrintDateOnForms == true ? DateTime.Now.ToString("MM/dd/yyyy") : string.Empty);
 
             // IRS Contact Information
 
@@ -278,7 +279,7 @@ namespace RalmeVia.Module.PRPay26.PdfMappings
 
             // The preparer date follows the same rule and format as the signature date. It is
             // mapped even when no preparer is present.
-            maps.Add("PREPARER_DATE", pdf.Data.CompanyInformation.PrintDateOnForms ? DateTime.Now.ToString("MM/dd/yyyy") : string.Empty);
+            maps.Add("PREPARER_DATE", pdf.Data.CompanyInformation?.PrintDateOnForms == true ? DateTime.Now.ToString("MM/dd/yyyy") : string.Empty);
 
             // When there is no preparer, none of the preparer fields are added to the map, so they
             // are not set here at all.
