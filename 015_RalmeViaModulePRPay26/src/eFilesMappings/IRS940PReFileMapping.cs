@@ -24,7 +24,7 @@ namespace RalmeVia.Module.PRPay26.eFilesMappings
             // details reflect the moment of mapping.
             Mapper.CreateMap<IRS940eFileModel, ReturnHeaderType>()
                     .ForMember(t => t.ReturnTypeCd, o => o.UseValue(ReturnHeaderTypeReturnTypeCd.Item940))
-                    .ForMember(t => t.ReturnTs, o => o.MapFrom(s => DateTime.UtcNow.ToString("u")))
+                    .ForMember(t => t.ReturnTs, o => o.MapFrom(s => DateTime.UtcNow.ToString("s") + "Z"))
                     .ForMember(t => t.DisasterReliefTxt, o => o.Ignore())
                     .ForMember(t => t.ISPNum, o => o.Ignore())
                     .ForMember(t => t.SoftwareId, o => o.UseValue("00000000"))
@@ -112,7 +112,13 @@ namespace RalmeVia.Module.PRPay26.eFilesMappings
                 .ForMember(t => t.IRS940, o => o.ResolveUsing<IRS940PartResolver<IRS940>>())
                 .ForMember(t => t.IRS940ScheduleR, o => o.Ignore())
                 .ForMember(t => t.IRS940ScheduleA, o => o.MapFrom(s => MapScheduleA(s)))
-                .ForMember(t => t.IRSPayment, o => o.MapFrom(s => MapPayment(s)));
+                .ForMember(t => t.IRSPayment, o => o.MapFrom(s => MapPayment(s)))
+                .AfterMap((m, r) =>
+                {
+                    var multiState = r.IRS940 != null ? r.IRS940.Item1 as IRS940TypeMultiStateInd : null;
+                    if (multiState != null && r.IRS940ScheduleA != null)
+                        multiState.referenceDocumentId = new[] { r.IRS940ScheduleA.documentId };
+                });
 
             // Header and data are resolved through IRS940PartResolver, and the count step runs
             // after both are mapped.
@@ -373,8 +379,8 @@ namespace RalmeVia.Module.PRPay26.eFilesMappings
 
         /// <summary>
         /// For a Puerto Rico only filer this returns the state code instead of the multi-state
-        /// indicator. A non-PR filer without Schedule A returns null. Otherwise each Schedule A
-        /// state string is used as a reference document id.
+        /// indicator. A non-PR filer without Schedule A returns null. Otherwise the reference
+        /// document id is set to the Schedule A document id after ReturnData is mapped.
         /// </summary>
         private static object MapMultiState(IRS940eFileModel model)
         {

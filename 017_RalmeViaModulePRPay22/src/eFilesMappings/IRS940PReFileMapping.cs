@@ -24,7 +24,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 		{
 			Mapper.CreateMap<IRS940eFileModel, ReturnHeaderType>()
 				.ForMember(t => t.ReturnTypeCd, o => o.UseValue(ReturnHeaderTypeReturnTypeCd.Item940))
-				.ForMember(t => t.ReturnTs, o => { o.MapFrom(s => DateTime.UtcNow.ToString("u")); })
+				.ForMember(t => t.ReturnTs, o => { o.MapFrom(s => DateTime.UtcNow.ToString("s") + "Z"); })
 				.ForMember(t => t.DisasterReliefTxt, o => { o.Ignore(); })
 				.ForMember(t => t.ISPNum, o => { o.Ignore(); })
 				.ForMember(t => t.SoftwareId, o => o.UseValue("00000000"))
@@ -155,7 +155,13 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 				.ForMember(t => t.IRS940_940PR, o => o.ResolveUsing<IRS940PartResolver<IRS940_940PR>>())
 				.ForMember(t => t.IRS940ScheduleA, o => o.MapFrom(s => MapScheduleA(s)))
 				.ForMember(t => t.IRS940ScheduleR, o => o.Ignore())
-				.ForMember(t => t.IRSPayment2, o => o.MapFrom(s => MapPayment(s)));
+				.ForMember(t => t.IRSPayment2, o => o.MapFrom(s => MapPayment(s)))
+				.AfterMap((m, r) =>
+				{
+					var multiState = r.IRS940_940PR != null ? r.IRS940_940PR.Item as IRS940TypeMultiStateInd : null;
+					if (multiState != null && r.IRS940ScheduleA != null)
+						multiState.referenceDocumentId = new[] { r.IRS940ScheduleA.documentId };
+				});
 
 			// Header and data are resolved first, and AfterMap runs on the finished ReturnData, so
 			// the document count sees the final optional documents.
