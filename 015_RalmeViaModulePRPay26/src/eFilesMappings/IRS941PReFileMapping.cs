@@ -392,10 +392,11 @@ namespace RalmeVia.Module.PRPay26.eFilesMappings
             {
                 case 1:
                 case 3:
-                    return CheckboxType.X;
-                // Every id except 1 and 3 returns the monthly group, including unknown ids. For
-                // those unknown ids MapTypeOfDepositorName returns the less-than-limit name.
                 default:
+                    return CheckboxType.X;
+                // Only id 2 returns the monthly group. For unknown ids MapTypeOfDepositorName
+                // returns the less-than-limit name, which pairs with the checkbox above.
+                case 2:
                     return new IRS941TypeMonthlyScheduleDepositorGrp {
                         MonthlyScheduleDepositorInd = CheckboxType.X,
                         TaxLiabilityMonth1Amt = model.IRS941.Part1.FirstMonthLiability,

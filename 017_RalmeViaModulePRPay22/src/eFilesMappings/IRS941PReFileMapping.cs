@@ -373,9 +373,8 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
                     return Item1ChoiceType.SemiweeklyScheduleDepositorInd;
                 case 2: // Monthly
                     return Item1ChoiceType.MonthlyScheduleDepositorGrp;
-                // Any id other than 1 or 2 maps to the under-limit indicator, but
-                // MapTypeOfDepositor sends those same ids to the monthly group, so the name and
-                // the object can disagree for unexpected ids.
+                // Any id other than 1 or 2 maps to the under-limit indicator, which pairs with
+                // the checkbox MapTypeOfDepositor returns for those ids.
                 default: // Default (shouldn't ever get here) Type of Depositor Depository
                 case 3:
                     return Item1ChoiceType.TotalTaxLessThanLimitAmtInd;
@@ -405,15 +404,15 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
             if (model.IRS941.Part1.Line10 > 0.00M && model.IRS941.Part1.Line10 < 2500)
                 return CheckboxType.X;
 
-            // Ids 1 and 3 produce a plain checkbox, and id 2 or any unknown id produces the
+            // Ids 1 and 3 and any unknown id produce a plain checkbox, and id 2 produces the
             // monthly group; MapTypeOfDepositorName pairs id 2 with the monthly group name, so
             // both methods must change together.
             switch (model.IRS941.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId)
             {
                 case 1: // Semiweekly
                 case 3: // Depository 
-                    return CheckboxType.X;
                 default: // Default (shouldn't ever get here) Type of Depositor Depository
+                    return CheckboxType.X;
                 case 2: // Monthly
                     return new IRS941SSPRTypeMonthlyScheduleDepositorGrp
                     {
