@@ -70,7 +70,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Commands
             var items = _session.Load<T>(collection);
             foreach (var item in items)
             {
-                if (item.CompanyId != companyId)
+                if (item == null || item.CompanyId != companyId)
                 {
                     continue;
                 }

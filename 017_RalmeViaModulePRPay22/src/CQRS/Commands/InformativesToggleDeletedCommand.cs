@@ -90,7 +90,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
 			foreach (var item in _session.Load<T>(collection))
 			{
 				// Forms without a confirmation number, or owned by another company, are skipped.
-				if ((item.CompanyId != companyId) || string.IsNullOrEmpty(item.EFileConfirmationNumber)) continue;
+				if ((item == null || item.CompanyId != companyId) || string.IsNullOrEmpty(item.EFileConfirmationNumber)) continue;
 
 				var copy = item.Copy();
 				copy.Id = null; //new document will be created on Store()
