@@ -34,12 +34,17 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
         public override void Handle(
             PaymentDeleteByInformativeCompanyIdContractorIdPayDateCommand command)
         {
+            // Let the index catch up with recently stored payments before deleting through it.
+            _session.Query<Payment, Payment_Search>()
+                .Customize(x => x.WaitForNonStaleResultsAsOfNow())
+                .Any();
+
             foreach (var payment in command.Payments)
             {
                 // The type name Payment_Search becomes the index name "Payment/Search".
                 var indexName = typeof(Payment_Search).Name.Replace("_", "/");
-                // Not waited on, so the handler can return before the deletes finish. The true
-                // flag lets the delete run on a stale index, which may miss recent payments.
+                // Waited on, so the handler returns only after the deletes finish. The false
+                // flag keeps the delete from running on a stale index.
                 _session.Advanced.DocumentStore.DatabaseCommands.DeleteByIndex(indexName,
                     new IndexQuery
                     {
@@ -52,7 +57,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
                                     p.PayDate == payment.PayDate &&
                                     p.InformativeTypeId == payment.InformativeTypeId
                             ).ToString()
-                    }, true);
+                    }, false).WaitForCompletion();
             }
         }
     }
