@@ -30,7 +30,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
             query.W2CIds.ForEach(x =>
             {
                 var doc = _session.Load<W2C>(x);
-                if (doc.CompanyId != companyId)
+                if (doc == null || doc.CompanyId != companyId)
                     return;
                 using (var transactionScope = new TransactionScope())
                 {
