@@ -4,6 +4,7 @@ using RalmeVia.Module.PRPay22.CQRS.Sagas;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using Raven.Abstractions.Data;
+using Raven.Abstractions.Util;
 using Raven.Client;
 using simplyCQRS.Command;
 using System;
@@ -35,7 +36,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
         public override void Handle(W2EFileConfirmationNumberBulkEditCommand command)
         {
             var companyId = _session.GetStringId<Company>(command.CompanyId);
-            string query = string.Format("CompanyId: {0} AND EFileConfirmationNumber: {1}", companyId, command.EFileConfirmationNumber);
+            string query = string.Format("CompanyId: {0} AND EFileConfirmationNumber: {1}", companyId, RavenQuery.Escape(command.EFileConfirmationNumber));
             switch (command.Form)
             {
                 case "W-2PR":
