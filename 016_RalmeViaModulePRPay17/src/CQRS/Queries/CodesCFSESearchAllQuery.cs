@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using simplyCQRS;
 using RalmeVia.Data;
 using Raven.Client;
@@ -26,10 +27,14 @@ namespace RalmeVia.Module.PRPay17.CQRS.Queries
         {
             var econFamList = new List<CodesCFSE>();
 
-            var result = _session.Query<CodesCFSE, CodesCFSEIndex>()
-                .Customize(c => c.WaitForNonStaleResultsAsOfNow());
+            _session.Query<CodesCFSE, CodesCFSEIndex>()
+                .Customize(c => c.WaitForNonStaleResultsAsOfNow())
+                .Take(0)
+                .ToList();
 
-            // Streaming returns every code, without the page limit a normal query has; the query
+            var result = _session.Query<CodesCFSE, CodesCFSEIndex>();
+
+            // Streaming returns every code, without the page limit a normal query has; a plain query
             // first waits for the index to catch up with writes made before it.
             using (var enumerator = _session.Advanced.Stream(result))
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using RalmeVia.Module.PRPay22.Data.Indexes;
@@ -33,7 +34,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             var list = new List<CodesCFSE>();
 
             // This waits for the index to be non-stale as of now before streaming.
-            using (var stream = _session.Advanced.Stream(_session.Query<CodesCFSE, CodesCFSEIndex>().Customize(c => c.WaitForNonStaleResultsAsOfNow())))
+            _session.Query<CodesCFSE, CodesCFSEIndex>().Customize(c => c.WaitForNonStaleResultsAsOfNow()).Take(0).ToList();
+            using (var stream = _session.Advanced.Stream(_session.Query<CodesCFSE, CodesCFSEIndex>()))
             {
                 while (stream.MoveNext())
                 {
