@@ -35,9 +35,14 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             // The short company id is expanded to the full document id, which is the form the
             // index stores.
             string fullCompanyId = _session.GetStringId<Company>(query.CompanyId);
-            var r = _session
+            // A streamed query cannot wait for indexing, so a counting query waits for it first.
+            _session
                 .Query<Contractor_Search.Result, Contractor_Search>()
                 .Customize(c => c.WaitForNonStaleResultsAsOfNow())
+                .Where(x => x.CompanyId == fullCompanyId)
+                .Count();
+            var r = _session
+                .Query<Contractor_Search.Result, Contractor_Search>()
                     .Where(x => x.CompanyId == fullCompanyId)
                     .If(query.IncludeInactives == false, q => q.Where(x => x.IsInactive == false))
                 .As<Contractor>()
