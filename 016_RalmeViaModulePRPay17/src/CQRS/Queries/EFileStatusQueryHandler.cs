@@ -29,10 +29,17 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         {
             // The projection is read straight from the index's stored fields, so the documents
             // themselves are not loaded.
-            return _session.Query<EFileProjection, EfileStatusIndex>()
+            var efileQuery = _session.Query<EFileProjection, EfileStatusIndex>()
                 .If(!string.IsNullOrWhiteSpace(query.CompanyId), e => e.Where(x => x.CompanyId == query.CompanyId))
-                .ProjectFromIndexFieldsInto<EFileProjection>()
-                .ToList();
+                .ProjectFromIndexFieldsInto<EFileProjection>();
+
+            var results = new List<EFileProjection>();
+            using (var enumerator = _session.Advanced.Stream(efileQuery))
+            {
+                while (enumerator.MoveNext())
+                    results.Add(enumerator.Current.Document);
+            }
+            return results;
         }
     }
 
