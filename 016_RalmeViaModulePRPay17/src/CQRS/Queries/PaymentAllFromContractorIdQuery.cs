@@ -27,8 +27,13 @@ namespace RalmeVia.Module.PRPay17.CQRS.Queries
         {
             // Waits for the index to catch up to now so payments saved just before this call are
             // included.
-            var baseQ = _session.Query<Payment, Payment_Search>()
+            _session.Query<Payment, Payment_Search>()
                 .Customize(c => c.WaitForNonStaleResultsAsOfNow())
+                .Where(x => x.ContractorId == query.ContractorId)
+                .Take(0)
+                .ToList();
+
+            var baseQ = _session.Query<Payment, Payment_Search>()
                 .Where(x => x.ContractorId == query.ContractorId);
 
             // Returns every matching payment, not a page, which can be large for a busy
