@@ -29,8 +29,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // Waits for the index to catch up with writes made up to now, so payrolls saved just
             // before this query are not missed.
-            var q = _session.Query<Payroll_Search.Result, Payroll_Search>()
+            _session.Query<Payroll_Search.Result, Payroll_Search>()
                 .Customize(c => { c.WaitForNonStaleResultsAsOfNow(); })
+                .Where(a => a.CompanyId == companyId)
+                .Count();
+            var q = _session.Query<Payroll_Search.Result, Payroll_Search>()
                 .Where(a => a.CompanyId == companyId)
                 .If(query.Year.HasValue, p => p.Where(x => x.PayDateYear == query.Year))
                 .As<Payroll>();
