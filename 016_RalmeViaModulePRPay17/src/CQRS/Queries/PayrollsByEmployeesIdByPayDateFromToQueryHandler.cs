@@ -35,8 +35,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             {
                 string companyId = session.GetStringId<Company>(query.CompanyId);
 
-                var q = session.Query<Payroll_Search.Result, Payroll_Search>()
+                // A streamed query cannot wait for the index, so wait with a plain query first.
+                session.Query<Payroll_Search.Result, Payroll_Search>()
                     .Customize(c => { c.WaitForNonStaleResultsAsOfNow(); })
+                    .Take(1)
+                    .ToList();
+
+                var q = session.Query<Payroll_Search.Result, Payroll_Search>()
                     .If(query.PayDateFrom.HasValue, p => p.Where(x => x.PayDate >= query.PayDateFrom))
                     .Where(a => a.PayDate <= query.PayDateTo)
                     .Where(a => a.CompanyId == companyId)
