@@ -37,9 +37,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 {
                     LogManager.GetLogger("Server").Error("Unable to find embedded resource RalmeVia.Module.PRPay22.Static.data.codescfse.json in CodesCFSERestoreSagaHandler.");
                 }
-                // The file is read as ASCII, so any non-ASCII characters in the Spanish
-                // descriptions are not kept.
-                using (var reader = new StreamReader(stream, Encoding.ASCII))
+                // The file is read as UTF-8, so non-ASCII characters in the Spanish
+                // descriptions are kept.
+                using (var reader = new StreamReader(stream, Encoding.UTF8))
                 {
                     strB.Append(reader.ReadToEnd());
                 }
