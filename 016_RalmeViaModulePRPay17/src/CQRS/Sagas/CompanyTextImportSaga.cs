@@ -59,18 +59,22 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
               && !string.IsNullOrWhiteSpace(rawCompany.ContactLastName)
               && !string.IsNullOrWhiteSpace(rawCompany.ContactPhone))
           {
-            // Every import appends a new default contact, so re-importing the same company adds
-            // another one.
-            company.Contacts.Add(new CompanyContact
-              {
-                Id = System.Guid.NewGuid().ToString(),
-                FirstName = rawCompany.ContactFirstName,
-                LastName = rawCompany.ContactLastName,
-                MainPhone = rawCompany.ContactPhone,
-                Email = rawCompany.ContactEmail,
-                CompleteName = rawCompany.ContactFirstName + " " + rawCompany.ContactLastName,
-                IsDefaultContact = true,
-              });
+            // Re-importing the same company updates its default contact instead of adding another one.
+            var defaultContact = company.Contacts.FirstOrDefault(x => x.IsDefaultContact);
+            if (defaultContact == null)
+            {
+              defaultContact = new CompanyContact
+                {
+                  Id = System.Guid.NewGuid().ToString(),
+                  IsDefaultContact = true,
+                };
+              company.Contacts.Add(defaultContact);
+            }
+            defaultContact.FirstName = rawCompany.ContactFirstName;
+            defaultContact.LastName = rawCompany.ContactLastName;
+            defaultContact.MainPhone = rawCompany.ContactPhone;
+            defaultContact.Email = rawCompany.ContactEmail;
+            defaultContact.CompleteName = rawCompany.ContactFirstName + " " + rawCompany.ContactLastName;
           }
           batchImport.Store(company);
         }
