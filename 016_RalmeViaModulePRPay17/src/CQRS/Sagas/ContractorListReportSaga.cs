@@ -55,7 +55,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
           CompanyId = gemp.Key.CompanyId,
           ContractorCompanyName = gemp.Key.CompanyName,
           ContractorType = gemp.Key.ContractorTypeId.ToString(),
-          SSN = long.Parse(gemp.Key.SSN) == 0 ? gemp.Key.AlternateId : gemp.Key.SSN,
+          SSN = IsZeroSsn(gemp.Key.SSN) ? gemp.Key.AlternateId : gemp.Key.SSN,
           AlternateId = gemp.Key.AlternateId,
           FirstName = gemp.Key.FirstName,
           MiddleName = gemp.Key.MiddleName,
@@ -84,6 +84,12 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
       }
 
       return result;
+    }
+
+    private static bool IsZeroSsn(string ssn)
+    {
+      long value;
+      return long.TryParse(ssn, out value) && value == 0;
     }
   }
 

@@ -86,7 +86,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                                     CompanyId = gemp.Key.CompanyId,
                                     ContractorCompanyName = gemp.Key.CompanyName,
                                     ContractorType = gemp.Key.ContractorTypeId.ToString(),
-                                    SSN = long.Parse(gemp.Key.SSN) == 0 ? gemp.Key.AlternateId : gemp.Key.SSN,
+                                    SSN = IsZeroSsn(gemp.Key.SSN) ? gemp.Key.AlternateId : gemp.Key.SSN,
                                     AlternateId = gemp.Key.AlternateId,
                                     FirstName = gemp.Key.FirstName,
                                     MiddleName = gemp.Key.MiddleName,
@@ -119,6 +119,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 contractorReport.EIN = company.EIN;
             }
             return contractorsReport;
+        }
+
+        private static bool IsZeroSsn(string ssn)
+        {
+            long value;
+            return long.TryParse(ssn, out value) && value == 0;
         }
     }
 }
