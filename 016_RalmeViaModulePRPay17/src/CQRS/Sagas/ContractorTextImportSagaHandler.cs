@@ -87,7 +87,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                     var modifiedSsn = new Regex(@"\D").Replace(enumerator.Current.Document.SSN, string.Empty);
                     // A stored contractor with a non-zero SSN keeps no alternate id. Only all-zero
                     // SSNs rely on the alternate id.
-                    if (long.Parse(modifiedSsn) != 0 && !string.IsNullOrWhiteSpace(enumerator.Current.Document.AlternateId))
+                    if (modifiedSsn.Length > 0 && long.Parse(modifiedSsn) != 0 && !string.IsNullOrWhiteSpace(enumerator.Current.Document.AlternateId))
                     {
                         enumerator.Current.Document.AlternateId = string.Empty;
                     }
@@ -204,7 +204,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
                         // Stores at most one contractor per SSN, company and alternate id in this
                         // run. Later duplicates in the file are not stored again.
-                        if (alreadyExists.Exists(c => c.Item1.Contains(rawContractor.SSN) && c.Item2.Contains(converted.CompanyId) && c.Item3.Contains(alternateId)) == false)
+                        if (alreadyExists.Exists(c => c.Item1 == rawContractor.SSN && c.Item2 == converted.CompanyId && c.Item3 == alternateId) == false)
                         {
                             converted.PostalAddress = Mapper.Map<Address>(rawContractor);
 
