@@ -40,8 +40,8 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                 CompanyId = saga.CompanyId
             });
 
-            // When the company has any history, its first entry replaces any IRS940Id passed in.
-            if(historyQ.Count > 0 )
+            // When no IRS940Id is passed in and the company has any history, its first entry is used.
+            if(historyQ.Count > 0 && string.IsNullOrEmpty(saga.IRS940Id))
             {
                 saga.IRS940Id = historyQ.FirstOrDefault()?.Id;
             }
