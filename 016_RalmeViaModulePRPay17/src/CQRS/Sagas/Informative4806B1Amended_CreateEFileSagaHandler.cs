@@ -159,7 +159,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                     FormType = "3",
                     FileType = "E",
                     EmployerPostalZip = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip) ? string.Empty.PadLeft(5, '0') : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0'),
-                    EmployerName = company.AnnualInformation.InformativeReturns.CompanyName,
+                    EmployerName = company.AnnualInformation.InformativeReturns.CompanyName.ReplaceSpecialCharacters(),
                     EmployerPostalAddressLine1 = company.AnnualInformation.InformativeReturns.Address.Street.ReplaceSpecialCharacters().ToUpper(),
                     EmployerPostalAddressLine2 = company.AnnualInformation.InformativeReturns.Address.Urbanization.ReplaceSpecialCharacters().ToUpper(),
                     EmployerPostalCity = company.AnnualInformation.InformativeReturns.Address.City.ReplaceSpecialCharacters().ToUpper(),
