@@ -175,10 +175,12 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
             i480SU.ResubIndicator = resubmit ? "1" : "0";
             i480SU.CompanyName = company.Name.ReplaceSpecialCharacters().ToUpper();
 
-            // Unlike the other records, this zip is not padded. A trimmed zip shorter than 5
-            // characters makes Substring(0, 5) throw. The extension is whatever follows the fifth
+            // As in the other records, a blank zip becomes "00000" and a short one is left-padded.
+            // The extension is whatever follows the fifth
             // character, so "009011234" gives "00901" and "1234".
-            var zip = company.AnnualInformation.InformativeReturns.Address.Zip.Trim();
+            var zip = (string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip))
+                        ? string.Empty.PadLeft(5, '0')
+                        : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
             i480SU.CompanyAddressLine1 = company.AnnualInformation.InformativeReturns.Address.Street.ReplaceSpecialCharacters().ToUpper();
             i480SU.CompanyAddressLine2 = company.AnnualInformation.InformativeReturns.Address.Urbanization.ReplaceSpecialCharacters().ToUpper();
             i480SU.CompanyCity = company.AnnualInformation.InformativeReturns.Address.City.ReplaceSpecialCharacters().ToUpper();
@@ -195,7 +197,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                                                     (!string.IsNullOrWhiteSpace(preparer.SecondLastName)) ? "-" : string.Empty,
                                                     (!string.IsNullOrWhiteSpace(preparer.SecondLastName)) ? preparer.SecondLastName.ReplaceSpecialCharacters().ToUpper() : string.Empty);
 
-            // Here the preparer's zip has the same rule: it must have at least 5 characters after
+            // Here the preparer's zip is not padded: it must have at least 5 characters after
             // trimming.
             zip = preparer.PINS.PhysicalAddress.Zip.Trim();
             i480SU.SubmitterAddressLine1 = preparer.PINS.PhysicalAddress.Street.ToEfileStreetAddressLine();
