@@ -181,9 +181,10 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                 CompanyName = company.Name.ReplaceSpecialCharacters().ToUpper(),
             };
 
-            // The zip is not padded here. A trimmed zip shorter than 5 characters throws in
-            // Substring, and null fields throw on Trim.
-            var postalCode1 = company.AnnualInformation.InformativeReturns.Address.Zip.Trim();
+            // An empty zip becomes "00000". A short zip is left-padded, so "901" becomes "00901".
+            var postalCode1 = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip)
+                            ? string.Empty.PadLeft(5, '0')
+                            : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
 
             record.CompanyAddressLine1 = company.AnnualInformation.InformativeReturns.Address.Street.ReplaceSpecialCharacters().ToUpper();
             record.CompanyAddressLine2 = company.AnnualInformation.InformativeReturns.Address.Urbanization.ReplaceSpecialCharacters().ToUpper();
