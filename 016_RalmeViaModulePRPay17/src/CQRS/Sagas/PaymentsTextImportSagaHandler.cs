@@ -85,9 +85,10 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
                 // never reach the delete or the insert.
                 if (!companyIds.ContainsKey(rawPaymentBase.EmployerId) || !contractorsId.ContainsKey(rawPaymentBase.ContractorSSN)) continue;
 
-                // The contractor must belong to the matched company; with no match the id is null
-                // but the payment is still added.
+                // The contractor must belong to the matched company; with no match the row is
+                // skipped.
                 var contractorId = contractors.Where(x => x.CompanyId == companyIds[rawPaymentBase.EmployerId] && x.SSN == rawPaymentBase.ContractorSSN).Select(s => s.Id).FirstOrDefault();
+                if (contractorId == null) continue;
 
                 // Mapping is chosen by the informative type, which must have an entry in MapImport
                 // or the indexer throws.
