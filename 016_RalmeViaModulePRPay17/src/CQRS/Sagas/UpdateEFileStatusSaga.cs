@@ -82,10 +82,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
 				queryResponse = _client.Execute<TaxFormEfileStatusResponse>(request);
 
-				// Only transport failures are raised here; an HTTP error status with
-				// ResponseStatus Completed goes on, and a null Data then resets every form to None
-				// below.
-				if (queryResponse.ResponseStatus == ResponseStatus.Error)
+				// Transport failures and HTTP error statuses are raised here, so a failed call
+				// leaves every form's tracked status as it is.
+				if (queryResponse.ResponseStatus == ResponseStatus.Error || (int)queryResponse.StatusCode >= 400)
 				{
 					throw new Exception(queryResponse.ErrorMessage);
 				}
