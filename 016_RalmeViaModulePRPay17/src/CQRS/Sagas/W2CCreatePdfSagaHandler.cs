@@ -158,6 +158,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
             bool shouldShowWatermarks = saga.Preview || Bus.Execute<bool>(new ShouldShowWatermarksSaga { Application = modelConfig.Name });
 
             W2CSearchWithoutReducerQueryResult result;
+            bool isFirstPage = true;
             do
             {
                 result = Bus.Query<W2CSearchWithoutReducerQueryResult>(
@@ -177,9 +178,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                     }
                 );
 
-                // An empty result on any page throws, including a later page. The message text is
+                // An empty result on the first page throws. The message text is
                 // a resource key that the UI resolves.
-                if (result.Total == 0)
+                if (isFirstPage && result.Total == 0)
                 {
                     throw new Exception("UI_W2_Message_NoFormsToPrint");
                 }
@@ -271,9 +272,19 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                 if (!saga.PrintOptions.Reprint && !saga.Preview)
                 {
                     _session.SaveChanges();
+                    // Stamped forms leave the filtered set, so the next query starts again at the
+                    // same page once the indexes include this save.
+                    Bus.Execute(new WaitForNonStaleIndexesSaga
+                    {
+                        DocumentStore = _session.Advanced.DocumentStore
+                    });
                 }
-
-                currentPage++;
+                // A blank number leaves the stamped forms in the filtered set, so the page advances.
+                if (saga.PrintOptions.Reprint || saga.Preview || string.IsNullOrEmpty(saga.PrintOptions.EFileConfirmationNumber))
+                {
+                    currentPage++;
+                }
+                isFirstPage = false;
 
             }
             while (result.W2Cs.Count == 1024);
