@@ -150,7 +150,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreatePdf
                     break;
                 case W2LayoutOptions.TwoUp:
                     inactiveTemplate = _employeeTwoUpSourcePdfPath;
-                    File.Copy(Path.Combine(PathHelper.GetApplicationFolder(), "PDF", "w2_2up-instructions.pdf"), Path.Combine(_individualDestinationFileDir, "_w2-instructions.pdf"), true);
+                    if (saga.PrintOptions.CreateIndividualPdfFiles)
+                    {
+                        File.Copy(Path.Combine(PathHelper.GetApplicationFolder(), "PDF", "w2_2up-instructions.pdf"), Path.Combine(_individualDestinationFileDir, "_w2-instructions.pdf"), true);
+                    }
                     break;
             }
             do
