@@ -136,6 +136,12 @@ namespace RalmeVia.Module.PRPay17.Data.Entities
                 {
                     OriginalAmount = original.TaxAdjustments.CorrectedAmount
                 },
+                TaxCreditsResearchActivities = original.TaxCreditsResearchActivities == null
+                    ? null
+                    : new IRS941XCorrectedField<decimal>
+                {
+                    OriginalAmount = original.TaxCreditsResearchActivities.CorrectedAmount
+                },
                 SpecialAdditionWagesSSTax = original.SpecialAdditionWagesSSTax == null
                     ? null
                     : new IRS941XCorrectedField<decimal>
@@ -218,7 +224,7 @@ namespace RalmeVia.Module.PRPay17.Data.Entities
                     OriginalAmount = original.Part1.TaxDueOnUnreportedTips
                 }
                     : null,
-                TaxAdjustments = (original.Part1.AdjusmentForFractionsOfCents + original.Part1.AdjusmentForSickPay + original.Part1.AdjusmentForTipsAndGroupTermLifeInsurance) > 0 ? new IRS941XCorrectedField<decimal>
+                TaxAdjustments = (original.Part1.AdjusmentForFractionsOfCents + original.Part1.AdjusmentForSickPay + original.Part1.AdjusmentForTipsAndGroupTermLifeInsurance) != 0 ? new IRS941XCorrectedField<decimal>
                 {
                     OriginalAmount = original.Part1.AdjusmentForFractionsOfCents + original.Part1.AdjusmentForSickPay + original.Part1.AdjusmentForTipsAndGroupTermLifeInsurance
                 }
