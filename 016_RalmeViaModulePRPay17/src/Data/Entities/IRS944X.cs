@@ -232,8 +232,8 @@ namespace RalmeVia.Module.PRPay17.Data.Entities
                 PostalAddress = original.CompanyInformation.PostalAddress
             };
 
-            // Only strictly positive amounts from the original start a corrected line; zero and
-            // negative values leave the field null.
+            // Only strictly positive amounts from the original start a corrected line, except the
+            // adjustment below; zero and negative values leave the field null.
             if (original.Part1.WagesTipsAndOtherCompensation > 0)
             {
                 created.WagesTipsAndOtherComp = new IRS944XCorrectedField<decimal>
@@ -276,9 +276,9 @@ namespace RalmeVia.Module.PRPay17.Data.Entities
                     OriginalAmount = original.Part1.TaxableAdditionalMedicareWagesTips
                 };
             }
-            // Because of the greater-than-zero test, a negative adjustment on the original is not
+            // Because of the nonzero test, a negative adjustment on the original is also
             // carried over.
-            if (original.Part1.CurrentYearsAdjustments > 0)
+            if (original.Part1.CurrentYearsAdjustments != 0)
             {
                 created.TaxAdjustments = new IRS944XCorrectedField<decimal>
                 {
