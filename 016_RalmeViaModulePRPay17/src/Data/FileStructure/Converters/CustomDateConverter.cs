@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using FileHelpers;
 
 namespace RalmeVia.Module.PRPay22.Data.FileStructure.Converters
@@ -14,6 +15,11 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.Converters
             if (string.IsNullOrEmpty(stringValue) || stringValue == "00000000")
             {
                 return null;
+            }
+            DateTime parsed;
+            if (DateTime.TryParseExact(stringValue, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed))
+            {
+                return parsed;
             }
             return Convert.ToDateTime(stringValue);
         }
