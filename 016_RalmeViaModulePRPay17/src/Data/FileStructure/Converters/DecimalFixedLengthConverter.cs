@@ -45,7 +45,7 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.Converters
 
             // With showNegativeSymbol, the minus sign takes the first column and the digits fill
             // the rest, e.g. -5.5 becomes "-00000000550" for a length of 12.
-            symbol = _showNegativeSymbol ? "-" : "0";
+            symbol = _showNegativeSymbol ? "-" : string.Empty;
             fieldLength = _showNegativeSymbol ? _fieldLength - 1 : _fieldLength;
 
             return symbol + output.Replace("-", string.Empty).PadLeft(fieldLength, '0');
