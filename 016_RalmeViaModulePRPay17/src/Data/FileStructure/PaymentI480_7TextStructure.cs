@@ -55,10 +55,11 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure {
 		public decimal AmountTaxWithheldEconomicEmergency;
 
 		/// <summary>
-		/// Unlike its neighbours this amount has no converter, so a blank column here is handled by
-		/// the default decimal parsing rather than turning into zero.
+		/// Like its neighbours this amount uses the decimal converter, so a blank column here turns
+		/// into zero.
 		/// </summary>
 		[FieldQuoted(QuoteMode.OptionalForRead)]
+		[FieldConverter(typeof(Converters.DecimalOrZeroConverter))]
 		public decimal AmountTaxWithheldSourceNonResidents;
 
 		[FieldQuoted(QuoteMode.OptionalForRead)]
