@@ -13,7 +13,7 @@ namespace RalmeVia.Module.PRPay22.Data.Reducers
             // Only forms not amended by a later one are mapped, so each correction chain
             // contributes only its latest statement.
             Map = w2Cs => from w2C in w2Cs
-                          where w2C.AmendedBy == null
+                          where w2C.AmendedBy == "" || w2C.AmendedBy == null
                           select new 
                           { 
                               w2C.CompanyId,
