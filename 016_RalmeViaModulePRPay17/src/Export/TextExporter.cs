@@ -383,7 +383,7 @@ namespace RalmeVia.Module.PRPay17.Export
                   : string.Format("{0}{1}", t.TotalWages.GetIntegerPart().PadLeft(5, '0'), t.TotalWages.GetDecimalPart(2)),
 
                 AccountNo = form.EmployeeType == EmployeeType.Regular
-                  ? form.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo
+                  ? form.CompanyInformation.QuarterRegularUnemploymentDisability?.AccountNo ?? string.Empty
                   : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.AccountNo,
 
                 WagesSentOnMagneticMedia = form.WagesSentOnMagneticMedia
@@ -473,7 +473,7 @@ namespace RalmeVia.Module.PRPay17.Export
             // become empty strings rather than null.
             lst.AddRange(form.Details.Where(x => x.Weeks > 0).Select(t => new ChauffeursInsuranceFileStructure
             {
-                AccountNumber = form.CompanyInformation.QuarterChauffeurInsurance.AccountNo ?? string.Empty,
+                AccountNumber = form.CompanyInformation.QuarterChauffeurInsurance?.AccountNo ?? string.Empty,
 
                 CommercialName = form.CompanyName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true).ToUpper(),
 
