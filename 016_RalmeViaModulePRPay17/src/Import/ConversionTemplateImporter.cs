@@ -458,9 +458,9 @@ namespace RalmeVia.Module.PRPay17.Import
             {
                 var val = !data.Accounts.ContainsKey(account) ? 0M : data.Accounts[account];
 
-                // The decimal is written with the current culture before NCalc parses the
+                // The decimal is written with the invariant culture before NCalc parses the
                 // expression.
-                values.Add(val.ToString());
+                values.Add(val.ToString(CultureInfo.InvariantCulture));
             }
 
             var exp = new Expression(string.Join(" + ", values));
