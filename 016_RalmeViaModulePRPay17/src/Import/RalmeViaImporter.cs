@@ -546,11 +546,9 @@ namespace RalmeVia.Module.PRPay17.Import
 
                                     var alternateId = originalContractor.AlternateId ?? string.Empty;
                                     // Duplicate check against contractors already added in this
-                                    // run. It uses Contains, not equality, on each field, so a
-                                    // stored value that only contains this one also counts as a
-                                    // match. With an empty alternateId, that field always matches.
+                                    // run. Every field must equal the stored value for a match.
                                     if (!addedContractors.Exists(
-                                        c => c.Item1.Contains(ssn) && c.Item2.Contains(map.ImportedId) && c.Item3.Contains(originalContractor.CompanyId) && c.Item4.Contains(alternateId)))
+                                        c => c.Item1 == ssn && c.Item2 == map.ImportedId && c.Item3 == originalContractor.CompanyId && c.Item4 == alternateId))
                                     {
                                         var contractor = Mapper.Map<Contractor>(originalContractor);
                                         contractor.Id = "contractors/" +
