@@ -316,9 +316,8 @@ namespace RalmeVia.Module.PRPay22.Import
 				// deserialized in ConvertEmployees.
 				Employee emp = backedUpEmployees.FirstOrDefault(x => x.Id == pr.EmployeeId);
 
-				// emp is dereferenced with no null check. Every payroll in the backup must
-				// therefore reference an employee Id that exists in the backup, or this line
-				// throws.
+				// A payroll whose employee Id is not among the backed-up employees is skipped.
+				if (emp == null) continue;
 				Company comp = getCompany(emp.EIN);
 
 				if (comp != null)
