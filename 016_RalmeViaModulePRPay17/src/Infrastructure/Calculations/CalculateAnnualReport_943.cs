@@ -42,9 +42,10 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
 
         public static IRS943Form CalculateForm(IEnumerable<PayrollCalculationModel> payrolls, Company company, Application app, IRS943Model model)
         {
-            // Counts distinct employees paid before April 1 of the application year, not the year
-            // in the model.
-            var payrollsForFirstMonth = payrolls.Where(prl => prl.PayDate < new DateTime(int.Parse(app.Year), 4, 1));
+            // Counts distinct employees paid before April 1 of the model year, falling back to the
+            // application year when the model year is zero or less.
+            var year = model.Year > 0 ? model.Year : int.Parse(app.Year);
+            var payrollsForFirstMonth = payrolls.Where(prl => prl.PayDate < new DateTime(year, 4, 1));
             var employeeGrouping = payrollsForFirstMonth.GroupBy(prl => new { prl.EmployeeId })
                 .Select(ge => new List<string>() { ge.Key.EmployeeId });
             var EmployeesInTheFirstMonthPaid = employeeGrouping.Count();
@@ -56,7 +57,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             // keeps the saved schedule instead of reading its months.
             if (model.RecalculateForm || model.RecalcTaxLiability)
             {
-                calculations = GetNewIRS943Calculation(payrolls, app, company.Id, model.Year);
+                calculations = GetNewIRS943Calculation(payrolls, app, company.Id, year);
             }
 
             monthlyTaxLiability = CalculateMonthlyTaxLiability(calculations, model);
