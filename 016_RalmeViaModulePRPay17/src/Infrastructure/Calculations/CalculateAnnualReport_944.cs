@@ -60,7 +60,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             // to even.
             if (model.RecalculatePart1)
             {
-                var returnValue944 = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year);
+                var returnValue944 = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year > 0 ? model.Year : int.Parse(app.Year));
                 model.Part1.TaxableSocialSecurityWages = returnValue944.Months.Sum(x => x.TaxableSsnWagesAmounts);
                 model.Part1.TaxableSocialSecurityWagesTotal = returnValue944.Months.Sum(x => x.TaxableSsnWagesAmountsPercent).RoundEven(app.SystemSetup.NumberRoundDecimals);
                 model.Part1.TaxableSocialSecurityTips = returnValue944.Months.Sum(x => x.TaxableSSTipsAmounts).RoundEven(app.SystemSetup.NumberRoundDecimals);
@@ -135,7 +135,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
                                                  Data.Entities.Application app, IRS944Model model)
         {
             var returnValue = new IRS944Part2();
-            var returnValue944 = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year);
+            var returnValue944 = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year > 0 ? model.Year : int.Parse(app.Year));
 
             // Months holds twelve entries, January first, as built by Initialize for the year.
             returnValue.January = returnValue944.Months[0].SumAllPercents();

@@ -69,7 +69,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // payroll, then rounded once with the system setting.
             if (model.RecalculatePart1)
             {
-                IRS944CalculationModel calculation = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year);
+                IRS944CalculationModel calculation = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year > 0 ? model.Year : int.Parse(app.Year));
                 model.Part1.TaxableSocialSecurityWages = calculation.Months.Sum((MonthsCalcModel x) => x.TaxableSsnWagesAmounts);
                 model.Part1.TaxableSocialSecurityWagesTotal = (from x in calculation.Months
                                                                select x.TaxableSsnWagesAmountsPercent).Sum().RoundEven(app.SystemSetup.NumberRoundDecimals);
@@ -166,7 +166,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         public static IRS944Part2 CalculatePart2(IEnumerable<PayrollCalculationModel> payrolls, Company company, Application app, IRS944Model model)
         {
             var part2 = new IRS944Part2();
-            IRS944CalculationModel calculation = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year);
+            IRS944CalculationModel calculation = GetNewIRS944Calculation(payrolls, app, company.Id, model.Year > 0 ? model.Year : int.Parse(app.Year));
             // The twelve months are produced by GetNewIRS944Calculation starting from January, so
             // indexes 0 to 11 map to January through December.
             part2.January = calculation.Months[0].SumAllPercents();
