@@ -239,10 +239,11 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
         private static decimal CalculateBonusForLaw4(ChristmasBonus xmasB, decimal minimumWageFloorLaw4, decimal totalTax)
         {
             // Under Law 4 the bonus is a percentage of taxable only above the Law 4 floor or when
-            // Include700 is set. It is then capped at BonusSalaryLimit, with no minimum percentage
-            // or limit applied.
+            // Include700 is set. It is then capped at the same percentage of BonusSalaryLimit, with
+            // no minimum percentage or limit applied.
             decimal totalBonus = totalTax > minimumWageFloorLaw4 || xmasB.Include700 ? totalTax * (xmasB.BonusPct / 100) : 0.0M;
-            totalBonus = totalBonus > xmasB.BonusSalaryLimit ? xmasB.BonusSalaryLimit : totalBonus;
+            decimal maxBonus = xmasB.BonusSalaryLimit * (xmasB.BonusPct / 100);
+            totalBonus = totalBonus > maxBonus ? maxBonus : totalBonus;
             return totalBonus;
         }
         #endregion

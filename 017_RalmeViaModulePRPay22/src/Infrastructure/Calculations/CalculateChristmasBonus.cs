@@ -319,8 +319,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
         /// <summary>
         /// The Law 4 bonus is the configured rate on all pay, with no minimum rate, once pay
-        /// exceeds the floor or Include700 is set. It is then capped at BonusSalaryLimit, which is
-        /// compared directly as an amount.
+        /// exceeds the floor or Include700 is set. It is then capped at the same rate of
+        /// BonusSalaryLimit.
         /// </summary>
         private static decimal CalculateBonusForLaw4(ChristmasBonus xmasB, decimal minimumWageFloorLaw4, decimal newMinimumWageFloorLaw4, decimal totalTax, decimal totalTax2021October1ToDecember31, decimal totalTaxOn2022January1ToSeptember30)
         {
@@ -341,7 +341,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 bonus = totalTax > newMinimumWageFloorLaw4 || xmasB.Include700 ? totalTax * (xmasB.BonusPct / 100) : bonus;
             }
 
-            bonus = bonus > xmasB.BonusSalaryLimit ? xmasB.BonusSalaryLimit : bonus;
+            var maxBonus = xmasB.BonusSalaryLimit * (xmasB.BonusPct / 100);
+            bonus = bonus > maxBonus ? maxBonus : bonus;
 
             return bonus;
         }
