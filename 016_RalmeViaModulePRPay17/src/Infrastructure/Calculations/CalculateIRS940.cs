@@ -67,6 +67,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations {
             form.FUTATaxBeforeAdjustments = (form.TotalTaxableFUTAWages*0.006M).RoundAway(2);
 
             var worksheet = form.Worksheet;
+            if (worksheet != null) {
             // The maximum credit is 5.4 percent. Example: 100,000.00 of taxable wages gives
             // 5,400.00.
             worksheet.MaximumAllowableCredit = (form.TotalTaxableFUTAWages*0.054M).RoundAway(2);
@@ -136,6 +137,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations {
                     }
                 }
             }
+            }
 
             // For values other than All and Some, both adjustment lines keep their incoming
             // values.
@@ -145,7 +147,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations {
             }
             else if (form.WagesExcludedFromStateUnempTax == Data.Enums.WagesExcludedFromStateUnempTax.Some) {
                 form.AllWagesExcludedFromStateUnempTax = 0;
-                form.SomeWagesExcludedFromStateUnempTax = worksheet.Adjustment;
+                form.SomeWagesExcludedFromStateUnempTax = worksheet != null ? worksheet.Adjustment : 0;
             }
 
             form.TotalTaxAfterAdjustments = (form.FUTATaxBeforeAdjustments +

@@ -65,10 +65,12 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
 
             var worksheet = irs940Form.Worksheet;
+            IRS940FormModel irs940FormModel;
+            if (worksheet != null)
+            {
             // 5.4% of taxable wages is the credit cap. For example, 14000 gives 756.00.
             worksheet.MaximumAllowableCredit = (irs940Form.TotalTaxableFUTAWages*.054M).RoundAway();
 
-            IRS940FormModel irs940FormModel;
             // A timely state credit that meets the cap uses the whole credit, so every later
             // worksheet line is zeroed.
             if (worksheet.CreditForTimelyState >= worksheet.MaximumAllowableCredit)
@@ -158,6 +160,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                     }
                 }
             }
+            }
 
             // For any value other than All or Some, both exclusion lines keep their incoming
             // values.
@@ -170,7 +173,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             else if (irs940Form.WagesExcludedFromStateUnempTax == WagesExcludedFromStateUnempTax.Some)
             {
                 irs940Form.AllWagesExcludedFromStateUnempTax = 0;
-                irs940Form.SomeWagesExcludedFromStateUnempTax = worksheet.Adjustment;
+                irs940Form.SomeWagesExcludedFromStateUnempTax = worksheet != null ? worksheet.Adjustment : 0;
             }
 
             irs940Form.TotalTaxAfterAdjustments = (irs940Form.FUTATaxBeforeAdjustments +
