@@ -49,9 +49,10 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             // Recomputes the taxable amounts and taxes from payroll. The manual adjustment and
             // deposit inputs are reset to zero so that stale entries are not added to fresh
             // totals.
+            IRS941CalculationModel irs = null;
             if (part.ForceRecalcPart1)
             {
-                var irs = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
+                irs = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
 
                 twa = irs.Months.Sum(x => x.TaxableSsnWagesAmounts.Sum());
                 ssn = irs.Months.Sum(x => x.TaxableSsnWagesAmountsPercent.Sum()).RoundEven(app.SystemSetup.NumberRoundDecimals);
@@ -73,7 +74,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             // calculation.
             if (part.ForceRecalc)
             {
-                var irs = GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
+                irs = irs ?? GetNewIRS941Calculation(payrolls, app, company.Id, model.Quarter);
                 mon1 = irs.Months[0].Total;
                 mon2 = irs.Months[1].Total;
                 mon3 = irs.Months[2].Total;
@@ -88,9 +89,9 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
                                  part.COBRAPremiumAssistancePayments;
             // At most one of balance due and overpayment is nonzero. When taxes equal deposits
             // plus COBRA payments, both are zero.
-            var balad = taxat > sumlin11datpri ? (taxat - sumlin11datpri).RoundAway(app.SystemSetup.NumberRoundDecimals) : decimal.Zero;
-            var overp = sumlin11datpri > taxat ? (sumlin11datpri - taxat).RoundAway(app.SystemSetup.NumberRoundDecimals) : decimal.Zero;
             var totaxt = taxat - part.QualifiedSmallBusinessPayrollTaxCredit;
+            var balad = totaxt > sumlin11datpri ? (totaxt - sumlin11datpri).RoundAway(app.SystemSetup.NumberRoundDecimals) : decimal.Zero;
+            var overp = sumlin11datpri > totaxt ? (sumlin11datpri - totaxt).RoundAway(app.SystemSetup.NumberRoundDecimals) : decimal.Zero;
 
             return new IRS941Part1()
             {

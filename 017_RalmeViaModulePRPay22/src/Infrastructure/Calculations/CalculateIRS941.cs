@@ -131,14 +131,13 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             //Calculate line 10
             var line10 = (totalTaxesBeforeAdjustments + part1.AdjusmentForFractionsOfCents + part1.AdjusmentForSickPay + part1.AdjusmentForTipsAndGroupTermLifeInsurance).RoundAway(2);
             var sumLines11And12a = part1.Line13A + part1.COBRAPremiumAssistancePayments;
-            // Balance due and overpayment are mutually exclusive; when line 10 equals the credits
-            // both are 0. Example: line 10 of 1,000 with 1,200 in credits gives overpayment 200
-            // and balance due 0.
-            var balanceDue = line10 > sumLines11And12a ? (line10 - sumLines11And12a).RoundAway(decimals) : 0;
-            var overpayment = sumLines11And12a > line10 ? (sumLines11And12a - line10).RoundAway(decimals) : 0;
-
             // Uses the current Line11A value, which is 0 after ForceRecalcPart1.
             var line12 = line10 - part1.Line11A;
+            // Balance due and overpayment are mutually exclusive; when line 12 equals the credits
+            // both are 0. Example: line 12 of 1,000 with 1,200 in credits gives overpayment 200
+            // and balance due 0.
+            var balanceDue = line12 > sumLines11And12a ? (line12 - sumLines11And12a).RoundAway(decimals) : 0;
+            var overpayment = sumLines11And12a > line12 ? (sumLines11And12a - line12).RoundAway(decimals) : 0;
 
             return new IRS941Part1
             {
