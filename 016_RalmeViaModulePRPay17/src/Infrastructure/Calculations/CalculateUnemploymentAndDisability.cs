@@ -104,7 +104,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
                 // These come from the capped copies, so a worker who reached the base earlier in
                 // the year shows less here than in TotalWages, or zero.
                 data.Unemployment = unemploymentPayrolls.Where(x => x.EmployeeId.In(emp.Id)).OrderBy(d => d.PayDate).Where(x => x.PayDate.Month >= from.Month).Select(t => t.Taxable.Wages + t.Taxable.Allowances + t.Taxable.Commissions + t.Taxable.Other + (includeTipsUnemploymentCompany ? t.Taxable.Tips : 0)).Sum();
-                data.Disability = disabilityPayrolls.Where(x => x.EmployeeId.In(emp.Id)).OrderBy(d => d.PayDate).Where(x => x.PayDate.Month >= from.Month).Select(t => t.Taxable.Wages + t.Taxable.Allowances + t.Taxable.Commissions + t.Taxable.Other + (includeTipsUnemploymentCompany ? t.Taxable.Tips : 0)).Sum();
+                data.Disability = disabilityPayrolls.Where(x => x.EmployeeId.In(emp.Id)).OrderBy(d => d.PayDate).Where(x => x.PayDate.Month >= from.Month).Select(t => t.Taxable.Wages + t.Taxable.Allowances + t.Taxable.Commissions + t.Taxable.Other + (includeTipsDisabilityCompany ? t.Taxable.Tips : 0)).Sum();
 
                 details.Add(data);
             }
@@ -415,7 +415,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             {
                 var detailCurrent = new List<UnemploymentAndDisabilityDetailListModel>();
                 var detailPrior = new List<UnemploymentAndDisabilityDetailListModel>();
-                prior.Details.ForEach(a => detailCurrent.Add(new UnemploymentAndDisabilityDetailListModel { SSN = a.SSN, EmployeeName = a.EmployeeName, Unemployment = a.Unemployment, Disability = 0, CurrentQuarter = a.TotalWages, IsInactive = a.IsInactive }));
+                if (prior.Details != null) prior.Details.ForEach(a => detailCurrent.Add(new UnemploymentAndDisabilityDetailListModel { SSN = a.SSN, EmployeeName = a.EmployeeName, Unemployment = a.Unemployment, Disability = 0, CurrentQuarter = a.TotalWages, IsInactive = a.IsInactive }));
                 current.Details.ForEach(a => detailPrior.Add(new UnemploymentAndDisabilityDetailListModel { SSN = a.SSN, EmployeeName = a.EmployeeName, Unemployment = a.Unemployment, Disability = 0, PriorQuarters = a.TotalWages, IsInactive = a.IsInactive }));
                 
                 // This is an inner join on SSN, so workers missing from either side are handled by

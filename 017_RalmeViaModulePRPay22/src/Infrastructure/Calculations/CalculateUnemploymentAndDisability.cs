@@ -85,7 +85,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 if (detail.TotalWages != 0)
                 {
                     detail.Unemployment = ur.Where(x => x.EmployeeId.In(new string[] { emp.Id })).OrderBy(d => d.PayDate).Where(x => x.PayDate.Month >= from.Month).Sum(t => t.Taxable.Wages + t.Taxable.Allowances + t.Taxable.Commissions + t.Taxable.Other + (includeTipsUnemploymentCompany ? t.Taxable.Tips : 0.0m));
-                    detail.Disability = dr.Where(x => x.EmployeeId.In(new string[] { emp.Id })).OrderBy(d => d.PayDate).Where(x => x.PayDate.Month >= from.Month).Sum(t => t.Taxable.Wages + t.Taxable.Allowances + t.Taxable.Commissions + t.Taxable.Other + (includeTipsUnemploymentCompany ? t.Taxable.Tips : 0.0m));
+                    detail.Disability = dr.Where(x => x.EmployeeId.In(new string[] { emp.Id })).OrderBy(d => d.PayDate).Where(x => x.PayDate.Month >= from.Month).Sum(t => t.Taxable.Wages + t.Taxable.Allowances + t.Taxable.Commissions + t.Taxable.Other + (includeTipsDisabilityCompany ? t.Taxable.Tips : 0.0m));
                     details.Add(detail);
                 }
             }
@@ -465,7 +465,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 var detailCurrent = new List<UnemploymentAndDisabilityDetailListModel>();
                 var detailPrior = new List<UnemploymentAndDisabilityDetailListModel>();
 
-                priorQuarterTotals.Details.ForEach(a =>
+                priorQuarterTotals.Details?.ForEach(a =>
                 {
                     detailCurrent.Add(new UnemploymentAndDisabilityDetailListModel
                     {
