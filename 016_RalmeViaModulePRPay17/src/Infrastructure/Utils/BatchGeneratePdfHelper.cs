@@ -98,6 +98,8 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Utils
         private string AppendCountToFileName(string fullPath, int start, int end)
         {
             var extension = Path.GetExtension(fullPath);
+            if (string.IsNullOrEmpty(extension))
+                return Path.GetFullPath(fullPath) + string.Format("_{0}-{1}", start, end);
             return Path.GetFullPath(fullPath).Replace(extension, string.Format("_{0}-{1}{2}", start, end, extension));
         }
 
