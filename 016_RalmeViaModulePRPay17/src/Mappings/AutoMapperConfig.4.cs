@@ -47,9 +47,9 @@ namespace RalmeVia.Module.PRPay17.Mappings
 			// through a nested object, and Amount and Distributions are the two groups these
 			// members read from.
 			Mapper.CreateMap<IntermediateInformativeModel, Informative480_7C>()
-				.ForMember(o => o.CostOfPensionOrAnnuity,
+				.ForMember(o => o.RolloverContributions,
 					s => s.MapFrom(m => ((I480_7CViewModel)m.Informative).Amount.RolloverContributions))
-				.ForMember(o => o.CostOfPensionOrAnnuity,
+				.ForMember(o => o.RolloverDistribution,
 					s => s.MapFrom(m => ((I480_7CViewModel)m.Informative).Amount.RolloverDistribution))
 				.ForMember(o => o.CostOfPensionOrAnnuity,
 					s => s.MapFrom(m => ((I480_7CViewModel)m.Informative).Amount.RolloverContributions))
