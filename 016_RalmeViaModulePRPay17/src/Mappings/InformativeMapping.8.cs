@@ -5,7 +5,7 @@ using RalmeVia.Utils.Extensions;
 
 namespace RalmeVia.Module.PRPay17.Mappings
 {
-    public static class InformativeMapping
+    public static partial class InformativeMapping
     {
         #region Multiple
         static void InformativeMapper<T>(IMemberConfigurationExpression<T> m) where T : InformativeReturnBase
