@@ -1,3 +1,4 @@
+using System;
 using RalmeVia.Module.PRPay17.Data.Entities;
 using RalmeVia.Module.PRPay17.Data.Entities.Informatives;
 using RalmeVia.Module.PRPay17.Data.Entities.PaymentTypes;
@@ -55,7 +56,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
             // corporations, and the thresholds test that total. For example, 900 plus 800 gives
             // 1700, which is over 1500.
             var individualPayment = informative6AB.AmountPaid.PaymentsIndividual + informative6AB.AmountPaid.PaymentsCorporation;
-            var withhold = informative6AB.AmountWithheld.PaymentsIndividual + informative6AB.AmountWithheld.PaymentsCorporation;
+            var withhold = Math.Min(informative6AB.AmountWithheld.PaymentsIndividual, informative6AB.AmountWithheld.PaymentsCorporation);
 
             // Only create 4806A if there are payments OR the payment is between $500-1500 OR includeLessThan500 is enabled
             if (informative6AB.AmountPaid.Commissions <= 0 &&
@@ -143,7 +144,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
                 informative6AB.AmountPaid.DividendsWithhold15 <= 0 &&
                 informative6AB.AmountPaid.DividendsIndustrial <= 0 &&
                 informative6AB.AmountPaid.CompensationPaidSport <= 0 &&
-                informative6AB.AmountWithheld.DividendsAct142017 <= 0 &&
+                informative6AB.AmountPaid.DividendsAct142017 <= 0 &&
                 informative6AB.AmountWithheld.OtherPayments <= 0 &&
                 informative6AB.AmountWithheld.InterestSection04 <= 0 &&
                 informative6AB.AmountWithheld.InterestSection05B <= 0)
