@@ -33,6 +33,7 @@ namespace RalmeVia.Module.PRPay17.Mappings
                  {
                      CompanyId = payment.CompanyId,
                      Contractor = contractor,
+                     PaymentId = payment.Id,
                      ContractorId = contractor.Id,
                      InformativeType = payment.InformativeTypeId,
                      Data = (I480_6C)InformativeJsonDocumentConverter<I480_6C>.Convert(payment)
