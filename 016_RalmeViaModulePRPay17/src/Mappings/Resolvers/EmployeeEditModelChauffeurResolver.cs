@@ -22,7 +22,7 @@ namespace RalmeVia.Module.PRPay17.Mappings.Resolvers
                 PaidSticker =
                     string.IsNullOrEmpty(source.Chauffeur.PaidSticker)
                         ? (System.DateTime?)null
-                        : System.DateTime.ParseExact(source.Chauffeur.PaidSticker, "yyyy-MM-dd", Config.EnglishCulture)
+                        : System.DateTime.ParseExact(source.Chauffeur.PaidSticker, "yyyy-MM-dd", Config.Config.EnglishCulture)
             };
         }
     }
