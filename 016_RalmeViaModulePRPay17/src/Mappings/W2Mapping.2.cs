@@ -70,11 +70,10 @@ namespace RalmeVia.Module.PRPay17.Mappings
                 Wages = w2.Data.Wages.ToString(MoneyFormat),
                 Withholding = w2.Data.Withholding.ToString(MoneyFormat)
             };
-            // Unlike the correction path, this check has no null-conditional, so both exempt codes
-            // must be non-null here or Contains throws. The birth date parts are printed without
-            // padding (for example 7, not 07), while the cease-operations date parts are padded to
-            // two digits.
-            if (w2.Data.ExemptSalaryCode.Contains("E") || w2.Data.ExemptSalaryCodeA.Contains("E"))
+            // As in the correction path, a null exempt code counts as "no E". The birth date parts
+            // are printed without padding (for example 7, not 07), while the cease-operations date
+            // parts are padded to two digits.
+            if (w2.Data.ExemptSalaryCode?.Contains("E") == true || w2.Data.ExemptSalaryCodeA?.Contains("E") == true)
             {
                 // A missing birth date leaves these fields as empty strings, never null.
                 result.BirthdateDay = w2.Data.EmployeeBirthDate?.Day.ToString() ?? "";
