@@ -503,10 +503,9 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
             }
 
             // Country is checked only for foreign addresses. A null stored country compares as
-            // empty. payerAddress.Country is trimmed without a null check, so a foreign address
-            // with no country throws.
+            // empty, and so does a null country on the report's address.
             string countryValue = companyAddress.Country ?? string.Empty;
-            if (payerAddress.IsForeign && countryValue.Trim() != payerAddress.Country.Trim())
+            if (payerAddress.IsForeign && countryValue.Trim() != (payerAddress.Country ?? string.Empty).Trim())
             {
                 return true;
             }
