@@ -220,7 +220,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
 
                     // The e-file name is "account-year-quarter-01". The cookie helper may then
                     // raise the counter.
-                    string downloadFile = string.Format("{0}-{1}-{2}-01", form.CompanyInformation.QuarterChauffeurInsurance.AccountNo, app.Year, form.Quarter);
+                    string downloadFile = string.Format("{0}-{1}-{2}-01", form.CompanyInformation.QuarterChauffeurInsurance?.AccountNo, app.Year, form.Quarter);
                     form.FileName = GetEFileDownloadedCookie(downloadFile);
                 }
 
@@ -514,7 +514,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                 HasWatermark = hasWatermark
             };
 
-            if (model.CompanyInformation.QuarterChauffeurInsurance.HasPrivateChauffeurPlan == true)
+            if (model.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var language = Bus.Query<Application>(new ApplicationQuery()).SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
                 taxReportPdf.InsurancePolicyNoMsg = string.Format("{0}: {1}", language, model.CompanyInformation.QuarterChauffeurInsurance.InsurancePolicyNo);
@@ -602,7 +602,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
 
             // Under a private plan, the policy number is printed with an English label when
             // LanguageId is 1 and a Spanish one otherwise.
-            if (model.CompanyInformation.QuarterChauffeurInsurance.HasPrivateChauffeurPlan == true)
+            if (model.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var language = Bus.Query<Application>(new ApplicationQuery()).SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
                 taxReportPdf.InsurancePolicyNoMsg = string.Format("{0}: {1}", language, model.CompanyInformation.QuarterChauffeurInsurance.InsurancePolicyNo);

@@ -187,7 +187,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     }
                     // The e-file name is built as account-year-quarter-01, using the application
                     // year and not the report's year. The cookie may then raise the final counter.
-                    string downloadFileName = string.Format("{0}-{1}-{2}-01", chauffeursInsuranceModel.CompanyInformation.QuarterChauffeurInsurance.AccountNo, app.Year, chauffeursInsuranceModel.Quarter);
+                    string downloadFileName = string.Format("{0}-{1}-{2}-01", chauffeursInsuranceModel.CompanyInformation.QuarterChauffeurInsurance?.AccountNo, app.Year, chauffeursInsuranceModel.Quarter);
                     chauffeursInsuranceModel.FileName = GetEFileDownloadedCookie(downloadFileName);
                 }
                 return Response.AsJson(chauffeursInsuranceModel);
@@ -601,7 +601,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             // With a private plan, the form prints the policy number with a label in the user's
             // language.
-            if (data.CompanyInformation.QuarterChauffeurInsurance.HasPrivateChauffeurPlan)
+            if (data.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var app = Bus.Query<Application>(new ApplicationQuery());
                 var warningMsg = app.SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
@@ -670,7 +670,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             var form1Instance = new ChauffeursInsurancePdf {TaxReport = data, HasWatermark = shouldShowWatermarks};
 
-            if (data.CompanyInformation.QuarterChauffeurInsurance.HasPrivateChauffeurPlan)
+            if (data.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var app = Bus.Query<Application>(new ApplicationQuery());
                 var warningMsg = app.SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
