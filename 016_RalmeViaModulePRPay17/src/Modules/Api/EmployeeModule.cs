@@ -81,7 +81,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                   {
                       Exist = true,
                         Collection = this.Map<IList<EmployeeEditModel>>(items).ToList(),
-                        Extra = stats.TotalResults,
+                        Extra = items.Count,
                   };
 
                   return Response.AsJson(result, HttpStatusCode.OK);

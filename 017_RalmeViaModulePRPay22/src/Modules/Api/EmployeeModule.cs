@@ -80,7 +80,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {
                     Exist = true,
                     Collection = this.Map<IList<EmployeeEditModel>>(employees).ToList(),
-                    Extra = stats.TotalResults,
+                    Extra = employees.Count,
                 };
 
                 return Response.AsJson(response);
