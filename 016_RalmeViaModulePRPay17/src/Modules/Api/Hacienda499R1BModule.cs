@@ -215,9 +215,9 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                 var quarterLockedStatus = Bus.Query<bool>(new CompanyQuarterLockedStatusQuery { CompanyId = companyId, Quarter = model.Quarter });
                 var hacienda499R1B = Bus.Query<Hacienda499R1B>(new Hacienda499R1BQuery { CompanyId = companyId, Quarter = model.Quarter });
 
-                if (hacienda499R1B.Part3 == null)
+                if (hacienda499R1B?.Part3 == null)
                 {
-                    hacienda499R1B = this.Map(model, hacienda499R1B);
+                    hacienda499R1B = this.Map(model, hacienda499R1B ?? new Hacienda499R1B());
                     hacienda499R1B.Part3 = GetNewPart3(model, model.CompanyId);
                 }
                 else if (!quarterLockedStatus)

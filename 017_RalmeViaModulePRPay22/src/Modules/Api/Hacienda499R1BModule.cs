@@ -315,11 +315,9 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 var data = Bus.Query<Hacienda499R1B>(new Hacienda499R1BQuery { CompanyId = companyId, Quarter = model.Quarter });
 
-                // This assumes a form already exists for the company and quarter, since data is
-                // dereferenced without a null check.
-                if (data.Part3 == null)
+                if (data?.Part3 == null)
                 {
-                    data = this.Map(model, data);
+                    data = this.Map(model, data ?? new Hacienda499R1B());
                     data.Part3 = GetNewPart3(model, model.CompanyId);
                 }
                 else if (!isQuarterLocked)
