@@ -409,14 +409,15 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     return Response.BadRequestAsJson("IRS941ScheduleB not found.");
 
                 // The posted Schedule B replaces the stored one on the entity before the lock
-                // check. It is saved only if the quarter is unlocked.
+                // check. It is saved only if the quarter is unlocked and the return is not submitted.
                 irs941.ScheduleB = this.Map<IRS941ScheduleB>(irs941Model.ScheduleB);
 
                 var isQuarterLocked = Bus.Query<bool>(new CompanyQuarterLockedStatusQuery() { CompanyId = irs941Model.CompanyId, Quarter = irs941Model.Quarter });
                 if (isQuarterLocked)
                     return Response.BadRequestAsJson("Quarter is locked.");
 
-                Bus.Send(new IRS941SaveCommand { IRS941 = irs941 });
+                if (!irs941.Submitted)
+                    Bus.Send(new IRS941SaveCommand { IRS941 = irs941 });
 
                 return Response.AsJson(this.Map<IRS941ResultModel>(irs941Model), HttpStatusCode.OK);
             };
