@@ -176,6 +176,10 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     data.ClaimIsForUnretainedSSorMC = false;
                 }
 
+                // The authorised signer is resolved before saving so the stored id matches the
+                // contact shown and used for later PDFs.
+                data.CompanyInformation.IrsAuthorizedContactId = this.PrepareModel(data).CompanyInformation.IrsAuthorizedContactId;
+
                 simplyCQRS.Bus.Send(new IRS941XSaveCommand { IRS941X = data });
 
                 // The response is rebuilt from what was saved so preparer and signer defaults

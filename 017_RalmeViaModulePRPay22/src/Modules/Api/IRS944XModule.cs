@@ -115,10 +115,14 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // With an id this returns one correction; without it, the list for the company.
                 if (!string.IsNullOrWhiteSpace(exists))
                 {
-                    var data = PrepareModel(Bus.Query<IRS944X>(new IRS944XQuery
+                    var form = Bus.Query<IRS944X>(new IRS944XQuery
                     {
                         Id = exists
-                    }));
+                    });
+                    if (form == null)
+                        return HttpStatusCode.NotFound;
+
+                    var data = PrepareModel(form);
                     return Response.AsJson(data, HttpStatusCode.OK);
                 }
                 var list = Bus.Query<List<IRS944XListModel>>(new IRS944XListQuery
@@ -166,6 +170,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     module.ClaimCorrespondsToEmployerPortion = false;
                     module.ClaimIsForUnretainedSSorMC = false;
                 } 
+                module.CompanyInformation.IrsAuthorizedContactId = PrepareModel(module).CompanyInformation.IrsAuthorizedContactId;
                 Bus.Send(new IRS944XSaveCommand{IRS944X = module});
                 // Returns the model rebuilt from what was saved, so defaults for preparer and
                 // signer are applied again.
