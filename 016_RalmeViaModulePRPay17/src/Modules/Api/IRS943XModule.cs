@@ -113,7 +113,12 @@ var companyId = (string)Request.Query["companyId"];
 var id = (string)Request.Query["id"];
 if(!string.IsNullOrWhiteSpace(id))
 {
-return Response.AsJson(PrepareModel(Bus.Query<IRS943X>(new IRS943XQuery { Id = id })));
+var form = Bus.Query<IRS943X>(new IRS943XQuery { Id = id });
+if(form == null)
+{
+return HttpStatusCode.NotFound;
+}
+return Response.AsJson(PrepareModel(form));
 }
 return Response.AsJson(Bus.Query<List<IRS943XListModel>>(new IRS943XListQuery() { CompanyId = companyId }));
 });
@@ -159,6 +164,7 @@ entity.ClaimCorrespondsToEmployerPortion = false;
 entity.ClaimIsForUnretainedSSorMC = false;
 }
 
+entity.CompanyInformation.IrsAuthorizedContactId = PrepareModel(entity).CompanyInformation.IrsAuthorizedContactId;
 Bus.Send(new IRS943XSaveCommand { IRS943X = entity });
 
 return Response.AsJson(PrepareModel(entity));
