@@ -238,6 +238,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                             // entity already mapped from the model.
                             irs944Model.CompanyInformation.CompanyNameChange = this.HasCompanyNameChange(defaultCompany, irs944Model.CompanyInformation);
                             irs944Model.CompanyInformation.AddressChange = this.HasAddressChange(defaultCompany, irs944Model.CompanyInformation);
+                            irs944Model.CompanyInformation.HasDifferentCompanyInformation = irs944Model.CompanyInformation.CompanyNameChange || irs944Model.CompanyInformation.AddressChange;
 
                             // An Id of null or "0" marks a return that has not been saved yet. It
                             // is saved as new, and the default active preparer fills in a missing
@@ -480,10 +481,10 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
 
             // A null stored country is treated as empty, so a foreign address whose country is set
             // but wasn't stored reads as a change. The country is compared only when the model is
-            // marked foreign, and the model's Country is not null-guarded here.
+            // marked foreign, and a null model Country is treated as empty too.
             var dcCountry = (dc.Country ?? "");
 
-            if (c.IsForeign && dcCountry.Trim() != c.Country.Trim())
+            if (c.IsForeign && dcCountry.Trim() != (c.Country ?? "").Trim())
             {
                 return true;
             }
