@@ -115,7 +115,11 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                     // company's list, and then companyId may be null.
                     if (!string.IsNullOrWhiteSpace(id))
                     {
-                        return Response.AsJson(PrepareModel(Bus.Query<IRS944X>(new IRS944XQuery { Id = id })));
+                        var irs944X = Bus.Query<IRS944X>(new IRS944XQuery { Id = id });
+                        if (irs944X == null)
+                            return HttpStatusCode.NotFound;
+
+                        return Response.AsJson(PrepareModel(irs944X));
                     }
 
                     return Response.AsJson(Bus.Query<List<IRS944XListModel>>(new IRS944XListQuery { CompanyId = companyId }));
