@@ -120,6 +120,8 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                     payroll = this.Map(model, payroll);
                 }
 
+                if (payroll == null) return Response.AsJson(new ErrorResponse { Error = "Payroll not found." }, HttpStatusCode.BadRequest);
+
                 sagaCalc.CalculateDeductions = model.CalculateDeductions;
                 sagaCalc.Payroll = payroll;
                 sagaCalc.EmployeeId = payroll.EmployeeId;

@@ -116,6 +116,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     payroll = this.Map<PayrollNewModel, Payroll>(calculatePayrollBestMatchNewModel, payroll);
                 }
 
+                if (payroll == null) return Response.AsJson(new ErrorResponse { Error = "Payroll not found." }, HttpStatusCode.BadRequest);
+
                 calculateSaga.CalculateDeductions = calculatePayrollBestMatchNewModel.CalculateDeductions;
                 calculateSaga.Payroll = payroll;
                 // Taken from the payroll after mapping, so a body EmployeeId replaces the empId
