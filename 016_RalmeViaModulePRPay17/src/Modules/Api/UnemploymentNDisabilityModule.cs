@@ -190,7 +190,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                     // for it), the regular form is rebuilt from payroll; otherwise the stored
                     // record is reused as is.
                     if (resetToBase || model.ResetEmployees)
-                        regularForm = calculate.GetRegularForm(companyInfo, model.Quarter);
+                        regularForm = calculate.GetRegularForm(companyInfo, model.Quarter) ?? regularForm;
                     else
                         regularForm = dbModel;
 
@@ -224,7 +224,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                     // When a reset is due, the agricultural form is rebuilt from payroll;
                     // otherwise the stored record is reused as is.
                     if (resetToBase || model.ResetEmployees)
-                        agricultureForm = calculate.GetAgricultureForm(companyInfo, model.Quarter);
+                        agricultureForm = calculate.GetAgricultureForm(companyInfo, model.Quarter) ?? agricultureForm;
                     else
                         agricultureForm = dbModel;
 
@@ -429,7 +429,7 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                 {
                     // Employees with zero total wages are left off the printed form and its
                     // attachment.
-                    model.TaxReport.Details = model.TaxReport.Details.Where(d => d.TotalWages != 0.00M).ToList();
+                    model.TaxReport.Details = model.TaxReport.Details == null ? null : model.TaxReport.Details.Where(d => d.TotalWages != 0.00M).ToList();
 
                     if (model.TaxReport.Details != null)
                     {
@@ -665,6 +665,8 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
             {
                 var companyRegular = defaultCompany.QuarterlyInformation.PRLaborDepartment.RegularUnemploymentDisability;
                 var quarterRegular = quarterCompany.QuarterRegularUnemploymentDisability;
+                if (quarterRegular == null)
+                    return true;
                 if (companyRegular.AccountNo != null && companyRegular.AccountNo != quarterRegular.AccountNo)
                     return true;
                 if (companyRegular.InsurancePolicyNo != null && companyRegular.InsurancePolicyNo != quarterRegular.InsurancePolicyNo)

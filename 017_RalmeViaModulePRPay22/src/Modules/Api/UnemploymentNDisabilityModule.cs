@@ -593,7 +593,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // Employees with zero total wages are left out of the form and of the attached
                 // list.
                 if (model.TaxReport != null)
-                    model.TaxReport.Details = model.TaxReport.Details.Where(d => d.TotalWages != 0).ToList();
+                    model.TaxReport.Details = model.TaxReport.Details?.Where(d => d.TotalWages != 0).ToList();
 
                 if (model.TaxReport?.Details != null)
                     foreach (UnemploymentAndDisabilityDetail employee in model.TaxReport?.Details)
@@ -1008,6 +1008,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {
                     QuarterRegularUnemploymentDisability info = defaultCompany.QuarterlyInformation.PRLaborDepartment.RegularUnemploymentDisability;
                     RegularUnemploymentDisabilityModel quarter = quarterCompany.QuarterRegularUnemploymentDisability;
+                    if (quarter == null)
+                        return true;
 
                     if (info.AccountNo != null && info.AccountNo != quarter.AccountNo)
                         return true;
