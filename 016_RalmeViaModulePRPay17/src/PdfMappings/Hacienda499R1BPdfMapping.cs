@@ -43,14 +43,14 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
                 .Add("STATE", (pdf.Form499R1B.CompanyInformation.AddressChange) ? pdf.Form499R1B.CompanyInformation.PostalAddress.State : pdf.Company.PostalAddress.State)
                 .Add("ZIP", (pdf.Form499R1B.CompanyInformation.AddressChange) ? pdf.Form499R1B.CompanyInformation.PostalAddress.Zip.ToZipCode() : pdf.Company.PostalAddress.Zip.ToZipCode())
                 .Add("INDCODE1", pdf.Form499R1B.CompanyInformation.IndustrialCode)
-                .AddCheckbox("INDIVID_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 1)
-                .AddCheckbox("PARTNER_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 2)
-                .AddCheckbox("PRIVATE_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 3)
-                .AddCheckbox("PUBLIC_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 4)
-                .AddCheckbox("FEDERAL_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 5)
-                .AddCheckbox("STATE_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 6)
-                .AddCheckbox("MUNICIPAL_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 7)
-                .AddCheckbox("OTHER_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo.CompanyTypeId == 8)
+                .AddCheckbox("INDIVID_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 1)
+                .AddCheckbox("PARTNER_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 2)
+                .AddCheckbox("PRIVATE_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 3)
+                .AddCheckbox("PUBLIC_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 4)
+                .AddCheckbox("FEDERAL_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 5)
+                .AddCheckbox("STATE_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 6)
+                .AddCheckbox("MUNICIPAL_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 7)
+                .AddCheckbox("OTHER_Y", pdf.Form499R1B.CompanyInformation.PRTreasuryDepartmentQuarterlyInfo?.CompanyTypeId == 8)
                 .AddCheckbox("SEMIWEEKLY_Y", IsSemiWeeklyDepositor(pdf))
                 .AddCheckbox("MONTHLY_Y", IsMonthlyDepositor(pdf))
                 .AddCheckbox("WITHHELD500_Y", IsLessOrEqual500(pdf))
@@ -84,14 +84,14 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
                 maps.AddCheckbox("PAID_PREP1_N", true)
                     .AddCheckbox("PAID_PREP2_N", true);
             }
-            // DAYSP and MONTHSP split the Spanish month-day pattern on its first space, so they
-            // rely on that pattern putting the day first and the month second.
+            // DAYSP splits the Spanish month-day pattern on its first space, so it relies on that
+            // pattern putting the day first. MONTHSP is the Spanish month name.
             maps.AddCheckbox("ENGLISH", pdf.Form499R1B.Part1and2.Language == Language.English)
                 .AddCheckbox("SPANISH", pdf.Form499R1B.Part1and2.Language == Language.Spanish)
                 .AddCheckbox("AMENDED_Y", pdf.Form499R1B.Part1and2.Amended)
                 .Add("YEAR", (pdf.Form499R1B.Year == 0)  ? string.Empty : pdf.Form499R1B.Year.ToString())
                 .Add("DAYSP", pdf.Form499R1B.QuarterEnd.ToString("m", Config.SpanishCulture).Split(' ')[0])
-                .Add("MONTHSP", pdf.Form499R1B.QuarterEnd.ToString("m", Config.SpanishCulture).Split(' ')[1])
+                .Add("MONTHSP", pdf.Form499R1B.QuarterEnd.ToString("MMMM", Config.SpanishCulture))
                 .Add("MONTHEN" , pdf.Form499R1B.QuarterEnd.ToString("m", Config.EnglishCulture))
                 .Add("499MAXEMPLOYEES", pdf.Form499R1B.Part1and2.NumberOfEmployeesInThePaidPeriod.ToString())
                 .AddSplitMoney("499TOTWAGES", pdf.Form499R1B.Part1and2.TotalWagesAndCompensationSubjectToWithholding)
