@@ -94,7 +94,7 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
                     .AddMoney("WITH6", pdf.Form.Part1.Dividends15.TaxWithheld)
                     .AddMoney("PREVCRED6", pdf.Form.Part1.Dividends15.CreditFromPreviousYear)
                     .AddMoney("ADJ6", pdf.Form.Part1.Dividends15.AdjustedTotalTaxWithheld)
-                    .AddMoney("CREDDIV6", pdf.Form.Part1.Dividends10.CreditFromDeemedDividends)
+                    .AddMoney("CREDDIV6", pdf.Form.Part1.Dividends15.CreditFromDeemedDividends)
                     .AddMoney("DEPOSIT6", pdf.Form.Part1.Dividends15.TaxDeposited)
                     .AddMoney("EXCESS6", pdf.Form.Part1.Dividends15.TaxDepositedInExcess)
                     .AddMoney("DUE6", pdf.Form.Part1.Dividends15.BalanceDue)
