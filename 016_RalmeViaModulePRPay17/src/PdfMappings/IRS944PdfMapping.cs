@@ -68,7 +68,7 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
 
             // The monthly liabilities are filled only when the total after adjustments and credits
             // is 2500 or more.
-            if (pdf.TaxReturn.Part1 != null && pdf.TaxReturn.Part1.TotalTaxesAfterAdjustmentsAndCredits >= 2500m)
+            if (pdf.TaxReturn.Part1 != null && pdf.TaxReturn.Part2 != null && pdf.TaxReturn.Part1.TotalTaxesAfterAdjustmentsAndCredits >= 2500m)
             {
                 results
                     .AddSplitMoney("944M1", pdf.TaxReturn.Part2.January)
