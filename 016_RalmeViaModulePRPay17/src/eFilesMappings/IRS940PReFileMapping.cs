@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using AutoMapper;
 using RalmeVia.Module.PRPay17.Data.Enums;
@@ -21,9 +22,9 @@ namespace RalmeVia.Module.PRPay17.eFilesMappings
                 })
                 .ForMember(t => t.ReturnTs, o =>
                 {
-                    // The "u" format gives a sortable UTC timestamp such as 2024-01-31 14:05:00Z,
+                    // The format gives a sortable UTC timestamp such as 2024-01-31T14:05:00Z,
                     // taken at mapping time rather than from the model.
-                    o.MapFrom(s => DateTime.UtcNow.ToString("u"));
+                    o.MapFrom(s => DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture));
                 })
                 .ForMember(t => t.DisasterReliefTxt, o =>
                 {
