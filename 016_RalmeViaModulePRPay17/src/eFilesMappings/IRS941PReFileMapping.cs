@@ -16,7 +16,7 @@ namespace RalmeVia.Module.PRPay17.eFilesMappings
         {
             Mapper.CreateMap<IRS941eFileModel, ReturnHeaderType>()
                .ForMember(t => t.ReturnTypeCd, o => o.UseValue(ReturnHeaderTypeReturnTypeCd.Item941))
-               .ForMember(t => t.ReturnTs, o => o.MapFrom(s => DateTime.UtcNow.ToString("u")))
+               .ForMember(t => t.ReturnTs, o => o.MapFrom(s => DateTime.UtcNow.ToString("s") + "Z"))
                .ForMember(t => t.DisasterReliefTxt, o => o.Ignore())
                .ForMember(t => t.ISPNum, o => o.Ignore())
                .ForMember(t => t.SoftwareId, o => o.UseValue("00000000"))
@@ -293,9 +293,9 @@ namespace RalmeVia.Module.PRPay17.eFilesMappings
         private static object MapTypeOfDepositorName(
             IRS941eFileModel model)
         {
-            // With no depositor type at all, no choice name is given, even when the total would
+            // With no department details at all, no choice name is given, even when the total would
             // fall in the under-limit range.
-            if ((model == null) || (((model.IRS941 == null) || (model.IRS941.CompanyInformation == null)) || (model.IRS941.CompanyInformation.QuarterIRSDepartment == null)) || !model.IRS941.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId.HasValue)
+            if ((model == null) || (((model.IRS941 == null) || (model.IRS941.CompanyInformation == null)) || (model.IRS941.CompanyInformation.QuarterIRSDepartment == null)))
             {
                 return null;
             }
@@ -326,7 +326,7 @@ namespace RalmeVia.Module.PRPay17.eFilesMappings
                         }
                 }
             }
-            return null;
+            return Item1ChoiceType.MonthlyScheduleDepositorGrp;
 
         }
 
