@@ -85,7 +85,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
 		{
 			foreach (var item in _session.Load<T>(collection))
 			{
-				if (item.CompanyId != companyId) continue;
+				if (item == null || item.CompanyId != companyId) continue;
 
 				// An amended form is removed directly, and the form it amends has its AmendedBy
 				// link cleared so the original no longer points at a deleted amendment.
