@@ -27,7 +27,15 @@ namespace RalmeVia.Module.PRPay17.CQRS.Queries
             // Reads the codes through a session opened on the current module's store rather than
             // the injected session; the session is disposed once the list is built.
             using (var adminSession = _documentStoreCollection.GetDocumentStoreConfigByModuleName(ModuleConfig.GetModuleConfigCurrent().Name).Store.OpenSession())
-                return adminSession.Query<CodesCFSE, CodesCFSEIndex>().ToList();
+            {
+                var results = new List<CodesCFSE>();
+                using (var enumerator = adminSession.Advanced.Stream(adminSession.Query<CodesCFSE, CodesCFSEIndex>()))
+                {
+                    while (enumerator.MoveNext())
+                        results.Add(enumerator.Current.Document);
+                }
+                return results;
+            }
         }
     }
 }

@@ -28,11 +28,17 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
         public override List<CodesCFSE> Handle(CodesCFSEQuery query)
         {
-            // The session is disposed once the list is materialized. ToList on a plain query
-            // returns only the server's default page size, not necessarily every code.
+            // The session is disposed once the list is materialized. The codes are streamed
+            // so that every code is read, not only the server's default page size.
             using (var session = _documentStoreCollection.GetDocumentStoreConfigByModuleName(ModuleConfig.GetModuleConfigCurrent().Name).Store.OpenSession())
             {
-                return session.Query<CodesCFSE, CodesCFSEIndex>().ToList();
+                var results = new List<CodesCFSE>();
+                using (var enumerator = session.Advanced.Stream(session.Query<CodesCFSE, CodesCFSEIndex>()))
+                {
+                    while (enumerator.MoveNext())
+                        results.Add(enumerator.Current.Document);
+                }
+                return results;
             }
         }
     }
