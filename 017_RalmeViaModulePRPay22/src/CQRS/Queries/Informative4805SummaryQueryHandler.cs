@@ -94,6 +94,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             var result = new Informative4805SummaryQueryResult();
             decimal deletedTotalPaid = 0;
             decimal deletedTotalWithheld = 0;
+            decimal deletedPenaltyWithheld = 0;
             int deletedCount = 0;
 
             // Stream reads past the normal page-size cap, so every reduce row for the company is
@@ -109,11 +110,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                     if (enumerator.Current is StreamResult<Informative4805SummaryQueryResult> &&
                         enumerator.Current.Document.DocumentType == DocumentType.Deleted)
                     {
-                        // Assigned, not summed, so only the last deleted row streamed is
-                        // subtracted, while deletedCount counts every deleted row. With deleted
-                        // rows of 100 then 40, 40 is taken off paid but the count drops by 2.
-                        deletedTotalPaid = enumerator.Current.Document.TotalPaid;
-                        deletedTotalWithheld = enumerator.Current.Document.TotalWithheld;
+                        // Summed, so every deleted row streamed is subtracted, matching
+                        // deletedCount, which counts every deleted row.
+                        deletedTotalPaid += enumerator.Current.Document.TotalPaid;
+                        deletedTotalWithheld += enumerator.Current.Document.TotalWithheld;
+                        deletedPenaltyWithheld += enumerator.Current.Document.PenaltyWithheld;
                         deletedCount++;
                     }
 
@@ -135,11 +136,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                     }
                 }
 
-                // PenaltyWithheld has no deleted amount taken off; only paid, withheld and count
-                // are reduced. TotalCount can go below zero if there are more deleted rows than
+                // Paid, withheld, penalty and count are reduced by the deleted rows.
+                // TotalCount can go below zero if there are more deleted rows than
                 // counted ones.
                 result.TotalPaid -= deletedTotalPaid;
                 result.TotalWithheld -= deletedTotalWithheld;
+                result.PenaltyWithheld -= deletedPenaltyWithheld;
                 result.TotalCount -= deletedCount;
 
                 return result;
