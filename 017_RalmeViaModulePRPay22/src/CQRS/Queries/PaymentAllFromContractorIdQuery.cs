@@ -36,8 +36,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         /// </summary>
         public override PaymentAllFromContractorIdQueryResult Handle(PaymentAllFromContractorIdQuery query)
         {
-            var q = _session.Query<Payment, Payment_Search>()
+            _session.Query<Payment, Payment_Search>()
                 .Customize(c=>c.WaitForNonStaleResultsAsOfNow())
+                .Where(x => x.ContractorId == query.ContractorId)
+                .Take(1)
+                .ToList();
+
+            var q = _session.Query<Payment, Payment_Search>()
                 .Where(x => x.ContractorId == query.ContractorId);
 
             return new PaymentAllFromContractorIdQueryResult
