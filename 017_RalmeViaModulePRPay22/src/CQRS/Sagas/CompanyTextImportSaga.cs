@@ -140,20 +140,23 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                         !string.IsNullOrWhiteSpace(rawCompany.ContactLastName) &&
                         !string.IsNullOrWhiteSpace(rawCompany.ContactPhone))
                     {
-                        // Each import appends another default contact, so re-importing an existing
-                        // company adds a duplicate contact.
-                        newCompany.Contacts.Add(
-                            new CompanyContact
+                        // The existing default contact is updated; one is appended only when the
+                        // company has none yet.
+                        var contact = newCompany.Contacts.FirstOrDefault(c => c.IsDefaultContact);
+                        if (contact == null)
+                        {
+                            contact = new CompanyContact
                             {
                                 Id = Guid.NewGuid().ToString(),
-                                FirstName = rawCompany.ContactFirstName,
-                                LastName = rawCompany.ContactLastName,
-                                MainPhone = rawCompany.ContactPhone,
-                                Email = rawCompany.ContactEmail,
-                                CompleteName = rawCompany.ContactFirstName + " " + rawCompany.ContactLastName,
                                 IsDefaultContact = true
-                            }
-                        );
+                            };
+                            newCompany.Contacts.Add(contact);
+                        }
+                        contact.FirstName = rawCompany.ContactFirstName;
+                        contact.LastName = rawCompany.ContactLastName;
+                        contact.MainPhone = rawCompany.ContactPhone;
+                        contact.Email = rawCompany.ContactEmail;
+                        contact.CompleteName = rawCompany.ContactFirstName + " " + rawCompany.ContactLastName;
                     }
 
                     bulkInsert.Store(newCompany);
