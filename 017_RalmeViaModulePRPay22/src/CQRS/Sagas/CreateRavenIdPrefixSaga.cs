@@ -61,9 +61,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                     NLog.LogManager.GetLogger("Server").Error("Unable to find embedded resource RalmeVia.Module.PRPay22.Static.data.codescfse.json in ConfigTablesSetupSagaHandler.");
                     return;
                 }
-                // The file is read as ASCII, so non-ASCII characters such as accents in the
-                // Spanish text would not survive.
-                using (System.IO.StreamReader reader = new System.IO.StreamReader(resourceStream, Encoding.ASCII))
+                // The file is read as UTF-8, so non-ASCII characters such as accents in the
+                // Spanish text are preserved.
+                using (System.IO.StreamReader reader = new System.IO.StreamReader(resourceStream, Encoding.UTF8))
                 {
                     sb.Append(reader.ReadToEnd());
                 }
