@@ -236,7 +236,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 // Requires a zip of at least 5 characters with numeric leading digits; a shorter
                 // or non-numeric zip throws here.
                 record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? zip.Substring(5, zip.Length - 5).PadLeft(4, '0') : "0000");
+                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparer.PINS.PhysicalAddress.Zip.Substring(5, preparer.PINS.PhysicalAddress.Zip.Length - 5).PadLeft(4, '0') : "0000");
             }
             record.ProfesionalAndAdvisorAct48Withheld = calculated480_30.ProfesionalAndAdvisorAct48;
             // The form count comes from the summary reducer whether or not a stored model was used
