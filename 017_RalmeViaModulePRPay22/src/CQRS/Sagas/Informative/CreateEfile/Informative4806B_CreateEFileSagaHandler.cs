@@ -406,10 +406,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 // This needs a zip of at least 5 digit characters; anything else throws at this
                 // point.
                 record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                // The length check uses the preparer's zip, but the extension is cut from the
-                // agent's normalised physical zip.
+                // The extension is cut from the preparer's normalised zip.
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
                 record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5
-                    ? withholdingPhysicalZip.Substring(5, withholdingPhysicalZip.Length - 5).PadLeft(4, '0')
+                    ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0')
                     : "0000");
             }
 
