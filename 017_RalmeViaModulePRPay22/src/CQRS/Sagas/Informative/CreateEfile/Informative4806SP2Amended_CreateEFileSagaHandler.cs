@@ -190,9 +190,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 // Takes the first five characters of the preparer's zip, so a zip shorter than
                 // five characters or one that is not numeric throws.
                 result.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                // The length test uses the preparer's zip, but the extension digits are read from
-                // the company's formatted physical zip.
-                result.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? physicalZipCode.Substring(5, physicalZipCode.Length - 5).PadLeft(4, '0') : "0000");
+                // The extension digits are read from the preparer's formatted zip.
+                var preparerZipCode = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                result.PreparerZipCodeExtension = int.Parse(preparerZipCode.Length > 5 ? preparerZipCode.Substring(5, preparerZipCode.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             // The form count is queried with InformativeType.I480_6SP and written as
