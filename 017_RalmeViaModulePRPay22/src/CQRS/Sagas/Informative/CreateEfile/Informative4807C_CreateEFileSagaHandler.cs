@@ -495,10 +495,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 record.PreparerState = preparer.PINS.PhysicalAddress.State;
                 // Substring(0, 5) throws if the preparer's zip is shorter than 5 characters.
                 record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                // The length check uses the preparer's zip, but the extension is taken from
-                // formattedPostalZip, which here still holds the company's physical-address zip.
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5
-                    ? formattedPostalZip.Substring(5, formattedPostalZip.Length - 5).PadLeft(4, '0')
+                // The extension is taken from the preparer's zip after formatting.
+                var preparerPostalZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                record.PreparerZipCodeExtension = int.Parse(preparerPostalZip.Length > 5
+                    ? preparerPostalZip.Substring(5, preparerPostalZip.Length - 5).PadLeft(4, '0')
                     : "0000");
             }
 
