@@ -41,7 +41,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative
             while (currentObject["Amends"] != null && !String.IsNullOrWhiteSpace(currentObject["Amends"].ToString()))
             {
                 var resultId = currentObject["Amends"].ToString();
-                currentObject = RavenJObject.FromObject(_session.Load<object>(resultId));
+                var previousObject = _session.Load<object>(resultId);
+                /* some data may have been deleted */
+                if (previousObject == null)
+                {
+                    break;
+                }
+                currentObject = RavenJObject.FromObject(previousObject);
                 historyItems.Add(new InformativeGetHistorySagaResult(resultId, currentObject));
             }
 

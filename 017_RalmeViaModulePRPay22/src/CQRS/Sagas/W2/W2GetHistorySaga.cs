@@ -41,7 +41,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2
 			while (Amended.ContainsKey("Amends"))
 			{
 				var id = Amended["Amends"].ToString();
-				Amended = RavenJObject.FromObject(_session.Load<object>(id));
+				var previous = _session.Load<object>(id);
+				// The earlier statement may have been deleted.
+				if (previous == null)
+				{
+					break;
+				}
+				Amended = RavenJObject.FromObject(previous);
 
 				results.Add(new W2GetHistorySagaResult(id,Amended));
 			}
