@@ -92,11 +92,15 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 if (companyIds.ContainsKey(rawPaymentBase.EmployerId) && contractorsId.ContainsKey(rawPaymentBase.ContractorSSN))
                 {
                     // The contractor must belong to that company; when the SSN exists only under
-                    // another company, ContractorId ends up null.
+                    // another company, the row is skipped.
                     var contractorId = contractors
                         .Where(x => x.CompanyId == companyIds[rawPaymentBase.EmployerId] && x.SSN == rawPaymentBase.ContractorSSN)
                         .Select(s => s.Id)
                         .FirstOrDefault();
+                    if (contractorId == null)
+                    {
+                        continue;
+                    }
                     // Throws if no mapping is registered for the InformativeType.
                     var payment = PaymentImportExportMapping.MapImport[saga.InformativeType](rawPayment);
                     payment.CompanyId = companyIds[rawPaymentBase.EmployerId];
