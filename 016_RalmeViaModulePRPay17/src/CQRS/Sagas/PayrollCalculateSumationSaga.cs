@@ -28,7 +28,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
         public override PayrollYearSumation Handle(PayrollCalculateSumationSaga saga)
         {
             var result = new PayrollYearSumation();
-            foreach (var payroll in saga.Payrolls.Where(p => p.PayDate >= saga.DateFrom && p.PayDate <= saga.DateTo))
+            foreach (var payroll in saga.Payrolls.Select(p => saga.Payroll != null && p.Id == saga.Payroll.Id ? saga.Payroll : p).Where(p => p.PayDate >= saga.DateFrom && p.PayDate <= saga.DateTo))
             {
                 var calculate = payroll;
                 if (saga.Payroll != null)

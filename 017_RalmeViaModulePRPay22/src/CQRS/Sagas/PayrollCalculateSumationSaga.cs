@@ -23,7 +23,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 	    {
 			var result = new PayrollYearSumation();
 			// DateFrom and DateTo are both inclusive.
-			foreach (var p in saga.Payrolls.Where(p => p.PayDate >= saga.DateFrom && p.PayDate <= saga.DateTo))
+			foreach (var p in saga.Payrolls.Select(p => saga.Payroll != null && p.Id == saga.Payroll.Id ? saga.Payroll : p).Where(p => p.PayDate >= saga.DateFrom && p.PayDate <= saga.DateTo))
 			{
 				var payroll = p;
 				// A stored payroll with the same Id is replaced by the edited copy so that unsaved
