@@ -252,6 +252,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
                         : string.Empty,
                 Phone = contact.MainPhone,
                 BeginOperationsDate =
+                    company.AnnualInformation.W2CompanyInfo.FirstDateOfOperations ??
                     company.AnnualInformation.PRTreasuryDepartment?.FirstDateOfOperations,
                 CeaseOperationsDate =
                     company.AnnualInformation.W2CompanyInfo.OperationsCeaseDate,

@@ -198,7 +198,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
                 EmployerPostalZipExt = employerPostalZip.Length > 5 ? employerPostalZip.Substring(5, employerPostalZip.Length - 5) : string.Empty,
                 ContactName = w2Contact.CompleteName,
                 Phone = w2Contact.MainPhone,
-                BeginOperationsDate = company.AnnualInformation.PRTreasuryDepartment?.FirstDateOfOperations,
+                BeginOperationsDate = company.AnnualInformation.W2CompanyInfo.FirstDateOfOperations,
                 CeaseOperationsDate = company.AnnualInformation.W2CompanyInfo.OperationsCeaseDate,
                 EmployerPhysicalAddressLine1 = company.AnnualInformation.W2CompanyInfo.Address.Street.ToEfileNoSpecialCharacterOrSymbol(40)?.ToUpper(),
                 EmployerPhysicalAddressLine2 = company.AnnualInformation.W2CompanyInfo.Address.Urbanization.ToEfileNoSpecialCharacterOrSymbol(40)?.ToUpper(),
