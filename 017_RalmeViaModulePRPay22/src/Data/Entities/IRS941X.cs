@@ -185,6 +185,14 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
                 };
             }
 
+            if (original.TaxCreditsResearchActivities != null)
+            {
+                newIRS941X.TaxCreditsResearchActivities = new IRS941XCorrectedField<decimal>
+                {
+                    OriginalAmount = original.TaxCreditsResearchActivities.CorrectedAmount
+                };
+            }
+
             if (original.SpecialAdditionWagesSSTax != null)
             {
                 newIRS941X.SpecialAdditionWagesSSTax = new IRS941XCorrectedField<decimal>
@@ -213,7 +221,7 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
 
         /// <summary>
         /// Builds the first amendment from the original quarterly return. Only lines with a
-        /// positive amount get a field; zero or negative amounts leave it null.
+        /// positive amount get a field, except the adjustments, which need a nonzero total.
         /// </summary>
         public static IRS941X CreateNewBasedOn(IRS941 original)
         {
@@ -274,9 +282,9 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
             }
 
             // The three adjustments are summed into one field; it is created only if their total
-            // is positive, so a negative net leaves it null. Example: 0.03 + 10 + 0 gives 10.03.
+            // is nonzero, so a zero net leaves it null. Example: 0.03 + 10 + 0 gives 10.03.
             if ((original.Part1.AdjusmentForFractionsOfCents + original.Part1.AdjusmentForSickPay +
-                 original.Part1.AdjusmentForTipsAndGroupTermLifeInsurance) > 0)
+                 original.Part1.AdjusmentForTipsAndGroupTermLifeInsurance) != 0)
             {
                 newIRS941X.TaxAdjustments = new IRS941XCorrectedField<decimal>
                 {
