@@ -446,6 +446,10 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
             {
                 new943X.Line8 = new IRS943XCorrectedField<decimal>() { OriginalAmount = original.Form.Line2B };
             }
+            if (original.Form.QualifiedSmallBusinessTaxCredit > 0)
+            {
+                new943X.QualifiedSmallBusinessTaxCredit = new IRS943XCorrectedField<decimal>() { OriginalAmount = original.Form.QualifiedSmallBusinessTaxCredit };
+            }
             if (original.Form.Line12B > 0)
             {
                 new943X.Line14 = new IRS943XCorrectedField<decimal>() { OriginalAmount = original.Form.Line12B };
