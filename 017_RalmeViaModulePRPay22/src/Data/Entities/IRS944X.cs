@@ -563,9 +563,9 @@ namespace RalmeVia.Module.PRPay22.Data.Entities
                 };
             }
 
-            // Negative adjustments are dropped by this test as well, so a return with a net
-            // negative adjustment starts with no TaxAdjustments line.
-            if (original.Part1.CurrentYearsAdjustments > 0)
+            // Adjustments can be negative, so any nonzero amount creates the TaxAdjustments line;
+            // only a zero adjustment leaves it null.
+            if (original.Part1.CurrentYearsAdjustments != 0)
             {
                 current.TaxAdjustments = new IRS944XCorrectedField<decimal>
                 {
