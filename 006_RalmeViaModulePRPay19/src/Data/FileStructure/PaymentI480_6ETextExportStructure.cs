@@ -11,13 +11,16 @@ namespace RalmeVia.Module.PRPay19.Data.FileStructure {
     public class PaymentI480_6ETextExportStructure : PaymentBaseTextStructure {
 
         /// <summary>
-        /// The address and identification fields have no quoting attribute and are taken as raw
-        /// text between commas.
+        /// Street, urbanization and city are quoted when needed, so a comma inside them stays
+        /// within its own column.
         /// </summary>
+        [FileHelpers.FieldQuoted(FileHelpers.QuoteMode.OptionalForBoth)]
         public string Street;
 
+        [FileHelpers.FieldQuoted(FileHelpers.QuoteMode.OptionalForBoth)]
         public string Urbanization;
 
+        [FileHelpers.FieldQuoted(FileHelpers.QuoteMode.OptionalForBoth)]
         public string City;
 
         public string State;

@@ -11,11 +11,14 @@ namespace RalmeVia.Module.PRPay26.Data.FileStructure.Export
     public class PaymentI480_6ETextExportStructure : PaymentBaseTextStructure
     {
         /// <summary>
-        /// The address and identification fields are unquoted, so a comma inside a street or city
-        /// value would add a column and shift everything after it.
+        /// Street, urbanization and city are quoted when needed, so a comma inside them stays
+        /// within its own column.
         /// </summary>
+        [FieldQuoted(QuoteMode.OptionalForBoth)]
         public string Street;
+        [FieldQuoted(QuoteMode.OptionalForBoth)]
         public string Urbanization;
+        [FieldQuoted(QuoteMode.OptionalForBoth)]
         public string City;
         public string State;
         public string Zip;

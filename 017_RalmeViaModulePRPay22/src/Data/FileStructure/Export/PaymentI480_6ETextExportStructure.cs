@@ -11,11 +11,14 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.Export
 	public class PaymentI480_6ETextExportStructure : PaymentBaseTextStructure
 	{
 		/// <summary>
-		/// These address parts are plain strings without quoting, so a comma in a street or city
-		/// would shift every later column.
+		/// Street, urbanization and city are quoted when needed, so a comma in them stays within
+		/// its own column.
 		/// </summary>
+		[FieldQuoted(QuoteMode.OptionalForBoth)]
 		public string Street;
+		[FieldQuoted(QuoteMode.OptionalForBoth)]
 		public string Urbanization;
+		[FieldQuoted(QuoteMode.OptionalForBoth)]
 		public string City;
 		public string State;
 		public string Zip;
