@@ -55,6 +55,12 @@ namespace RalmeVia.Module.PRPay22.Data.Reducers
                     IncomeFromEligibleDistributionsReasonExtremeEconomicEmergency = ((I480_7)p.Informative).Amount.TaxWithheldEconomicEmergency,
                     Nonresidents = ((I480_7)p.Informative).Amount.TaxWithheldSourceNonResidents,
                     PenaltyWithheld = ((I480_7)p.Informative).Amount.PenaltyWithheld,
+                    Total = ((I480_7)p.Informative).Amount.TaxWithheldFromInterest
+                        + ((I480_7)p.Informative).Amount.TaxWithheldIncomeFromSourcesWithinPuertoRico
+                        + ((I480_7)p.Informative).Amount.TaxWithheldIncomeFromGovernmentPensioners
+                        + ((I480_7)p.Informative).Amount.TaxWithheldEconomicEmergency
+                        + ((I480_7)p.Informative).Amount.TaxWithheldSourceNonResidents
+                        + ((I480_7)p.Informative).Amount.PenaltyWithheld,
                 });
 
             
@@ -80,6 +86,7 @@ namespace RalmeVia.Module.PRPay22.Data.Reducers
                     IncomeFromEligibleDistributionsReasonExtremeEconomicEmergency = g.Sum(a => a.IncomeFromEligibleDistributionsReasonExtremeEconomicEmergency),
                     Nonresidents = g.Sum(a => a.Nonresidents),
                     PenaltyWithheld = g.Sum(a => a.PenaltyWithheld),
+                    Total = g.Sum(a => a.Total),
                };
             
         }
