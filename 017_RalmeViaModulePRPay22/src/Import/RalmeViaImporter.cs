@@ -536,11 +536,11 @@ namespace RalmeVia.Module.PRPay22.Import
                             var alternateId = originalContractor.AlternateId ?? string.Empty;
                             // A contractor is skipped when a tuple with the same SSN, new company
                             // id, old company id and alternate id was already stored in this run.
-                            // The comparison uses Contains on each field, not equality. Only
+                            // The comparison uses exact equality on each field. Only
                             // contractors stored during this import are checked; contractors
                             // already in the target database are not considered.
                             if (contractorPairs.Exists(c =>
-                                c.Item1.Contains(ssn) && c.Item2.Contains(map.ImportedId) && c.Item3.Contains(originalContractor.CompanyId) && c.Item4.Contains(alternateId) ))
+                                c.Item1 == ssn && c.Item2 == map.ImportedId && c.Item3 == originalContractor.CompanyId && c.Item4 == alternateId ))
                             {
                                 continue;    
                             }
