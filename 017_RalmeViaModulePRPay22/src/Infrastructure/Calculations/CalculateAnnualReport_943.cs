@@ -51,12 +51,12 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         public static IRS943Form CalculateForm(IEnumerable<PayrollCalculationModel> payrolls, Company company, Application app, IRS943Model model)
         {
             // This counts distinct employees with any payroll dated before 1 April of the
-            // application year. The year comes from app.Year, not model.Year. An empty payroll
+            // report year (the application year when model.Year is 0). An empty payroll
             // list gives 0.
             int employeesInThePaidPeriod =
                 (from emp in
                     (from prl in payrolls
-                     where prl.PayDate < new DateTime(int.Parse(app.Year), 4, 1)
+                     where prl.PayDate < new DateTime(model.Year > 0 ? model.Year : int.Parse(app.Year), 4, 1)
                      group prl by new { prl.EmployeeId })
                  select new List<string> { emp.Key.EmployeeId }).Count();
 
@@ -66,7 +66,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // Otherwise an empty model is used, and only the form's stored figures drive the
             // totals.
             IRS943CalculationModel calculations = model.RecalculateForm || model.RecalcTaxLiability
-                ? GetNewIRS943Calculation(payrolls, app, company.Id, model.Year)
+                ? GetNewIRS943Calculation(payrolls, app, company.Id, model.Year > 0 ? model.Year : int.Parse(app.Year))
                 : new IRS943CalculationModel();
 
             m = CalculateMonthlyTaxLiability(calculations, model);      
@@ -432,9 +432,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             foreach (MonthsCalc943Model month in irs943.Months)
             {
                 month.Total = month.Total.RoundAway(app.SystemSetup.NumberRoundDecimals);
-
-                month.Total += month.Total;
-                irs943.YearTotal += month.Total; 
 
                 int i = 0;
                 // Each daily amount is rounded on its own. The month total on the next lines is
