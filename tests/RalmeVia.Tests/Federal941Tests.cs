@@ -152,6 +152,9 @@ namespace RalmeVia.Tests
             // 12.4% social security and 2.9% Medicare.
             Assert.Equal(1530m, Amount(saved["Part1"]["TotalSocialSecurityAndMedicare"]));
             Assert.Equal(1530m, Amount(saved["Part1"]["FirstMonthLiability"]));
+            // The qualified small business payroll tax credit (line 11a) lowers the balance due.
+            saved["Part1"]["Line11A"] = "100";
+            Assert.Equal(1430m, Amount(Json("POST", Irs941 + "form", saved.ToString())["Part1"]["BalanceDue"]));
             // The quarter's info now reads the saved return.
             Assert.Equal((string)saved["Id"], (string)Json("GET", Irs941 + "q/1?companyId=" + Id(company))["Id"]);
         }

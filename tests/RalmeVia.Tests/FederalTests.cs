@@ -146,6 +146,10 @@ namespace RalmeVia.Tests
             info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
             var saved = Json("POST", "api/prpay22/company/irs944/", info.ToString());
             Assert.Equal("Ferreteria Sol 944", (string)saved["CompanyInformation"]["CompanyName"]);
+            // A forced recalculation of Part 2 is what is kept, not the client's months (no payrolls: zero).
+            saved["Part2"]["January"] = 999m;
+            saved["Part2"]["ForceRecalc"] = true;
+            Assert.Equal(0m, (decimal)Json("POST", "api/prpay22/company/irs944/Part2", saved.ToString())["Part2"]["January"]);
             var pdf = Pdf("api/prpay22/company/irs944/pdfForm/1?forceDownload=false&companyId=" + Id(company));
             Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
             Assert.Contains("Ferreteria Sol 944", PdfText(pdf.Bytes));
@@ -160,11 +164,18 @@ namespace RalmeVia.Tests
             info["CompanyInformation"]["CompanyName"] = "Finca Cafe 943";
             info["CompanyInformation"]["EIN"] = company["EIN"];
             info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            // With no year given and no 943 saved yet, the form is computed for the application year.
+            var noYear = (JObject)info.DeepClone();
+            noYear["Year"] = 0;
+            var computed = Call("POST", "api/prpay22/company/irs943/form", noYear.ToString());
+            Assert.True(computed.Status == 200, computed.Body);
             var saved = Call("POST", "api/prpay22/company/irs943/", info.ToString());
             Assert.True(saved.Status == 200, saved.Body);
             var pdf = Pdf("api/prpay22/company/irs943/pdfForm/1?forceDownload=false&companyId=" + Id(company));
             Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
             Assert.Contains("Finca Cafe 943", PdfText(pdf.Bytes));
+            // With no paid preparer the payment voucher still carries the EIN, as the header does.
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(PdfText(pdf.Bytes), (string)company["EIN"]).Count);
         }
 
         [Fact]
@@ -178,15 +189,19 @@ namespace RalmeVia.Tests
             info["CompanyInformation"]["EIN"] = company["EIN"];
             info["CompanyInformation"]["CompanyName"] = "Colmado Luna 944X";
             info["CompanyInformation"]["PostalAddress"] = company["PostalAddress"];
+            info["Part1"]["CurrentYearsAdjustments"] = -0.05m;
             Json("POST", "api/prpay22/company/irs944/", info.ToString());
             var form = Call("GET", "api/prpay22/company/irs944x/forYear?companyId=" + Id(company));
             Assert.True(form.Status == 200, form.Body);
             var model = JObject.Parse(form.Body);
+            // The 944's negative adjustment is the 944-X's original amount.
+            Assert.Equal(-0.05m, (decimal)model["TaxAdjustments"]["OriginalAmount"]);
             var saved = Call("POST", "api/prpay22/company/irs944x/?companyId=" + Id(company), model.ToString());
             Assert.True(saved.Status == 200, saved.Body);
             var id = (string)JObject.Parse(saved.Body)["Id"];
             Assert.StartsWith("irs944x", id, StringComparison.OrdinalIgnoreCase);
             Assert.Equal(200, Call("POST", "api/prpay22/company/irs944x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs944x/?companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id)).Status);
         }
 
         [Fact]
@@ -230,9 +245,13 @@ namespace RalmeVia.Tests
             var company = CreateCompany("Finca Mango 943X");
             AddSigner(company, "Ana");
             Assert.Equal(404, Call("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company)).Status);
-            SaveAnnual("irs943", company, "Finca Mango 943X");
+            var annual = SaveAnnual("irs943", company, "Finca Mango 943X");
+            annual["Form"]["QualifiedSmallBusinessTaxCredit"] = 250m;
+            Json("POST", "api/prpay22/company/irs943/", annual.ToString());
             var form = Json("GET", "api/prpay22/company/irs943x/forAnnual?companyId=" + Id(company));
             Assert.Equal("Ana Rivera", (string)form["IrsAuthorizedContactName"]);
+            // The 943's small business credit is the 943-X's original amount.
+            Assert.Equal(250m, (decimal)form["QualifiedSmallBusinessTaxCredit"]["OriginalAmount"]);
             form["ExplanationForCorrections"] = "Salarios agricolas omitidos";
             form["TaxableSSWages"] = new JObject { ["OriginalAmount"] = 0m, ["CorrectedAmount"] = 500m, ["Difference"] = 500m };
             var saved = Json("POST", "api/prpay22/company/irs943x/?companyId=" + Id(company), form.ToString());
@@ -250,6 +269,7 @@ namespace RalmeVia.Tests
             Assert.Contains("Finca Mango 943X", text);
             Assert.Contains("Ana Rivera", text);
             Assert.Equal(200, Call("POST", "api/prpay22/company/irs943x/delete/", new JArray(new JObject { ["Id"] = id }).ToString()).Status);
+            Assert.Equal(404, Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id)).Status);
             list = JArray.Parse(Call("GET", "api/prpay22/company/irs943x/?companyId=" + Id(company)).Body);
             Assert.DoesNotContain(id, list.Select(x => (string)x["Id"]));
         }
@@ -266,6 +286,7 @@ namespace RalmeVia.Tests
                 ["Quarter"] = 1, ["Year"] = 2022, ["Process"] = "Adjustment", ["HasReturnedExcess"] = true,
                 ["ExplanationForCorrections"] = "Propinas omitidas",
                 ["TaxableSSWages"] = new JObject { ["OriginalAmount"] = 10000m, ["CorrectedAmount"] = 12000m, ["Difference"] = 2000m },
+                ["TaxCreditsResearchActivities"] = new JObject { ["CorrectedAmount"] = 250m },
                 ["CompanyInformation"] = new JObject { ["Id"] = company["Id"], ["Ein"] = company["EIN"], ["Name"] = "Panaderia Sol 941X", ["PostalAddress"] = company["PostalAddress"] },
             };
             var saved = Json("POST", "api/prpay22/company/irs941x/?companyId=" + Id(company), model.ToString());
@@ -278,6 +299,7 @@ namespace RalmeVia.Tests
             var second = Json("GET", "api/prpay22/company/irs941x/forQuarter/1?companyId=" + Id(company));
             Assert.Equal(id, (string)second["AmendedDocumentId"]);
             Assert.Equal(12000m, (decimal)second["TaxableSSWages"]["OriginalAmount"]);
+            Assert.Equal(250m, (decimal)second["TaxCreditsResearchActivities"]["OriginalAmount"]);
             var pdf = Pdf("api/prpay22/company/irs941x/pdf?forceDownload=false&companyId=" + Id(company) + "&id=" + Uri.EscapeDataString(id));
             Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
             var text = PdfText(pdf.Bytes);
@@ -323,6 +345,9 @@ namespace RalmeVia.Tests
                 Assert.Equal(0m, (decimal)form["Part2"][month]);
             Assert.True((bool)form["Part2"]["IsLessThan2500"]);
             Assert.False((bool)form["Part2"]["Is2500OrMore"]);
+            // A model year of zero falls back to the application year.
+            info["Year"] = 0;
+            Assert.Equal(1530m, (decimal)Json("POST", "api/prpay22/company/irs944/form", info.ToString())["Part2"]["January"]);
 
             Pay(company, ssn, new DateTime(2022, 2, 11), 10000m);
             form = Json("POST", "api/prpay22/company/irs944/form", info.ToString());
@@ -441,7 +466,10 @@ namespace RalmeVia.Tests
             var info = Json("GET", "api/prpay22/irs940/info?companyId=" + Id(company));
             Assert.Equal(JTokenType.Null, info["Id"].Type);
             Assert.Equal(company["EIN"], info["CompanyInformation"]["EIN"]);
-            var saved = Save940(company, "Colmado Brisa 940");
+            // Its paid preparer was entered with no PINS registration.
+            var preparer = Json("POST", "api/prpay22/preparer/", new JObject { ["FirstName"] = "Luis", ["LastName"] = "Brisa", ["CompleteName"] = "Luis Brisa",
+                ["SSN"] = "584-12-3456", ["CompanyName"] = "Brisa Tax", ["PINS"] = null }.ToString());
+            var saved = Save940(company, "Colmado Brisa 940", m => m["CompanyInformation"]["PreparerId"] = preparer["Id"]);
             Assert.StartsWith("irs940", (string)saved["Id"], StringComparison.OrdinalIgnoreCase);
             var form = saved["Form"];
             Assert.Equal(12000m, Amount(form["TotalPayments"]));
@@ -452,6 +480,9 @@ namespace RalmeVia.Tests
             var again = Json("GET", "api/prpay22/irs940/info?companyId=" + Id(company));
             Assert.Equal((string)saved["Id"], (string)again["Id"]);
             Assert.Equal(10000m, Amount(again["Form"]["TotalTaxableFUTAWages"]));
+            var pdf = Pdf("api/prpay22/irs940/pdfForm?forceDownload=false&languageid=1&id=" + Id(saved));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            Assert.Contains("Luis Brisa", PdfText(pdf.Bytes));
         }
 
         // A multi-state employer with some wages excluded from state unemployment tax files the

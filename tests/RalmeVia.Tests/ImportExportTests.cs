@@ -144,12 +144,17 @@ namespace RalmeVia.Tests
                 line[17] = "F";
                 Assert.Equal(line, Records(Export((string)company["Id"], "Company")).Single());
             }
+
+            // Importing a company again updates its default contact rather than adding another.
+            TextImport("Company", lines[0] + "\r\n");
+            var again = Info()["Companies"].Single(c => (string)c["EIN"] == Records(lines[0]).Single()[0]);
+            Assert.Single(Json("GET", "api/prpay22/company/?companyId=" + Uri.EscapeDataString((string)again["Id"]))["Contacts"]);
         }
 
         // A contractor line of the text layout: EIN, SSN, last names, first names, street, urbanization, city, state, zip, then 17 more fields
         // (retirement plan code, ..., waiver certificate, waiver type, waiver number, inactive, ..., exemption code).
-        static string ContractorLine(string ein, string ssn, string street, string zip, string retirement = "", string waiver = "", string waiverType = "", string inactive = "", string exempt = "") =>
-            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip, retirement, "", "", "", "", "", "", "", waiver, waiverType, "", inactive, "", "", "", "", exempt }.Select(f => "\"" + f + "\"")) + "\r\n";
+        static string ContractorLine(string ein, string ssn, string street, string zip, string retirement = "", string waiver = "", string waiverType = "", string inactive = "", string exempt = "", string alternateId = "") =>
+            string.Join(",", new[] { ein, ssn, "Torres Diaz", "Luis", street, "", "Ponce", "PR", zip, retirement, "", "", "", "", "", "", "", waiver, waiverType, "", inactive, alternateId, "", "", "", exempt }.Select(f => "\"" + f + "\"")) + "\r\n";
 
         [Fact]
         public void A_contractor_text_file_adds_the_contractors_of_known_employers_and_updates_them_on_a_second_import()
@@ -157,6 +162,8 @@ namespace RalmeVia.Tests
             var ein = NewEin().Replace("-", "");
             CreateCompany("Contractor Text Co " + Unique(), ein);
             var id = (string)Info()["Companies"].Single(c => (string)c["EIN"] == ein)["Id"];
+            // A stored contractor known only by an alternate id (its SSN holds no digit) does not stop the import.
+            Json("POST", "api/prpay22/contractor/", new JObject { ["CompanyId"] = id, ["FirstName"] = "Ana", ["LastName"] = "Vega", ["SSN"] = "", ["AlternateId"] = "EXT-1" }.ToString());
             // The marks read T/F (or Y/N), an SSN of eight digits is padded, and an exemption code
             // overrides a waiver.
             TextImport("Contractor", ContractorLine(ein, "591112222", "9 Calle Luna", "731", "R", "T", "P", "F") + ContractorLine(NewEin(), "592223333", "1 Calle Sol", "00901")
@@ -166,8 +173,11 @@ namespace RalmeVia.Tests
                 .Select(c => string.Join(" ", new[] { "IsInactive", "HasWaiverCertificate", "WaiverTypeId", "RetirementPlansAndAnnuitiesTypeId", "HasExemptCode", "ExemptCode" }.Select(m => (string)c[m])));
             Assert.Equal(new[] { "False True Partial Resident False ", "True False  NonresidentUSCitizen True b" }, marks);
 
-            TextImport("Contractor", ContractorLine(ein, "591112222", "12 Calle Mar", "00731"));
+            // Two contractors whose alternate ids are prefixes of one another are both stored.
+            TextImport("Contractor", ContractorLine(ein, "591112222", "12 Calle Mar", "00731") + ContractorLine(ein, "000000000", "4 Calle Sol", "00731", alternateId: "FOR-12")
+                + ContractorLine(ein, "000000000", "5 Calle Sol", "00731", alternateId: "FOR-1"));
             Assert.Equal("12 Calle Mar", Records(Export(id, "Contractor")).Single(c => c[1] == "591112222")[4]);
+            Assert.Contains("5 Calle Sol", Records(Export(id, "Contractor")).Select(c => c[4]));
         }
 
         // An employee line of the text layout (51 fields): SSN, employer, number, inactive, names,
@@ -236,7 +246,10 @@ namespace RalmeVia.Tests
                 ["Docs"] = new JArray(
                     PreviousYearDoc("companies/1", "Companies", "Company", new JObject { ["Name"] = name + " A", ["EIN"] = ein1 }),
                     PreviousYearDoc("companies/2", "Companies", "Company", new JObject { ["Name"] = name + " B", ["EIN"] = ein2 }),
-                    PreviousYearDoc("employees/1", "Employees", "Employee", new JObject { ["CompanyId"] = "companies/2", ["FirstName"] = "Ana", ["LastName"] = "Rivera", ["SSN"] = "581234567" }))
+                    PreviousYearDoc("employees/1", "Employees", "Employee", new JObject { ["CompanyId"] = "companies/2", ["FirstName"] = "Ana", ["LastName"] = "Rivera", ["SSN"] = "581234567" }),
+                    // Two contractors of one company sharing an SSN, told apart by the alternate id.
+                    PreviousYearDoc("contractors/1", "Contractors", "Contractor", new JObject { ["CompanyId"] = "companies/1", ["FirstName"] = "Luis", ["LastName"] = "Ortiz", ["SSN"] = "581234568", ["AlternateId"] = "A1" }),
+                    PreviousYearDoc("contractors/2", "Contractors", "Contractor", new JObject { ["CompanyId"] = "companies/1", ["FirstName"] = "Luis", ["LastName"] = "Ortiz", ["SSN"] = "581234568" }))
             });
             var restored = Upload("api/app/restore/PRPay21", "PRPay21.backup", backup);
             Assert.Equal((200, @"{""IsValid"":true}"), restored);
@@ -245,6 +258,8 @@ namespace RalmeVia.Tests
             Assert.True(response.Status == 200, response.Body);
             var companies = Info()["Companies"];
             Assert.Equal(name + " A", (string)companies.Single(c => (string)c["EIN"] == ein1)["Name"]);
+            var idA = (string)companies.Single(c => (string)c["EIN"] == ein1)["Id"];
+            Assert.Equal(2, Json("PUT", "api/prpay22/contractor/getAllList?companyId=" + Uri.EscapeDataString(idA), "{}")["Collection"].Count());
             var id = (string)companies.Single(c => (string)c["EIN"] == ein2)["Id"];
             var employee = Json("PUT", "api/prpay22/employee/getAll?companyId=" + Uri.EscapeDataString(id), "{}")["Collection"].Single();
             Assert.Equal(new[] { "Ana", "Rivera", "581234567" }, new[] { (string)employee["FirstName"], (string)employee["LastName"], (string)employee["SSN"] });
@@ -569,6 +584,12 @@ namespace RalmeVia.Tests
             Assert.StartsWith("900", row["Wages"]);
             Assert.StartsWith("40", row["Tips"]);
             Assert.StartsWith("55.1", row["Withholding"]);
+            // Accounts joined by " + " are added up.
+            var summed = (string)SaveTemplate(new JObject { ["Name"] = "QB " + Unique(), ["Type"] = "Quickbooks", ["Wages"] = "Salary + Tips" })["Id"];
+            location = (string)JObject.Parse(TemplateImport(id, summed, csv, true).Body)["Location"];
+            using (var client = new HttpClient())
+                rows = Records(client.GetStringAsync(host.BaseUrl + "api/prpay22/import/template/preview?Location=" + Uri.EscapeDataString(location)).Result);
+            Assert.StartsWith("940", rows[1][Array.IndexOf(rows[0], "Wages")]);
             Assert.DoesNotContain(Records(Export(id, "Payroll")), p => p[0] == "20220610");
 
             var imported = TemplateImport(id, template, csv, false);
@@ -718,9 +739,13 @@ namespace RalmeVia.Tests
             var ein = NewEin().Replace("-", "");
             var ssn = NewSsn();
             var payee = Payee(ein, ssn);
+            // An employer the SSN is no contractor of: its line is not imported.
+            var otherEin = NewEin().Replace("-", "");
+            var other = (string)CreateCompany("Payer Co " + Unique(), otherEin)["Id"];
 
-            var file = I480_6BLine("20220415", ein, ssn, "1200.50", "120.05", "10") + I480_6BLine("20220415", ein, NewSsn(), "99.00", "0", "0");
+            var file = I480_6BLine("20220415", ein, ssn, "1200.50", "120.05", "10") + I480_6BLine("20220415", ein, NewSsn(), "99.00", "0", "0") + I480_6BLine("20220415", otherEin, ssn, "50.00", "0", "0");
             Assert.Contains("\"Success\":true", TextImport("I480_6B", file));
+            Assert.DoesNotContain(ReadBackup(Backup())["Docs"], d => (string)d["@metadata"]["Raven-Entity-Name"] == "Payments" && (string)d["CompanyId"] == other);
 
             var payment = Payments(payee.Company, payee.Contractor).Single();
             Assert.Equal("2022-04-15", (string)payment["PayDate"]);
@@ -731,6 +756,24 @@ namespace RalmeVia.Tests
             Assert.Equal(120.05m, (decimal)informative["AmountWithheld"]["PaymentsJudicial"]);
             Assert.Equal(10m, (decimal)informative["DividendsPercent"]);
             Assert.True((bool)informative["CapitalAsset"]);
+        }
+
+        [Fact]
+        public void A_480_7_payment_text_file_reads_a_blank_amount_as_zero()
+        {
+            var ein = NewEin().Replace("-", "");
+            var ssn = NewSsn();
+            var payee = Payee(ein, ssn);
+            // Pay date, EIN, SSN, business unit, reference, IRA number and the 27 amounts, the
+            // non-residents' withholding (the eleventh) left blank.
+            var amounts = Enumerable.Repeat("0", 27).ToArray();
+            amounts[0] = "800.25";
+            amounts[10] = "";
+            Assert.Contains("\"Success\":true", TextImport("I480_7", string.Join(",", new[] { "20220415", ein, ssn, "BU1", "REF", "IRA1" }.Concat(amounts)) + "\r\n"));
+
+            var amount = Payments(payee.Company, payee.Contractor).Single()["Informative"]["Amount"];
+            Assert.Equal(800.25m, (decimal)amount["TotalBalanceBeginningYear"]);
+            Assert.Equal(0m, (decimal)amount["TaxWithheldSourceNonResidents"]);
         }
 
         [Fact]

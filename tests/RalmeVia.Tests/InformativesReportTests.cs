@@ -33,11 +33,11 @@ namespace RalmeVia.Tests
         static Random Rnd() => new Random(Guid.NewGuid().GetHashCode());
 
         // A company with its returns' information: name, address and an authorized representative.
-        string CreateCompany(string name)
+        string CreateCompany(string name, bool representative = true)
         {
             var id = (string)Json("POST", "api/prpay22/company/", new JObject { ["Name"] = name, ["EIN"] = "66-" + Rnd().Next(1000000, 9999999), ["Phone"] = "7875551234" }.ToString())["Id"];
             var contact = Json("POST", "api/prpay22/company/contact" + Q(id), @"{""FirstName"":""Marta"",""LastName"":""Colon"",""Title"":""Presidenta""}");
-            var returns = new JObject { ["CompanyName"] = name, ["AuthorizedRepresentativeId"] = contact["Id"], ["Address"] = new JObject { ["Street"] = "Calle Sol 5", ["City"] = "Ponce", ["Zip"] = "00730" } };
+            var returns = new JObject { ["CompanyName"] = name, ["AuthorizedRepresentativeId"] = representative ? contact["Id"] : null, ["Address"] = new JObject { ["Street"] = "Calle Sol 5", ["City"] = "Ponce", ["Zip"] = "00730" } };
             Json("POST", "api/prpay22/company/informatives/companyInfo" + Q(id), new JObject { ["AnnualInformation"] = new JObject { ["InformativeReturns"] = returns } }.ToString());
             return id;
         }
@@ -117,6 +117,9 @@ namespace RalmeVia.Tests
             var text = PdfText(Download(api + "pdfForm/" + id + "?forceDownload=true"));
             Assert.Contains("1,750.00", text);
             Assert.Contains("Informativa B1", text);
+            // Importing the detail into the stored form rebuilds its Part 1 from the payments.
+            saved["Part1"]["PaymentsJudicial"]["AmountPaid"] = 7m;
+            Assert.Equal(1500m, (decimal)Json("POST", api + "importdetail/part1/", saved.ToString())["Part1"]["PaymentsJudicial"]["AmountPaid"]);
         }
 
         [Fact]
@@ -143,6 +146,12 @@ namespace RalmeVia.Tests
             var text = PdfText(Download(api + "pdfForm/" + id + "?forceDownload=true"));
             Assert.Contains("3500", text);
             Assert.Contains("Informativa Treinta", text);
+            var stored = Json("GET", api);
+            stored["Part2"]["June"]["TaxWithheld"] = 7m;
+            Assert.Equal(100m, (decimal)Json("POST", api + "importdetail/part2/", stored.ToString())["Part2"]["June"]["TaxWithheld"]);
+            // A company with no authorized representative still gets its form.
+            var bare = CreateCompany("Treinta Sin Representante", representative: false);
+            Assert.Contains("Treinta Sin Representante", PdfText(Download("api/prpay22/company/" + bare.Split('/').Last() + "/i480_30/pdfForm/0?forceDownload=true")));
         }
 
 
@@ -244,6 +253,8 @@ namespace RalmeVia.Tests
 
             var id = (string)((JArray)Json("PUT", "api/prpay22/company/informatives/getList/I480_6A" + Q(companyId), "{\"currentPage\":1,\"pageSize\":20}")["Collection"]).Single()["Id"];
             Json("POST", "api/prpay22/company/informatives/delete" + Q(companyId), new JObject { ["FormType"] = "I480_6A", ["Ids"] = new JArray(id) }.ToString());
+            // A repeated delete of the same id finds nothing left and still answers OK.
+            Assert.Equal(200, Call("POST", "api/prpay22/company/informatives/delete" + Q(companyId), new JObject { ["FormType"] = "I480_6A", ["Ids"] = new JArray(id) }.ToString()).Status);
             Assert.Contains("i480DataSet \\(0\\)", PdfText(Download(Print + "detail/I4806A" + query)));
             Assert.DoesNotContain("Quintana", PdfText(Download(Print + "list" + query + "&Report=I480_6A_List")));
         }

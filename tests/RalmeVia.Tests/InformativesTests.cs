@@ -169,6 +169,13 @@ namespace RalmeVia.Tests
             var before = Documents("Informative4806As").Length;
             Json("POST", Base + "toggleDeleteSelected" + Q(companyId), Ids("I480_6A", (string)amended["Id"]));
             Assert.Equal(before, Documents("Informative4806As").Length);
+            // An id that names no form is passed over.
+            Json("POST", Base + "toggleDeleteSelected" + Q(companyId), Ids("I480_6A", "Informative4806As/0", id));
+            Assert.Equal(before + 1, Documents("Informative4806As").Length);
+
+            // With the filed form since deleted, the amendment still opens with its history.
+            Json("POST", Base + "delete" + Q(companyId), Ids("I480_6A", id));
+            Assert.Equal(2100m, (decimal)Get(companyId, (string)amended["Id"], "I480_6A")["Data"]["AmountPaid"]["Rents"]);
         }
 
         [Fact]
@@ -329,12 +336,15 @@ namespace RalmeVia.Tests
 
         // The returns' info with its address, contact and preparer, which the forms and the
         // e-file's submitter, payer and 480.5 records read.
-        void SaveReturnsInfoWithPreparer(string companyId)
+        // A preparer zip given marks the preparer as paid, so the 480.5 records carry its address.
+        void SaveReturnsInfoWithPreparer(string companyId, string preparerZip = null)
         {
             var address = PostalAddress();
             var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), @"{""FirstName"":""Marta"",""LastName"":""Colon"",""Email"":""marta@example.com""}");
-            var preparer = Json("POST", "api/prpay22/preparer/", new JObject { ["FirstName"] = "Luis", ["LastName"] = "Ortiz", ["SSN"] = NewSsn(), ["CompanyName"] = "Ortiz Tax", ["PINS"] = new JObject { ["PhysicalAddress"] = address } }.ToString());
-            var returns = new JObject { ["CompanyName"] = "Informativas", ["Preparer"] = preparer["Id"], ["AuthorizedRepresentativeId"] = contact["Id"], ["Address"] = address };
+            var preparerAddress = PostalAddress();
+            if (preparerZip != null) preparerAddress["Zip"] = preparerZip;
+            var preparer = Json("POST", "api/prpay22/preparer/", new JObject { ["FirstName"] = "Luis", ["LastName"] = "Ortiz", ["SSN"] = NewSsn(), ["CompanyName"] = "Ortiz Tax", ["PINS"] = new JObject { ["PhysicalAddress"] = preparerAddress } }.ToString());
+            var returns = new JObject { ["CompanyName"] = "Informativas", ["Preparer"] = preparer["Id"], ["AuthorizedRepresentativeId"] = contact["Id"], ["Address"] = address, ["SpecialistPaidForPreparation"] = preparerZip != null };
             Json("POST", Base + "companyInfo" + Q(companyId), new JObject { ["AnnualInformation"] = new JObject { ["InformativeReturns"] = returns } }.ToString());
         }
 
@@ -567,7 +577,7 @@ namespace RalmeVia.Tests
         public void The_480_6B_made_from_payments_totals_its_lines_and_its_480_5_summary_and_record_carry_the_sums()
         {
             var companyId = CreateCompany("Informativas Dividendos");
-            SaveReturnsInfoWithPreparer(companyId);
+            SaveReturnsInfoWithPreparer(companyId, "009015678");
             void Pay(string contractorId, string payDate, string line, decimal paid, decimal withheld) => CreatePayment(contractorId, "I480_6B", payDate, i =>
             {
                 i["AmountPaid"][line] = paid;
@@ -598,9 +608,12 @@ namespace RalmeVia.Tests
             Assert.Contains("403.00", summary);
             var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=I480_6B&FileType=Original&BatchId=bDividendos");
             Assert.True(file.Status == 200, file.Body);
-            var record4805 = file.Body.Split('\n').Last(r => r.Trim().Length > 0);
+            var records = file.Body.Split('\n').Where(r => r.Trim().Length > 0).ToArray();
+            var record4805 = records.Last();
             Assert.Contains("400000", record4805);
             Assert.Contains("40300", record4805);
+            // The 480.6B.1 record's paid preparer: zip and extension of the preparer's own zip.
+            Assert.Contains("PR009015678", records[records.Length - 2]);
         }
 
         [Fact]

@@ -187,7 +187,10 @@ namespace RalmeVia.Tests
             var id = (string)saved["Id"];
             Assert.StartsWith("payrolls/", id);
             Assert.Equal(1000m, (decimal)saved["Taxable"]["TotalYear"]);
-            Json("PUT", "payroll?employeeId=" + Q(employee), Payroll(employee, Year + "-03-15", 500m, cafeteria: 200m, withholding: 30m));
+            var march = (string)Json("PUT", "payroll?employeeId=" + Q(employee), Payroll(employee, Year + "-03-15", 500m, cafeteria: 200m, withholding: 30m))["Id"];
+            // The March payroll recalculated on a February 1 pay date counts in its year to date.
+            var moved = Json("POST", "payroll/calculate?empId=" + Q(employee) + "&payrollId=" + Q(march), Payroll(employee, Year + "-02-01", 500m), 203);
+            Assert.Equal(500m, (decimal)moved["Taxable"]["TotalYearToDate"]);
 
             // An edit named by payrollId alone (the body carries no Id) replaces the payroll: the
             // year counts 1,200 and 500, not the old 1,000 besides.
@@ -258,6 +261,13 @@ namespace RalmeVia.Tests
                 Assert.DoesNotContain("UNPAID", text);
                 Assert.Contains("300", text);
             }
+            // A Law 4 employee's bonus is capped at the rate of the salary limit: 3% of 10000, not 3% of 12000.
+            var law4 = (string)Json("POST", "employee?companyId=" + Q(company), new { CompanyId = company, SSN = "777-88-1111", FirstName = "Ana", LastName = "Ley", BirthDate = "1980-05-01", IsRegular = true, NewEmployeeAct4 = true })["Id"];
+            Json("PUT", "payroll?employeeId=" + Q(law4), Payroll(law4, Year + "-03-15", 12000m));
+            var law4Text = Encoding.GetEncoding("ISO-8859-1").GetString(new PdfReader(new WebClient().DownloadData(host.BaseUrl + Api + report.Replace("rType=1", "rType=2"))).GetPageContent(1));
+            Assert.Contains("LEY, ANA", law4Text);
+            Assert.Contains("300", law4Text);
+            Assert.DoesNotContain("360", law4Text);
         }
 
         [Fact]
@@ -298,6 +308,7 @@ namespace RalmeVia.Tests
             Assert.Equal("Contractor Id Mismatch!", (string)Json("GET", "payment?contractorId=contractors/0&paymentId=" + Q(id), null, 400)["Error"]);
 
             Assert.Equal(200, Call("DELETE", "payment?paymentId=" + Q(id)).Status);
+            Assert.Equal("Payment Do Not Exist!", (string)Json("GET", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q(id), null, 400)["Error"]);
             Assert.Equal(200, Call("DELETE", "payment?paymentId=" + Q(earlier)).Status);
             Assert.Empty(Json("PUT", "payment/getList?companyId=" + Q(company) + "&contractorId=" + Q(contractor) + "&bypassSave=true", new { currentPage = 1, pageSize = 10, status = 9, orderBy = "PayDate" })["Collection"]);
         }

@@ -278,6 +278,18 @@ namespace RalmeVia.Tests
             Assert.Contains("Ortiz, Ana", detail);
             Assert.Contains("3000.0", detail);
             Assert.Equal((400, @"[""Create a File is disable in DEMO mode""]"), Call("GET", "unemployndisab/digitalFile?id=" + Q(id)));
+
+            // Tips counted for disability but not for unemployment: only the worker's disability takes them.
+            var settings = Json("GET", "company?companyId=" + Q(company));
+            settings["Preferences"]["Payroll"]["IncludeTipsLine2BPRDisability"] = true;
+            Json("PUT", "company?companyId=" + Q(company), settings);
+            var tipped = NewEmployee(company, "171717171", "Vidal");
+            Json("PUT", "payroll?employeeId=" + Q(tipped), new { EmployeeId = tipped, PayDate = Year + "-05-15", CalculateDeductions = true, Taxable = new { Wages = 1000m, Tips = 200m }, Deductions = new { TotalWeeks = 1 } });
+            var q2 = (JObject)Json("GET", "unemployndisab/q/2?companyId=" + Q(company));
+            q2["CompanyId"] = company;
+            var row = Json("POST", "unemployndisab/form", q2)["Form"][0]["Details"].Single(d => (string)d["SSN"] == "171717171");
+            Assert.Equal(1000m, (decimal)row["Unemployment"]);
+            Assert.Equal(1200m, (decimal)row["Disability"]);
         }
     
         [Fact]
@@ -327,6 +339,8 @@ namespace RalmeVia.Tests
             var parts = (JObject)Json("POST", "hacienda499r1b/part1and2?companyId=" + Q(company), info);
             Assert.Equal(1, (int)parts["Part1and2"]["NumberOfEmployeesInThePaidPeriod"]);
             Assert.Equal(5000m, (decimal)parts["Part1and2"]["TotalWagesAndCompensationSubjectToWithholding"]);
+            // Part 3 of a report not saved yet is calculated as well.
+            Assert.Equal(3, Json("POST", "hacienda499r1b/part3?companyId=" + Q(company), info)["Months"].Count());
 
             var saved = (JObject)Json("POST", "hacienda499r1b", info);
             var id = (string)saved["Id"];

@@ -223,11 +223,13 @@ namespace RalmeVia.Tests
 
             Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }, new JObject { ["Id"] = savedB["Id"] }).ToString()).Status);
             Assert.Empty(List(companyId, "c/"));
+            // A repeated delete finds the forms gone and passes over them.
+            Assert.Equal(200, Call("POST", "api/prpay22/company/w2/c/delete" + Q(companyId), new JArray(new JObject { ["Id"] = saved["Id"] }, new JObject { ["Id"] = savedB["Id"] }).ToString()).Status);
         }
 
         // The W-2 company information the client saves before the W-2 screens (name, address, agent,
         // and a contact of the company as its authorized representative).
-        void SaveW2CompanyInfo(string companyId, string preparerId = null)
+        void SaveW2CompanyInfo(string companyId, string preparerId = null, string firstDate = null)
         {
             var contact = Json("POST", "api/prpay22/company/contact" + Q(companyId), new JObject { ["FirstName"] = "Luis", ["LastName"] = "Pagan", ["MainPhone"] = "7875550101", ["Email"] = "luis@w2.example" }.ToString());
             Json("POST", "api/prpay22/company/w2/companyInfo" + Q(companyId), new JObject
@@ -236,7 +238,7 @@ namespace RalmeVia.Tests
                 {
                     ["W2CompanyInfo"] = new JObject
                     {
-                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"], ["Preparer"] = preparerId,
+                        ["CompanyName"] = "W2 Info Co", ["AgentIndicatorCode"] = 0, ["AuthorizedRepresentativeId"] = contact["Id"], ["Preparer"] = preparerId, ["FirstDateOfOperations"] = firstDate,
                         ["Address"] = new JObject { ["Street"] = "Calle Luna 12", ["Urbanization"] = "Urb Sol", ["City"] = "Ponce", ["State"] = "PR", ["Zip"] = "00716" }
                     },
                     ["IRSDepartment"] = new JObject { ["EmploymentCode"] = "R" }
@@ -321,6 +323,13 @@ namespace RalmeVia.Tests
             var (companyId, ssn) = CompanyWithPayrolls("Ortiz");
             SaveW2CompanyInfo(companyId);
             SavedW2(companyId, "2468.00");
+
+            // Individual layout two-up without individual files prints too.
+            var twoUp = Call("POST", "api/prpay22/company/w2/create/pdf" + Q(companyId), new JObject
+            {
+                ["Form"] = "W-2PR", ["Preview"] = true, ["FormLayoutOptions"] = "Normal", ["IndividualFormLayout"] = "TwoUp", ["CreateIndividualPdfFiles"] = false, ["FormSortOptions"] = "Name"
+            }.ToString());
+            Assert.True(twoUp.Status == 200, twoUp.Body);
 
             var printed = Json("POST", "api/prpay22/company/w2/create/pdf" + Q(companyId), new JObject
             {
@@ -545,10 +554,13 @@ namespace RalmeVia.Tests
         public void EFile_W2CHaciendaAndSsaFilesCarryTheCorrection()
         {
             var (companyId, ssn, preparer, w2) = CompanyReadyToFile("Ayala");
+            SaveW2CompanyInfo(companyId, (string)preparer["Id"], "01/15/2010");
             var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
             fresh["Data"]["Wages"]["CorrectAmount"] = "2500.00";
             // The W-2c screen sends the middle name it shows empty (the e-file record writes it).
             fresh["Data"]["OriginalEmployeeMiddleName"] = "";
+            // It sends an empty amended-by too: the form stays the latest of its chain.
+            fresh["AmendedBy"] = "";
             fresh["ReasonForChange"] = "Wages corrected";
             Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString());
             var ranges = new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(new JObject { ["Start"] = 700, ["End"] = 709 }) }.ToString();
@@ -562,6 +574,7 @@ namespace RalmeVia.Tests
             var records = Records(file.Body);
             Assert.Equal(7, records.Length);
             Assert.StartsWith("SU2022" + (string)preparer["SSN"], records[0]);
+            Assert.Contains("01152010", records[1]);
             Assert.Contains(ssn + "ANA", records[2]);
             Assert.StartsWith("00000000000" + "00000200000", records[3]);
             Assert.StartsWith("00000000000" + "00000250000", records[4]);
