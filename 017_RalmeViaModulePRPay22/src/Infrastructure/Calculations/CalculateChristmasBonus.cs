@@ -130,11 +130,10 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 // Taxable pay includes the Law324 informational amount, and the same sum is used
                 // for every quarter below.
                 var totalTax = payrolls.Sum(x => x.Taxable.Sum() + x.Informational.Law324);
-                // These ranges are fixed calendar dates, not derived from app.Year, so for any
-                // other year both sums are zero and the floor and bonus branches that depend on
-                // them do not run.
-                var totalTax2021October1ToDecember31 = payrolls.Where(x => x.PayDate >= DateTime.Parse("2021-10-01") && x.PayDate <= DateTime.Parse("2021-12-31")).Sum(x => x.Taxable.Sum() + x.Informational.Law324);
-                var totalTaxOn2022January1ToSeptember30 = payrolls.Where(x => x.PayDate >= DateTime.Parse("2022-01-01") && x.PayDate <= DateTime.Parse("2022-09-30")).Sum(x => x.Taxable.Sum() + x.Informational.Law324);
+                // These ranges are derived from app.Year: October–December of the prior year and
+                // January–September of the application year.
+                var totalTax2021October1ToDecember31 = payrolls.Where(x => x.PayDate >= new DateTime(int.Parse(app.Year) - 1, 10, 1) && x.PayDate <= new DateTime(int.Parse(app.Year) - 1, 12, 31)).Sum(x => x.Taxable.Sum() + x.Informational.Law324);
+                var totalTaxOn2022January1ToSeptember30 = payrolls.Where(x => x.PayDate >= new DateTime(int.Parse(app.Year), 1, 1) && x.PayDate <= new DateTime(int.Parse(app.Year), 9, 30)).Sum(x => x.Taxable.Sum() + x.Informational.Law324);
 
                 var calculateBonus = default(decimal);
                 if (isLaw4Report && employee.NewEmployeeAct4)
