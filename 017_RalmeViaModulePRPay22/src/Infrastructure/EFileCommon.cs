@@ -181,11 +181,12 @@ namespace RalmeVia.Module.PRPay22.Infrastructure
                 data.PreparerState = preparer.PINS.PhysicalAddress.State;
                 // Zip and extension are stored as integers, so leading zeros are lost. For
                 // example, "00925" gives 925, and extension "12", padded to "0012", gives 12.
+                var preparerZip = FormatZip(preparer.PINS.PhysicalAddress.Zip);
                 data.PreparerZipCode =
-                    int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
+                    int.Parse(preparerZip.Substring(0, 5));
                 data.PreparerZipCodeExtension =
-                    int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5
-                        ? preparer.PINS.PhysicalAddress.Zip.Substring(5, preparer.PINS.PhysicalAddress.Zip.Length - 5).PadLeft(4, '0')
+                    int.Parse(preparerZip.Length > 5
+                        ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0')
                         : "0000");
             }
 

@@ -233,10 +233,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 record.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 record.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 record.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // Requires a zip of at least 5 characters with numeric leading digits; a shorter
-                // or non-numeric zip throws here.
-                record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparer.PINS.PhysicalAddress.Zip.Substring(5, preparer.PINS.PhysicalAddress.Zip.Length - 5).PadLeft(4, '0') : "0000");
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                record.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
+                record.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
             record.ProfesionalAndAdvisorAct48Withheld = calculated480_30.ProfesionalAndAdvisorAct48;
             // The form count comes from the summary reducer whether or not a stored model was used

@@ -233,14 +233,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 information4806B1.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 information4806B1.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 information4806B1.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // Reads the first five characters as a number; a zip shorter than five characters
-                // or with non-digits there throws.
-                information4806B1.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
+                // Reads the first five characters of the formatted zip as a number.
                 var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                information4806B1.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
                 // The extension is the part of the formatted zip after five characters,
                 // left-padded to four digits, e.g. "009011234" gives 1234; a five-character zip
                 // gives 0.
-                information4806B1.PreparerZipCodeExtension = int.Parse((preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000"));
+                information4806B1.PreparerZipCodeExtension = int.Parse((preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000"));
             }
 
             return information4806B1;

@@ -187,11 +187,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 result.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 result.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 result.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // Takes the first five characters of the preparer's zip, so a zip shorter than
-                // five characters or one that is not numeric throws.
-                result.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                // The extension digits are read from the preparer's formatted zip.
+                // The zip and extension digits are read from the preparer's formatted zip.
                 var preparerZipCode = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                result.PreparerZipCode = int.Parse(preparerZipCode.Substring(0, 5));
                 result.PreparerZipCodeExtension = int.Parse(preparerZipCode.Length > 5 ? preparerZipCode.Substring(5, preparerZipCode.Length - 5).PadLeft(4, '0') : "0000");
             }
 

@@ -347,12 +347,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 record.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 record.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 record.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // int.Parse needs at least five leading digits in the ZIP, or it throws.
-                record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
                 var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
-                // The extension is read from the normalized ZIP only when the raw ZIP is longer
-                // than 5 characters. Otherwise it is 0.
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
+                record.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
+                // The extension is read from the normalized ZIP only when it is longer than 5
+                // characters. Otherwise it is 0.
+                record.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             var i4805Summary = Bus.Query<Informative4805SummaryQueryResult>(new Informative4805SummaryQuery { CompanyId = company.Id, InformativeType = InformativeType.I480_6SP });

@@ -188,10 +188,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 recordLine.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 recordLine.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 recordLine.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // The zip must start with five digits, or Substring or int.Parse throws. For
-                // "00901-1234" the extension is "1234". For "00901" it is 0.
-                recordLine.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                recordLine.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparer.PINS.PhysicalAddress.Zip.Substring(
+                // The zip is trimmed and padded to five digits first. For "00901-1234" the
+                // extension is "1234". For "00901" it is 0.
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                recordLine.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
+                recordLine.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(
                     5).Replace("-", string.Empty).PadLeft(4, '0') : "0000");
             }
 

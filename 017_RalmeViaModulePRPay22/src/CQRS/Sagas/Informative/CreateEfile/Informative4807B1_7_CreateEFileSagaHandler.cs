@@ -169,10 +169,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 result4807B1_7.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 result4807B1_7.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 result4807B1_7.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // Zip must hold at least 5 digits or Substring throws, and a non-numeric value
-                // makes int.Parse throw.
-                result4807B1_7.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                var preparerZip = preparer.PINS.PhysicalAddress.Zip;
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                result4807B1_7.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
                 // Extension is whatever follows the first 5 characters with a leading dash
                 // removed, so "00901-1234" gives 1234 and "00901" gives 0.
                 result4807B1_7.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5).TrimStart('-').PadLeft(4, '0') : "0000");

@@ -410,12 +410,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 informative7B1Record.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 informative7B1Record.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 informative7B1Record.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // This needs a zip of at least 5 digits. The extension is whatever follows the
-                // first 5 characters of the formatted zip, padded to 4 digits, or 0000 when there
-                // is none.
-                informative7B1Record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
+                // The extension is whatever follows the first 5 characters of the formatted zip,
+                // padded to 4 digits, or 0000 when there is none.
                 var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
-                informative7B1Record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 && preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
+                informative7B1Record.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
+                informative7B1Record.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             // TotalForms counts every form the reducer sums for the company. It is not limited to
