@@ -151,9 +151,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers
 
         public static string GetTaxPayerType(Company company)
         {
-            // A missing EntityTypeId is treated as 0; if TryParse fails the result is an empty
-            // string.
-            return company.PayerIdType != PayerType.Company ? EntityType.Individual.ToString()[0].ToString() : Enum.TryParse((company.EntityTypeId ?? 0).ToString(), out EntityType taxPayerType) ? taxPayerType.ToString()[0].ToString() : string.Empty;
+            // A missing EntityTypeId is treated as 0; if TryParse fails or the value is not a
+            // defined EntityType the result is an empty string.
+            return company.PayerIdType != PayerType.Company ? EntityType.Individual.ToString()[0].ToString() : Enum.TryParse((company.EntityTypeId ?? 0).ToString(), out EntityType taxPayerType) && Enum.IsDefined(typeof(EntityType), taxPayerType) ? taxPayerType.ToString()[0].ToString() : string.Empty;
         }
     }
 }
