@@ -48,7 +48,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
             if (model.PeriodSelectionId == ReportPeriodType.AnnualSummary)
             {
                 var months = Report.GetAllMonths(model);
-                // A second GetAllMonths call; the rows appended below come from this array.
+                // A second GetAllMonths call; the rows appended below come from its months without payments.
                 var paymentsDate = Report.GetAllMonths(model);
                 var allMonths = paymentsDate;
                 foreach (T payment in payments)
@@ -61,10 +61,10 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
                     }
                 }
 
-                // Appends one row per month holding only CompanyName and PayDate, so every month
+                // Appends one row per month without payments, holding only CompanyName and PayDate, so every month
                 // appears in the annual layout. The cast to T requires GetPaymentI480ReportModel
                 // to return the model class that matches T for the selected informative type.
-                paymentsDate.ForEach(x =>
+                allMonths.ForEach(x =>
                 {
                     payments.Add((T)GetPaymentI480ReportModel(model, x));
                 });
