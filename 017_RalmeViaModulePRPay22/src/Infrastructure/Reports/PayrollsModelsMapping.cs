@@ -456,10 +456,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
                     model.CompanyId, model.IncludeInactives)
                 .OrderBy(x => x.PayDate);
 
-            var employeePayroll = Bus.Query<Employee>(new EmployeeQuery
-            {
-                EmployeeId = model.EmployeeId
-            });
+            Employee employeePayroll = null;
+            string currentEmployeeId = null;
 
             // The company must have quarterly labor department information, because these mappings
             // read it without any null checks.
@@ -502,8 +500,23 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
 
             var EN_US_Message_Limit_Unemployment = "- In {0} {1} met the limit for Unemployment. {2}";
             var ES_PR_Message_Limit_Unemployment = "- En {0} {1} cumplió con el límite de Desempleo. {2}";
-            foreach (var payroll in payrollReport)
+            foreach (var payroll in payrollReport.GroupBy(x => x.EmployeeId).SelectMany(g => g))
             {
+                if (payroll.EmployeeId != currentEmployeeId)
+                {
+                    currentEmployeeId = payroll.EmployeeId;
+                    employeePayroll = Bus.Query<Employee>(new EmployeeQuery
+                    {
+                        EmployeeId = payroll.EmployeeId
+                    });
+                    wages = 0.00M;
+                    limitationWithholding = false;
+                    wagesDisability = 0.00M;
+                    limitationWithholdingDisability = false;
+                    wagesUnemployment = 0.00M;
+                    limitationWithholdingUnemployment = false;
+                    maximumWagePR = (decimal)maximumWageBaseLocalUnemployment;
+                }
                 var deductions = payroll.Deductions.Withholding +
                                  payroll.Deductions.SocialSecurity +
                                  payroll.Deductions.Medicare +
@@ -555,9 +568,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
                     : $"{payroll.FirstName} {payroll.MiddleName} {payroll.LastName} {payroll.SecondLastName}";
 
                 // messageLimitation is reset for each payroll, so it holds only the limits first
-                // reached on this payroll. The running totals below are not reset. Because the
-                // loop runs across every employee in the report, the totals accumulate across all
-                // of them, not per employee.
+                // reached on this payroll. The running totals below are reset when the loop moves
+                // to the next employee, so they accumulate per employee.
                 messageLimitation = string.Empty;
                 var TotalWithholding = 0m;
                 // Only wages, commissions and allowances count toward the Social Security base.
@@ -737,6 +749,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
                     LimitationMessage = messageLimitation,
                 });
             }
+
+            reports = reports.OrderBy(x => x.PayDate).ToList();
 
             // Each payroll's messages are joined in report order and the combined text is copied
             // to every row, so any row can show every limit reached in the period.
