@@ -207,8 +207,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                     Rents = new TypeOfIncome(reducerResult.Rents, reducerResult.RentsWh,0.0m),
                     PublicShows = new TypeOfIncome(reducerResult.PublicShows, reducerResult.PublicShowsWh,0.0m),
                     Others = new TypeOfIncome(reducerResult.Others, reducerResult.OthersWh,0.0m),
-                    PaymentsForServicesRenderedOutsideOfPuertoRico = new TypeOfIncome(reducerResult.PaymentsForServicesRenderedOutsideOfPuertoRico, reducerResult.PaymentsForServicesRenderedOutsideOfPuertoRico,0.0m),
-                    OtherPaymentsNotSubjectWithholding = new TypeOfIncome(reducerResult.OtherPaymentsNotSubjectWithholding, reducerResult.OtherPaymentsNotSubjectWithholding,0.0m)
+                    PaymentsForServicesRenderedOutsideOfPuertoRico = new TypeOfIncome(reducerResult.PaymentsForServicesRenderedOutsideOfPuertoRico, 0.0m,0.0m),
+                    OtherPaymentsNotSubjectWithholding = new TypeOfIncome(reducerResult.OtherPaymentsNotSubjectWithholding, 0.0m,0.0m)
                 },
                 Part2 = new I480_30Part2()
                 {
