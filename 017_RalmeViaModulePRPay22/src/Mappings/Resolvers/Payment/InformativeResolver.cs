@@ -56,7 +56,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                 // calculated document itself is returned.
                 case InformativeType.I480_6AB:
                     informativeObj = InformativeJsonDocumentConverter<I480_6AB>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment)source;
                         if (!informativeObj.IsValidJson())
@@ -73,7 +73,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                     // The recalculation branch needs ContractorId and PayDate, which it reads only
                     // after casting the source to the Payment entity. Any other source maps the
                     // converted document as it stands.
-                    if (source.GetType().IsAssignableFrom(typeof (Data.Entities.Payment)))
+                    if (typeof (Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment) source;
                         // If the converted document is not valid JSON, the record has no stored
@@ -91,7 +91,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                         Mapper.Map<I480_6AViewModel>(informativeObj);
                 case InformativeType.I480_6B:
                     informativeObj = InformativeJsonDocumentConverter<I480_6B>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof(Data.Entities.Payment)))
+                    if (typeof(Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment)source;
                         if (!informativeObj.IsValidJson())
@@ -106,7 +106,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                         Mapper.Map<I480_6BViewModel>(informativeObj);
                 case InformativeType.I480_6C:
                     informativeObj = InformativeJsonDocumentConverter<I480_6C>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof (Data.Entities.Payment)))
+                    if (typeof (Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment) source;
                         if (!informativeObj.IsValidJson())
@@ -133,7 +133,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                     Mapper.Map<I480_6GViewModel>(InformativeJsonDocumentConverter<I480_6G>.Convert(source));
                 case InformativeType.I480_6SP:
                     informativeObj = InformativeJsonDocumentConverter<I480_6SP>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof (Data.Entities.Payment)))
+                    if (typeof (Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment) source;
                         if (!informativeObj.IsValidJson())
@@ -168,7 +168,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                 // calculator.
                 case InformativeType.I480_7E:
                     informativeObj = InformativeJsonDocumentConverter<I480_7E>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof (Data.Entities.Payment)))
+                    if (typeof (Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment) source;
                         if (!informativeObj.IsValidJson())
@@ -183,7 +183,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                         Mapper.Map<I480_7EViewModel>(informativeObj);
                 case InformativeType.I480_7F:
                     informativeObj = InformativeJsonDocumentConverter<I480_7F>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof (Data.Entities.Payment)))
+                    if (typeof (Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment) source;
                         if (!informativeObj.IsValidJson())
@@ -198,7 +198,7 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
                         Mapper.Map<I480_7FViewModel>(informativeObj);
                 case InformativeType.I480_7G:
                     informativeObj = InformativeJsonDocumentConverter<I480_7G>.Convert(source);
-                    if (source.GetType().IsAssignableFrom(typeof (Data.Entities.Payment)))
+                    if (typeof (Data.Entities.Payment).IsAssignableFrom(source.GetType()))
                     {
                         var payment = (Data.Entities.Payment) source;
                         if (!informativeObj.IsValidJson())
