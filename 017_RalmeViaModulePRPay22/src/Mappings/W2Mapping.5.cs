@@ -58,7 +58,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
                 .ForMember(m => m.PhysicalCityStateZip, c => c.MapFrom(s => $"{s.AnnualInformation.W2CompanyInfo.Address.City}, {s.AnnualInformation.W2CompanyInfo.Address.State} {s.AnnualInformation.W2CompanyInfo.Address.Zip.ToZipCode()}"))
                 .ForMember(m => m.PhysicalFullAddress, c => c.MapFrom(s => s.PhysicalAddress.Street + " " + s.PhysicalAddress.Urbanization))
                 .ForMember(m => m.PhysicalCityStateZip, c => c
-                    .MapFrom(s => $"{s.PhysicalAddress.City}, {s.PhysicalAddress.State} {s.PhysicalAddress.Zip.ToZipCode()}"));
+                    .MapFrom(s => $"{s.AnnualInformation.W2CompanyInfo.Address.City}, {s.AnnualInformation.W2CompanyInfo.Address.State} {s.AnnualInformation.W2CompanyInfo.Address.Zip.ToZipCode()}"));
         }
 
         public static void W2Mappings(IMapperConfigurationExpression config)
