@@ -127,12 +127,12 @@ namespace RalmeVia.Module.PRPay22.Models.Payroll
         public decimal Other { get; set; }
 
         /// <summary>
-        /// Medicare, MedicarePlus and FICA are left out of this sum, and TotalWeeks is a count of
+        /// FICA is left out of this sum, and TotalWeeks is a count of
         /// weeks rather than an amount.
         /// </summary>
         public decimal Sum()
         {
-            return Withholding + Disability + Other + Chauffeur + SocialSecurity;
+            return Withholding + Disability + Other + Chauffeur + SocialSecurity + Medicare + MedicarePlus;
         }
     }
 
