@@ -63,8 +63,8 @@ namespace RalmeVia.Module.PRPay22.Models
             // {0} is the index, {1} the status array and {2} the date status array.
             return String.Format(@"{{
                 'icon-color-ok': {1}[{0}] === 'Submitted' || {1}[{0}] === 'EFiled' || {1}[{0}] === 'EFileInProcess',
-                'icon-color-warning': {2}[{0}] === 'Close',
-                'icon-color-danger': {2}[{0}] === 'PastDue',
+                'icon-color-warning': {2}[{0}] === 'DueSoon',
+                'icon-color-danger': {2}[{0}] === 'OverDue',
                 'icon-circle-blank': {1}[{0}] === 'NoWorkDone',
                 'icon-adjust': {1}[{0}] === 'SomeWorkDone',
                 'icon-circle': {1}[{0}] === 'Submitted' || {1}[{0}] === 'EFiled',
