@@ -37,9 +37,9 @@ namespace RalmeVia.Module.PRPay22.Models.Validators
 			// A null value passes here, so presence must be enforced by another rule.
 			if (context.PropertyValue == null) return true;
 			
-			// DateTime.Parse uses the current culture and throws on text it cannot parse instead
-			// of failing validation.
-			var payDate = DateTime.Parse(context.PropertyValue.ToString());
+			// DateTime.TryParse uses the current culture; text it cannot parse fails validation.
+			DateTime payDate;
+			if (!DateTime.TryParse(context.PropertyValue.ToString(), out payDate)) return false;
 
 			return payDate >= new DateTime(moduleConfig.SuiteYear - 1, 7, 1) && payDate <= new DateTime(moduleConfig.SuiteYear, 12, 31);
 		}
