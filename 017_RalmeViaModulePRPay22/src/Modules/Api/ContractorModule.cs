@@ -188,6 +188,14 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 var id = (string)Request.Query["id"];
                 var contractor = Bus.Query<Contractor>(new ContractorQuery { ContractorId = id });
+                if (contractor == null)
+                {
+                    return Response.AsJson(new ErrorResponse
+                    {
+                        Error = "Contractor Doesn't Exist!",
+                        Exception = null,
+                    }, HttpStatusCode.BadRequest);
+                }
                 contractor.IsInactive = false;
 
                 Bus.Send(new ContractorSaveCommand { Contractor = contractor });
@@ -199,6 +207,14 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 var id = (string)Request.Query["id"];
                 var contractor = Bus.Query<Contractor>(new ContractorQuery { ContractorId = id });
+                if (contractor == null)
+                {
+                    return Response.AsJson(new ErrorResponse
+                    {
+                        Error = "Contractor Doesn't Exist!",
+                        Exception = null,
+                    }, HttpStatusCode.BadRequest);
+                }
                 contractor.IsInactive = true;
                 
                 Bus.Send(new ContractorSaveCommand { Contractor = contractor });
