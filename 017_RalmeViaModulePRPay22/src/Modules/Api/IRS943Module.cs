@@ -210,11 +210,15 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 }
 
                 // it's not new, but it's not submitted
-                if (!irs943.Submitted)
+                IRS943 storedIrs943 = Bus.Query<IRS943>(new IRS943Query
+                {
+                    IRS943Id = irs943.Id
+                });
+                if (!(storedIrs943 ?? irs943).Submitted)
                 {
                     Bus.Send(new IRS943AnnualReturnSaveCommand
                     {
-                        IRS943 = this.Map<IRS943>(model)
+                        IRS943 = storedIrs943 == null ? this.Map<IRS943>(model) : this.Map(model, storedIrs943)
                     });
                 }
 
@@ -504,7 +508,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 return true;
             }
             var defaultCountry = defaultAddress.Country == null ? string.Empty : defaultAddress.Country;
-            if (addressModel.IsForeign && defaultCountry.Trim() != addressModel.Country.Trim())
+            if (addressModel.IsForeign && defaultCountry.Trim() != (addressModel.Country ?? string.Empty).Trim())
             {
                 return true;
             }
