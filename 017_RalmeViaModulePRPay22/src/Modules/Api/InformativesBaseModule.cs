@@ -365,6 +365,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     // an edit is not written over it; instead a new amended document is created
                     // that points back to the filed one. The saveAddressChange flag skips this and
                     // saves in place.
+                    model.CompanyId = companyId;
                     if (!string.IsNullOrWhiteSpace(model.EFileConfirmationNumber) && !saveAddressChange)
                     {
                         // When the SSN changed on a filed form, the stored form (result) and the
@@ -405,8 +406,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         return Response.AsJson(new { Informative = model }, HttpStatusCode.OK);
                     }
 
-                    // Set after the filed-form branch, so amendments built above keep whatever
-                    // CompanyId the request body bound.
+                    // Also set before the filed-form branch, so amendments built above use the
+                    // query CompanyId as well.
                     model.CompanyId = companyId;
 
                     // An unfiled amended form whose SSN was changed is deleted here, and the form
