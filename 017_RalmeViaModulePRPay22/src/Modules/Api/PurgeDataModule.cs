@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Nancy;
 using Nancy.ModelBinding;
@@ -38,21 +39,21 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                 switch (purgeObj.Option)
                                 {
                                     case PurgeDataType.Employees:
-                                        Bus.Send(new PurgeEmployeesCommand { Companies = companies });
+                                        Bus.Send(new PurgeEmployeesCommand { Companies = new List<string> { company } });
                                         break;
 
                                     case PurgeDataType.Contractors:
-                                        Bus.Send(new PurgeContractorsCommand { Companies = companies });
+                                        Bus.Send(new PurgeContractorsCommand { Companies = new List<string> { company } });
                                         break;
 
                                     case PurgeDataType.Payroll:
-                                        Bus.Send(new PurgePayrollsCommand { Companies = companies, DateFrom = dateFrom, DateTo = dateTo });
+                                        Bus.Send(new PurgePayrollsCommand { Companies = new List<string> { company }, DateFrom = dateFrom, DateTo = dateTo });
                                         break;
 
                                     case PurgeDataType.Payments:
                                         var types = purgeObj.PaymentsSelected.Select(s => (InformativeType)Enum.Parse(typeof(InformativeType), s)).ToList();
 
-                                        Bus.Send(new PurgePaymentsCommand { Companies = companies, DateFrom = dateFrom, DateTo = dateTo, SelectedTypes = types });
+                                        Bus.Send(new PurgePaymentsCommand { Companies = new List<string> { company }, DateFrom = dateFrom, DateTo = dateTo, SelectedTypes = types });
                                         break;
                                 }
                             }
