@@ -868,9 +868,9 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 return true;
 
             var companyCountry = companyAddress.Country ?? string.Empty;
-            // A foreign address compares Country, treating a missing company country as empty;
-            // modelAddress.Country must be set or this throws.
-            if (modelAddress.IsForeign && companyCountry.Trim() != modelAddress.Country.Trim())
+            // A foreign address compares Country, treating a missing country on either side as
+            // empty.
+            if (modelAddress.IsForeign && companyCountry.Trim() != (modelAddress.Country ?? string.Empty).Trim())
                 return true;
 
             return false;

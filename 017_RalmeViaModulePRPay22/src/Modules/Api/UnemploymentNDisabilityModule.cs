@@ -1074,7 +1074,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 return true;
 
             var companyCountry = address.Country ?? string.Empty;
-            if (model.IsForeign && companyCountry.Trim() != model.Country.Trim())
+            if (model.IsForeign && companyCountry.Trim() != (model.Country ?? string.Empty).Trim())
                 return true;
 
             return false;
