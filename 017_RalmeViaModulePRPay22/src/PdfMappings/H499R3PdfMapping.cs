@@ -13,7 +13,8 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
     {
         /// <summary>
         /// Missing fiscal-year dates fall back to a calendar year, January 1 to December 31. The
-        /// year comes from the end date, or from AppYear when that is null.
+        /// begin year comes from the begin date, else the end date; the end year from the end
+        /// date; AppYear when both are null.
         /// </summary>
         public static MapDefinitions GetMaps(H499R3Pdf pdf)
         {
@@ -26,7 +27,7 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                 .Add("FISCALYEARBEGINMONTH_SP", pdf.BeginFiscalYearDate.HasValue ? Language.Spanish.GetMonthName(pdf.BeginFiscalYearDate.Value.Month) : "enero")
                 .Add("FISCALYEARBEGINDAY", pdf.BeginFiscalYearDate?.Day.ToString() ?? "1")
                 .Add("FISCALYEARBEGINMONTH_EN", pdf.BeginFiscalYearDate.HasValue ? Language.English.GetMonthName(pdf.BeginFiscalYearDate.Value.Month) : "January 1st")
-                .Add("FISCALYEARBEGINYEAR", pdf.EndFiscalYearDate?.Year.ToString() ?? pdf.AppYear)
+                .Add("FISCALYEARBEGINYEAR", pdf.BeginFiscalYearDate?.Year.ToString() ?? pdf.EndFiscalYearDate?.Year.ToString() ?? pdf.AppYear)
                 .Add("FISCALYEARENDDAY", pdf.EndFiscalYearDate?.Day.ToString() ?? "31")
                 .Add("FISCALYEARENDYEAR", pdf.EndFiscalYearDate?.Year.ToString() ?? pdf.AppYear)
                 .Add("FISCALYEARENDMONTH_SP", pdf.EndFiscalYearDate.HasValue ? Language.Spanish.GetMonthName(pdf.EndFiscalYearDate.Value.Month) : "diciembre")
