@@ -192,14 +192,14 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
                 // called on. An Individual preparer shows their own CompleteName as the company
                 // name, and every other type shows CompanyName. Only SelfEmployed checks
                 // PREPARER_SELF_EMPLOYED. PREPARER_EIN is formatted from the preparer's SSN with
-                // ToEIN. The address lines read PINS.PhysicalAddress without a null check.
+                // ToEIN. The address lines read PINS.PhysicalAddress only when PINS is present.
                 maps.Add("PREPARER_NAME", pdf.Preparer.CompleteName)
                     .AddCheckbox("PREPARER_SELF_EMPLOYED", pdf.Preparer.PreparerType == Data.Enums.PreparerType.SelfEmployed)
                     .Add("PREPARER_COMPANY_NAME", pdf.Preparer.PreparerType == Data.Enums.PreparerType.SelfEmployed ? pdf.Preparer.CompleteName : pdf.Preparer.CompanyName)
-                    .Add("PREPARER_ADDRESS", pdf.Preparer.PINS.PhysicalAddress.Street)
-                    .Add("PREPARER_CITY", pdf.Preparer.PINS.PhysicalAddress.City)
-                    .Add("PREPARER_STATE", pdf.Preparer.PINS.PhysicalAddress.State)
-                    .Add("PREPARER_ZIP", pdf.Preparer.PINS.PhysicalAddress.Zip.ToZipCode())
+                    .Add("PREPARER_ADDRESS", pdf.Preparer.PINS?.PhysicalAddress.Street)
+                    .Add("PREPARER_CITY", pdf.Preparer.PINS?.PhysicalAddress.City)
+                    .Add("PREPARER_STATE", pdf.Preparer.PINS?.PhysicalAddress.State)
+                    .Add("PREPARER_ZIP", pdf.Preparer.PINS?.PhysicalAddress.Zip.ToZipCode())
                     .Add("PREPARER_PHONE", pdf.Preparer.Phone.PhoneFormat())
                     .Add("PREPARER_EIN", pdf.Preparer.SSN.ToEIN())
                     .Add("PREPARER_PTIN", pdf.Preparer.PINS?.PTIN);
