@@ -170,7 +170,7 @@ namespace RalmeVia.Server.Core
 			// case-insensitively.
 			var modulesToLoadConfigPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RalmeVia", "ModulesToLoad.config");
 			var modulesToLoad = File.Exists(modulesToLoadConfigPath)
-				                    ? File.ReadAllText(modulesToLoadConfigPath).Split(',').ToList()
+				                    ? File.ReadAllText(modulesToLoadConfigPath).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList()
 				                    : new List<string>();
 
 			if (modulesToLoad.Count == 0)
