@@ -67,9 +67,9 @@ namespace RalmeVia.Server.Core.CQRS.Sagas
             catch (AggregateException aggregateException)
             {
                 _log.Exception(aggregateException);
-                // Aggregate failures are rethrown at once, so neither the rollback nor the index
-                // recreation runs for them.
-                throw aggregateException.Flatten();
+                // Aggregate failures are flattened and kept to be rethrown at the end, after the
+                // rollback and index recreation.
+                ex = aggregateException.Flatten();
             }
             catch (Exception exception)
             {
