@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using Nancy;
 
 namespace RalmeVia.Server.Core
@@ -12,11 +13,11 @@ namespace RalmeVia.Server.Core
                 return false;
             }
 
-            Uri uri;
+            IPAddress address;
 
-            // Loopback is judged from the requested URL's host; an unparseable URL counts as
+            // Loopback is judged from the caller's address; an unparseable address counts as
             // remote.
-            return Uri.TryCreate(request.Url.ToString(), UriKind.Absolute, out uri) && uri.IsLoopback;
+            return IPAddress.TryParse(request.UserHostAddress, out address) && IPAddress.IsLoopback(address);
         }
     }
 }
