@@ -202,6 +202,12 @@ namespace RalmeVia.Launcher.Commands
                 return Outcomes.Failure<DeserializableOutcome>().WithMessage(response.ErrorException.Message);
             }
 
+            if (response.Data == null)
+            {
+                _logger.Error($"Service command `{command.ToString()} {service}` returned no readable outcome ({response.StatusCode}).");
+                return Outcomes.Failure().WithMessage(response.StatusCode.ToString());
+            }
+
             return response.Data;
 
         }
