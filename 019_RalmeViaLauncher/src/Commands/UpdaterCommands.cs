@@ -27,9 +27,9 @@ namespace RalmeVia.Launcher.Commands
         {
             // A fresh client per call; the factory decides the base address.
             IRestResponse<DeserializableOutcome<UpdatePackage>> response = await _restClientFactory.GetNew().ExecuteTaskAsync<DeserializableOutcome<UpdatePackage>>(new RestRequest("/update/check", Method.POST) { RequestFormat = DataFormat.Json });
-            // Only transport failures land here; an HTTP error status still counts as Completed
-            // and is judged by the deserialized body.
-            if(response.ResponseStatus != ResponseStatus.Completed)
+            // Transport failures and bodies that could not be read land here; an HTTP error status
+            // still counts as Completed and is otherwise judged by the deserialized body.
+            if(response.ResponseStatus != ResponseStatus.Completed || response.Data == null)
             {
                 _logger.Error(response.ErrorException, "Error while checking for updates.");
                 return Outcomes.Failure<UpdatePackage>().WithMessage(response.ErrorMessage ?? "An error ocurred while checking for updates.");
@@ -61,13 +61,13 @@ namespace RalmeVia.Launcher.Commands
                 DownloadUrl = downloadUrl
             });
 
-            // Unlike CheckUpdate, this relies on ErrorException being set when the request does
-            // not complete.
+            // Unlike CheckUpdate, the message is the transport error's, or the status code when a
+            // completed reply has no readable body.
             IRestResponse<DeserializableOutcome> response = await _restClientFactory.GetNew().ExecuteTaskAsync<DeserializableOutcome>(request);
-            if(response.ResponseStatus != ResponseStatus.Completed)
+            if(response.ResponseStatus != ResponseStatus.Completed || response.Data == null)
             {
                 _logger.Error(response.ErrorException, $"Error while trying to download update from `{downloadUrl}`.");
-                return Outcomes.Failure().WithMessage(response.ErrorException.Message);
+                return Outcomes.Failure().WithMessage(response.ErrorException?.Message ?? response.StatusCode.ToString());
             }
 
             if(response.Data.Failure)
@@ -111,10 +111,10 @@ namespace RalmeVia.Launcher.Commands
             var request = new RestRequest("/update/install", Method.POST) { RequestFormat = DataFormat.Json };
 
             IRestResponse<DeserializableOutcome> response = await _restClientFactory.GetNew().ExecuteTaskAsync<DeserializableOutcome>(request);
-            if(response.ResponseStatus != ResponseStatus.Completed)
+            if(response.ResponseStatus != ResponseStatus.Completed || response.Data == null)
             {
                 _logger.Error(response.ErrorException, "Error while trying to install update.");
-                return Outcomes.Failure().WithMessage(response.ErrorException.Message);
+                return Outcomes.Failure().WithMessage(response.ErrorException?.Message ?? response.StatusCode.ToString());
             }
 
             if(response.Data.Failure)
