@@ -107,9 +107,9 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas
             // Reportador
             //
             i480SU.CompanyName = CompanyHelper.GetPayerName(company).ReplaceSpecialCharacters().ToUpper();
-            // Unlike the other records, this zip is not padded or null-guarded. A trimmed zip
-            // shorter than 5 characters makes Substring(0, 5) throw.
-            var companyZip = company.AnnualInformation.InformativeReturns.Address.Zip.Trim();
+            // As in the other records, a blank zip becomes "00000" and a short zip is left-padded
+            // with zeros, so Substring(0, 5) cannot throw.
+            var companyZip = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip) ? string.Empty.PadLeft(5, '0') : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
             i480SU.CompanyAddressLine1 = company.AnnualInformation.InformativeReturns.Address.Street.ReplaceSpecialCharacters().ToUpper();
             i480SU.CompanyAddressLine2 = company.AnnualInformation.InformativeReturns.Address.Urbanization.ReplaceSpecialCharacters().ToUpper();
             i480SU.CompanyCity = company.AnnualInformation.InformativeReturns.Address.City.ReplaceSpecialCharacters().ToUpper();
@@ -128,9 +128,9 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas
                                                !String.IsNullOrWhiteSpace(preparer.SecondLastName) ? "-" : String.Empty,
                                                !String.IsNullOrWhiteSpace(preparer.SecondLastName) ? preparer.SecondLastName.ReplaceSpecialCharacters().ToUpper() : String.Empty);
 
-            // The preparer zip is also trimmed without padding. It needs at least 5 characters, or
-            // Substring(0, 5) throws.
-            var submitterZip = preparer.PINS.PhysicalAddress.Zip.Trim();
+            // The preparer zip is also left-padded with zeros, and a blank zip becomes "00000", so
+            // Substring(0, 5) cannot throw.
+            var submitterZip = string.IsNullOrWhiteSpace(preparer.PINS.PhysicalAddress.Zip) ? string.Empty.PadLeft(5, '0') : preparer.PINS.PhysicalAddress.Zip.Trim().PadLeft(5, '0');
 
             i480SU.SubmitterAddressLine1 = preparer.PINS.PhysicalAddress.Street.ToEfileStreetAddressLine();
             i480SU.SubmitterAddressLine2 = preparer.PINS.PhysicalAddress.Urbanization.ToEfileStreetAddressLine();
