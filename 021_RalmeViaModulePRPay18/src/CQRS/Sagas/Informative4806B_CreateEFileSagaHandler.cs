@@ -184,10 +184,10 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas
             };
             // Splits a zip with a four-digit extension into its parts; "009011234" gives "00901"
             // and "1234", while "00901" gives an empty extension.
-            String zip = company.AnnualInformation.InformativeReturns.Address.Zip.Trim();
+            String zip = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip) ? string.Empty.PadLeft(5, '0') : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
             record.CompanyZip = zip.Substring(0, 5);
             record.CompanyZipExt = zip.Length > 5 ? zip.Substring(5, zip.Length - 5) : string.Empty;
-            zip = preparer.PINS.PhysicalAddress.Zip.Trim();
+            zip = string.IsNullOrWhiteSpace(preparer.PINS.PhysicalAddress.Zip) ? string.Empty.PadLeft(5, '0') : preparer.PINS.PhysicalAddress.Zip.Trim().PadLeft(5, '0');
             record.SubmitterZipCode = zip.Substring(0, 5);
             record.SubmitterZipCodeExt = zip.Length > 5 ? zip.Substring(5, zip.Length - 5) : string.Empty;
             return record;

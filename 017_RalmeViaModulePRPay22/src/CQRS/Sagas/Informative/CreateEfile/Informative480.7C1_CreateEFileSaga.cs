@@ -189,10 +189,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 result.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 result.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 result.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // The zip must have at least 5 digits. For example, "009365555" gives 936 here and
-                // 5555 as the extension, while a 5-digit zip gives an extension of 0.
-                result.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                result.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparer.PINS.PhysicalAddress.Zip.Substring(5, preparer.PINS.PhysicalAddress.Zip.Length - 5).PadLeft(4, '0') : "0000");
+                // The zip is padded to at least 5 digits. For example, "009365555" gives 936 here
+                // and 5555 as the extension, while a 5-digit zip gives an extension of 0.
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                result.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
+                result.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             // The form count always comes from the reducer, even when the totals above were read

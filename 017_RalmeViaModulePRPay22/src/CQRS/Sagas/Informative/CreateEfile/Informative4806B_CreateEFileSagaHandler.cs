@@ -403,12 +403,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 record.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 record.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 record.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // This needs a zip of at least 5 digit characters; anything else throws at this
-                // point.
-                record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                // The extension is cut from the preparer's normalised zip.
+                // Zip and extension are cut from the preparer's normalised zip, so a short zip is
+                // padded as the other zips are; non-digits throw.
                 var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5
+                record.PreparerZipCode = int.Parse(preparerZip.Substring(0, 5));
+                record.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5
                     ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0')
                     : "0000");
             }

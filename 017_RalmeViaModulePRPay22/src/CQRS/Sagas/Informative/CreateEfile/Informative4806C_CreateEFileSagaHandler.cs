@@ -507,13 +507,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 record.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 record.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 record.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // Takes the first five characters of the zip. This throws if the zip is shorter
-                // than five characters or not numeric.
-                record.PreparerZipCode = int.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0,5));   
+                // Takes the first five characters of the formatted zip. This throws if they are
+                // not numeric.
                 string preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                record.PreparerZipCode = int.Parse(preparerZip.Substring(0,5));   
                 // For a zip longer than five characters, everything after position 5 of the
                 // formatted zip is padded to 4 digits. Otherwise the extension is 0000.
-                record.PreparerZipCodeExtension = int.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
+                record.PreparerZipCodeExtension = int.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             // TotalForms comes from the summary reducer's count, not from the number of detail

@@ -422,11 +422,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 information.PreparerStreet2 = preparer.PINS.PhysicalAddress.Urbanization ?? string.Empty;
                 information.PreparerTown = preparer.PINS.PhysicalAddress.City;
                 information.PreparerState = preparer.PINS.PhysicalAddress.State;
-                // The preparer zip must have at least five digits, or parsing fails. The digits
-                // after the fifth become the extension, padded to 4, for example "009011" gives
-                // 901 and 1; with no extension, it is 0.
-                information.PreparerZipCode = Int32.Parse(preparer.PINS.PhysicalAddress.Zip.Substring(0, 5));
-                information.PreparerZipCodeExtension = Int32.Parse(preparer.PINS.PhysicalAddress.Zip.Length > 5 ? preparer.PINS.PhysicalAddress.Zip.Substring(5, preparer.PINS.PhysicalAddress.Zip.Length - 5).PadLeft(4, '0') : "0000");
+                // The preparer zip is padded to at least five digits. The digits after the fifth
+                // become the extension, padded to 4, for example "009011" gives 901 and 1; with no
+                // extension, it is 0.
+                var preparerZip = EFileCommon.FormatZip(preparer.PINS.PhysicalAddress.Zip);
+                information.PreparerZipCode = Int32.Parse(preparerZip.Substring(0, 5));
+                information.PreparerZipCodeExtension = Int32.Parse(preparerZip.Length > 5 ? preparerZip.Substring(5, preparerZip.Length - 5).PadLeft(4, '0') : "0000");
             }
 
             // The form count comes from the summary over all of the company's forms, not from the
