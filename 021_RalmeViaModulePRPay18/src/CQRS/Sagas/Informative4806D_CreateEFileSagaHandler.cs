@@ -202,9 +202,9 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas
 
             i480SU.CompanyName = CompanyHelper.GetPayerName(company).ReplaceSpecialCharacters().ToUpper();
 
-            // Unlike the other records, this zip is not padded, so a zip shorter than five
-            // characters throws at Substring.
-            var zip = company.AnnualInformation.InformativeReturns.Address.Zip.Trim();
+            // Like the other records, this zip is left-padded, so a zip shorter than five
+            // characters becomes five digits before Substring.
+            var zip = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip) ? string.Empty.PadLeft(5, '0') : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
 
             i480SU.CompanyAddressLine1 = company.AnnualInformation.InformativeReturns.Address.Street.ReplaceSpecialCharacters().ToUpper();
 
@@ -223,7 +223,7 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas
             // RIVERA-LOPEZ"; otherwise no hyphen.
             i480SU.SubmitterName = $"{preparer.FirstName.ReplaceSpecialCharacters().ToUpper()} {preparer.LastName.ReplaceSpecialCharacters().ToUpper()}{(!string.IsNullOrWhiteSpace(preparer.SecondLastName) ? "-" : string.Empty)}{(!string.IsNullOrWhiteSpace(preparer.SecondLastName) ? preparer.SecondLastName.ReplaceSpecialCharacters().ToUpper() : string.Empty)}";
 
-            zip = preparer.PINS.PhysicalAddress.Zip.Trim();
+            zip = string.IsNullOrWhiteSpace(preparer.PINS.PhysicalAddress.Zip) ? string.Empty.PadLeft(5, '0') : preparer.PINS.PhysicalAddress.Zip.Trim().PadLeft(5, '0');
 
             i480SU.SubmitterAddressLine1 = preparer.PINS.PhysicalAddress.Street.ToEfileStreetAddressLine();
 
