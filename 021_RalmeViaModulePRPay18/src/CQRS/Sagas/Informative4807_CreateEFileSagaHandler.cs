@@ -96,7 +96,7 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas {
                         // payees that failed are left out of the 480.5 penalty total. The field is
                         // per-handler instance, so a reused handler would carry the sum over from
                         // the last run.
-                        _totalPenaltyWithheld += model.Data.Amount.PenaltyWithheld;
+                        _totalPenaltyWithheld += model.Data?.Amount?.PenaltyWithheld ?? 0;
 
                         // BatchId is set on the query result model only. Nothing in this handler
                         // stores it back through the session.
