@@ -99,8 +99,8 @@ namespace RalmeVia.Module.PRPay18.Mappings
                 })
                 .ForMember(o => o.PaymentsJudicial, s =>
                 {
-                    // This destination member is configured again further down, reading from
-                    // AmountWithheld.
+                    // This destination member is configured again further down with the same
+                    // source expression.
                     s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.PaymentsJudicial);
                 })
                 .ForMember(o => o.DividendsWithhold10, s =>
@@ -157,20 +157,19 @@ namespace RalmeVia.Module.PRPay18.Mappings
                 })
                 .ForMember(o => o.PaymentsIndividual, s =>
                 {
-                    // The following members read from AmountWithheld rather than AmountPaid, so
-                    // this map draws on both groups of the source.
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.PaymentsIndividual);
+                    // The following members also read from AmountPaid.
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.PaymentsIndividual);
                 })
                 .ForMember(o => o.PaymentsCorporation, s =>
                 {
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.PaymentsCorporation);
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.PaymentsCorporation);
                 })
                 .ForMember(o => o.PaymentsJudicial, s =>
                 {
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.PaymentsJudicial);
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.PaymentsJudicial);
                 });
 
-            // Flattens withheld amounts onto AmountWithheldModel. Like the map above, it draws on
+            // Flattens withheld amounts onto AmountWithheldModel. It draws on
             // both AmountWithheld and AmountPaid of the same source.
             Mapper.CreateMap<IntermediateInformativeModel, AmountWithheldModel>()
                 .ForMember(o => o.DividendsWithhold10, s =>
@@ -238,11 +237,11 @@ namespace RalmeVia.Module.PRPay18.Mappings
                 })
                 .ForMember(o => o.InterestSection04, s =>
                 {
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.InterestSection04);
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.InterestSection04);
                 })
                 .ForMember(o => o.InterestSection05B, s =>
                 {
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.InterestSection05B);
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.InterestSection05B);
                 })
                 .ForMember(o => o.DividendsNoWithholding, s =>
                 {
@@ -254,7 +253,7 @@ namespace RalmeVia.Module.PRPay18.Mappings
                 })
                 .ForMember(o => o.OtherPayments, s =>
                 {
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.OtherPayments);
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.OtherPayments);
                 })
                 .ForMember(o => o.GrossProceeds, s =>
                 {
