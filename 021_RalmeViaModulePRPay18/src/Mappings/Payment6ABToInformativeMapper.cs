@@ -216,7 +216,7 @@ namespace RalmeVia.Module.PRPay18.Mappings
             var rule6 = i480Ab.AmountPaid.DividendsWithhold15 > 0;
             var rule7 = i480Ab.AmountPaid.DividendsIndustrial > 0;
             var rule8 = i480Ab.AmountPaid.CompensationPaidSport > 0;
-            var rule9 = i480Ab.AmountWithheld.DividendsAct142017 > 0;
+            var rule9 = i480Ab.AmountPaid.DividendsAct142017 > 0;
             var rule10 = i480Ab.AmountWithheld.OtherPayments > 0;
             var rule11 = i480Ab.AmountWithheld.InterestSection04 > 0;
             var rule12 = i480Ab.AmountWithheld.InterestSection05B > 0;
