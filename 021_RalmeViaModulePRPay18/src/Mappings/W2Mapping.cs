@@ -126,7 +126,7 @@ namespace RalmeVia.Module.PRPay18.Mappings
             // These members are excluded from this statement-to-row map, leaving them to be set by
             // other maps.
             CreateMap<W2, W2.TitleSearch.TemplateRow>()
-                .ForMember(r => r.Id, m => m.Ignore())
+                .ForMember(r => r.Id, m => m.MapFrom(s => s.Id))
                 .ForMember(r => r.EaStatusCodes, m => m.Ignore())
                 .ForMember(r => r.EaMessages, m => m.Ignore())
                 .ForMember(r => r.Eaw2Exists, m => m.Ignore())
