@@ -11,8 +11,8 @@ namespace RalmeVia.Updater.Modules
         private static string _ravenServiceName = "RavenDB";
         private static string _prpayServiceName = "RalmeVia Server";
 
-        private static string _ravenProcessName = "Raven.Server.exe";
-        private static string _prpayProcessName = "RalmeVia.Server.exe";
+        private static string _ravenProcessName = "Raven.Server";
+        private static string _prpayProcessName = "RalmeVia.Server";
 
         private readonly ILogger _logger;
 
@@ -42,7 +42,7 @@ namespace RalmeVia.Updater.Modules
                         service.Start();
                     }
 
-                    service.WaitForStatus(ServiceControllerStatus.Running);
+                    service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
                     _logger.Info($"Service `{name}` started.");
                 }
                 else
