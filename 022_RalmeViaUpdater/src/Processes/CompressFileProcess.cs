@@ -26,6 +26,7 @@ namespace RalmeVia.Updater.Processes
 
                     outStream.Write(data, 0, data.Length);
                     outStream.CloseEntry();
+                    outStream.Finish();
 
                     byte[] destinationArray = new byte[stream.Length];
 
