@@ -43,7 +43,7 @@ namespace RalmeVia.Updater.Processes
                 }
                 
                 service.Start();
-                service.WaitForStatus(ServiceControllerStatus.Running);
+                service.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromMinutes(3));
 
                 return Outcomes.Success();
             }
