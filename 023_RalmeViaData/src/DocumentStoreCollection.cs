@@ -81,7 +81,7 @@ namespace RalmeVia.Data
             return _documentStores.Remove(item);
         }
 
-        public int Count { get; private set; }
+        public int Count { get { return _documentStores.Count; } }
 
         public bool IsReadOnly { get; private set; }
 
