@@ -60,8 +60,14 @@ namespace RalmeVia.Data
             // The server is stopped so its data files are not being written during the copy, then
             // started again; Start waits until the server answers before CreateDatabase is called.
             RavenDBService.Stop();
-            CopyDirectory(sourcePath, destPath);
-            RavenDBService.Start();
+            try
+            {
+                CopyDirectory(sourcePath, destPath);
+            }
+            finally
+            {
+                RavenDBService.Start();
+            }
 
             // The fetched document is reused, so the new database keeps every other setting of the
             // original.
