@@ -50,13 +50,13 @@ namespace RalmeVia.Module.PRPay20.Import
         {
             // Loan Origination Fees
             if ((args.Record.AmountLoanOriginationFeesPaid > 0 && args.Record.AmountIsLoanOriginationFeesPaid == false)
-                || args.Record.AmountIsLoanOriginationFeesFinanced == false)
+                && args.Record.AmountIsLoanOriginationFeesFinanced == false)
             {
                 throw new ImportFieldValidationdException("", "UI_DataMgmt_Import_Error_Validation_LoanOriginationFeesPaid", args.LineNumber);
             }
             // Loan Discounts
             if ((args.Record.AmountLoanDiscountFeesPaid > 0 && args.Record.AmountIsLoanDiscountFeesPaid == false)
-                || args.Record.AmountIsLoanDiscountFeesFinanced == false)
+                && args.Record.AmountIsLoanDiscountFeesFinanced == false)
             {
                 throw new ImportFieldValidationdException("", "UI_DataMgmt_Import_Error_Validation_LoanDiscounts", args.LineNumber);
             }
