@@ -17,7 +17,7 @@ namespace RalmeVia.Module.PRPay20.Infrastructure.Helpers.Informatives
             {
                 var untrackedData = session.GetUntrackedCollection(qr.Skip((pagingModel.currentPage - 1) * pagingModel.pageSize).Take(pagingModel.pageSize).As<T>());
                 result.Informative480 = untrackedData;
-                result.Total = untrackedData.Count;
+                result.Total = qr.Count();
                 return result;
             }
             result.Informative480 = qr.Skip((pagingModel.currentPage - 1) * pagingModel.pageSize).Take(pagingModel.pageSize).As<T>().ToList();
