@@ -17,9 +17,10 @@ namespace RalmeVia.Module.PRPay20.Mappings
         public static I480_7Pdf Map7ToPdf(Data.Entities.Informatives.Informative4807 i4807, Company company, bool printWatermark)
         {
             // Total is recomputed here and written back onto the entity, so any stored Total is
-            // replaced before printing. This line dereferences Distributions, so a null
-            // Distributions throws here even though later lines use null-conditional access.
+            // replaced before printing. The recomputation is skipped when Distributions is null,
+            // matching the null-conditional access used by later lines.
             var distribution = i4807.Data.Distributions;
+            if (distribution != null)
             distribution.Total = (distribution.Contributions
                 + distribution.VoluntaryContributions
                 + distribution.ExemptInterest
