@@ -16,7 +16,7 @@ namespace RalmeVia.Module.PRPay20.eFilesMappings
             Mapper.CreateMap<IRS941eFileModel, ReturnHeaderType>()
                 .ForMember(t => t.SoftwareVersionNum, o => o.MapFrom(s => typeof(IRS941PReFileMapping).Assembly.GetName().Version.ToString()))
                 .ForMember(t => t.ReturnTypeCd, s => s.UseValue(ReturnHeaderTypeReturnTypeCd.Item941))
-                .ForMember(t => t.ReturnTs, o => o.MapFrom(s => DateTime.UtcNow.ToString("u")))
+                .ForMember(t => t.ReturnTs, o => o.MapFrom(s => DateTime.UtcNow.ToString("s") + "Z"))
                 .ForMember(t => t.DisasterReliefTxt, s => s.Ignore())
                 .ForMember(t => t.ISPNum, s => s.Ignore())
                 .ForMember(t => t.SoftwareId, s => s.UseValue("SOFTWARE_ID"))
