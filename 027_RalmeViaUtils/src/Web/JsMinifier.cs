@@ -11,7 +11,7 @@ namespace RalmeVia.Utils.Web
     {
         /// <summary>
         /// Same order as CssMinifier.Run: listed files first, in order, then remaining resources
-        /// whose name contains ".js.". Everything is joined with no separator.
+        /// whose name contains ".js.". Each file is followed by a newline and a semicolon.
         /// </summary>
         public static Byte[] Run(Assembly assembly, String[] sortedFiles)
         {
@@ -36,6 +36,7 @@ namespace RalmeVia.Utils.Web
                     using (var reader = new StreamReader(stream))
                     {
                         sb.Append(reader.ReadToEnd());
+                        sb.Append("\n;\n");
                     }
                 }
             }
@@ -55,6 +56,7 @@ namespace RalmeVia.Utils.Web
                     using (var reader = new StreamReader(stream))
                     {
                         sb.Append(reader.ReadToEnd());
+                        sb.Append("\n;\n");
                     }
                 }
             }
