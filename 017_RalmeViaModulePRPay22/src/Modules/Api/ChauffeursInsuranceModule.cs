@@ -407,7 +407,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // digits, for example 5 becomes "05".
                 data.AddRange(form.Details.Where(x => x.Weeks > 0).Select(t => new ChauffeurInsuranceEmployeeReportModel
                 {
-                    AccountNumber = form.CompanyInformation.QuarterChauffeurInsurance.AccountNo ?? string.Empty,
+                    AccountNumber = form.CompanyInformation.QuarterChauffeurInsurance?.AccountNo ?? string.Empty,
                     EIN = form.CompanyInformation.EIN,
                     CompanyName = form.CompanyName.ReplaceSpecialCharacters().ReplaceSpecialSymbols(true).ToUpper(),
                     SSN = (string.IsNullOrEmpty(t.SSN)) ? string.Empty : t.SSN,
@@ -862,7 +862,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             string c = postalAddress.Country ?? string.Empty;
             // Country is compared only for foreign addresses. A missing stored country is treated
             // as empty.
-            if (postalAddressModel.IsForeign && c.Trim() != postalAddressModel.Country.Trim())
+            if (postalAddressModel.IsForeign && c.Trim() != (postalAddressModel.Country ?? string.Empty).Trim())
             {
                 return true;
             }
