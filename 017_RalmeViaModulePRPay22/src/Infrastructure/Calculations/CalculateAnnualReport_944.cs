@@ -316,7 +316,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             foreach (MonthsCalcModel month in calculation.Months)
             {
                 month.Total = month.Total.RoundAway(app.SystemSetup.NumberRoundDecimals);
-                month.Total += month.Total;
                 calculation.MonthTotal += month.Total;
             }
             return calculation;
