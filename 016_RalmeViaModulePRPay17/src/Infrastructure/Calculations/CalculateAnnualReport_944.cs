@@ -297,10 +297,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             foreach (var item in returnValue.Months)
             {
                 item.Total = item.Total.RoundAway(app.SystemSetup.NumberRoundDecimals);
-                // The rounded month total is doubled in place here, so each month's Total and
-                // MonthTotal come out at twice the rounded sum of its four tax amounts; Part 2
-                // reads SumAllPercents, not Total.
-                item.Total += item.Total;
+                // Part 2 reads SumAllPercents, not Total.
                 returnValue.MonthTotal += item.Total;
             }
 
