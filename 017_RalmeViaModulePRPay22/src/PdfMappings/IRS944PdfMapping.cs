@@ -73,9 +73,8 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
             }
 
             // The monthly-deposit lines are filled only when total taxes after adjustments and
-            // credits reach 2500 and Part2 is present. This reads Part1 without the null check used
-            // above, so a return with no Part1 throws here.
-            if (pdf.TaxReturn.Part2 != null && pdf.TaxReturn.Part1.TotalTaxesAfterAdjustmentsAndCredits >= 2500)
+            // credits reach 2500 and Part2 is present. A return with no Part1 skips this section.
+            if (pdf.TaxReturn.Part2 != null && pdf.TaxReturn.Part1 != null && pdf.TaxReturn.Part1.TotalTaxesAfterAdjustmentsAndCredits >= 2500)
             {
                 maps
                     .AddSplitMoney("944M1", pdf.TaxReturn.Part2.January, "DEC", 2)
