@@ -231,9 +231,10 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 }
                 // Returns already submitted are never overwritten here; the posted form is echoed
                 // back unchanged.
-                if (!irs944.Submitted)
+                var stored = Bus.Query<IRS944>(new IRS944Query { IRS944Id = irs944.Id });
+                if (!(stored ?? irs944).Submitted)
                 {
-					irs944 = this.Map<IRS944>(form);
+					irs944 = stored == null ? this.Map<IRS944>(form) : this.Map(form, stored);
 					Bus.Send(new IRS944AnnualReturnSaveCommand { IRS944 = irs944 });
                 }
 
@@ -311,6 +312,11 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                     CompanyId = form.CompanyId,
                                     Year = form.Year
                                 });
+
+                if (irs944 == null)
+                {
+                    irs944 = this.Map<IRS944>(form);
+                }
 
                 // A stored Part 3 is replaced by the posted one; a missing Part 3 is saved as an
                 // empty one and the posted Part 3 is dropped on this call.
