@@ -153,6 +153,18 @@ namespace RalmeVia.Tests
             var pdf = Pdf("api/prpay22/company/irs944/pdfForm/1?forceDownload=false&companyId=" + Id(company));
             Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
             Assert.Contains("Ferreteria Sol 944", PdfText(pdf.Bytes));
+            // A return saved with no Part 1 still prints.
+            saved["Part1"] = null;
+            Json("POST", "api/prpay22/company/irs944/", saved.ToString());
+            pdf = Pdf("api/prpay22/company/irs944/pdfForm/1?forceDownload=false&companyId=" + Id(company));
+            Assert.True(pdf.Status == 200, Encoding.UTF8.GetString(pdf.Bytes));
+            // A submitted 944 stays as filed when a later post says it is not submitted.
+            saved["Submitted"] = true;
+            Json("POST", "api/prpay22/company/irs944/", saved.ToString());
+            saved["Submitted"] = false;
+            saved["CompanyInformation"]["CompanyName"] = "Otro Nombre";
+            Json("POST", "api/prpay22/company/irs944/", saved.ToString());
+            Assert.Equal("Ferreteria Sol 944", (string)Json("GET", "api/prpay22/company/irs944/info?companyId=" + Id(company))["CompanyInformation"]["CompanyName"]);
         }
 
         [Fact]
@@ -176,6 +188,16 @@ namespace RalmeVia.Tests
             Assert.Contains("Finca Cafe 943", PdfText(pdf.Bytes));
             // With no paid preparer the payment voucher still carries the EIN, as the header does.
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(PdfText(pdf.Bytes), (string)company["EIN"]).Count);
+            // A submitted 943 stays as filed when a later post says it is not submitted (here with a
+            // foreign address whose country is not entered yet).
+            var filed = JObject.Parse(saved.Body);
+            filed["Submitted"] = true;
+            Json("POST", "api/prpay22/company/irs943/", filed.ToString());
+            filed["Submitted"] = false;
+            filed["CompanyInformation"]["CompanyName"] = "Otro Nombre";
+            filed["CompanyInformation"]["PostalAddress"]["IsForeign"] = true;
+            Json("POST", "api/prpay22/company/irs943/", filed.ToString());
+            Assert.Equal("Finca Cafe 943", (string)Json("GET", "api/prpay22/company/irs943/info?companyId=" + Id(company))["CompanyInformation"]["CompanyName"]);
         }
 
         [Fact]
@@ -213,6 +235,8 @@ namespace RalmeVia.Tests
             var totals = Call("POST", "api/prpay22/company/irs944/calcPart1", info.ToString());
             Assert.True(totals.Status / 100 == 2, totals.Body);
             Assert.DoesNotMatch("[1-9]", (string)JObject.Parse(totals.Body).SelectToken("..TotalTaxesAfterAdjustments") ?? "0");
+            // Part 3 is asked for before any 944 is saved.
+            Assert.Equal(200, Call("POST", "api/prpay22/company/irs944/Part3", info.ToString()).Status);
         }
 
         [Fact]

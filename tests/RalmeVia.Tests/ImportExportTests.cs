@@ -404,13 +404,17 @@ namespace RalmeVia.Tests
         {
             var ein = NewEin();
             var name = "Classic Co " + Unique();
-            var imported = ClassicImport(Zip(ClassicFiles(ein, name)));
+            var files = ClassicFiles(ein, name);
+            // The employee's Inactive is "N", a logical's other way to say no.
+            files["employee.dbf"][files["employee.dbf"].Length - 2] = (byte)'N';
+            var imported = ClassicImport(Zip(files));
             Assert.True(imported.Status == 200, imported.Body);
             Assert.Contains("\"Success\":true", imported.Body);
 
             var company = Info()["Companies"].Single(c => (string)c["EIN"] == ein);
             Assert.Equal(name, (string)company["Name"]);
             var id = (string)company["Id"];
+            Assert.False((bool)Json("GET", "api/prpay22/employee/SSN/CompanySearch/581234567?companyId=" + Uri.EscapeDataString(id))["Data"]["IsInactive"]);
 
             var employee = Records(Export(id, "Employee")).Single();
             Assert.Equal("581234567", employee[0]);

@@ -466,6 +466,8 @@ namespace RalmeVia.Tests
             Assert.Contains("000000700", records[2]);
             Assert.Contains("ROSADO", records[2].ToUpper());
             Assert.Contains("200000", records[3]);
+            // A company payer without an entity type has no tax payer type letter: blank, not "0".
+            Assert.Equal(' ', records[3][198]);
 
             // The number the filing service gave for the batch is taken; a blank one or an unknown
             // form is refused.
@@ -474,6 +476,13 @@ namespace RalmeVia.Tests
             Assert.Equal("CN-7001", (string)Get(companyId, id, "I480_6A")["EFileConfirmationNumber"]);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=").Status);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_99&efileConfirmationNumber=cn-7001").Status);
+
+            // A paid preparer's zip of fewer than five digits is padded as the other zips are.
+            var (padded, _) = Numbered4806A("Rivas");
+            SaveReturnsInfoWithPreparer(padded, "901");
+            file = EFile(padded, "b901");
+            Assert.True(file.Status == 200, file.Body);
+            Assert.Equal("PR009010000", file.Body.Split('\n').Last(r => r.Trim().Length > 0).Substring(408, 11));
         }
 
         [Fact]
@@ -568,6 +577,10 @@ namespace RalmeVia.Tests
             Assert.True(file.Status == 200, file.Body);
             var records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Contains(records, r => r.Contains("000000800") && r.ToUpper().Contains(lastName.ToUpper()));
+            // A paid preparer's zip given short, as "901", is padded as the other zips are.
+            SaveReturnsInfoWithPreparer(companyId, "901");
+            file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + form + "&FileType=Original&BatchId=b" + lastName);
+            Assert.True(file.Status == 200, file.Body);
             // The confirmation number of the batch reaches the filed form.
             Assert.Equal((200, "Ok"), Call("POST", PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=b" + lastName + "&fileType=Original&form=" + form + "&efileConfirmationNumber=cn-" + lastName));
             Assert.Equal("CN-" + lastName.ToUpper(), (string)Get(companyId, (string)numbered["Id"], form)["EFileConfirmationNumber"]);
@@ -671,6 +684,9 @@ namespace RalmeVia.Tests
             var file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + fileForm + "&FileType=Original&BatchId=b" + route);
             Assert.True(file.Status == 200, file.Body);
             Assert.Contains("432150", file.Body.Split('\n').Last(r => r.Trim().Length > 0));
+            SaveReturnsInfoWithPreparer(companyId, "901");
+            file = Call("GET", PrintEFile + "file" + Q(companyId) + "&Form=" + fileForm + "&FileType=Original&BatchId=b" + route);
+            Assert.True(file.Status == 200, file.Body);
         }
     }
 }

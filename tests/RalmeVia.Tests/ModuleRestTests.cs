@@ -233,11 +233,16 @@ namespace RalmeVia.Tests
         {
             using (var client = new HttpClient())
             {
-                var response = client.GetAsync(host.BaseUrl + PayrollReportQuery("Viewer Co", "Marrero", 1234.56m) + "&ExportType=Pdf").Result;
+                var query = PayrollReportQuery("Viewer Co", "Marrero", 1234.56m) + "&ExportType=Pdf";
+                var response = client.GetAsync(host.BaseUrl + query).Result;
                 Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
                 var text = PdfText(response.Content.ReadAsByteArrayAsync().Result);
                 Assert.Contains("Marrero", text);
                 Assert.Contains("1234.56", text.Replace(",", ""));
+                // The deductions report of all the employees (none chosen) looks each payroll's employee up.
+                response = client.GetAsync(host.BaseUrl + query.Replace("=Payrolls&", "=DeductionsReports&")).Result;
+                Assert.Equal("application/pdf", response.Content.Headers.ContentType.MediaType);
+                Assert.Contains("Marrero", PdfText(response.Content.ReadAsByteArrayAsync().Result));
             }
         }
 

@@ -155,6 +155,7 @@ namespace RalmeVia.Tests
 
             Assert.Equal("Contractor Doesn't Exist!", (string)Json("GET", "contractor?companyId=" + Q(other) + "&id=" + Q(id), null, 400)["Error"]);
             Assert.Equal("Contractor Doesn't Exist!", (string)Json("GET", "contractor?companyId=" + Q(company) + "&id=contractors/0", null, 400)["Error"]);
+            Assert.Equal("Contractor Doesn't Exist!", (string)Json("PUT", "contractor/activate?id=contractors/0", null, 400)["Error"]);
             Assert.False((bool)Json("GET", "contractor/GIDLocal?companyId=" + Q(other) + "&gid=444-55-6666")["Exist"]);
             Assert.False((bool)Json("GET", "contractor/AID?aid=no-such-aid")["Exist"]);
             // Without an id the route gives a blank contractor for the new-contractor form.

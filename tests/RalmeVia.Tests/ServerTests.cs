@@ -2,8 +2,12 @@ using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
@@ -127,12 +131,14 @@ namespace RalmeVia.Module.PRPay99
         [Fact]
         public async Task A_caller_that_is_not_local_reaches_only_the_replication_client_path()
         {
-            // The server judges a caller by the host it was asked at: here the machine's name.
+            // The server judges a caller by its address: this machine's own non-loopback one
+            // reaches it as another machine's would.
+            var address = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(a => a.Address)
+                .First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
             using (var client = new HttpClient())
             {
-                Func<HttpMethod, string, Task<HttpResponseMessage>> remote = (method, path) => client.SendAsync(new HttpRequestMessage(method, host.BaseUrl + path)
+                Func<HttpMethod, string, Task<HttpResponseMessage>> remote = (method, path) => client.SendAsync(new HttpRequestMessage(method, "http://" + address + ":" + host.Port + "/" + path)
                 {
-                    Headers = { Host = Environment.MachineName + ":" + host.Port },
                     Content = method == HttpMethod.Get ? null : new StringContent(@"{""DBName"":""None""}", Encoding.UTF8, "application/json")
                 });
                 Assert.Equal(401, (int)(await remote(HttpMethod.Get, "api/app/preferences")).StatusCode);
@@ -173,9 +179,19 @@ namespace RalmeVia.Module.PRPay99
             {
                 var none = await client.PostAsync("api/app/restore/PRPay99", new MultipartFormDataContent { { new StringContent("x"), "field" } });
                 Assert.Contains("Please select the backup file before proceeding.", await none.Content.ReadAsStringAsync());
+                Assert.Equal(200, Call("POST", "api/prpay99/notes/kept").Status);
                 var bytes = await client.GetByteArrayAsync("api/app/backup/PRPay99");
                 var other = await client.PostAsync("api/app/restore/PRPay22", new MultipartFormDataContent { { new ByteArrayContent(bytes), "file", "PRPay99.backup" } });
                 Assert.Contains(@"""IsValid"":false,""Message"":""This is a backup from another version.", await other.Content.ReadAsStringAsync());
+
+                // A damaged backup (a document without an id) fails in the import: the data is put back.
+                var notes = Call("GET", "api/prpay99/notes").Body;
+                var (damaged, dump) = (new MemoryStream(), Encoding.UTF8.GetBytes(@"{""Docs"":[{""@metadata"":{""@id"":null}}]}"));
+                using (var gzip = new GZipStream(damaged, CompressionMode.Compress, true))
+                    gzip.Write(dump, 0, dump.Length);
+                var failed = await client.PostAsync("api/app/restore/PRPay99", new MultipartFormDataContent { { new ByteArrayContent(damaged.ToArray()), "file", "PRPay99.backup" } });
+                Assert.Contains(@"""IsValid"":false,""Message"":""An internal error", await failed.Content.ReadAsStringAsync());
+                Assert.Equal(notes, Call("GET", "api/prpay99/notes").Body);
             }
         }
 
