@@ -7,4 +7,4 @@ export MONO_IOMAP=all
 mono stubs/Raven.Server/bin/Debug/Raven.Server.exe 8080 data/raven & raven=$!
 mono stubs/BrataLorServer/bin/Debug/BrataLorServer.exe 8099 data/cloud & cloud=$!
 trap 'kill $raven $cloud' EXIT
-cd 005_RalmeViaServer/bin/Debug && mono RalmeVia.Server.exe /c
+cd RalmeVia.Server/bin/Debug && mono RalmeVia.Server.exe /c

@@ -7,4 +7,4 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 mono stubs/CommandCenter/bin/Debug/CommandCenter.exe 9005 data/versions local-command-center-key & center=$!
 trap 'kill $center' EXIT
-cd 022_RalmeViaUpdater/bin/Debug && mono RalmeVia.Updater.exe /c
+cd RalmeVia.Updater/bin/Debug && mono RalmeVia.Updater.exe /c

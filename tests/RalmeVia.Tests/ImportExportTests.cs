@@ -317,7 +317,7 @@ namespace RalmeVia.Tests
             Assert.Equal(name, (string)companies.Single(c => (string)c["EIN"] == ein)["Name"]);
         }
 
-        // A DBF file laid out as 027's DbfReader reads it: a 68-byte header (version, date, record
+        // A DBF file laid out as RalmeVia.Utils' DbfReader reads it: a 68-byte header (version, date, record
         // count, header and record sizes, language driver), 48-byte field descriptors (name, type,
         // length, decimals), a carriage return, then records of a deletion flag and fixed-width fields.
         static byte[] Dbf(string[] fields, params string[][] records)

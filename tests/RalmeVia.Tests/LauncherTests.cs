@@ -16,8 +16,8 @@ namespace RalmeVia.Tests
     public class LauncherTests : IDisposable, IClassFixture<ServerHost>
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "RalmeVia Tests " + Path.GetRandomFileName());
-        readonly string updaterDir = Programs.CopyOutput("022_RalmeViaUpdater");
-        readonly string launcherDir = Programs.CopyOutput("019_RalmeViaLauncher");
+        readonly string updaterDir = Programs.CopyOutput("RalmeVia.Updater");
+        readonly string launcherDir = Programs.CopyOutput("RalmeVia.Launcher");
         readonly StringBuilder output = new StringBuilder();
         readonly ServerHost server;
         readonly Process commandCenter;

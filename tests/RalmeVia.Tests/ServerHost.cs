@@ -47,7 +47,7 @@ namespace RalmeVia.Tests
                 CloudUrl = "http://localhost:" + cloudPort + "/";
                 cloud = Programs.Serve(Path.Combine(Programs.OutputOf("stubs/BrataLorServer"), "BrataLorServer.exe"), cloudPort + " \"" + CloudData + "\"", cloudPort, output);
 
-                Folder = Programs.CopyOutput("005_RalmeViaServer");
+                Folder = Programs.CopyOutput("RalmeVia.Server");
                 Directory.Move(Folder, Path.Combine(data, "server"));
                 Folder = Path.Combine(data, "server");
                 // A log left in the build output by a run there is not this server's.

@@ -291,7 +291,7 @@ namespace RalmeVia.Module.PRPay99
         [Fact]
         public void The_updater_update_task_replaces_an_updater_of_another_version_from_LatestUpdater_zip()
         {
-            var folder = Programs.CopyOutput("005_RalmeViaServer");
+            var folder = Programs.CopyOutput("RalmeVia.Server");
             try
             {
                 File.Copy(host.Exe + ".config", Path.Combine(folder, "RalmeVia.Server.exe.config"), true);
@@ -306,7 +306,7 @@ namespace RalmeVia.Module.PRPay99
                     Assert.Contains("Unhandled Exception:\nSystem.NotImplementedException", errors.Result.Replace("\r", ""));
                 }
                 Assert.Contains("Updater version is 0.0.0.1", File.ReadAllText(Path.Combine(folder, "Logs", "server.log")));
-                var built = Programs.OutputOf("022_RalmeViaUpdater");
+                var built = Programs.OutputOf("RalmeVia.Updater");
                 foreach (var file in new[] { "*.exe", "*.dll", "*.pdb" }.SelectMany(pattern => Directory.GetFiles(built, pattern)))
                     Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(folder, "Updater", Path.GetFileName(file))));
             }

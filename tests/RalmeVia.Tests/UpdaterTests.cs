@@ -22,7 +22,7 @@ namespace RalmeVia.Tests
         internal const string ApiKey = "updater-tests-key";
 
         readonly string dir = Path.Combine(Path.GetTempPath(), "RalmeVia Tests " + Path.GetRandomFileName());
-        readonly string updaterDir = Programs.CopyOutput("022_RalmeViaUpdater");
+        readonly string updaterDir = Programs.CopyOutput("RalmeVia.Updater");
         readonly StringBuilder output = new StringBuilder();
         readonly ServerHost server;
         readonly Process commandCenter;
@@ -75,7 +75,7 @@ namespace RalmeVia.Tests
         // port, and the launcher's config.
         internal static void LayOutInstallation(string serverFolder)
         {
-            foreach (var file in Directory.GetFiles(Programs.OutputOf("001_RalmeViaCustomActionsConsole")))
+            foreach (var file in Directory.GetFiles(Programs.OutputOf("RalmeVia.CustomActions.Console")))
                 File.Copy(file, Path.Combine(serverFolder, Path.GetFileName(file)), true);
             Directory.CreateDirectory(Path.Combine(serverFolder, "RavenDB"));
             File.WriteAllText(Path.Combine(serverFolder, "RavenDB", "Raven.Server.exe.config"),
@@ -85,7 +85,7 @@ namespace RalmeVia.Tests
                 using (var ln = System.Diagnostics.Process.Start("ln", "-s RavenDB \"" + Path.Combine(serverFolder, "RavenDb") + "\""))
                     ln.WaitForExit();
             Directory.CreateDirectory(Path.Combine(serverFolder, "Launcher"));
-            File.Copy(Path.Combine(Programs.OutputOf("019_RalmeViaLauncher"), "PRPayLauncher.exe.config"), Path.Combine(serverFolder, "Launcher", "PRPayLauncher.exe.config"), true);
+            File.Copy(Path.Combine(Programs.OutputOf("RalmeVia.Launcher"), "PRPayLauncher.exe.config"), Path.Combine(serverFolder, "Launcher", "PRPayLauncher.exe.config"), true);
         }
 
         // The bundled browser's folder (%ProgramData%\Chromium, /usr/share/Chromium under Mono),
