@@ -10,7 +10,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
         /// <summary>
         /// The birth dates of the W-2 and W-2c screens (W2Data and W2CData to their models and
         /// back), which Config leaves to name matching: shown as "yyyy-MM-dd", and kept from the
-        /// screen only with an exempt salary code holding "E" (W2Mapping.4's member maps, the rest
+        /// screen only with an exempt salary code holding "E" (the maps of W2Mapping.MemberMaps, the rest
         /// as PRPay17's W2Mapping.3 writes them).
         /// </summary>
         internal static void ConfigBirthDates()

@@ -12,7 +12,7 @@ namespace RalmeVia.Module.PRPay22.Mappings
         /// <summary>
         /// The maps W2ReportModule's reports (W-2 and W-2c rows) and W2CSearchQuery (index row to
         /// W2CData) use, which Config holds only on another revision's members (F1 boxes,
-        /// Employee): they take the member maps of W2Mapping.4, and for a W-2c its corrected
+        /// Employee): they take the member maps of W2Mapping.MemberMaps, and for a W-2c its corrected
         /// amounts (as PRPay17's W2Mapping.5 reads them).
         /// </summary>
         internal static void ConfigReports()
