@@ -32,12 +32,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         /// </summary>
         public override Company Handle(CompanyByEinQuery query)
         {
-            var company =
+            return
                 _session.Query<Company, Company_Search>()
                     .If(query.WaitForNonStaleResults,
                         x => x.Customize(c => c.WaitForNonStaleResults(query.WaitTimeout ?? TimeSpan.FromSeconds(20))))
                     .FirstOrDefault(x => x.EIN == query.Ein);
-            return company;
         }
     }
 }

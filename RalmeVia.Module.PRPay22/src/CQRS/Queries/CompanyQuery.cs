@@ -27,9 +27,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         /// </summary>
         public override Company Handle(CompanyQuery query)
         {
-            var company = _session.Load<Company>(query.CompanyId);
-
-            return company;
+            return _session.Load<Company>(query.CompanyId);
         }
 
     }

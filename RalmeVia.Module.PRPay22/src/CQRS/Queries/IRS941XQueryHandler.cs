@@ -36,14 +36,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // This query does not wait for the index, so a return saved moments ago may not appear
             // yet.
-            var q = _session.Query<IRS941XIndex.Result, IRS941XIndex>()
+            return _session.Query<IRS941XIndex.Result, IRS941XIndex>()
                 .Where(i => i.CompanyInformation_Id == fullCompanyId &&
                             i.Quarter == query.Quarter)
                 .OrderByDescending(o => o.LastModified)
                 .OfType<IRS941X>()
                 .FirstOrDefault();
-
-            return q;
         }
 
     }

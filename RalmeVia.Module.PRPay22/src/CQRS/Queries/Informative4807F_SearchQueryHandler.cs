@@ -64,9 +64,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // The helper applies paging, fills the statistics-based totals, and decides whether
             // results stay tracked by the session.
-            var result = InformativeUntrackedCollectionHelper.GetCollection(_session, query.UntrackedCollection, query.PagingModel, informatives, queryStatistics, new Informative4807F_SearchQueryResult()) as Informative4807F_SearchQueryResult;
-
-            return result;
+            return InformativeUntrackedCollectionHelper.GetCollection(_session, query.UntrackedCollection, query.PagingModel, informatives, queryStatistics, new Informative4807F_SearchQueryResult()) as Informative4807F_SearchQueryResult;
         }
     }
 

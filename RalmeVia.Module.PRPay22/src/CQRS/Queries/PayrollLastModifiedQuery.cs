@@ -35,14 +35,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             
             // Sorting descending by LastModified and taking the first row gives the newest
             // payroll; the result is null when the company has none.
-            var ret = _session.Query<Payroll_Search.Result, Payroll_Search>()
+            return _session.Query<Payroll_Search.Result, Payroll_Search>()
                 .Customize(c => c.WaitForNonStaleResultsAsOfNow())
                 .TransformWith<PayrollLastModifiedTransformer, Payroll_Search.Result>()
                 .Where(c => c.CompanyId == companyId)
                 .OrderByDescending(x => x.LastModified)
                 .FirstOrDefault();
-
-            return ret;
         }
     }
 }

@@ -32,11 +32,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // Reads the index without waiting for non-stale results, so a W2 saved moments ago may
             // not be found. If several share the serial number, only the first match is returned.
-            var w2 = this._session
+            return this._session
                 .Query<W2, W2Index>()
                 .FirstOrDefault(x => x.CompanyId == companyId && x.SerialNumber == query.SerialNumber);
-
-            return w2;
         }
     }
 }

@@ -31,11 +31,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // May miss recently saved corrections because the index can be stale; only the first
             // of any duplicates is returned.
-            var w2C = this._session
+            return this._session
                 .Query<W2C, W2CIndex>()
                 .FirstOrDefault(x => x.CompanyId == companyId && x.SerialNumber == query.SerialNumber);
-
-            return w2C;
         }
     }
 }

@@ -145,14 +145,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.SerialNumber
 
             // This count waits for non-stale results, so it reflects the serial numbers saved
             // above.
-            var unassigned = this._session
+            return this._session
                 .Query<TReturn, TIndex>().Customize(x => x.WaitForNonStaleResultsAsOfNow(TimeSpan.FromMinutes(5)))
                 .LongCount(x => x.CompanyId == company.Id &&
                             x.Amended == amended &&
                             x.SerialNumber == 0);
-
-
-            return unassigned;
         }
     }
 }

@@ -103,9 +103,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
       Bus.Execute(new WaitForNonStaleIndexesSaga { DocumentStore = _session.Advanced.DocumentStore });
 
       // We need to know the skipped ids in case we need them for some kind of reference.
-      List<string> skippedEmployeeSSNs = GetSkippedEmployeeSSNs(importedEmployeeSSNs, existingEmployeeIds);
-
-      return skippedEmployeeSSNs;
+      return GetSkippedEmployeeSSNs(importedEmployeeSSNs, existingEmployeeIds);
     }
 
     /// <summary>

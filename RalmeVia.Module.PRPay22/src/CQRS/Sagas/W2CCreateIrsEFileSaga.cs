@@ -382,9 +382,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
         /// </summary>
         private string FormatNumber(decimal input, int padding)
         {
-            var temp = new DecimalFixedLengthConverter(padding).FieldToString(input);
-
-            return temp;
+            return new DecimalFixedLengthConverter(padding).FieldToString(input);
         }
 
         /// <summary>
