@@ -63,7 +63,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas {
                 }
                 _session.SaveChanges();
             }
-            while (payrolls.Count == 1024);
+            while (payrolls.Count == pageSize);
 
             Bus.Execute(new WaitForNonStaleIndexesSaga());
 

@@ -171,9 +171,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // otherwise they keep their record defaults.
             if (result.SpecialistPaidForPreparation == 1)
             {
-                // A preparer type of 0 is written as self-employed (1); any other type is written
-                // as 0.
-                result.SpecialistSelfEmployed = (int)preparer.PreparerType == 0 ? 1 : 0;
+                // A self-employed preparer is written as 1; any other type is written as 0.
+                result.SpecialistSelfEmployed = preparer.PreparerType == Data.Enums.PreparerType.SelfEmployed ? 1 : 0;
                 // A null registration number or "00000" becomes empty; any other value is padded
                 // to 7 digits, for example "1234" becomes "0001234".
                 result.RegistrationNo = preparer.PINS.RegistrationNo == null || preparer.PINS.RegistrationNo == "00000" ? string.Empty : preparer.PINS.RegistrationNo.PadLeft(7, '0');

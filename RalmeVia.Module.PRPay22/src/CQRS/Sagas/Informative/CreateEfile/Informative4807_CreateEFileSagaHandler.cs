@@ -392,7 +392,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                                                                     : 0;
             if (informative7B1Record.SpecialistPaidForPreparation == 1)
             {
-                informative7B1Record.SpecialistSelfEmployed = (preparer.PreparerType == 0) ? 1 : 0;
+                informative7B1Record.SpecialistSelfEmployed = (preparer.PreparerType == PreparerType.SelfEmployed) ? 1 : 0;
                 // A missing registration number, or "00000", is left empty. Any other value is
                 // padded on the left to 7 digits.
                 informative7B1Record.RegistrationNo = preparer.PINS.RegistrationNo == null || preparer.PINS.RegistrationNo == "00000"
