@@ -38,13 +38,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
                 // Take(1) is enough: one payroll with a positive Informational_Law324 amount
                 // proves exempt wages, so the employee is kept.
-                var result2 = _session
+                var exemptPayroll = _session
                     .Query<Payroll_Search.Result, Payroll_Search>()
                     .Where(x => x.CompanyId == companyId && x.EmployeeId == employeeId && x.Informational_Law324 > 0)
                     .Take(1)
                     .FirstOrDefault();
 
-                if (result2 != null)
+                if (exemptPayroll != null)
                 {
                     result.Add(employee);
                 }

@@ -56,7 +56,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             // date; only status 2 uses today.
             var datesUtil = new DatesUtil(Convert.ToInt32(app.Year));
 
-            IQueryable<Payment> source2 = _session
+            IQueryable<Payment> payments = _session
 			    .Query<Payment, Payment_Search>()
 			    .Customize(c=>c.WaitForNonStaleResultsAsOfNow())
                 .Where(q => q.ContractorId == query.ContractorId
@@ -80,7 +80,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // Status 1 ignores the caller's sort and orders by PayDate descending, so taking one
             // row yields the most recent payment.
-            var ordered = source2
+            var ordered = payments
                 .If(query.PagingModel.desc && query.PagingModel.status != 1, 
                             q => q.OrderByDescending(query.PagingModel.orderBy))
                 .If(!query.PagingModel.desc && query.PagingModel.status != 1, 
@@ -90,12 +90,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
 		    // currentPage is 1-based: page 3 with pageSize 20 skips 40 results. Page 0 or below
 		    // gives a negative skip.
-		    var skq = (query.PagingModel.currentPage - 1)*query.PagingModel.pageSize;
+		    var skip = (query.PagingModel.currentPage - 1)*query.PagingModel.pageSize;
 		    
 		    var result = new PaymentSearchQueryResult
 		                  {
                               Payments = ordered
-                                          .Skip(skq)
+                                          .Skip(skip)
                                           .Take(query.PagingModel.status == 1 ? 1 : query.PagingModel.pageSize)
                                           .As<Payment>()
                                           .ToList(), 

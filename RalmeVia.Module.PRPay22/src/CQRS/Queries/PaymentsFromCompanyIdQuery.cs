@@ -29,7 +29,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
         public override List<Payment> Handle(PaymentsFromCompanyIdQuery query)
         {
-            var source = new List<Payment>();
+            var payments = new List<Payment>();
             var fullCompanyId = query.CompanyId;
             int intCompanyId;
             if (Int32.TryParse(query.CompanyId, out intCompanyId))
@@ -43,7 +43,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             RavenQueryStatistics stats;
             // InformativeType.All means no form filter; any other value restricts to that single
             // form type.
-            var source2 = query.InformativeTypeId == InformativeType.All
+            var paymentsQuery = query.InformativeTypeId == InformativeType.All
                 ? _session.Query<Payment, Payment_Search>()
                     .Where(x => x.CompanyId == fullCompanyId)
                     .Customize(c => c.WaitForNonStaleResults())
@@ -56,7 +56,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // Streaming reads every matching payment, without the server's page size cap that a
             // plain ToList would hit.
-            using (var enumerator = _session.Advanced.Stream(source2))
+            using (var enumerator = _session.Advanced.Stream(paymentsQuery))
             {
                 while (enumerator.MoveNext())
                 {
@@ -64,12 +64,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                     // nulls.
                     if (enumerator.Current != null)
                     {
-                        source.Add(enumerator.Current.Document);
+                        payments.Add(enumerator.Current.Document);
                     }
                 }
             }
 
-            return source;
+            return payments;
         }
     }
 
@@ -92,7 +92,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
         public override List<Payment> Handle(PaymentsFromCompanyIdByPayDateFromToQuery query)
         {
-            var source = new List<Payment>();
+            var payments = new List<Payment>();
             var fullCompanyId = query.CompanyId;
             int intCompanyId;
             if (Int32.TryParse(query.CompanyId, out intCompanyId))
@@ -103,7 +103,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             RavenQueryStatistics stats;
             // Both date bounds are inclusive. There is no All case here, so the form type always
             // filters.
-            var source2 = _session.Query<Payment, Payment_Search>()
+            var paymentsQuery = _session.Query<Payment, Payment_Search>()
                     .Where(x => x.CompanyId == fullCompanyId
                                 && x.InformativeTypeId == query.InformativeTypeId
                                 && x.PayDate >= query.PayDateFrom
@@ -112,16 +112,16 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                     .Statistics(out stats);
 
 
-            using (var enumerator = _session.Advanced.Stream(source2))
+            using (var enumerator = _session.Advanced.Stream(paymentsQuery))
             {
                 while (enumerator.MoveNext())
                 {
                     // Unlike the handler above, stream entries are added without a null check.
-                    source.Add(enumerator.Current.Document);
+                    payments.Add(enumerator.Current.Document);
                 }
             }
 
-            return source;
+            return payments;
         }
     }
 

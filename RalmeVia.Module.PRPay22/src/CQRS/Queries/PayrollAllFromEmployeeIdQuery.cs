@@ -34,13 +34,13 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
         {            
             var result = new PayrollAllFromEmployeeIdQueryResult();
             // Waiting as of now lets a payroll saved earlier in the same request be included.
-            var rp = _session.Query<Payroll_Search.Result, Payroll_Search>()
+            var indexResults = _session.Query<Payroll_Search.Result, Payroll_Search>()
                 .Customize(c => c.WaitForNonStaleResultsAsOfNow())
                 .Where(x => x.EmployeeId == query.EmployeeId);
                     
             // The filter runs on the index result fields, and As projects each hit back to the
             // full Payroll document.
-            var payrolls = rp.As<Payroll>();
+            var payrolls = indexResults.As<Payroll>();
             result.Payrolls = GetCollection(payrolls);
             return result;
         }

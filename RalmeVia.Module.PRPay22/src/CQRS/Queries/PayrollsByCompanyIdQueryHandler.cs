@@ -48,17 +48,17 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
         private List<Payroll> GetCollection(IQueryable<Payroll> q)
         {
-            var l = new List<Payroll>();
+            var payrolls = new List<Payroll>();
             // Streaming reads past the session's page-size cap, so all matches come back, not only
             // the first page.
             using (var enumerator = _session.Advanced.Stream(q))
             {
                 while (enumerator.MoveNext())
                 {
-                    l.Add(enumerator.Current.Document);
+                    payrolls.Add(enumerator.Current.Document);
                 }
             }
-            return l;
+            return payrolls;
         }
 
     }

@@ -37,8 +37,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             object entity = null;
             // Loaded as an untyped object so the raw JSON can be checked for an Amends field,
             // whichever entity type it is.
-            var raven = this._session.Load<object>(w2C.Id);
-            var raw = Raven.Json.Linq.RavenJObject.FromObject(raven);
+            var document = this._session.Load<object>(w2C.Id);
+            var raw = Raven.Json.Linq.RavenJObject.FromObject(document);
             var amended = string.Empty;
 
             // Follows the Amends chain until reaching a document with no Amends, which is taken to

@@ -123,11 +123,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                     {
                         // Language 1 selects the English description; every other language id
                         // falls back to Spanish.
-                        var desci = application.SystemSetup.Preferences.LanguageId == 1 ? category.English : category.Spanish;
+                        var description = application.SystemSetup.Preferences.LanguageId == 1 ? category.English : category.Spanish;
 
                         // Produces text such as "8810 - Clerical" from the code and the
                         // description in the chosen language.
-                        employeeReportModel.Category = string.Format("{0} - {1}", category.Code, desci);                        
+                        employeeReportModel.Category = string.Format("{0} - {1}", category.Code, description);                        
                     }
                 }                
             }

@@ -93,7 +93,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
             // contains the marker.
             string stringXml = writer.ToString().Replace("{remove}", string.Empty);
 
-            var _hash = new Hash();
+            var hash = new Hash();
             IRestResponse<TaxFormEfileSendResponse> response = null;
 
             try
@@ -112,7 +112,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 {
                     FilingPeriod = $"{saga.Model.IRS940.Year}",
                     Data = stringXml.ToBase64(),
-                    Hash = _hash.Compute(stringXml.ToBase64(), HashType.SHA256),
+                    Hash = hash.Compute(stringXml.ToBase64(), HashType.SHA256),
                     LicenseKey = license.ApplicationData.LicensedData.Key,
                     ProductCode = saga.Config.ProductCode,
                     AccountNumber = license.ApplicationData.LicensedData.AccountNumber,

@@ -50,10 +50,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
             }
 
             saga.Model.IRS941 = Bus.Query<Data.Entities.IRS941>(new IRS941Query { IRS941Id = saga.Model._941PRId });
-            var _return = IRS941PReFileMapping.Map(saga.Model);
+            var taxReturn = IRS941PReFileMapping.Map(saga.Model);
             var xml = new XmlSerializer(typeof(Return));
             var writer = new Utf8StringWriter();
-            xml.Serialize(writer, _return);
+            xml.Serialize(writer, taxReturn);
             // The "{remove}" placeholder is stripped after serialization, so the XML kept and sent
             // differs from what the serializer wrote.
             var efile = writer.ToString().Replace("{remove}", string.Empty);

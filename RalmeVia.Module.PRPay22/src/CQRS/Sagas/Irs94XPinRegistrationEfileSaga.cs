@@ -79,7 +79,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
             // The stripped XML is sent and stored; the returned Xml keeps the "{remove}" marker.
             string stringXml = writer.ToString().Replace("{remove}", string.Empty);
 
-            var _hash = new Hash();
+            var hash = new Hash();
             IRestResponse<TaxFormEfileSendResponse> response = null;
 
             try
@@ -94,7 +94,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 {
                     FilingPeriod = "N/A",
                     Data = stringXml.ToBase64(),
-                    Hash = _hash.Compute(stringXml.ToBase64(), HashType.SHA256),
+                    Hash = hash.Compute(stringXml.ToBase64(), HashType.SHA256),
                     LicenseKey = license.ApplicationData.LicensedData.Key,
                     ProductCode = saga.Config.ProductCode,
                     AccountNumber = license.ApplicationData.LicensedData.AccountNumber,

@@ -170,11 +170,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
           // The duplicate check queries the database only, so two rows with the same transaction
           // id within one file are both imported.
-          var tmp = _session.Query<Payroll>("Payroll/Search")
+          var existingPayroll = _session.Query<Payroll>("Payroll/Search")
               .FirstOrDefault(x => x.TuChequeraTransactionId == rawPayroll.TuChequeraTransactionId && x.EmployeeId == employeeIds[rawPayroll.SSN] && x.CompanyId == company.Id);
 
           // Payroll already imported
-          if (tmp != null)
+          if (existingPayroll != null)
           {
             continue;
           }

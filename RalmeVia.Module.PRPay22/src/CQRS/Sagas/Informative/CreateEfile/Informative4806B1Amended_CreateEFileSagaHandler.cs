@@ -48,8 +48,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
         /// </summary>
         public override byte[] Handle(Informative4806B1Amended_CreateEFileSaga saga)
         {
-            var companyIdety = _session.GetStringId<Company>(saga.CompanyId);
-            var company = _session.Load<Company>(companyIdety);
+            var companyId = _session.GetStringId<Company>(saga.CompanyId);
+            var company = _session.Load<Company>(companyId);
             var application = Bus.Query<Application>(new ApplicationQuery());
             if (string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Preparer))
             {

@@ -41,9 +41,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
 
         public override byte[] Handle(Informative4806C_CreateEFileSaga saga)
         {
-            var comId = _session.GetStringId<Company>(saga.CompanyId);
+            var companyId = _session.GetStringId<Company>(saga.CompanyId);
 
-            var company = _session.Load<Company>(comId);
+            var company = _session.Load<Company>(companyId);
             var app = Bus.Query<Application>(new ApplicationQuery());
             // Checked before loading, because the preparer id is used as the document key.
             if (string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Preparer))

@@ -135,7 +135,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     throw new Exception("UI_W2_Message_NoFormsToPrint");
                 }
 
-                var num = 1;
+                var index = 1;
                 foreach (var info in forms.Informative480)
                 {
                     // A new print tags each form with this batch's confirmation number; the tags
@@ -181,7 +181,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     batchPdfHelper.AddRecord("FullEmployer", employerPdf, false);
 
                     // Position across pages, e.g. page 3, form 5 is item 2053 of forms.Total.
-                    progress = BatchHelper.CalculateProgress(currentPage - 1, 1024, num, forms.Total);
+                    progress = BatchHelper.CalculateProgress(currentPage - 1, 1024, index, forms.Total);
                     // Only values 3 to 98 that differ from the last one sent are reported; the
                     // stage marks use the rest.
                     if (progress > 2 && progress <= 98 && ticks != progress)
@@ -190,7 +190,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                         ticks = progress;
                     }
 
-                    num++;
+                    index++;
                 }
 
                 currentPage++;

@@ -141,7 +141,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     throw new Exception("UI_W2_Message_NoFormsToPrint");
                 }
 
-                var num = 1;
+                var index = 1;
                 foreach (var info in forms.Informative480)
                 {
                     // Only a real first print tags forms with the confirmation number, saved after
@@ -177,7 +177,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     batchPdfHelper.AddRecord("FullEmployer", employerPdf, false);
 
                     // Position across pages, e.g. page 2, form 1 is item 1025 of forms.Total.
-                    progress = BatchHelper.CalculateProgress(currentPage - 1, 1024, num, forms.Total);
+                    progress = BatchHelper.CalculateProgress(currentPage - 1, 1024, index, forms.Total);
                     // Only changed values from 3 to 98 are sent; 0, 1, 99 and 100 are fixed stage
                     // marks.
                     if (progress > 2 && progress <= 98 && ticks != progress)
@@ -185,7 +185,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                         _logger.Info(progress.ToString(), HubType.InformativeSignals);
                         ticks = progress;
                     }
-                    num++;
+                    index++;
                 }
 
                 currentPage++;

@@ -136,7 +136,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                     throw new Exception("UI_W2_Message_NoFormsToPrint");
                 }
 
-                var num = 1;
+                var index = 1;
                 foreach (var info in forms.Informative480)
                 {
                     // Only a real first print tags the forms; the tags are saved at the end by
@@ -186,7 +186,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
 
                     // Progress counts forms across pages, e.g. page 2, form 10 is item 1034 of
                     // forms.Total.
-                    progress = BatchHelper.CalculateProgress(currentPage - 1, 1024, num, forms.Total);
+                    progress = BatchHelper.CalculateProgress(currentPage - 1, 1024, index, forms.Total);
                     // Only 3 to 98 are sent here and only when the value changes; 0, 1, 99 and 100
                     // mark the fixed stages.
                     if (progress > 2 && progress <= 98 && ticks != progress)
@@ -195,7 +195,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreatePdf
                         ticks = progress;
                     }
 
-                    num++;
+                    index++;
                 }
 
                 currentPage++;
