@@ -39,7 +39,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             RavenQueryStatistics stats;
             // Waiting for non-stale results means forms saved just before this query are included,
             // at the cost of waiting for the index to catch up.
-            var interruptedQuery = _session.Query<Informative4806SP, I4806SPIndex>()
+            var informatives = _session.Query<Informative4806SP, I4806SPIndex>()
                 .Customize(c => c.WaitForNonStaleResultsAsOfNow())
                 .Where(i480 => i480.CompanyId == companyId)
                 .Statistics(out stats)
@@ -57,7 +57,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
             // Paging, totals and tracked or untracked loading are left to the helper, which fills
             // the result object passed in.
-            return InformativeUntrackedCollectionHelper.GetCollection<Informative4806SP>(_session, query.UntrackedCollection, query.PagingModel, interruptedQuery, stats, new Informative4806SP_SearchQueryResult())
+            return InformativeUntrackedCollectionHelper.GetCollection<Informative4806SP>(_session, query.UntrackedCollection, query.PagingModel, informatives, stats, new Informative4806SP_SearchQueryResult())
                 as Informative4806SP_SearchQueryResult;
         }
     }

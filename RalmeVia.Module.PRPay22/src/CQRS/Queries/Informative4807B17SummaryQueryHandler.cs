@@ -43,19 +43,19 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                 if (string.IsNullOrEmpty(query.CompanyId))
                     throw new ArgumentNullException("CompanyId");
 
-                RavenQueryStatistics qatistics;
+                RavenQueryStatistics stats;
 
                 // Waiting for non-stale results keeps returns saved just before this call from
                 // being left out of the totals.
-                var q1 = _session.Query<Informative4807, I4807Index>()
+                var informatives = _session.Query<Informative4807, I4807Index>()
                     .Customize(c => c.WaitForNonStaleResultsAsOfNow());
 
                 // Only filed returns count: serial number above zero, not deleted, and not
                 // amended, where a null or empty AmendedBy both mean not amended.
-                var x = Raven.Client.Linq.RavenQueryableExtensions.Statistics(Raven.Client.Linq.RavenQueryableExtensions.Where<Informative4807>(q1, i480 => i480.CompanyId == query.CompanyId &&
+                var filedReturns = Raven.Client.Linq.RavenQueryableExtensions.Statistics(Raven.Client.Linq.RavenQueryableExtensions.Where<Informative4807>(informatives, i480 => i480.CompanyId == query.CompanyId &&
                                  i480.SerialNumber > 0 &&
                                  (i480.DocumentType != DocumentType.Deleted) && (i480.AmendedBy == null ||
-                                                                                  i480.AmendedBy == "")), out qatistics);
+                                                                                  i480.AmendedBy == "")), out stats);
 
                 informative4807_SearchQueryResult = InformativeUntrackedCollectionHelper.GetCollection<Informative4807>(
                     _session,
@@ -65,7 +65,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                         currentPage = currentPage,
                         status = "All",
                         pageSize = 1024
-                    }, x, qatistics, new Informative4807_SearchQueryResult()) as Informative4807_SearchQueryResult;
+                    }, filedReturns, stats, new Informative4807_SearchQueryResult()) as Informative4807_SearchQueryResult;
                 // An empty first page returns a fresh result, throwing away the stored summary
                 // loaded above instead of returning it unchanged.
                 if (informative4807_SearchQueryResult.Total == 0)

@@ -67,19 +67,19 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                 if (string.IsNullOrEmpty(query.CompanyId))
                     throw new ArgumentNullException("CompanyId");
 
-                RavenQueryStatistics qatistics;
+                RavenQueryStatistics stats;
 
                 // The query waits for the index to catch up to now, so returns saved just before
                 // the summary runs are counted.
-                var q1 = _session.Query<Informative4807B, I4807BIndex>()
+                var informatives = _session.Query<Informative4807B, I4807BIndex>()
                     .Customize(c => c.WaitForNonStaleResultsAsOfNow());
 
                 // Only returns with a serial number above zero that are neither deleted nor
                 // amended are counted. Both null and empty AmendedBy are treated as not amended.
-                var x = Raven.Client.Linq.RavenQueryableExtensions.Statistics(Raven.Client.Linq.RavenQueryableExtensions.Where(q1, i480 => i480.CompanyId == query.CompanyId &&
+                var filedReturns = Raven.Client.Linq.RavenQueryableExtensions.Statistics(Raven.Client.Linq.RavenQueryableExtensions.Where(informatives, i480 => i480.CompanyId == query.CompanyId &&
                                  i480.SerialNumber > 0 &&
                                  (i480.DocumentType != DocumentType.Deleted) && (i480.AmendedBy == null ||
-                                                                                  i480.AmendedBy == "")), out qatistics);
+                                                                                  i480.AmendedBy == "")), out stats);
 
                 informative4807_SearchQueryResult = InformativeUntrackedCollectionHelper.GetCollection<Informative4807B>(
                     _session,
@@ -89,7 +89,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
                         currentPage = currentPage,
                         status = "All",
                         pageSize = 1024
-                    }, x, qatistics, new Informative4807B_SearchQueryResult()) as Informative4807B_SearchQueryResult;
+                    }, filedReturns, stats, new Informative4807B_SearchQueryResult()) as Informative4807B_SearchQueryResult;
 
 
                 // When nothing matches, a new empty result is returned rather than the stored

@@ -60,11 +60,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
             var eins = saga.RawContractors.Select(x => x.EIN).ToList();
             var alternateIds = saga.RawContractors.Select(x => x.AlternateId).ToList();
             var contractors = new List<dynamic>();
-            var existingContractors = new Dictionary<string, string>();
+            var companyIdsByEin = new Dictionary<string, string>();
 
             saga.Logger.Info(LoggingLookup.UI_DataMgmt_Import_Message_CheckingExistingCompanies, HubType.System);
-            var q1 = _session.Query<Company>("Company/Search");
-            using (var enumerator = _session.Advanced.Stream(q1))
+            var companiesQuery = _session.Query<Company>("Company/Search");
+            using (var enumerator = _session.Advanced.Stream(companiesQuery))
             {
                 while (enumerator.MoveNext())
                 {
@@ -72,14 +72,14 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                     {
                         // Holds each company Id keyed by its EIN, limited to EINs that appear in
                         // the file. If two companies share an EIN, the last one streamed wins.
-                        existingContractors[enumerator.Current.Document.EIN] = enumerator.Current.Document.Id;
+                        companyIdsByEin[enumerator.Current.Document.EIN] = enumerator.Current.Document.Id;
                     }
                 }
             }
 
             saga.Logger.Info(LoggingLookup.UI_DataMgmt_Import_Message_CheckingExistingContractors, HubType.System);
-            var q2 = _session.Query<Contractor>("Contractor/Search");
-            using (var enumerator = _session.Advanced.Stream(q2))
+            var contractorsQuery = _session.Query<Contractor>("Contractor/Search");
+            using (var enumerator = _session.Advanced.Stream(contractorsQuery))
             {
                 while (enumerator.MoveNext())
                 {
@@ -109,7 +109,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                         x.CompanyEIN = null;
                         // Looks up the company EIN from the contractor's CompanyId, so a later
                         // match can require the same company.
-                        existingContractors.Each(c =>
+                        companyIdsByEin.Each(c =>
                         {
                             if ((x.Document.CompanyId as string == c.Value))
                             {
@@ -130,7 +130,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                             x.AlternateId = enumerator.Current.Document.AlternateId;
                             x.Document = enumerator.Current.Document;
                             x.CompanyEIN = null;
-                            existingContractors.Each(c =>
+                            companyIdsByEin.Each(c =>
                             {
                                 if ((x.Document.CompanyId as string == c.Value))
                                 {
@@ -155,7 +155,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 {
                     // Only records whose EIN matches an existing company are imported. Others are
                     // passed over.
-                    if (existingContractors.ContainsKey(rawContractor.EIN))
+                    if (companyIdsByEin.ContainsKey(rawContractor.EIN))
                     {
                         // This mirrors the rule applied to stored contractors. When both ids are
                         // present, a zero SSN keeps the alternate id, and any other SSN drops it.
@@ -189,7 +189,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                         {
                             converted = new Contractor();
                             // A new contractor is attached to the company whose EIN matched.
-                            converted.CompanyId = existingContractors[rawContractor.EIN];
+                            converted.CompanyId = companyIdsByEin[rawContractor.EIN];
                         }
                         else
                         {

@@ -231,54 +231,54 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
                 {
                     if (this.ShouldBeIncluded(w2.Data.SocialSecurityWages))
                     {
-                        var temp = this._runningTotal.Data.SocialSecurityWages;
-                        temp.OriginalAmount += w2.Data.SocialSecurityWages.OriginalAmount;
+                        var total = this._runningTotal.Data.SocialSecurityWages;
+                        total.OriginalAmount += w2.Data.SocialSecurityWages.OriginalAmount;
                         // Only fields whose corrected amount exists and differs from the original
                         // go into the totals, so unchanged fields add nothing.
-                        temp.CorrectAmount = (this._runningTotal.Data.SocialSecurityWages.CorrectAmount ?? 0m) + w2.Data.SocialSecurityWages.CorrectAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.SocialSecurityWages.CorrectAmount ?? 0m) + w2.Data.SocialSecurityWages.CorrectAmount;
 
                     }
 
                     if (this.ShouldBeIncluded(w2.Data.SocialSecurity))
                     {
-                        var temp = this._runningTotal.Data.SocialSecurity;
-                        temp.OriginalAmount += w2.Data.SocialSecurity.OriginalAmount;
-                        temp.CorrectAmount = (this._runningTotal.Data.SocialSecurity.CorrectAmount ?? 0m) + w2.Data.SocialSecurity.CorrectAmount;
+                        var total = this._runningTotal.Data.SocialSecurity;
+                        total.OriginalAmount += w2.Data.SocialSecurity.OriginalAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.SocialSecurity.CorrectAmount ?? 0m) + w2.Data.SocialSecurity.CorrectAmount;
                     }
 
                     if (this.ShouldBeIncluded(w2.Data.SSTips))
                     {
-                        var temp = this._runningTotal.Data.SSTips;
-                        temp.OriginalAmount += w2.Data.SSTips.OriginalAmount;
-                        temp.CorrectAmount = (this._runningTotal.Data.SSTips.CorrectAmount ?? 0m) + w2.Data.SSTips.CorrectAmount;
+                        var total = this._runningTotal.Data.SSTips;
+                        total.OriginalAmount += w2.Data.SSTips.OriginalAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.SSTips.CorrectAmount ?? 0m) + w2.Data.SSTips.CorrectAmount;
                     }
 
                     if (this.ShouldBeIncluded(w2.Data.MedicareWages))
                     {
-                        var temp = this._runningTotal.Data.MedicareWages;
-                        temp.OriginalAmount += w2.Data.MedicareWages.OriginalAmount;
-                        temp.CorrectAmount = (this._runningTotal.Data.MedicareWages.CorrectAmount ?? 0m) + w2.Data.MedicareWages.CorrectAmount;
+                        var total = this._runningTotal.Data.MedicareWages;
+                        total.OriginalAmount += w2.Data.MedicareWages.OriginalAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.MedicareWages.CorrectAmount ?? 0m) + w2.Data.MedicareWages.CorrectAmount;
                     }
 
                     if (this.ShouldBeIncluded(w2.Data.Medicare))
                     {
-                        var temp = this._runningTotal.Data.Medicare;
-                        temp.OriginalAmount += w2.Data.Medicare.OriginalAmount;
-                        temp.CorrectAmount = (this._runningTotal.Data.Medicare.CorrectAmount ?? 0m) + w2.Data.Medicare.CorrectAmount;
+                        var total = this._runningTotal.Data.Medicare;
+                        total.OriginalAmount += w2.Data.Medicare.OriginalAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.Medicare.CorrectAmount ?? 0m) + w2.Data.Medicare.CorrectAmount;
                     }
 
                     if (this.ShouldBeIncluded(w2.Data.UncollectedSSTaxTips))
                     {
-                        var temp = this._runningTotal.Data.UncollectedSSTaxTips;
-                        temp.OriginalAmount += w2.Data.UncollectedSSTaxTips.OriginalAmount;
-                        temp.CorrectAmount = (this._runningTotal.Data.UncollectedSSTaxTips.CorrectAmount ?? 0m) + w2.Data.UncollectedSSTaxTips.CorrectAmount;
+                        var total = this._runningTotal.Data.UncollectedSSTaxTips;
+                        total.OriginalAmount += w2.Data.UncollectedSSTaxTips.OriginalAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.UncollectedSSTaxTips.CorrectAmount ?? 0m) + w2.Data.UncollectedSSTaxTips.CorrectAmount;
                     }
 
                     if (this.ShouldBeIncluded(w2.Data.UncollectedMCTaxTips))
                     {
-                        var temp = this._runningTotal.Data.UncollectedMCTaxTips;
-                        temp.OriginalAmount += w2.Data.UncollectedMCTaxTips.OriginalAmount;
-                        temp.CorrectAmount = (this._runningTotal.Data.UncollectedMCTaxTips.CorrectAmount ?? 0m) + w2.Data.UncollectedMCTaxTips.CorrectAmount;
+                        var total = this._runningTotal.Data.UncollectedMCTaxTips;
+                        total.OriginalAmount += w2.Data.UncollectedMCTaxTips.OriginalAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.UncollectedMCTaxTips.CorrectAmount ?? 0m) + w2.Data.UncollectedMCTaxTips.CorrectAmount;
                     }
 
                     // Each form yields exactly one employee record, and the count feeds both the
@@ -458,10 +458,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
             {
                 rcu.NumberOfRCORecords = this._rcoCount;
 
-                var temp1 = this._runningTotal.Data.UncollectedSSTaxTips.CorrectAmount ?? this._runningTotal.Data.UncollectedSSTaxTips.OriginalAmount;
-                var temp2 = this._runningTotal.Data.UncollectedMCTaxTips.CorrectAmount ?? this._runningTotal.Data.UncollectedMCTaxTips.OriginalAmount;
+                var uncollectedSSTaxTips = this._runningTotal.Data.UncollectedSSTaxTips.CorrectAmount ?? this._runningTotal.Data.UncollectedSSTaxTips.OriginalAmount;
+                var uncollectedMCTaxTips = this._runningTotal.Data.UncollectedMCTaxTips.CorrectAmount ?? this._runningTotal.Data.UncollectedMCTaxTips.OriginalAmount;
 
-                rcu.UncollectedEmployeeTaxOnTipsCorrect = this.FormatNumber(temp2 + temp1, 15);
+                rcu.UncollectedEmployeeTaxOnTipsCorrect = this.FormatNumber(uncollectedMCTaxTips + uncollectedSSTaxTips, 15);
                 rcu.UncollectedEmployeeTaxOnTipsOriginal = this.FormatNumber(this._runningTotal.Data.UncollectedSSTaxTips.OriginalAmount + this._runningTotal.Data.UncollectedMCTaxTips.OriginalAmount, 15);
 
                 result.Add(rcu);

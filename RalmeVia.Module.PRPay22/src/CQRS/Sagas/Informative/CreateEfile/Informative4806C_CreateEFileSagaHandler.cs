@@ -78,7 +78,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
 
 
             //Informative 480-6C Records
-            var ids = new List<string>();
+            var contractorMissingData = new List<string>();
             do
             {
                 result = Bus.Query<Informative4806C_SearchQueryResult>(new Informative4806C_SearchQuery
@@ -144,7 +144,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                             ? string.Format("{0} {1}", i4806C.Contractor.FirstName, i4806C.Contractor.LastName)
                             : i4806C.Contractor.CompanyName;
 
-                        ids.Add(contractorName);
+                        contractorMissingData.Add(contractorName);
                     }
                 }
                 currentPage += 1;
@@ -152,9 +152,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
 
             // The file is never returned while any form failed, and nothing is saved in that case
             // either, because SaveChanges runs later.
-            if (ids.Count > 0)
+            if (contractorMissingData.Count > 0)
             {
-                throw new W2MissingDataException(ids, "UI_Informative_Message_MissingData");
+                throw new W2MissingDataException(contractorMissingData, "UI_Informative_Message_MissingData");
             }
 
             // Built only after all pages, so the amendment reason above is final.

@@ -175,10 +175,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // Individuals are reported by first and last name, other contractor types
                         // by company name, matching how payee names are shown in the missing-data
                         // list.
-                        var n = i4806D.Contractor.ContractorTypeId == ContractorType.Individual
+                        var payeeName = i4806D.Contractor.ContractorTypeId == ContractorType.Individual
                                         ? $"{i4806D.Contractor.FirstName} {i4806D.Contractor.LastName}"
                                         : i4806D.Contractor.CompanyName;
-                        payeesNotGenerated.Add(n);
+                        payeesNotGenerated.Add(payeeName);
                     }
                 }
 

@@ -112,7 +112,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                     throw new Exception("UI_Informatives_Message_NoFormsToAddToFile");
                 }
 
-                foreach (var temp in searchResults.Informative480)
+                foreach (var i4807F in searchResults.Informative480)
                 {
                     // A form whose record cannot be built is not fatal here; its contractor name
                     // is collected so every bad form is reported at once.
@@ -120,19 +120,19 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                     {
                         // Amended forms take the reason given in the saga; other forms keep their
                         // stored reason.
-                        temp.AmendmentReason = temp.Amended ? saga.AmendmentReason : temp.AmendmentReason;
-                        informativesRecords.Add(GetInformative4807Fs(Company, temp, temp.Contractor, saga.RecordType, application.Year, saga.FileType));
+                        i4807F.AmendmentReason = i4807F.Amended ? saga.AmendmentReason : i4807F.AmendmentReason;
+                        informativesRecords.Add(GetInformative4807Fs(Company, i4807F, i4807F.Contractor, saga.RecordType, application.Year, saga.FileType));
                         // Only the last form's reason survives, and it is what the closing summary
                         // record receives.
-                        amendmentReason = temp.AmendmentReason;
-                        temp.BatchId = saga.BatchId;
-                        _session.Store(temp);
+                        amendmentReason = i4807F.AmendmentReason;
+                        i4807F.BatchId = saga.BatchId;
+                        _session.Store(i4807F);
                     }
                     catch (Exception)
                     {
-                        var contractorName = temp.Contractor.ContractorTypeId == ContractorType.Individual
-                            ? string.Format("{0} {1}", temp.Contractor.FirstName, temp.Contractor.LastName)
-                            : temp.Contractor.CompanyName;
+                        var contractorName = i4807F.Contractor.ContractorTypeId == ContractorType.Individual
+                            ? string.Format("{0} {1}", i4807F.Contractor.FirstName, i4807F.Contractor.LastName)
+                            : i4807F.Contractor.CompanyName;
 
                         contractorMissingData.Add(contractorName);
                     }

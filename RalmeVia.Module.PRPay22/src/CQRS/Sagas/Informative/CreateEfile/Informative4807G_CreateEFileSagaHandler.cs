@@ -60,7 +60,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             eFileContractors.Add(EFileCommon.GetI480SuRecord(company, preparerInfo, saga.Resubmit));
             eFileContractors.Add(EFileCommon.GetI480PaRecord(company, preparerInfo, application.Year, FormType, saga.FileType));
 
-            var infoAdded = new List<string>();
+            var contractorMissingData = new List<string>();
             var reason = string.Empty;
             // Pages of 1024 forms ordered by serial number are read until a page comes back
             // shorter than 1024. When the total is an exact multiple, one extra empty page is
@@ -115,17 +115,17 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                     {
                         // Individuals are reported as first and last name, and any other
                         // contractor type by company name.
-                        var infoAlready = informative480_7G.Contractor.ContractorTypeId == ContractorType.Individual
+                        var contractorName = informative480_7G.Contractor.ContractorTypeId == ContractorType.Individual
                             ? $"{informative480_7G.Contractor.FirstName} {informative480_7G.Contractor.LastName}" : informative480_7G.Contractor.CompanyName;
-                        infoAdded.Add(infoAlready);
+                        contractorMissingData.Add(contractorName);
                     }
                 }
                 page++;
             } while (resultInformative4807G.Informative480.ToList().Count == 1024);
 
             // Nothing is written or saved while any payee is missing data.
-            if (infoAdded.Count > 0)
-                throw new W2MissingDataException(infoAdded, "UI_Informative_Message_MissingData");
+            if (contractorMissingData.Count > 0)
+                throw new W2MissingDataException(contractorMissingData, "UI_Informative_Message_MissingData");
 
             eFileContractors.Add(EFileCommon.Get4805Records(company, application.Year, FormType, saga.FileType, reason, InformativeType.I480_7G, preparerInfo));
             var ms = new MemoryStream();
