@@ -42,9 +42,6 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
       foreach (string companyId in requestedCompanyIds)
       {
-        // Copied into a local so the query expression captures this iteration's id.
-        var tmpCompanyId = companyId;
-
         // First throws if a requested id has no matching company, so every id in saga.CompanyIds
         // must exist.
         string employerId = companies
@@ -56,7 +53,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
         IRavenQueryable<Payroll> query = _session.Query<Payroll>("Payroll/Search");
 
-        using (var stream = _session.Advanced.Stream(query.Where(x => x.CompanyId == tmpCompanyId && x.PayDate >= saga.From && x.PayDate <= saga.To)))
+        using (var stream = _session.Advanced.Stream(query.Where(x => x.CompanyId == companyId && x.PayDate >= saga.From && x.PayDate <= saga.To)))
         {
           while (stream.MoveNext())
           {
