@@ -40,14 +40,14 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             // index stores.
             var companyId = _session.GetStringId<Company>(query.CompanyId);
 
-            RavenQueryStatistics rqs;
+            RavenQueryStatistics stats;
 
             // Waiting for non-stale results as of now lets documents saved just before the search
             // show up in it.
             var collection = _session.Query<Informative4807G, I4807GIndex>()
                 .Customize(c => c.WaitForNonStaleResultsAsOfNow())
                 .Where(i480 => i480.CompanyId == companyId)
-                .Statistics(out rqs)
+                .Statistics(out stats)
                 
                 .If(!string.IsNullOrWhiteSpace(query.ContractorId),
                     q => q.Where(i480 => i480.Contractor.Id == query.ContractorId))
@@ -82,7 +82,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
             var result = new Informative4807G_SearchQueryResult();
 
             var collectionResult = InformativeUntrackedCollectionHelper.GetCollection(_session, query.UntrackedCollection, query.PagingModel, collection,
-                rqs, result);
+                stats, result);
 
             // The helper fills in and returns the result object passed to it, and the cast gives
             // back its concrete type.

@@ -45,7 +45,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
         public override CFSEPayrollReportSagaResult Handle(CFSEPayrollReportSaga saga)
         {
             var empresa = Bus.Query<Company>(new CompanyQuery { CompanyId = saga.CompanyId });
-            var CodesCFSE = Bus.Query<List<CodesCFSE>>(new CodesCFSESearchAllQuery());
+            var codesCFSE = Bus.Query<List<CodesCFSE>>(new CodesCFSESearchAllQuery());
             var employeesResult =
                 Bus.Query<EmployeesAllFromCompanyIdQueryResult>(new EmployeesAllFromCompanyIdQuery
                 {
@@ -82,7 +82,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
                 {
                     // int.Parse throws on a non-numeric catalog code; a missing match falls back
                     // to the empty "No Code" entry.
-                    empCode = CodesCFSE.FirstOrDefault(c => int.Parse(c.Code) == employee.CategoryCFSEId.Value)
+                    empCode = codesCFSE.FirstOrDefault(c => int.Parse(c.Code) == employee.CategoryCFSEId.Value)
                               ?? new CodesCFSE();
                 }
                 

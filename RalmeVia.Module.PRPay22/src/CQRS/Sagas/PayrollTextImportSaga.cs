@@ -61,7 +61,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 
 			var payrolls = new List<Payroll>();
 			var employeesSSN = saga.RawPayrolls.Select(x => Tuple.Create(x.SSN, x.EmployerId)).ToList();
-			var SSNList = saga.RawPayrolls.Select(x => x.EmployerId).ToList();
+			var employerEins = saga.RawPayrolls.Select(x => x.EmployerId).ToList();
 			// The key joins SSN and EIN, so the same SSN under two employers maps to two employee
 			// ids.
 			var employees = new Dictionary<string, string>(); // key: SSN|EIN, value: ID
@@ -76,7 +76,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas
 				{
 					// Every company is streamed and filtered in memory against the EINs in the
 					// file.
-					var matchCompany = companyStreams.Current.Document.EIN.In(SSNList);
+					var matchCompany = companyStreams.Current.Document.EIN.In(employerEins);
 					if (matchCompany)
 					{
 						companies.Add(companyStreams.Current.Document);

@@ -32,36 +32,36 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2
 
 			// Loaded as an untyped object so Amends and AmendedBy can be read whether or not a
 			// document has them.
-			var W2 = RavenJObject.FromObject(_session.Load<object>(saga.Id));
+			var w2Json = RavenJObject.FromObject(_session.Load<object>(saga.Id));
 			
-			results.Add(new W2GetHistorySagaResult(saga.Id,W2));
+			results.Add(new W2GetHistorySagaResult(saga.Id,w2Json));
 
-			var Amended = W2;
+			var current = w2Json;
 			// Follows Amends links back to the earliest statement.
-			while (Amended.ContainsKey("Amends"))
+			while (current.ContainsKey("Amends"))
 			{
-				var id = Amended["Amends"].ToString();
+				var id = current["Amends"].ToString();
 				var previous = _session.Load<object>(id);
 				// The earlier statement may have been deleted.
 				if (previous == null)
 				{
 					break;
 				}
-				Amended = RavenJObject.FromObject(previous);
+				current = RavenJObject.FromObject(previous);
 
-				results.Add(new W2GetHistorySagaResult(id,Amended));
+				results.Add(new W2GetHistorySagaResult(id,current));
 			}
 
-			Amended = W2;
+			current = w2Json;
 			// Follows AmendedBy links forward; a document that cannot be loaded or read ends the
 			// walk without failing the request.
-			while(Amended["AmendedBy"] != null && !string.IsNullOrWhiteSpace(Amended["AmendedBy"].ToString()))
+			while(current["AmendedBy"] != null && !string.IsNullOrWhiteSpace(current["AmendedBy"].ToString()))
 			{
 				try
 				{
-					var id = Amended["AmendedBy"].ToString();
-					Amended = RavenJObject.FromObject(_session.Load<object>(id));
-					results.Add(new W2GetHistorySagaResult(id,Amended));
+					var id = current["AmendedBy"].ToString();
+					current = RavenJObject.FromObject(_session.Load<object>(id));
+					results.Add(new W2GetHistorySagaResult(id,current));
 				}
 				catch (Exception)
 				{

@@ -48,16 +48,16 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
         {
             //Pick stuff from the dabatase
             string id = _session.GetStringId<Company>(saga.CompanyId);
-            var Company = _session.Load<Company>(id);
+            var company = _session.Load<Company>(id);
             var application = Bus.Query<Application>(new ApplicationQuery());
 
             // A preparer reference is required before anything is queried, because the header and
             // summary records both need it.
-            if (string.IsNullOrWhiteSpace(Company.AnnualInformation.InformativeReturns.Preparer))
+            if (string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Preparer))
             {
                 throw new Exception("Missing Preparer Info");
             }
-            var preparer = this._session.Load<Preparer>(Company.AnnualInformation.InformativeReturns.Preparer);
+            var preparer = this._session.Load<Preparer>(company.AnnualInformation.InformativeReturns.Preparer);
 
             // Options for informatives
             int currentPage = 1;
@@ -74,10 +74,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
 
             // Add the starting records
             // The "RT record" has been eliminated in 2017 releases
-            informativesRecords.Add(EFileCommon.GetI480SuRecord(Company, preparer, saga.Resubmit));
+            informativesRecords.Add(EFileCommon.GetI480SuRecord(company, preparer, saga.Resubmit));
             // The header records must come before any form record, and the summary record is added
             // last.
-            informativesRecords.Add(EFileCommon.GetI480PaRecord(Company, preparer, application.Year, FormType, saga.FileType));
+            informativesRecords.Add(EFileCommon.GetI480PaRecord(company, preparer, application.Year, FormType, saga.FileType));
 
             var contractorMissingData = new List<string>();
             var amendmentReason = string.Empty;
@@ -90,7 +90,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                 searchResults =
                     Bus.Query<Informative4807F_SearchQueryResult>(new Informative4807F_SearchQuery()
                     {
-                        CompanyId = Company.Id,
+                        CompanyId = company.Id,
                         OnlyFormsWithSerialNumber = true,
                         OnlyFormsWithoutEFileConfirmationlNumber = true,
                         FilterByDocumentType = true,
@@ -121,7 +121,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // Amended forms take the reason given in the saga; other forms keep their
                         // stored reason.
                         i4807F.AmendmentReason = i4807F.Amended ? saga.AmendmentReason : i4807F.AmendmentReason;
-                        informativesRecords.Add(GetInformative4807Fs(Company, i4807F, i4807F.Contractor, saga.RecordType, application.Year, saga.FileType));
+                        informativesRecords.Add(GetInformative4807Fs(company, i4807F, i4807F.Contractor, saga.RecordType, application.Year, saga.FileType));
                         // Only the last form's reason survives, and it is what the closing summary
                         // record receives.
                         amendmentReason = i4807F.AmendmentReason;
@@ -155,7 +155,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // 4805 Records
 
             informativesRecords.Add(
-                EFileCommon.Get4805Records(Company,
+                EFileCommon.Get4805Records(company,
                 application.Year,
                 FormType,
                 saga.FileType,
