@@ -23,15 +23,15 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
             _session.Advanced.MaxNumberOfRequestsPerSession = int.MaxValue;
         }
 
-        public override void Handle(EmployeeMassSetExemptSalaryCodeCommand saga)
+        public override void Handle(EmployeeMassSetExemptSalaryCodeCommand command)
         {
-            var employees = _session.Load<Employee>(saga.EmployeeIds.Select(x => _session.GetStringId<Employee>(x)));
+            var employees = _session.Load<Employee>(command.EmployeeIds.Select(x => _session.GetStringId<Employee>(x)));
 
             foreach (var e in employees)
             {
                 if (e.W2PR == null)
                     e.W2PR = new EmployeeW2PR();
-                e.W2PR.ExemptCode = saga.ExemptSalaryCode;
+                e.W2PR.ExemptCode = command.ExemptSalaryCode;
             }
             _session.SaveChanges();
         }

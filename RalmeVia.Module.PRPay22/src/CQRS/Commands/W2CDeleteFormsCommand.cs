@@ -24,10 +24,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
             _session.Advanced.MaxNumberOfRequestsPerSession = int.MaxValue;
         }
 
-        public override void Handle(W2CDeleteFormsCommand query)
+        public override void Handle(W2CDeleteFormsCommand command)
         {
-            var companyId = _session.GetStringId<Company>(query.CompanyId);
-            query.W2CIds.ForEach(x =>
+            var companyId = _session.GetStringId<Company>(command.CompanyId);
+            command.W2CIds.ForEach(x =>
             {
                 var doc = _session.Load<W2C>(x);
                 if (doc == null || doc.CompanyId != companyId)

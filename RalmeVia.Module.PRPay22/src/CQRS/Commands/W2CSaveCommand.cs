@@ -21,18 +21,18 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
             _session = session;
         }
 
-        public override void Handle(W2CSaveCommand query)
+        public override void Handle(W2CSaveCommand command)
         {
-            query.W2C.CompanyId = _session.GetStringId<Company>(query.W2C.CompanyId);
+            command.W2C.CompanyId = _session.GetStringId<Company>(command.W2C.CompanyId);
 
-            if (string.IsNullOrWhiteSpace(query.W2C.Id))
-                query.W2C.Id = null;
+            if (string.IsNullOrWhiteSpace(command.W2C.Id))
+                command.W2C.Id = null;
 
             using (var transactionScope = new TransactionScope())
             {
-                _session.Store(query.W2C);
+                _session.Store(command.W2C);
                 _session.SaveChanges();
-                _session.Advanced.DocumentStore.DatabaseCommands.Patch(query.W2C.Amends, new[] { new PatchRequest { Type = PatchCommandType.Set, Name = "AmendedBy", Value = query.W2C.Id } });
+                _session.Advanced.DocumentStore.DatabaseCommands.Patch(command.W2C.Amends, new[] { new PatchRequest { Type = PatchCommandType.Set, Name = "AmendedBy", Value = command.W2C.Id } });
                 transactionScope.Complete();
             }
         }

@@ -24,10 +24,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
             _session.Advanced.MaxNumberOfRequestsPerSession = int.MaxValue;
         }
 
-        public override void Handle(W2DeleteFormsCommand query)
+        public override void Handle(W2DeleteFormsCommand command)
         {
-            var companyId = _session.GetStringId<Company>(query.CompanyId);
-            var w2s = _session.Load<W2>(query.W2Ids);
+            var companyId = _session.GetStringId<Company>(command.CompanyId);
+            var w2s = _session.Load<W2>(command.W2Ids);
 
             foreach (var w2 in w2s.Where(w2 => w2.CompanyId == companyId && string.IsNullOrWhiteSpace(w2.EFileConfirmationNumber)))
             {

@@ -19,14 +19,14 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
             _session = session;
         }
 
-        public override void Handle(W2SaveCommand query)
+        public override void Handle(W2SaveCommand command)
         {
-            query.W2.CompanyId = _session.GetStringId<Company>(query.W2.CompanyId);
+            command.W2.CompanyId = _session.GetStringId<Company>(command.W2.CompanyId);
 
-            if (string.IsNullOrWhiteSpace(query.W2.Id))
-                query.W2.Id = null;
+            if (string.IsNullOrWhiteSpace(command.W2.Id))
+                command.W2.Id = null;
 
-            _session.Store(query.W2);
+            _session.Store(command.W2);
             _session.SaveChanges();
         }
     }
