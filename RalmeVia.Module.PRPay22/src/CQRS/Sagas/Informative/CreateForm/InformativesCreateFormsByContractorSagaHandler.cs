@@ -118,9 +118,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateForm
                             // The 6SP option is read from the informative already stored under the
                             // saga's id, so that document must exist and be a 6SP.
                             var informative4806SP = ((Data.Entities.Informatives.Informative4806SP)modelData.Informative);
-                            var info = informative4806SP.CreatedWithAllowLessThan500Option;
+                            var createI480SpLessThan500 = informative4806SP.CreatedWithAllowLessThan500Option;
 
-                            informative = Process4806SpPayments(paymentList, contractor, company.Id, info);
+                            informative = Process4806SpPayments(paymentList, contractor, company.Id, createI480SpLessThan500);
                             break;
                         case InformativeType.I480_7E:
                             informative = Process4807EPayments(paymentList, contractor, company.Id);
