@@ -44,7 +44,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var dbYear = _session.DatabaseYear().ToString().Substring(2);
                 foreach (var c in _session.Advanced.Stream(companies))
                 {
-                    var ns = ((object)c.Document).GetType().Namespace;
+                    var ns = c.Document.GetType().Namespace;
                     if (ns.Contains(dbYear))
                     {
                         i.Companies.Add(this.Map<CompanyModel>(c.Document));
@@ -54,7 +54,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var templates = _session.Query<ConversionTemplate, ConversionTemplate_All>();
                 foreach (var dt in _session.Advanced.Stream(templates))
                 {
-                    var ns = ((object)dt.Document).GetType().Namespace;
+                    var ns = dt.Document.GetType().Namespace;
                     if (ns.Contains(dbYear))
                     {
                         i.Templates.Add(this.Map<TemplateModel>(dt.Document));
