@@ -73,7 +73,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // floor is applied.
             var taxPayment = total - model.ExcessPaid;
 
-            var taxes = new ChauffeursInsurance
+            return new ChauffeursInsurance
             {
                 Id = model.Id,
                 Quarter = model.Quarter,
@@ -101,8 +101,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 ExcessPaid = model.ExcessPaid,
                 ReceiptNumber = model.ReceiptNumber
             };
-
-            return taxes;
         }
 
         /// <summary>
@@ -114,7 +112,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         {
             // One detail row per distinct employee Id; a duplicated employee record contributes
             // only its first occurrence, so the same payroll weeks are never counted twice.
-            var empPaycheck = (
+            return (
                                   from s in employees.Select(x => x.Id).Distinct().ToArray()
                                   select
                                       new { id = s, emp = employees.FirstOrDefault(x => x.Id == s) }
@@ -150,8 +148,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                                              PaiDateSticker = (a.a.a.emp.Chauffeur.PaidSticker == null ? (DateTime?)null : a.a.a.emp.Chauffeur.PaidSticker),
                                              Weeks = a.chfWeeks
                                          }).OrderBy(o => o.SSN).ToList();
-
-            return empPaycheck;
         }
 
         /// <summary>

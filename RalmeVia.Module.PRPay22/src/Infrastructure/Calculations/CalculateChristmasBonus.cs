@@ -42,7 +42,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // For example, app.Year "2022" gives "2021 - 2022".
             var fiscalYear = $"{app.Year.ToNumericId() - 1}{" - "}{app.Year}";
 
-            var result = new ChristmasBonusReportModel
+            return new ChristmasBonusReportModel
             {
                 NumberOfEmployees = totalEmployees,
                 CompanyId = company.Id,
@@ -52,7 +52,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 DueDate = christmasDate,
                 FiscalYear = fiscalYear
             };
-            return result;
         }
 
         /// <summary>

@@ -134,7 +134,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
                 var employees = Report.GetEmployees(companyId, includeInactive).Where(e => e.Id.In(employeeIds));
                 // This is an inner join. A payroll whose employee is not returned by GetEmployees,
                 // for example an inactive employee when includeInactive is false, is dropped.
-                var payrollReport = payrolls.Join(employees,
+                return payrolls.Join(employees,
                         p => p.EmployeeId,
                         e => e.Id,
                         (p, e) => new {p, e})
@@ -167,8 +167,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
                         IsInactive = a.e.IsInactive
                     })
                     .ToList();
-
-                return payrollReport;
             }
 
             return new List<PayrollReport>();

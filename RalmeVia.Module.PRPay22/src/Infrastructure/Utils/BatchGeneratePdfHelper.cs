@@ -137,10 +137,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Utils
             // For example, "C:\out\notices.pdf" with start 1 and end 250 becomes
             // "C:\out\notices_1-250.pdf".
             var ext = Path.GetExtension(fullPath);
-            var fileName = Path.GetFullPath(fullPath)
+            return Path.GetFullPath(fullPath)
                 .Replace(ext, string.Format("_{0}-{1}{2}", start, end, ext));
-
-            return fileName;
         }
 
         /// <summary>

@@ -254,7 +254,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 var codesExempts = Bus.Query<List<CodesCFSE>>(new CodesCFSESearchAllQuery());
 
-                var successResponse = new SuccessResponse<CodesCFSEModel, long>
+                return new SuccessResponse<CodesCFSEModel, long>
                 {
                     Exist = true,
                     Collection = this.Map<IList<CodesCFSEModel>>(codesExempts.OrderBy(x => x.Code).ToList()),
@@ -262,7 +262,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     PageSize = model.pageSize,
                     Status = model.status
                 };
-                return successResponse;
             };
 
             Post["/saveCodesCFSE"] = _ =>
@@ -277,21 +276,19 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // the save saga.
                 codesCFSEList.ForEach(c => { c.Checked = false; });
 
-                var successResponse = new SuccessResponse<CodesCFSEModel, long>
+                return new SuccessResponse<CodesCFSEModel, long>
                 {
                     Exist = true,
                     Collection = codesCFSEList.OrderBy(x => x.Code).ToList(),
                     Extra = codesCFSEList.Count,
                 };
-
-                return successResponse;
             };
 
             Post["/restoreCodesCFSE"] = _ =>
             {
                 var model = this.Bind<PagingModel>();
                 var codesCFSE = Bus.Execute<List<CodesCFSE>>(new CodesCFSERestoreSaga());
-                var successResponse = new SuccessResponse<CodesCFSEModel, long>
+                return new SuccessResponse<CodesCFSEModel, long>
                 {
                     Exist = true,
                     Collection = this.Map<IList<CodesCFSEModel>>(codesCFSE.OrderBy(x => x.Code).ToList()),
@@ -299,7 +296,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     PageSize = model.pageSize,
                     Status = model.status
                 };
-                return successResponse;
             };
 
             Get["/payrollReport"] = _ =>

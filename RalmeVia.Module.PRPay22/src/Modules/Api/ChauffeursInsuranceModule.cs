@@ -751,8 +751,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 new ReportSource {DataMember = "dsTaxReport", DataSourceId = "dsReport", Name = "dsTaxReport", Value = model},
             };
-            var report = new ReportBuilder { ReportDisplayName = "dsTaxReport" }.SetRdlReportToBytes((IDictionary<string, string>)null, sources, "ChauffeursInsuranceTaxReportAtachedList.rdl", "Pdf");
-            return report;
+            return new ReportBuilder { ReportDisplayName = "dsTaxReport" }.SetRdlReportToBytes((IDictionary<string, string>)null, sources, "ChauffeursInsuranceTaxReportAtachedList.rdl", "Pdf");
         }
 
         /// <summary>

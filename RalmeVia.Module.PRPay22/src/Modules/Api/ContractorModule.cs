@@ -29,15 +29,13 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     CompanyId = companyId,
                 });
 
-                var successResponse = new SuccessResponse<ContractorEditModel, int>
+                return new SuccessResponse<ContractorEditModel, int>
                 {
                     Exist = true,
                     Collection = this.Map<IList<ContractorEditModel>>(contractorSearchSagaResult.Contractors),
                     Extra = contractorSearchSagaResult.Total,
                     PageSize = contractorSearchSagaResult.PagingModel.pageSize,
                 };
-
-                return successResponse;
             };
 
             Put["/getAllList"] = _ =>

@@ -684,9 +684,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             var company = Bus.Query<Company>(new CompanyQuery { CompanyId = companyId });
 
-            var valuesCalculated = CalculateIRS941.ReturnPart1(this.Map<List<PayrollCalculationModel>>(payrolls), company, appInfo, model);
-
-            return valuesCalculated;
+            return CalculateIRS941.ReturnPart1(this.Map<List<PayrollCalculationModel>>(payrolls), company, appInfo, model);
         }
 
         private IRS941ScheduleB GetNewScheduleB(string companyId, int quarter)
@@ -700,9 +698,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             var payrolls = GetPayrolls(companyId, employees, appInfo.Year, null, quarterDates[1]);
 
-            var valuesCalculated = CalculateIRS941.ReturnScheduleB(this.Map<List<PayrollCalculationModel>>(payrolls), appInfo, companyId, quarter);
-
-            return valuesCalculated;
+            return CalculateIRS941.ReturnScheduleB(this.Map<List<PayrollCalculationModel>>(payrolls), appInfo, companyId, quarter);
         }
 
         private MemoryStream GetPart1Pdf(IRS941 irs941, bool isEnglish = false)
@@ -735,9 +731,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             }
 
             var result = Generator.Generate(Path.GetDirectoryName(GetType().Assembly.Location) + templatePath, IRS941PdfMapping.GetMaps(irs941Part1)).PdfData;
-            var resultStream = new MemoryStream(result);
-
-            return resultStream;
+            return new MemoryStream(result);
         }
 
         private MemoryStream GetScheduleBPdf(IRS941 irs941, bool isEnglish = false)
@@ -755,9 +749,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             };
 
             var result = Generator.Generate(Path.GetDirectoryName(GetType().Assembly.Location) + templatePath, IRS941ScheduleBPdfMapping.GetMaps(irs941ScheduleBPdf)).PdfData;
-            var resultStream = new MemoryStream(result);
-
-            return resultStream;
+            return new MemoryStream(result);
         }
         #endregion Helper Methods
     }

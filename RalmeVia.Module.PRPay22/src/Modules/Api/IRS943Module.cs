@@ -390,8 +390,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             pdfModel.Preparer = Bus.Query<List<Preparer>>(new PreparerActiveListQuery()).FirstOrDefault(x => x.Id == irs943.CompanyInformation.PreparerId);
 
             var pdf = Generator.Generate(Path.GetDirectoryName(GetType().Assembly.Location) + pdfPath, IRS943PdfMapping.GetMaps(pdfModel), true, false);
-            var pdfResult = new MemoryStream(pdf.PdfData);
-            return pdfResult;
+            return new MemoryStream(pdf.PdfData);
 
         }
 
@@ -409,8 +408,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             };
 
             var pdf = Generator.Generate(Path.GetDirectoryName(GetType().Assembly.Location) + pdfPath, IRS943APdfMapping.GetMaps(pdfModel), true, false);
-            var pdfResult = new MemoryStream(pdf.PdfData);
-            return pdfResult;
+            return new MemoryStream(pdf.PdfData);
         }
         public bool HasDifferentCompanyInformation(Company defaultCompany, IRS943CompanyInfoModel companyModel)
         {

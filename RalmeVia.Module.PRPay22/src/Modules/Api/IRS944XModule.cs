@@ -129,8 +129,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {
                     CompanyId = id
                 });
-                var json = Response.AsJson(list, HttpStatusCode.OK);
-                return json;
+                return Response.AsJson(list, HttpStatusCode.OK);
             };
 
             Post["/"] = _ =>

@@ -35,7 +35,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 					PagingModel = model
 				});
 
-			var response = new SuccessResponse<PreparerEditModel, int>
+			return new SuccessResponse<PreparerEditModel, int>
 				{
 					Exist = true,
 					Collection = this.Map<IList<PreparerEditModel>>(s.Preparers),
@@ -43,8 +43,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 					PageSize = model.pageSize,
 					Status = model.status
 				};
-
-			return response;
 		}
 
 		public PreparerModule(IDocumentSession session) : base (RoutesConfig.Instance.ApiPreparer)

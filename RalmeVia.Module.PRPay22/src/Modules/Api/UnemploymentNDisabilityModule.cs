@@ -980,9 +980,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             };
 
             var builder = new ReportBuilder { ReportDisplayName = "dsDetailList" };
-            byte[] reportToGeneratePdf = builder.SetRdlReportToBytes(parameters, reportSource, "UnemploymentAndDisabilityInsuranceDetailList.rdl", "Pdf");
-
-            return reportToGeneratePdf;
+            return builder.SetRdlReportToBytes(parameters, reportSource, "UnemploymentAndDisabilityInsuranceDetailList.rdl", "Pdf");
         }
 
         private byte[] GetUnemploymentAndDisabilityTaxReportPdfAttachedList(IEnumerable<UnemploymentAndDisabilityModel> model)
@@ -993,9 +991,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             };
 
             var builder = new ReportBuilder { ReportDisplayName = "dsTaxReport" };
-            byte[] reportToGeneratePdf = builder.SetRdlReportToBytes((IDictionary<string, string>)null, reportSource, "UnemploymentAndDisabilityInsuranceAtachedList.rdl", "Pdf");
-
-            return reportToGeneratePdf;
+            return builder.SetRdlReportToBytes((IDictionary<string, string>)null, reportSource, "UnemploymentAndDisabilityInsuranceAtachedList.rdl", "Pdf");
         }
 
         public bool HasDifferentCompanyInformation(Company defaultCompany, UnemploymentAndDisabilityCompanyInfoModel quarterCompany)

@@ -167,7 +167,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var pagingModel = this.Bind<W2PagingModel>();
                 var w2SagaResult = Bus.Execute<W2SearchSagaResult>(new W2SearchSaga { CompanyId = companyId, BypassSavingParameters = byPassSavedParameters, PagingModel = pagingModel });
 
-                var success = new SuccessResponse<W2Model, long, string>
+                return new SuccessResponse<W2Model, long, string>
                 {
                     Collection = this.Map<List<W2Model>>(w2SagaResult.W2S),
                     Exist = true,
@@ -175,8 +175,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     PageSize = pagingModel.pageSize,
                     Status = pagingModel.status
                 };
-
-                return success;
             };
 
             #endregion
@@ -408,7 +406,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var pagingModel = this.Bind<W2PagingModel>();
                 var w2CSagaResult = Bus.Execute<W2CSearchSagaResult>(new W2CSearchSaga { CompanyId = companyId, BypassSavingParameters = byPassSavedParameters, PagingModel = pagingModel });
 
-                var success = new SuccessResponse<W2CModel, long, string>
+                return new SuccessResponse<W2CModel, long, string>
                 {
                     Collection = this.Map<List<W2CModel>>(w2CSagaResult.W2Cs),
                     Exist = true,
@@ -416,8 +414,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     PageSize = pagingModel.pageSize,
                     Status = pagingModel.status
                 };
-
-                return success;
             };
 
             #endregion

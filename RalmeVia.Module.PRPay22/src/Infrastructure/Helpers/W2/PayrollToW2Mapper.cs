@@ -31,7 +31,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2
             // Monetary boxes come from the computed total; identity and remuneration fields are
             // copied straight from the employee, with the postal address preferred and the
             // physical one used only when it is null.
-            var data = new W2Data
+            return new W2Data
             {
                 EmployeeId = employee.Id,
 
@@ -105,8 +105,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers.W2
                     OthersSelection = employee.W2PR.OthersSelection
                 }
             };
-
-            return data;
         }
     }
 }
