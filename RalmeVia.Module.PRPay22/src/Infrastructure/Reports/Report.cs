@@ -89,9 +89,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Reports
             reportPrefix = model.PeriodSelectionId == ReportPeriodType.AnnualSummary
                ? $"{reportPrefix}AnnualSummary"
                : reportPrefix;
-            // For contractor reports a non-zero informative type is put before the name, e.g.
+            // For contractor reports a type other than None is put before the name, e.g.
             // "X_PaymentsReport_...".
-            if((int)model.DataSelectionInformativeType != 0) {
+            if(model.DataSelectionInformativeType != InformativeType.None) {
               reportPrefix = model.DataSelectionId == ReportType.Contractors ? $"{model.DataSelectionInformativeType}_{reportPrefix}" : reportPrefix;
             }
             // Every export type other than Pdf gets ".xls".

@@ -23,7 +23,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 var chrBonus = new CalculateChristmasBonus();
                 var result = chrBonus.CalculateNumberOfEmployees((string)Request.Query["companyId"]);
-                return Response.AsJson(result, (HttpStatusCode)200);
+                return Response.AsJson(result, HttpStatusCode.OK);
             };
 
             Get["/report"] = _ =>

@@ -12,7 +12,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             Get["/update"] = o =>
             {
                 Bus.Execute(new UpdateEFileStatusSaga());
-                return (HttpStatusCode)200;
+                return HttpStatusCode.OK;
             };
         }
     }

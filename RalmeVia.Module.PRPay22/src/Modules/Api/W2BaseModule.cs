@@ -130,7 +130,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     Bus.Execute(new WaitForNonStaleIndexesSaga());
                     Bus.Send(new AuditCommand { Message = string.Format("W-2PR Delete Forms was executed for CompanyId: {0} and the following W2Ids: {1} were deleted.", companyId, string.Join(",", w2Ids.Select(w2 => w2.ToString()).ToArray())) });
 
-                    return (HttpStatusCode)200;
+                    return HttpStatusCode.OK;
                 }
                 catch (Exception ex)
                 {
@@ -149,7 +149,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     Bus.Execute(new W2CreateFormsSaga { CompanyId = companyId });
                     Bus.Send(new AuditCommand { Message = string.Format("W-2PR Create Forms was executed for CompanyId: {0}.", companyId) });
 
-                    return (HttpStatusCode)200;
+                    return HttpStatusCode.OK;
                 }
                 catch (Exception ex)
                 {
@@ -388,7 +388,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     Bus.Execute(new WaitForNonStaleIndexesSaga());
                     Bus.Send(new AuditCommand { Message = string.Format("W-2cPR Delete Forms was executed for CompanyId: {0} and the following W2CsIds: {1} were deleted.", companyId, string.Join(",", w2CIds.Select(w2 => w2.ToString()).ToArray())) });
 
-                    return (HttpStatusCode)200;
+                    return HttpStatusCode.OK;
                 }
                 catch (Exception ex)
                 {
