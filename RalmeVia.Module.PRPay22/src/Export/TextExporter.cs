@@ -308,10 +308,10 @@ namespace RalmeVia.Module.PRPay22.Export
             ));
 
             //This block of code set the error messages for the exporting textfile
-            var errMsgFirstName = app.SystemSetup.Preferences.LanguageId == 2 ?
+            var errMsgFirstName = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.Spanish ?
                 "Debe suministrar un 'Nombre' está faltando su valor en el empleado con SS: " :
                 "Required field 'First Name' is missing its value on employee with SSN: "; 
-            var errMsgLastName = app.SystemSetup.Preferences.LanguageId == 2 ?
+            var errMsgLastName = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.Spanish ?
                 "Debe suministrar un 'Primer Apellido' está faltando su valor en el empleado con SS: " :
                 "Required field 'Last Name' is missing its value on employee with SSN: ";
 

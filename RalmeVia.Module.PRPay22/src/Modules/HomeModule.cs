@@ -21,7 +21,7 @@ namespace RalmeVia.Module.PRPay22.Modules
                 // A LanguageId of 1 means English; any other value falls back to Spanish. Lasts
                 // one year.
                 var cookie = new Nancy.Cookies.NancyCookie("language",
-                    applicationInfo.SystemSetup.Preferences.LanguageId == 1 ? Language.English.ToString() : Language.Spanish.ToString())
+                    applicationInfo.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? Language.English.ToString() : Language.Spanish.ToString())
                 {
                     Expires = DateTime.Now.AddYears(1)
                 };

@@ -42,7 +42,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                // stored language sets a cookie that lasts one year.
                                var sagaResponse = Bus.Execute<Data.Entities.Application>(new ApplicationCreateSaga());
                                var cookie = new NancyCookie("language",
-                                                            (sagaResponse.SystemSetup.Preferences.LanguageId == 1)
+                                                            (sagaResponse.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                                 ? Language.English.ToString()
                                                                 : Language.Spanish.ToString())
                                             {
@@ -65,7 +65,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                            // With an id, the language cookie is always reissued from the loaded
                            // record and lasts ten days, replacing any cookie already present.
                            var cookieApplication = new NancyCookie("language",
-                                                                   (model.SystemSetup.Preferences.LanguageId == 1)
+                                                                   (model.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                                        ? Language.English.ToString()
                                                                        : Language.Spanish.ToString())
                                                    {
@@ -98,7 +98,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                            // The cookie is rebuilt from the saved entity, so a language change in
                            // this request takes effect in the browser at once.
                            var cookie = new NancyCookie("language",
-                                                        (model.SystemSetup.Preferences.LanguageId == 1)
+                                                        (model.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                             ? Language.English.ToString()
                                                             : Language.Spanish.ToString());
                            cookie.Expires = DateTime.Now.AddDays(10);
@@ -198,7 +198,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                              {
                                  var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
 
-                                 string filename = (application.SystemSetup.Preferences.LanguageId == 1)
+                                 string filename = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                        ? "Readme.rtf"
                                                        : "Readme_es.rtf";
 
@@ -233,7 +233,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                      bool forceDownload = Request.Query.forceDownload;
                                      var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
 
-                                     string filename = (application.SystemSetup.Preferences.LanguageId == 1)
+                                     string filename = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                            ? "Quick Guide - Getting Started with PRPay 2015.pdf"
                                                            : "Guia Rapida del Usuario PRPay.pdf";
 
@@ -249,7 +249,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                       {
                                           bool forceDownload = Request.Query.forceDownload;
                                           var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
-                                          string filename = (application.SystemSetup.Preferences.LanguageId == 1)
+                                          string filename = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                            ? "W2 User Guide.pdf"
                                                            : "W2 Guia Rapida.pdf";
 
@@ -271,7 +271,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 bool forceDownload = Request.Query.forceDownload;
                 var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
-                string filename = (application.SystemSetup.Preferences.LanguageId == 1)
+                string filename = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                     ? "480's User Guide.pdf"
                                     : "480 Guia Rapida.pdf";
 
@@ -291,13 +291,13 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                 {
                                     bool forceDownload = Request.Query.forceDownload;
                                     var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
-                                    string filename = (application.SystemSetup.Preferences.LanguageId == 1)
+                                    string filename = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                            ? "IRS_94x_e-filing_requirements_English.pdf"
                                                            : "IRS_94x_e-filing_requirements_Spanish.pdf";
 
                                     // The file on disk and the name shown to the user differ. The
                                     // second argument of FileResponse is the download name.
-                                    string displayname = (application.SystemSetup.Preferences.LanguageId == 1)
+                                    string displayname = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                            ? "Solution_Understanding_the_IRS94x_e-Filing_Requirements.pdf"
                                                            : "Solucion_IRS94x_Requisitos_de_Radicacion_Electronica.pdf";
 
@@ -326,30 +326,30 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                                 switch (layoutId)
                                                 {
                                                     case "company":
-                                                        filename = (languageId == 1)
+                                                        filename = (languageId == (int)LanguageType.English)
                                                                        ? "Text File Layout Company.pdf"
                                                                        : "Text File Layout Company_spa.pdf";
                                                         break;
                                                     case "employee":
-                                                        filename = (languageId == 1)
+                                                        filename = (languageId == (int)LanguageType.English)
                                                                        ? "Text File Layout Employee.pdf"
                                                                        : "Text File Layout Employee_spa.pdf";
 
 
                                                         break;
                                                     case "payroll":
-                                                        filename = (languageId == 1)
+                                                        filename = (languageId == (int)LanguageType.English)
                                                                        ? "Text File Layout Payroll.pdf"
                                                                        : "Text File Layout Payroll_spa.pdf";
 
                                                         break;
                                                     case "contractor":
-                                                        filename = (languageId == 1)
+                                                        filename = (languageId == (int)LanguageType.English)
                                                                        ? "Text File Layout Contractor.pdf"
                                                                        : "Text File Layout Contractor_spa.pdf";
                                                         break;
                                                     case "payment":
-                                                        filename = (languageId == 1)
+                                                        filename = (languageId == (int)LanguageType.English)
                                                                        ? "480's (ENG) 2017.pdf"
                                                                        : "480's (SPA) 2017.pdf";
                                                         break;
@@ -385,7 +385,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 // The Spanish version adds "_spa" before the extension. For example, "q" with
                 // LanguageId 2 gives "Conversion Template - QuickBooks_spa.pdf".
-                layout = (layout + ((languageId == 1)
+                layout = (layout + ((languageId == (int)LanguageType.English)
                                       ? ".pdf"
                                       : "_spa.pdf"));
 
@@ -410,7 +410,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                                 {
                                     bool forceDownload = Request.Query.forceDownload;
                                     var application = Bus.Query<Data.Entities.Application>(new ApplicationQuery());
-                                    string filename = (application.SystemSetup.Preferences.LanguageId == 1)
+                                    string filename = (application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
                                                           ? "HowToCreateACase.pdf"
                                                           : "ComoCrearUnCaso.pdf";
 

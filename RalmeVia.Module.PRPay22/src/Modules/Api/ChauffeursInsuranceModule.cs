@@ -16,6 +16,7 @@ using RalmeVia.Licensing.Data.Enums;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Excel;
 using RalmeVia.Module.PRPay22.Export;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
@@ -530,7 +531,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             var app = Bus.Query<Application>(new ApplicationQuery());
             // Language 1 gets the English message. Any other id gets Spanish.
-            if (app.SystemSetup.Preferences.LanguageId == 1)
+            if (app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
             {
                 return string.Format("<strong>Please verify the following information:</strong> <br/> 'Employer Number',&nbsp;&nbsp;'Commercial Name',&nbsp;&nbsp;'Social Security',&nbsp;&nbsp;'Name',&nbsp;&nbsp;'Last Name',&nbsp;&nbsp;'License',&nbsp;&nbsp;'Total Weeks' <br/> <strong>Employee's SSN:</strong> <br/> <ul>{0}</ul>", string.Join("", missingValues.ToArray()));
             }
@@ -604,7 +605,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             if (data.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var app = Bus.Query<Application>(new ApplicationQuery());
-                var warningMsg = app.SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
+                var warningMsg = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? "Policy" : "Póliza";
                 form1Instance.InsurancePolicyNoMsg = String.Format("{0}: {1}", warningMsg, data.CompanyInformation.QuarterChauffeurInsurance.InsurancePolicyNo);
             }
 
@@ -673,7 +674,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             if (data.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var app = Bus.Query<Application>(new ApplicationQuery());
-                var warningMsg = app.SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
+                var warningMsg = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? "Policy" : "Póliza";
                 form1Instance.InsurancePolicyNoMsg = String.Format("{0}: {1}", warningMsg, data.CompanyInformation.QuarterChauffeurInsurance.InsurancePolicyNo);
             }
 

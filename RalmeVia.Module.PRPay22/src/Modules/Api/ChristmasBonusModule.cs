@@ -4,6 +4,7 @@ using System.Linq;
 using Nancy;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Models.Reports;
 using RalmeVia.Utils.CustomResponses;
@@ -92,7 +93,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             if (isPostReform)
             {
                 // Language id 2 gets the Spanish notice, and every other id gets English.
-                return languageId == 2
+                return languageId == (int)LanguageType.Spanish
                     ? "AVISO: De acuerdo a los cambios aprobados en la nueva Reforma Laboral para los empleados de nueva contratación, usted deberá ir al perfil del empleado y marcar a aquellos empleados que contrató en o después del 26 de enero de 2017."
                     : "NOTICE: Due to the changes approved in the new Labor Reform for newly recruited employees, you must go to the employee profile and mark those employees you hired on or after January 26, 2017.";
             }

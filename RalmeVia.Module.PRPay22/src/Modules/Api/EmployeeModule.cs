@@ -8,6 +8,7 @@ using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.CQRS.Sagas;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Data.Indexes;
 using RalmeVia.Module.PRPay22.Models.Employee;
 using RalmeVia.Module.PRPay22.Models.Infrastructure;
@@ -315,7 +316,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 {
                     Id = int.Parse(x.Code),
                     Code = x.Code,
-                    Description = app.SystemSetup.Preferences.LanguageId == 1 ? x.English : x.Spanish,
+                    Description = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? x.English : x.Spanish,
                 }));
 
                 return (from x in cfseCodesModel

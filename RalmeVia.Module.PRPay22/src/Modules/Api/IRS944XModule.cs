@@ -234,7 +234,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var fileName = $"944XPR_{company.EIN}_Q{form.Quarter}_{form.Year}.pdf";
 
                 // Language 1 selects 944X.pdf; every other language gets 944Xsp.pdf.
-                var templateName = application.SystemSetup.Preferences.LanguageId == 1
+                var templateName = application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English
                     ? @"\Pdf\944X.pdf"
                     : @"\Pdf\944Xsp.pdf";
                 var pdfStream = PdfEngine.Generator.Generate(System.IO.Path.GetDirectoryName(GetType().Assembly.Location) + templateName, IRS944XPdfMapping.GetMaps(pdfDto), true, false);

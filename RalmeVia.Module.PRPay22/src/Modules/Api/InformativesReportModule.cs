@@ -70,7 +70,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var language = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
                 // Language 2 gets Spanish document types. The translation runs after all pages are
                 // collected, so every row is covered.
-                if (language.SystemSetup.Preferences.LanguageId == 2)
+                if (language.SystemSetup.Preferences.LanguageId == (int)LanguageType.Spanish)
                 {
                     // The list holds only Informative4806AReportModel items, so the cast cannot
                     // fail. ToList copies references only, so ForEach changes the objects that go
@@ -115,7 +115,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 }
                 while (resultCount == 1024);
                 var language = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
-                if (language.SystemSetup.Preferences.LanguageId == 2)
+                if (language.SystemSetup.Preferences.LanguageId == (int)LanguageType.Spanish)
                 {
                     list.Cast<Informative4806BReportModel>().ToList().ForEach(x => x.DocumentType = DocumentTypeSpanish(x.DocumentType));
                 }
@@ -154,7 +154,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 }
                 while (resultCount == 1024);
                 var language = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
-                if (language.SystemSetup.Preferences.LanguageId == 2)
+                if (language.SystemSetup.Preferences.LanguageId == (int)LanguageType.Spanish)
                 {
                     list.Cast<Informative4806SPReportModel>().ToList().ForEach(x => x.DocumentType = DocumentTypeSpanish(x.DocumentType));
                 }
@@ -192,7 +192,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 }
                 while (resultCount == 1024);
                 var language = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
-                if (language.SystemSetup.Preferences.LanguageId == 2)
+                if (language.SystemSetup.Preferences.LanguageId == (int)LanguageType.Spanish)
                 {
                     list.Cast<Informative4806CReportModel>().ToList().ForEach(x => x.DocumentType = DocumentTypeSpanish(x.DocumentType));
                 }
@@ -760,7 +760,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
         private Response ShowNoData()
         {
             var app = simplyCQRS.Bus.Query<Application>(new ApplicationQuery());
-            var message = app.SystemSetup.Preferences.LanguageId == 1
+            var message = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English
                 ? "No informative was found."
                 : "No se encontraron informativas.";
             var errorMessage = "<br><br><center><span style='font-family:sans-serif;font-size:14pt;font-weight:bold;'>" +

@@ -928,7 +928,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             // LanguageId 1 selects English; any other value selects Spanish. The string is
             // converted implicitly to a Response.
-            return application.SystemSetup.Preferences.LanguageId == 1 ? "No data was found with the selection criteria." : "No se encontraron datos con los criterios de selecci&oacute;n";
+            return application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? "No data was found with the selection criteria." : "No se encontraron datos con los criterios de selecci&oacute;n";
         }
 
         private Response MissingData(List<string> ssn)
@@ -944,7 +944,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             // The list shows SSNs already formatted by ToSSN. The message wording is fixed and
             // does not say which field is missing.
-            return application.SystemSetup.Preferences.LanguageId == 1 ? $"<strong>Please verify the following information for employee(s):</strong> <br/> 'Second Last Name',&nbsp;&nbsp;'Date of Birth',&nbsp;&nbsp;'Address',&nbsp;&nbsp;'Hired Date',&nbsp;&nbsp;'Hired State',&nbsp;&nbsp;'Medical Insurance' <br/> <strong>Employee's SSN:</strong> <br/> <ul>{String.Join("", list.ToArray())}</ul>" : $"<strong>Por favor verifique la siguiente información para el/los siguiente(s) empleado(s):</strong> <br/> 'Segundo apellido',&nbsp;&nbsp;'Fecha de nacimiento',&nbsp;&nbsp;'Dirección',&nbsp;&nbsp;'Fecha de contratación',&nbsp;&nbsp;'Estado contratado',&nbsp;&nbsp;'Seguro médico' <br/> <strong>SSN del empleado:</strong> <br/> <ul>{String.Join("", list.ToArray())}</ul>";
+            return application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? $"<strong>Please verify the following information for employee(s):</strong> <br/> 'Second Last Name',&nbsp;&nbsp;'Date of Birth',&nbsp;&nbsp;'Address',&nbsp;&nbsp;'Hired Date',&nbsp;&nbsp;'Hired State',&nbsp;&nbsp;'Medical Insurance' <br/> <strong>Employee's SSN:</strong> <br/> <ul>{String.Join("", list.ToArray())}</ul>" : $"<strong>Por favor verifique la siguiente información para el/los siguiente(s) empleado(s):</strong> <br/> 'Segundo apellido',&nbsp;&nbsp;'Fecha de nacimiento',&nbsp;&nbsp;'Dirección',&nbsp;&nbsp;'Fecha de contratación',&nbsp;&nbsp;'Estado contratado',&nbsp;&nbsp;'Seguro médico' <br/> <strong>SSN del empleado:</strong> <br/> <ul>{String.Join("", list.ToArray())}</ul>";
         }
 
         private Response GetMassiveImportEmployeeXls(UnemploymentAndDisabilityModel model, object reportParams, object dataSource)

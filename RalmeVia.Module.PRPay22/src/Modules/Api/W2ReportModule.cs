@@ -421,7 +421,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
         {
             var application = Bus.Query<Application>(new ApplicationQuery());
 
-            var message = application.SystemSetup.Preferences.LanguageId == 1
+            var message = application.SystemSetup.Preferences.LanguageId == (int)LanguageType.English
                 ? "No data was found with the selection criteria."
                 : "No se encontraron datos con los criterios de selecci&oacute;n";
 
