@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Models;
 using RalmeVia.Module.PRPay22.Models.ChauffeursInsurance;
 using RalmeVia.Utils.Helpers;
@@ -37,11 +38,11 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // employee whose type is not 2 or is unset.
             var selfEmp1 = (
                 from c in employees
-                where c.Chauffeur.TypeId != 2 || c.Chauffeur.TypeId == null
+                where c.Chauffeur.TypeId != (int)ChauffeurType.SelfEmployed || c.Chauffeur.TypeId == null
                 select c).FirstOrDefault();
             // TypeId 2 marks the owner-driver; ordering by SSN descending makes the pick
             // deterministic when more than one employee carries that type.
-            var selfEmp = (from c in employees where c.Chauffeur.TypeId == 2 orderby c.SSN descending select c);
+            var selfEmp = (from c in employees where c.Chauffeur.TypeId == (int)ChauffeurType.SelfEmployed orderby c.SSN descending select c);
             var selfEmp2 = selfEmp.Select(a => a.Id).ToArray();
 
             var employeePayrolls = GetChauffeursInsuranceDetails(payrolls, employees);
@@ -84,7 +85,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 CompanyName = model.CompanyInformation.CompanyName,
                 EIN = model.CompanyInformation.EIN,
                 CompanyInformation = Mapper.Map<ChauffeursInsuranceCompanyInfo>(model.CompanyInformation),
-                ChauffeurTypeId = emp.Chauffeur.TypeId ?? 1,
+                ChauffeurTypeId = emp.Chauffeur.TypeId ?? (int)ChauffeurType.Chauffeur,
                 EmployeeName = $"{emp.FirstName} {emp.MiddleName} {emp.LastName} {emp.SecondLastName}",
                 LicenseNumber = emp.Chauffeur.LicenseNo,
                 LicensePlate = emp.Chauffeur.LicensePlate,
@@ -93,7 +94,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 TotalWeeksPaid = payrolls.Sum(x => x.Deductions.TotalWeeks),
                 TotalTaxDue = total,
                 PaymentAmount = taxPayment,
-                IsSelfEmployed = emp.Chauffeur.TypeId == 2 ? true : false,
+                IsSelfEmployed = emp.Chauffeur.TypeId == (int)ChauffeurType.SelfEmployed ? true : false,
                 SelfEmployeeInfo = selfEmpDetail,
                 Details = employeePayrolls,
                 Submitted = model.Submitted,
@@ -141,7 +142,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                                              FirstName = a.a.a.emp.FirstName,
                                              MiddleName = a.a.a.emp.MiddleName,
                                              EmployeeName = $"{a.a.a.emp.LastName} {a.a.a.emp.SecondLastName}, {a.a.a.emp.FirstName} {a.a.a.emp.MiddleName}",
-                                             ChauffeurTypeId = a.a.a.emp.Chauffeur.TypeId ?? 1,
+                                             ChauffeurTypeId = a.a.a.emp.Chauffeur.TypeId ?? (int)ChauffeurType.Chauffeur,
                                              LicenseNumber = a.a.a.emp.Chauffeur.LicenseNo,
                                              LicensePlate = a.a.a.emp.Chauffeur.LicensePlate,
                                              Marbete = a.a.a.emp.Chauffeur.Marbete,
@@ -167,7 +168,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             det.FirstName = emp.FirstName;
             det.MiddleName = emp.MiddleName;
             det.EmployeeName = $"{emp.LastName} {emp.SecondLastName}, {emp.FirstName} {emp.MiddleName}";
-            det.ChauffeurTypeId = emp.Chauffeur.TypeId ?? 1;
+            det.ChauffeurTypeId = emp.Chauffeur.TypeId ?? (int)ChauffeurType.Chauffeur;
             det.LicenseNumber = emp.Chauffeur.LicenseNo;
             det.LicensePlate = emp.Chauffeur.LicensePlate;
             det.Marbete = emp.Chauffeur.Marbete;

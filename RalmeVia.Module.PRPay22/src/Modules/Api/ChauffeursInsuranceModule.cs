@@ -577,7 +577,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // Chauffeur type 2 rows keep their SSN, license and weeks but have their names
                 // blanked for the form. The same object also becomes SelfEmployeeInfo, so its
                 // names are blank there too.
-                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == 2)
+                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == (int)ChauffeurType.SelfEmployed)
                 {
                     data.SelfEmployeeInfo = item;
                     item.LastName = "";
@@ -648,7 +648,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 item.EmployeeType = item.EmployeeType ?? "1";
 
-                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == 2)
+                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == (int)ChauffeurType.SelfEmployed)
                 {
                     data.SelfEmployeeInfo = item;
                     item.LastName = "";
@@ -724,7 +724,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         EIN = company.EIN.Length == 9 ? company.EIN.ToEIN() : company.EIN,
                         QuarterEnd = model.QuarterEnd,
                         SSN = item.SSN,
-                        EmployeeName = item.ChauffeurTypeId != null && item.ChauffeurTypeId == 2 ? string.Empty : item.EmployeeType == "2" ? string.Empty : string.Format("{0} {1}, {2} {3}", item.LastName, item.SecondLastName, item.FirstName, item.MiddleName),
+                        EmployeeName = item.ChauffeurTypeId != null && item.ChauffeurTypeId == (int)ChauffeurType.SelfEmployed ? string.Empty : item.EmployeeType == "2" ? string.Empty : string.Format("{0} {1}, {2} {3}", item.LastName, item.SecondLastName, item.FirstName, item.MiddleName),
                         LicenseNumber = item.LicenseNumber,
                         TotalWeeksPaid = item.Weeks
                     });

@@ -8,6 +8,7 @@ using RalmeVia.Licensing.Data.Enums;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
 using RalmeVia.Module.PRPay22.Models;
 using RalmeVia.Module.PRPay22.Models.IRS94X.IRS943;
@@ -378,12 +379,12 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 pdfModel.IsMonthlyScheduleDepositors = irs943.CompanyInformation.QuarterIRSDepartment != null &&
                     irs943.Form.MonthlyTaxLiability != null &&
-                    irs943.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 2 &&
+                    irs943.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int)TypeOfDepositor.Monthly &&
                     irs943.Form.MonthlyTaxLiability.Total >= 0;
 
                 pdfModel.IsSemiweeklyScheduleDepositors = irs943.CompanyInformation.QuarterIRSDepartment != null &&
                     irs943.Form.MonthlyTaxLiability != null &&
-                    irs943.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 1 &&
+                    irs943.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int)TypeOfDepositor.SemiWeekly &&
                     irs943.Form.MonthlyTaxLiability.Total >= 0;
             }
 
