@@ -117,15 +117,15 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers
         public static int? ConvertEntityTypeLetterToId(string entityTypeLetter)
         {
             if (EntityType.Individual.ToString()[0].ToString().Equals(entityTypeLetter))
-                return 1;
+                return (int)EntityType.Individual;
             if (EntityType.Partnership.ToString()[0].ToString().Equals(entityTypeLetter))
-                return 2;
+                return (int)EntityType.Partnership;
             if (EntityType.Corporation.ToString()[0].ToString().Equals(entityTypeLetter))
-                return 3;
+                return (int)EntityType.Corporation;
             if (EntityType.Other.ToString()[0].ToString().Equals(entityTypeLetter))
-                return 4;
+                return (int)EntityType.Other;
             if (EntityType.Trust.ToString()[0].ToString().Equals(entityTypeLetter))
-                return 5;
+                return (int)EntityType.Trust;
             return null;
 
         }
@@ -134,15 +134,15 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers
         {
             switch (entityTypeId)
             {
-                case 1:
+                case (int)EntityType.Individual:
                     return EntityType.Individual.ToString()[0].ToString();
-                case 2:
+                case (int)EntityType.Partnership:
                     return EntityType.Partnership.ToString()[0].ToString();
-                case 3:
+                case (int)EntityType.Corporation:
                     return EntityType.Corporation.ToString()[0].ToString();
-                case 4:
+                case (int)EntityType.Other:
                     return EntityType.Other.ToString()[0].ToString();
-                case 5:
+                case (int)EntityType.Trust:
                     return EntityType.Trust.ToString()[0].ToString();
                 default:
                     return null;

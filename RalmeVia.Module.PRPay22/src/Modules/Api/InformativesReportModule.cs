@@ -595,7 +595,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         PrintWatermark = showWatermarks,
                         EIN = company.EIN,
                         EntityTypeId =
-                            company.PayerIdType == PayerType.Company ? company.EntityTypeId.GetValueOrDefault(0) : 1,
+                            company.PayerIdType == PayerType.Company ? company.EntityTypeId.GetValueOrDefault(0) : (int)EntityType.Individual,
                         Name =
                             CompanyHelper.GetPayerName(company, companyInfo),
                         Address = companyInfo.Address,
