@@ -64,20 +64,19 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     };
                 }
 
-	            var ret = model;
 	            var prepararers = Bus.Query<List<Preparer>>(new PreparerActiveListQuery());
 				// Builds the label from the year before and the current year, e.g. app.Year "2022"
 				// gives "2021 - 2022".
-				ret.FiscalYear = $"{app.Year.ToNumericId() - 1}{" - "}{app.Year}";
-				ret.Year = int.Parse(app.Year);
+				model.FiscalYear = $"{app.Year.ToNumericId() - 1}{" - "}{app.Year}";
+				model.Year = int.Parse(app.Year);
 				// Name and address change flags are recomputed on every load against the current
 				// company record; stored flag values are never returned as they were saved.
-				ret.CompanyInformation.CompanyNameChange = this.HasCompanyNameChange(company, ret.CompanyInformation);
-				ret.CompanyInformation.AddressChange = this.HasAddressChange(company, ret.CompanyInformation);
-				ret.CompanyInformation.HasDifferentCompanyInformation = ret.CompanyInformation.CompanyNameChange || ret.CompanyInformation.AddressChange;
-				ret.CompanyInformation.Preparers = prepararers;
-				ret.CompanyInformation.EIN = company.EIN;
-                return Response.AsJson(ret);
+				model.CompanyInformation.CompanyNameChange = this.HasCompanyNameChange(company, model.CompanyInformation);
+				model.CompanyInformation.AddressChange = this.HasAddressChange(company, model.CompanyInformation);
+				model.CompanyInformation.HasDifferentCompanyInformation = model.CompanyInformation.CompanyNameChange || model.CompanyInformation.AddressChange;
+				model.CompanyInformation.Preparers = prepararers;
+				model.CompanyInformation.EIN = company.EIN;
+                return Response.AsJson(model);
             };
 
             Get["/pdf/{languageid}"] = o =>

@@ -15,8 +15,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Helpers.Informatives
             {
                 // Page offset assumes currentPage is 1-based: page 3 with pageSize 20 skips 40 and
                 // takes 20. A currentPage of 0 gives a negative skip.
-                var tmp = session.GetUntrackedCollection<T>(qr.Skip((pagingModel.currentPage - 1) * pagingModel.pageSize).Take(pagingModel.pageSize).As<T>());
-                result.Informative480 = tmp;
+                result.Informative480 = session.GetUntrackedCollection<T>(qr.Skip((pagingModel.currentPage - 1) * pagingModel.pageSize).Take(pagingModel.pageSize).As<T>());
                 // Total is the full match count, read by a count query.
                 result.Total = qr.Count();
                 result.Skipped = stats.SkippedResults;
