@@ -50,7 +50,7 @@ namespace RalmeVia.Module.PRPay22
         {
             var stopwatch = new Stopwatch();
             stopwatch.Start();
-            var flag = false;
+            var failed = false;
             _nlog.Info(string.Format("Configuring mappings for {0}.", Name));
             try
             {
@@ -58,7 +58,7 @@ namespace RalmeVia.Module.PRPay22
             }
             catch (Exception ex)
             {
-                flag = true;
+                failed = true;
                 _nlog.Fatal(string.Format("Error configuring mappings for {0}.", Name), ex);
             }
             finally
@@ -67,7 +67,7 @@ namespace RalmeVia.Module.PRPay22
                 _nlog.Info(string.Format("Configuring mappings for {0} took {1}ms.", Name, stopwatch.ElapsedMilliseconds));
             }
             // The "done" message is logged only when the mapping setup threw nothing.
-            if (flag)
+            if (failed)
                 return;
             _nlog.Info(string.Format("Done configuring mappings for {0}.", Name));
         }

@@ -333,12 +333,12 @@ namespace RalmeVia.Module.PRPay22.Import
                     if (!string.IsNullOrWhiteSpace(args.Record.OthersSelection))
                     {
                         int othSel = 0;
-                        bool b = Int32.TryParse(args.Record.OthersSelection, out othSel);
-                        if((b && (othSel <= 0 || othSel > 4)))
+                        bool isNumber = Int32.TryParse(args.Record.OthersSelection, out othSel);
+                        if((isNumber && (othSel <= 0 || othSel > 4)))
                         {
                             args.Record.OthersSelection = "";
                         }
-                        else if (!b)
+                        else if (!isNumber)
                         {
                             args.Record.OthersSelection = "";
                         }

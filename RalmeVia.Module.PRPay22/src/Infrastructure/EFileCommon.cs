@@ -25,11 +25,11 @@ namespace RalmeVia.Module.PRPay22.Infrastructure
             // Zips are trimmed and left-padded to at least five digits, so Substring(0, 5) below
             // has enough characters. For example, "925" becomes "00925", and an empty zip becomes
             // "00000". "009251234" splits into zip "00925" and extension "1234".
-            var zipTemp = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip)
+            var companyZip = string.IsNullOrWhiteSpace(company.AnnualInformation.InformativeReturns.Address.Zip)
                 ? string.Empty.PadLeft(5, '0')
                 : company.AnnualInformation.InformativeReturns.Address.Zip.Trim().PadLeft(5, '0');
 
-            var zipTemp2 = string.IsNullOrWhiteSpace(preparer.PINS.PhysicalAddress.Zip)
+            var submitterZip = string.IsNullOrWhiteSpace(preparer.PINS.PhysicalAddress.Zip)
                 ? string.Empty.PadLeft(5, '0')
                 : preparer.PINS.PhysicalAddress.Zip.Trim().PadLeft(5, '0');
 
@@ -44,8 +44,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure
                 CompanyAddressLine2 = company.AnnualInformation.InformativeReturns.Address.Urbanization.ToEfileNoSpecialCharacterOrSymbol(22, true).ToUpper(),
                 CompanyCity = company.AnnualInformation.InformativeReturns.Address.City.ReplaceSpecialCharacters().ToUpper(),
                 CompanyState = company.AnnualInformation.InformativeReturns.Address.State.ToUpper(),
-                CompanyZip = zipTemp.Substring(0, 5),
-                CompanyZipExt = zipTemp.Length > 5 ? zipTemp.Substring(5, zipTemp.Length - 5) : string.Empty,
+                CompanyZip = companyZip.Substring(0, 5),
+                CompanyZipExt = companyZip.Length > 5 ? companyZip.Substring(5, companyZip.Length - 5) : string.Empty,
                 SubmitterEin = company.EIN,
                 SubmitterName = string.Format("{0} {1}{2}",
                     preparer.FirstName.ToEfileNoSpecialCharacterOrSymbol(),
@@ -57,8 +57,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure
                 SubmitterAddressLine2 = preparer.PINS.PhysicalAddress.Urbanization.ToEfileNoSpecialCharacterOrSymbol(22, true),
                 SubmitterCity = preparer.PINS.PhysicalAddress.City.ReplaceSpecialCharacters(),
                 SubmitterState = preparer.PINS.PhysicalAddress.State,
-                SubmitterZipCode = zipTemp2.Substring(0, 5),
-                SubmitterZipCodeExt = zipTemp2.Length > 5 ? zipTemp2.Substring(5, zipTemp2.Length - 5) : string.Empty,
+                SubmitterZipCode = submitterZip.Substring(0, 5),
+                SubmitterZipCodeExt = submitterZip.Length > 5 ? submitterZip.Substring(5, submitterZip.Length - 5) : string.Empty,
                 ContactName = informativesContact.CompleteName.ToEfileNoSpecialCharacterOrSymbol(27),
                 ContactPhoneNumber = informativesContact.MainPhone,
                 ContactEmail = informativesContact.Email,

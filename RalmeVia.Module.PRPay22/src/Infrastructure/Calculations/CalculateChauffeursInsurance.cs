@@ -36,26 +36,26 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
             // Fallback employee for the header fields when no owner-driver exists: the first
             // employee whose type is not 2 or is unset.
-            var selfEmp1 = (
+            var fallbackEmp = (
                 from c in employees
                 where c.Chauffeur.TypeId != (int)ChauffeurType.SelfEmployed || c.Chauffeur.TypeId == null
                 select c).FirstOrDefault();
             // TypeId 2 marks the owner-driver; ordering by SSN descending makes the pick
             // deterministic when more than one employee carries that type.
             var selfEmp = (from c in employees where c.Chauffeur.TypeId == (int)ChauffeurType.SelfEmployed orderby c.SSN descending select c);
-            var selfEmp2 = selfEmp.Select(a => a.Id).ToArray();
+            var selfEmpIds = selfEmp.Select(a => a.Id).ToArray();
 
             var employeePayrolls = GetChauffeursInsuranceDetails(payrolls, employees);
 
             var selfEmpDetail = selfEmp.FirstOrDefault() == null
                 ? null
-                : GetChauffeursInsuranceDetails(payrolls.Where(x => x.EmployeeId.In<string>(selfEmp2)),
+                : GetChauffeursInsuranceDetails(payrolls.Where(x => x.EmployeeId.In<string>(selfEmpIds)),
                     selfEmp.FirstOrDefault());
 
             // Header licence and name data come from the owner-driver when present, otherwise from
             // the fallback; if neither exists, emp is null and the header fields below cannot be
             // read.
-            var emp = selfEmp.FirstOrDefault() ?? selfEmp1;
+            var emp = selfEmp.FirstOrDefault() ?? fallbackEmp;
 
             // Tax is 0.8 per insured week, rounded half away from zero to the configured decimals;
             // for example 13 weeks give 10.4.
@@ -159,7 +159,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         {
              // Payrolls are first filtered to TotalWeeks > 0 before the null-guarded sum, so the
              // guard never protects the filter, and the sort by PayDate does not change the total.
-             int ee = payrolls.Where(y => object.Equals(y.EmployeeId, emp.Id) && y.Deductions.TotalWeeks>0).OrderBy(z=> z.PayDate).Sum(a => (a.Deductions != null ? a.Deductions.TotalWeeks : 0));
+             int paidWeeks = payrolls.Where(y => object.Equals(y.EmployeeId, emp.Id) && y.Deductions.TotalWeeks>0).OrderBy(z=> z.PayDate).Sum(a => (a.Deductions != null ? a.Deductions.TotalWeeks : 0));
 
             ChauffeursInsuranceDetail det = new ChauffeursInsuranceDetail();
             det.SSN = emp.SSN;
@@ -173,7 +173,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             det.LicensePlate = emp.Chauffeur.LicensePlate;
             det.Marbete = emp.Chauffeur.Marbete;
             det.PaiDateSticker = (emp.Chauffeur.PaidSticker == null ? (DateTime?)null : emp.Chauffeur.PaidSticker);
-            det.Weeks = ee;
+            det.Weeks = paidWeeks;
 
             return det;
         }

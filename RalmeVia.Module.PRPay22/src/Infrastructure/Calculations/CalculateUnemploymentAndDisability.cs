@@ -91,7 +91,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             }
 
             // Details are sorted by SSN.
-            var detailsx = details.OrderBy(s => s.SSN).ToList();
+            var sortedDetails = details.OrderBy(s => s.SSN).ToList();
             // Quarter-only payrolls drive the employee counts and the uncapped wages-paid totals.
             var quarterlyPayrolls = payrollsYtd.Where(x => x.PayDate >= from).ToList();
 
@@ -148,7 +148,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 SpecialAssesment_A = specialAssesmentA,
                 SpecialAssesmentUnemployment = specialAssesmentUnemployment,
                 SpecialAssesmentDisability = 0.0m,
-                Details = detailsx,
+                Details = sortedDetails,
                 EmployeeType = EmployeeType.Regular
             };
         }
@@ -210,7 +210,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 }
             }
 
-            var detailsx = details.OrderBy(s => s.SSN).ToList();
+            var sortedDetails = details.OrderBy(s => s.SSN).ToList();
             decimal contributionDueUnemploymentA = staticData == null ? 0.0m : staticData.UnemploymentPercentage;
             decimal contributionDueUnemployment = (totalUnemploymentWages * (staticData == null ? 0.0m : staticData.UnemploymentPercentage / 100.0m)).RoundAway(app.SystemSetup.NumberRoundDecimals);
             decimal contributionDueDisability = 0.0m;
@@ -238,7 +238,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 ContributionDueDisability = contributionDueDisability,
                 SpecialAssesment_A = specialAssesmentA,
                 SpecialAssesmentUnemployment = specialAssesmentUnemployment,
-                Details = detailsx,
+                Details = sortedDetails,
                 EmployeeType = EmployeeType.Agricultural
             };
         }

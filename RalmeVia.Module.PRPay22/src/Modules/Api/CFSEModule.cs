@@ -188,7 +188,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                        // full form with totals for last page
                         if (i == numberTimes - 1)
                         {
-                            var cfsePdf1 = new CFSEPdf
+                            var lastPagePdf = new CFSEPdf
                             {
                                 Form = cfse,
                                 TotalNumberOfEmployees = cfse.NumberOfEmployees,
@@ -200,8 +200,8 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                             // same object. That is why the full row list was copied into
                             // activitiesWithPayrolls beforehand, and why every total reads from
                             // that copy rather than from cfse.
-                            cfsePdf1.Form.PayrollsSubjectToAssessment = payrolls.ToList();
-                            pdfFiles.Add(Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}\\Pdf\\CFSE.pdf", CfsePdfMapping.GetMaps(cfsePdf1)).PdfData);
+                            lastPagePdf.Form.PayrollsSubjectToAssessment = payrolls.ToList();
+                            pdfFiles.Add(Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}\\Pdf\\CFSE.pdf", CfsePdfMapping.GetMaps(lastPagePdf)).PdfData);
                             // The last page has already been added here, so the loop ends without
                             // also building a single-page version of it.
                             break;
@@ -225,7 +225,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     return new FileResponse(() => new MemoryStream(mergedBytes), "application/pdf", fileName, forceDownload);
                 }
                 
-                var cfsePdfx = new CFSEPdf
+                var singleFormPdf = new CFSEPdf
                 {
                     Form = cfse,
                     TotalNumberOfEmployees = cfse.NumberOfEmployees,
@@ -233,11 +233,11 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     TotalPreliminaryPayroll = cfse.PayrollsSubjectToAssessment.Sum(s => s.PreliminaryPayroll),
                     HasWatermark = hasWatermark
                 };
-                pdfFiles.Add(Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}\\Pdf\\CFSE.pdf", CfsePdfMapping.GetMaps(cfsePdfx)).PdfData);
-                AddLocationListPdfPage(cfsePdfx.Form, pdfFiles);
+                pdfFiles.Add(Generator.Generate($"{Path.GetDirectoryName(GetType().Assembly.Location)}\\Pdf\\CFSE.pdf", CfsePdfMapping.GetMaps(singleFormPdf)).PdfData);
+                AddLocationListPdfPage(singleFormPdf.Form, pdfFiles);
 
-                var mergedBytesx = Merger.Merge(pdfFiles, true, true);
-                return new FileResponse(() => new MemoryStream(mergedBytesx), "application/pdf", fileName, forceDownload);
+                var singleFormBytes = Merger.Merge(pdfFiles, true, true);
+                return new FileResponse(() => new MemoryStream(singleFormBytes), "application/pdf", fileName, forceDownload);
             };
 
             Post["/getPayrolls"] = _ =>

@@ -556,7 +556,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 var detaillist = calculateDisability.GetDetailList(taxReport);
 
-                var javadata = GetInsuranceDetailListReport(detaillist, new Dictionary<string, string>
+                var pdfBytes = GetInsuranceDetailListReport(detaillist, new Dictionary<string, string>
                 {
                      { "quarter", taxReport.Quarter.ToString() },
                      { "company", taxReport.CompanyInformation.CompanyName },
@@ -565,7 +565,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
                 bool forceDownload = Request.Query["forceDownload"];
 
-                MemoryStream strm = new MemoryStream(javadata);
+                MemoryStream strm = new MemoryStream(pdfBytes);
 
                 // "DetaiList" is spelled this way in the file name exactly as shown.
                 string fileName = $"Unemployment_{"DetaiList"}_{(taxReport.CompanyInformation.QuarterRegularUnemploymentDisability != null ? taxReport.CompanyInformation.QuarterRegularUnemploymentDisability.AccountNo : "0000000000")}.pdf";
