@@ -102,8 +102,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
 
             foreach (var data in datas)
             {
-                bool option1 = false;
-                bool option2 = false;
+                bool allowLessThan500 = false;
+                bool allowMoreThan500 = false;
 
                 if (data.InformativeType == Data.Enums.InformativeType.I480_6SP)
                 {
@@ -114,8 +114,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                                 .Query<Models.I480.InformativeModel>(new CQRS.Queries.InformativeByIdQuery { Id = data.Id, CompanyId = data.CompanyId, Form = data.InformativeType })
                                 .Informative);
 
-                    option1 = sp.CreatedWithAllowLessThan500Option;
-                    option2 = sp.CreatedWithAllowMoreThan500Option;
+                    allowLessThan500 = sp.CreatedWithAllowLessThan500Option;
+                    allowMoreThan500 = sp.CreatedWithAllowMoreThan500Option;
                 }
 
                 models.Add(new Models.Reports.Contractor.InformativesReportModel
@@ -125,8 +125,8 @@ namespace RalmeVia.Module.PRPay22.Mappings
                     SerialNumber = data.SerialNumber.ToString().PadLeft(9, '0'),
                     EFileConfirmationNumber = data.EFileConfirmationNumber,
                     DocumentType = data.DocumentType.ToString(),
-                    CreatedWithAllowLessThan500Option = option1,
-                    CreatedWithAllowMoreThan500Option = option2
+                    CreatedWithAllowLessThan500Option = allowLessThan500,
+                    CreatedWithAllowMoreThan500Option = allowMoreThan500
                 });
             }
 

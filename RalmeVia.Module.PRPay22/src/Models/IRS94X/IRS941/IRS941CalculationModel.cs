@@ -28,9 +28,9 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS941
             DateTime second = _from.AddMonths(1);
             DateTime third = _from.AddMonths(2);
 
-            IRS941CalculationModel tmp = new IRS941CalculationModel();
+            IRS941CalculationModel model = new IRS941CalculationModel();
 
-            tmp.Months = new[]
+            model.Months = new[]
             {
                 new MonthDataCalcModel()
                 {
@@ -79,9 +79,9 @@ namespace RalmeVia.Module.PRPay22.Models.IRS94X.IRS941
             };
 
             // Set after the months are built; only the first month's year is recorded.
-            tmp.Year = _from.Year;
+            model.Year = _from.Year;
 
-            return tmp;
+            return model;
         }
         
         /// <summary>
