@@ -1008,12 +1008,10 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             decimal specialAssesmentA = form.CompanyInformation.QuarterRegularUnemploymentDisability == null ? 0.0m : form.CompanyInformation.QuarterRegularUnemploymentDisability.SpecialAssessmentPercentage;
             decimal specialAssesmentUnemployment = (form.TaxableWagesPaidUnemployment * (staticData == null ? 0.0m : staticData.SpecialAssessmentPercentage / 100m)).RoundAway(app.SystemSetup.NumberRoundDecimals);
 
-            var regular = form;
-
             // With a private disability plan, no disability credit is applied.
             if (form.CompanyInformation.QuarterRegularUnemploymentDisability != null && form.CompanyInformation.QuarterRegularUnemploymentDisability.HasPrivateDisabilityPlan)
             {
-                regular.AmountOfCreditDisability = 0.0m;
+                form.AmountOfCreditDisability = 0.0m;
             }
 
             form.ContributionDue_A = contributionDueUnemploymentA;
@@ -1024,9 +1022,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             form.SpecialAssesmentUnemployment = specialAssesmentUnemployment;
             form.SpecialAssesmentDisability = 0.0m;
             // Unemployment check: contribution plus special assessment, minus credit.
-            form.AmountOfCheckUnemployment = regular.ContributionDueUnemployment + regular.SpecialAssesmentUnemployment - regular.AmountOfCreditUnemployment;
+            form.AmountOfCheckUnemployment = form.ContributionDueUnemployment + form.SpecialAssesmentUnemployment - form.AmountOfCreditUnemployment;
             // The disability check is 0 unless some disability contribution is due.
-            form.AmountOfCheckDisability = (regular.ContributionDueDisability > 0.0m ? regular.ContributionDueDisability - regular.AmountOfCreditDisability : 0.0m);
+            form.AmountOfCheckDisability = (form.ContributionDueDisability > 0.0m ? form.ContributionDueDisability - form.AmountOfCreditDisability : 0.0m);
 
 
             return form;
@@ -1046,10 +1044,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             decimal specialAssesmentA = form.CompanyInformation.QuarterAgricultureUnemploymentDisability == null ? 0.0m : form.CompanyInformation.QuarterAgricultureUnemploymentDisability.SpecialAssessmentPercentage;
             decimal specialAssesmentUnemployment = (form.TaxableWagesPaidUnemployment * (staticData == null ? 0.0m : staticData.SpecialAssessmentPercentage / 100m)).RoundAway(app.SystemSetup.NumberRoundDecimals);
 
-            var regular = form;
             if (form.CompanyInformation.QuarterRegularUnemploymentDisability != null && form.CompanyInformation.QuarterRegularUnemploymentDisability.HasPrivateDisabilityPlan)
             {
-                regular.AmountOfCreditDisability = 0.0m;
+                form.AmountOfCreditDisability = 0.0m;
             }
 
             form.ContributionDue_A = contributionDueUnemploymentA;
@@ -1057,7 +1054,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             form.ContributionDueDisability = 0.0m;
             form.SpecialAssesment_A = specialAssesmentA;
             form.SpecialAssesmentUnemployment = specialAssesmentUnemployment;
-            form.AmountOfCheckUnemployment = regular.ContributionDueUnemployment + regular.SpecialAssesmentUnemployment - regular.AmountOfCreditUnemployment;
+            form.AmountOfCheckUnemployment = form.ContributionDueUnemployment + form.SpecialAssesmentUnemployment - form.AmountOfCreditUnemployment;
             form.AmountOfCheckDisability = 0.0m;
 
             return form;
