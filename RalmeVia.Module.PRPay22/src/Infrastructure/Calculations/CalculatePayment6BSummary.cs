@@ -24,7 +24,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         {
             // Seed of the fold and the result for empty input, so callers always get a usable
             // I480_6B payment rather than null.
-            var paymentNull = new Payment
+            var emptyPayment = new Payment
                               {
                                   Informative = new I480_6B(),
                                   InformativeTypeId = InformativeType.I480_6B,
@@ -34,11 +34,11 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
             // Null and empty lists both give the zeroed seed, so a month with no payments still
             // maps to an all-zero informative.
-            if (payments == null || payments.Count == 0) return paymentNull;
+            if (payments == null || payments.Count == 0) return emptyPayment;
 
             // Ordering by PayDate makes "latest non-zero DividendsPercent wins" mean the most
             // recent payment's percent, not whichever came last in the list.
-            var result = payments.OrderBy(x => x.PayDate).Aggregate(paymentNull, (accumulator, payment) =>
+            var result = payments.OrderBy(x => x.PayDate).Aggregate(emptyPayment, (accumulator, payment) =>
                 {
                     // The sums are written into the object this converter returns, yet the lambda
                     // returns the accumulator Payment; totals only survive if Convert hands back

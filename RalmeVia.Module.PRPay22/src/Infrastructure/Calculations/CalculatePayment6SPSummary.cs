@@ -19,7 +19,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         /// </summary>
         public static Payment Sum(List<Payment> payments, string companyId, string contractorId)
         {
-            var paymentNull = new Payment
+            var emptyPayment = new Payment
                                   {
                                       Informative = new I480_6SP(),
                                       InformativeTypeId = InformativeType.I480_6SP,
@@ -28,9 +28,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                                   };
 
             // Null or empty input returns the zeroed seed with the requested ids.
-            if (payments == null || payments.Count == 0) return paymentNull;
+            if (payments == null || payments.Count == 0) return emptyPayment;
 
-            var result = payments.Aggregate(paymentNull, (accumulator, payment) =>
+            var result = payments.Aggregate(emptyPayment, (accumulator, payment) =>
                 {
                     // As in the 6B fold, the updates land on the converter's result while the
                     // accumulator Payment is returned, so the converter is expected to return the
