@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Models;
 using RalmeVia.Module.PRPay22.Models.ChauffeursInsurance;
 using RalmeVia.Utils.Helpers;
@@ -35,26 +36,26 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
             // Fallback employee for the header fields when no owner-driver exists: the first
             // employee whose type is not 2 or is unset.
-            var selfEmp1 = (
+            var fallbackEmp = (
                 from c in employees
-                where c.Chauffeur.TypeId != 2 || c.Chauffeur.TypeId == null
+                where c.Chauffeur.TypeId != (int)ChauffeurType.SelfEmployed || c.Chauffeur.TypeId == null
                 select c).FirstOrDefault();
             // TypeId 2 marks the owner-driver; ordering by SSN descending makes the pick
             // deterministic when more than one employee carries that type.
-            var selfEmp = (from c in employees where c.Chauffeur.TypeId == 2 orderby c.SSN descending select c);
-            var selfEmp2 = selfEmp.Select(a => a.Id).ToArray();
+            var selfEmp = (from c in employees where c.Chauffeur.TypeId == (int)ChauffeurType.SelfEmployed orderby c.SSN descending select c);
+            var selfEmpIds = selfEmp.Select(a => a.Id).ToArray();
 
             var employeePayrolls = GetChauffeursInsuranceDetails(payrolls, employees);
 
             var selfEmpDetail = selfEmp.FirstOrDefault() == null
                 ? null
-                : GetChauffeursInsuranceDetails(payrolls.Where(x => x.EmployeeId.In<string>(selfEmp2)),
+                : GetChauffeursInsuranceDetails(payrolls.Where(x => x.EmployeeId.In<string>(selfEmpIds)),
                     selfEmp.FirstOrDefault());
 
             // Header licence and name data come from the owner-driver when present, otherwise from
             // the fallback; if neither exists, emp is null and the header fields below cannot be
             // read.
-            var emp = selfEmp.FirstOrDefault() ?? selfEmp1;
+            var emp = selfEmp.FirstOrDefault() ?? fallbackEmp;
 
             // Tax is 0.8 per insured week, rounded half away from zero to the configured decimals;
             // for example 13 weeks give 10.4.
@@ -73,7 +74,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             // floor is applied.
             var taxPayment = total - model.ExcessPaid;
 
-            var taxes = new ChauffeursInsurance
+            return new ChauffeursInsurance
             {
                 Id = model.Id,
                 Quarter = model.Quarter,
@@ -84,7 +85,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 CompanyName = model.CompanyInformation.CompanyName,
                 EIN = model.CompanyInformation.EIN,
                 CompanyInformation = Mapper.Map<ChauffeursInsuranceCompanyInfo>(model.CompanyInformation),
-                ChauffeurTypeId = emp.Chauffeur.TypeId ?? 1,
+                ChauffeurTypeId = emp.Chauffeur.TypeId ?? (int)ChauffeurType.Chauffeur,
                 EmployeeName = $"{emp.FirstName} {emp.MiddleName} {emp.LastName} {emp.SecondLastName}",
                 LicenseNumber = emp.Chauffeur.LicenseNo,
                 LicensePlate = emp.Chauffeur.LicensePlate,
@@ -93,7 +94,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 TotalWeeksPaid = payrolls.Sum(x => x.Deductions.TotalWeeks),
                 TotalTaxDue = total,
                 PaymentAmount = taxPayment,
-                IsSelfEmployed = emp.Chauffeur.TypeId == 2 ? true : false,
+                IsSelfEmployed = emp.Chauffeur.TypeId == (int)ChauffeurType.SelfEmployed ? true : false,
                 SelfEmployeeInfo = selfEmpDetail,
                 Details = employeePayrolls,
                 Submitted = model.Submitted,
@@ -101,8 +102,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 ExcessPaid = model.ExcessPaid,
                 ReceiptNumber = model.ReceiptNumber
             };
-
-            return taxes;
         }
 
         /// <summary>
@@ -114,7 +113,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         {
             // One detail row per distinct employee Id; a duplicated employee record contributes
             // only its first occurrence, so the same payroll weeks are never counted twice.
-            var empPaycheck = (
+            return (
                                   from s in employees.Select(x => x.Id).Distinct().ToArray()
                                   select
                                       new { id = s, emp = employees.FirstOrDefault(x => x.Id == s) }
@@ -143,15 +142,13 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                                              FirstName = a.a.a.emp.FirstName,
                                              MiddleName = a.a.a.emp.MiddleName,
                                              EmployeeName = $"{a.a.a.emp.LastName} {a.a.a.emp.SecondLastName}, {a.a.a.emp.FirstName} {a.a.a.emp.MiddleName}",
-                                             ChauffeurTypeId = a.a.a.emp.Chauffeur.TypeId ?? 1,
+                                             ChauffeurTypeId = a.a.a.emp.Chauffeur.TypeId ?? (int)ChauffeurType.Chauffeur,
                                              LicenseNumber = a.a.a.emp.Chauffeur.LicenseNo,
                                              LicensePlate = a.a.a.emp.Chauffeur.LicensePlate,
                                              Marbete = a.a.a.emp.Chauffeur.Marbete,
                                              PaiDateSticker = (a.a.a.emp.Chauffeur.PaidSticker == null ? (DateTime?)null : a.a.a.emp.Chauffeur.PaidSticker),
                                              Weeks = a.chfWeeks
                                          }).OrderBy(o => o.SSN).ToList();
-
-            return empPaycheck;
         }
 
         /// <summary>
@@ -162,7 +159,7 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         {
              // Payrolls are first filtered to TotalWeeks > 0 before the null-guarded sum, so the
              // guard never protects the filter, and the sort by PayDate does not change the total.
-             int ee = payrolls.Where(y => object.Equals(y.EmployeeId, emp.Id) && y.Deductions.TotalWeeks>0).OrderBy(z=> z.PayDate).Sum(a => (a.Deductions != null ? a.Deductions.TotalWeeks : 0));
+             int paidWeeks = payrolls.Where(y => object.Equals(y.EmployeeId, emp.Id) && y.Deductions.TotalWeeks>0).OrderBy(z=> z.PayDate).Sum(a => (a.Deductions != null ? a.Deductions.TotalWeeks : 0));
 
             ChauffeursInsuranceDetail det = new ChauffeursInsuranceDetail();
             det.SSN = emp.SSN;
@@ -171,12 +168,12 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
             det.FirstName = emp.FirstName;
             det.MiddleName = emp.MiddleName;
             det.EmployeeName = $"{emp.LastName} {emp.SecondLastName}, {emp.FirstName} {emp.MiddleName}";
-            det.ChauffeurTypeId = emp.Chauffeur.TypeId ?? 1;
+            det.ChauffeurTypeId = emp.Chauffeur.TypeId ?? (int)ChauffeurType.Chauffeur;
             det.LicenseNumber = emp.Chauffeur.LicenseNo;
             det.LicensePlate = emp.Chauffeur.LicensePlate;
             det.Marbete = emp.Chauffeur.Marbete;
             det.PaiDateSticker = (emp.Chauffeur.PaidSticker == null ? (DateTime?)null : emp.Chauffeur.PaidSticker);
-            det.Weeks = ee;
+            det.Weeks = paidWeeks;
 
             return det;
         }

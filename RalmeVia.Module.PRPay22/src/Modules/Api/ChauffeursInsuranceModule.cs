@@ -16,6 +16,7 @@ using RalmeVia.Licensing.Data.Enums;
 using RalmeVia.Module.PRPay22.CQRS.Commands;
 using RalmeVia.Module.PRPay22.CQRS.Queries;
 using RalmeVia.Module.PRPay22.Data.Entities;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.Excel;
 using RalmeVia.Module.PRPay22.Export;
 using RalmeVia.Module.PRPay22.Infrastructure.Calculations;
@@ -530,7 +531,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
 
             var app = Bus.Query<Application>(new ApplicationQuery());
             // Language 1 gets the English message. Any other id gets Spanish.
-            if (app.SystemSetup.Preferences.LanguageId == 1)
+            if (app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English)
             {
                 return string.Format("<strong>Please verify the following information:</strong> <br/> 'Employer Number',&nbsp;&nbsp;'Commercial Name',&nbsp;&nbsp;'Social Security',&nbsp;&nbsp;'Name',&nbsp;&nbsp;'Last Name',&nbsp;&nbsp;'License',&nbsp;&nbsp;'Total Weeks' <br/> <strong>Employee's SSN:</strong> <br/> <ul>{0}</ul>", string.Join("", missingValues.ToArray()));
             }
@@ -576,7 +577,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // Chauffeur type 2 rows keep their SSN, license and weeks but have their names
                 // blanked for the form. The same object also becomes SelfEmployeeInfo, so its
                 // names are blank there too.
-                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == 2)
+                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == (int)ChauffeurType.SelfEmployed)
                 {
                     data.SelfEmployeeInfo = item;
                     item.LastName = "";
@@ -604,7 +605,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             if (data.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var app = Bus.Query<Application>(new ApplicationQuery());
-                var warningMsg = app.SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
+                var warningMsg = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? "Policy" : "Póliza";
                 form1Instance.InsurancePolicyNoMsg = String.Format("{0}: {1}", warningMsg, data.CompanyInformation.QuarterChauffeurInsurance.InsurancePolicyNo);
             }
 
@@ -647,7 +648,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 item.EmployeeType = item.EmployeeType ?? "1";
 
-                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == 2)
+                if (item.ChauffeurTypeId != null && item.ChauffeurTypeId == (int)ChauffeurType.SelfEmployed)
                 {
                     data.SelfEmployeeInfo = item;
                     item.LastName = "";
@@ -673,7 +674,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             if (data.CompanyInformation.QuarterChauffeurInsurance?.HasPrivateChauffeurPlan == true)
             {
                 var app = Bus.Query<Application>(new ApplicationQuery());
-                var warningMsg = app.SystemSetup.Preferences.LanguageId == 1 ? "Policy" : "Póliza";
+                var warningMsg = app.SystemSetup.Preferences.LanguageId == (int)LanguageType.English ? "Policy" : "Póliza";
                 form1Instance.InsurancePolicyNoMsg = String.Format("{0}: {1}", warningMsg, data.CompanyInformation.QuarterChauffeurInsurance.InsurancePolicyNo);
             }
 
@@ -723,7 +724,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                         EIN = company.EIN.Length == 9 ? company.EIN.ToEIN() : company.EIN,
                         QuarterEnd = model.QuarterEnd,
                         SSN = item.SSN,
-                        EmployeeName = item.ChauffeurTypeId != null && item.ChauffeurTypeId == 2 ? string.Empty : item.EmployeeType == "2" ? string.Empty : string.Format("{0} {1}, {2} {3}", item.LastName, item.SecondLastName, item.FirstName, item.MiddleName),
+                        EmployeeName = item.ChauffeurTypeId != null && item.ChauffeurTypeId == (int)ChauffeurType.SelfEmployed ? string.Empty : item.EmployeeType == "2" ? string.Empty : string.Format("{0} {1}, {2} {3}", item.LastName, item.SecondLastName, item.FirstName, item.MiddleName),
                         LicenseNumber = item.LicenseNumber,
                         TotalWeeksPaid = item.Weeks
                     });
@@ -751,8 +752,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
             {
                 new ReportSource {DataMember = "dsTaxReport", DataSourceId = "dsReport", Name = "dsTaxReport", Value = model},
             };
-            var report = new ReportBuilder { ReportDisplayName = "dsTaxReport" }.SetRdlReportToBytes((IDictionary<string, string>)null, sources, "ChauffeursInsuranceTaxReportAtachedList.rdl", "Pdf");
-            return report;
+            return new ReportBuilder { ReportDisplayName = "dsTaxReport" }.SetRdlReportToBytes((IDictionary<string, string>)null, sources, "ChauffeursInsuranceTaxReportAtachedList.rdl", "Pdf");
         }
 
         /// <summary>

@@ -130,7 +130,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     Bus.Execute(new WaitForNonStaleIndexesSaga());
                     Bus.Send(new AuditCommand { Message = string.Format("W-2PR Delete Forms was executed for CompanyId: {0} and the following W2Ids: {1} were deleted.", companyId, string.Join(",", w2Ids.Select(w2 => w2.ToString()).ToArray())) });
 
-                    return (HttpStatusCode)200;
+                    return HttpStatusCode.OK;
                 }
                 catch (Exception ex)
                 {
@@ -149,7 +149,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     Bus.Execute(new W2CreateFormsSaga { CompanyId = companyId });
                     Bus.Send(new AuditCommand { Message = string.Format("W-2PR Create Forms was executed for CompanyId: {0}.", companyId) });
 
-                    return (HttpStatusCode)200;
+                    return HttpStatusCode.OK;
                 }
                 catch (Exception ex)
                 {
@@ -167,7 +167,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var pagingModel = this.Bind<W2PagingModel>();
                 var w2SagaResult = Bus.Execute<W2SearchSagaResult>(new W2SearchSaga { CompanyId = companyId, BypassSavingParameters = byPassSavedParameters, PagingModel = pagingModel });
 
-                var success = new SuccessResponse<W2Model, long, string>
+                return new SuccessResponse<W2Model, long, string>
                 {
                     Collection = this.Map<List<W2Model>>(w2SagaResult.W2S),
                     Exist = true,
@@ -175,8 +175,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     PageSize = pagingModel.pageSize,
                     Status = pagingModel.status
                 };
-
-                return success;
             };
 
             #endregion
@@ -390,7 +388,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     Bus.Execute(new WaitForNonStaleIndexesSaga());
                     Bus.Send(new AuditCommand { Message = string.Format("W-2cPR Delete Forms was executed for CompanyId: {0} and the following W2CsIds: {1} were deleted.", companyId, string.Join(",", w2CIds.Select(w2 => w2.ToString()).ToArray())) });
 
-                    return (HttpStatusCode)200;
+                    return HttpStatusCode.OK;
                 }
                 catch (Exception ex)
                 {
@@ -408,7 +406,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 var pagingModel = this.Bind<W2PagingModel>();
                 var w2CSagaResult = Bus.Execute<W2CSearchSagaResult>(new W2CSearchSaga { CompanyId = companyId, BypassSavingParameters = byPassSavedParameters, PagingModel = pagingModel });
 
-                var success = new SuccessResponse<W2CModel, long, string>
+                return new SuccessResponse<W2CModel, long, string>
                 {
                     Collection = this.Map<List<W2CModel>>(w2CSagaResult.W2Cs),
                     Exist = true,
@@ -416,8 +414,6 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                     PageSize = pagingModel.pageSize,
                     Status = pagingModel.status
                 };
-
-                return success;
             };
 
             #endregion
