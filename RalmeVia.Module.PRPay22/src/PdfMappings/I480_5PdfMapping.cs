@@ -1,4 +1,5 @@
 using PdfEngine;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Utils.Extensions;
 
 namespace RalmeVia.Module.PRPay22.PdfMappings 
@@ -25,10 +26,10 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
         .Add("AmendedMonth", !pdf.Amended || !pdf.AmendedDate.HasValue ? string.Empty : pdf.AmendedDate.Value.Month.ToString("00"))
         .Add("AmendedYear", !pdf.Amended || !pdf.AmendedDate.HasValue ? string.Empty : pdf.AmendedDate.Value.ToString("yy"))
         .Add("ConfirmationNumber", pdf.ConfirmationNumber)
-        .AddCheckbox("TypeIndividual", pdf.EntityTypeId == 1)
-        .AddCheckbox("TypePartnership", pdf.EntityTypeId == 2)
-        .AddCheckbox("TypeCorporation", pdf.EntityTypeId == 3)
-        .AddCheckbox("TypeOther", pdf.EntityTypeId == 4)
+        .AddCheckbox("TypeIndividual", pdf.EntityTypeId == (int) EntityType.Individual)
+        .AddCheckbox("TypePartnership", pdf.EntityTypeId == (int) EntityType.Partnership)
+        .AddCheckbox("TypeCorporation", pdf.EntityTypeId == (int) EntityType.Corporation)
+        .AddCheckbox("TypeOther", pdf.EntityTypeId == (int) EntityType.Other)
         .AddCheckbox("TypeEstate", pdf.EntityTypeId == 0)
         .Add("EIN", pdf.EIN)
         .Add("Name", pdf.Name)

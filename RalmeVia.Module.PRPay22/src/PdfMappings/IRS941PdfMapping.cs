@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using PdfEngine;
+using RalmeVia.Module.PRPay22.Data.Enums;
 using RalmeVia.Module.PRPay22.PdfMappings.Entities;
 using RalmeVia.Utils.Extensions;
 
@@ -138,12 +139,12 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
 
 
                 .AddCheckbox("ADJLESS2500_Y", pdf.IsQuarterlyDepositor || pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 3)
-                .AddCheckbox("SEMIWEEKLY_N", pdf.IsQuarterlyDepositor ? false : pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 2)
-                .AddCheckbox("SEMIWEEKLY_Y", pdf.IsQuarterlyDepositor ? false : pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 1)
-                .AddSplitMoney("941M1", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 2 ? pdf.TaxReport.Part1.FirstMonthLiability : 0)
-                .AddSplitMoney("941M2", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 2 ? pdf.TaxReport.Part1.SecondMonthLiability : 0)
-                .AddSplitMoney("941M3", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 2 ? pdf.TaxReport.Part1.ThirdMonthLiability : 0)
-                .AddSplitMoney("941QUARTERTOTAL", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == 2 ? pdf.TaxReport.Part1.TotalLiability : 0)
+                .AddCheckbox("SEMIWEEKLY_N", pdf.IsQuarterlyDepositor ? false : pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int) TypeOfDepositor.Monthly)
+                .AddCheckbox("SEMIWEEKLY_Y", pdf.IsQuarterlyDepositor ? false : pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int) TypeOfDepositor.SemiWeekly)
+                .AddSplitMoney("941M1", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int) TypeOfDepositor.Monthly ? pdf.TaxReport.Part1.FirstMonthLiability : 0)
+                .AddSplitMoney("941M2", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int) TypeOfDepositor.Monthly ? pdf.TaxReport.Part1.SecondMonthLiability : 0)
+                .AddSplitMoney("941M3", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int) TypeOfDepositor.Monthly ? pdf.TaxReport.Part1.ThirdMonthLiability : 0)
+                .AddSplitMoney("941QUARTERTOTAL", pdf.TaxReport.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId == (int) TypeOfDepositor.Monthly ? pdf.TaxReport.Part1.TotalLiability : 0)
 
                 .Add("SELFEMPLOYED_Y", pdf.Preparer != null && pdf.Preparer.PreparerType == RalmeVia.Module.PRPay22.Data.Enums.PreparerType.SelfEmployed ? "Yes" : string.Empty)
                 .Add("COMPANYC", string.IsNullOrEmpty(pdf.TaxReport.CompanyInformation.CommercialName) ? pdf.TaxReport.CompanyInformation.CompanyName : pdf.TaxReport.CompanyInformation.CommercialName)

@@ -293,7 +293,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
             // Schedule B is built only when its data exists and the depositor type id is 1, which
             // is the semiweekly case in MapTypeOfDepositorName; a null id or any other id leaves
             // it out and keeps it out of the document count.
-            if (model.IRS941.ScheduleB == null || !new int?[] { 1 }.Contains(model.IRS941.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId))
+            if (model.IRS941.ScheduleB == null || !new int?[] { (int) TypeOfDepositor.SemiWeekly }.Contains(model.IRS941.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId))
                 return null;
 
             return new IRS941ScheduleB
@@ -369,9 +369,9 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 
             switch (model.IRS941.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId)
             {
-                case 1: // Semiweekly
+                case (int) TypeOfDepositor.SemiWeekly:
                     return Item1ChoiceType.SemiweeklyScheduleDepositorInd;
-                case 2: // Monthly
+                case (int) TypeOfDepositor.Monthly:
                     return Item1ChoiceType.MonthlyScheduleDepositorGrp;
                 // Any id other than 1 or 2 maps to the under-limit indicator, which pairs with
                 // the checkbox MapTypeOfDepositor returns for those ids.
@@ -409,11 +409,11 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
             // both methods must change together.
             switch (model.IRS941.CompanyInformation.QuarterIRSDepartment.TypeOfDepositorId)
             {
-                case 1: // Semiweekly
+                case (int) TypeOfDepositor.SemiWeekly:
                 case 3: // Depository 
                 default: // Default (shouldn't ever get here) Type of Depositor Depository
                     return CheckboxType.X;
-                case 2: // Monthly
+                case (int) TypeOfDepositor.Monthly:
                     return new IRS941SSPRTypeMonthlyScheduleDepositorGrp
                     {
                         MonthlyScheduleDepositorInd = CheckboxType.X,
