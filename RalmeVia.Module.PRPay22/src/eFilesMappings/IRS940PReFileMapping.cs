@@ -265,42 +265,42 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 			return schA;
 		}
 
-		private static ReturnHeaderTypeOriginatorGrp MapOriginator(IRS940eFileModel s)
+		private static ReturnHeaderTypeOriginatorGrp MapOriginator(IRS940eFileModel model)
 		{
 			// Self-efilers send a fixed six-zero EFIN with the Online type; any other category
 			// takes the preparer's EFIN and the ERO type.
 			var originator = new ReturnHeaderTypeOriginatorGrp
 			{
-				EFIN = s.efilerCategory == eFilerCategory.OnlineFiler ? "000000" : s.Preparer.PINs.EFIN,
+				EFIN = model.efilerCategory == eFilerCategory.OnlineFiler ? "000000" : model.Preparer.PINs.EFIN,
 				OriginatorTypeCd =
-					s.efilerCategory == eFilerCategory.OnlineFiler
+					model.efilerCategory == eFilerCategory.OnlineFiler
 						? OriginatorType.Online
 						: OriginatorType.ERO
 			};
 			return originator;
 		}
 
-		private static ReturnHeaderTypeFiler MapFiler(IRS940eFileModel s)
+		private static ReturnHeaderTypeFiler MapFiler(IRS940eFileModel model)
 		{
 			// Filer data comes from the company's IRS address, and Enum.Parse throws if the state
 			// text is not a StateType member.
-			var model = new ReturnHeaderTypeFiler
+			var filer = new ReturnHeaderTypeFiler
 			{
 				BusinessName =
-					new BusinessNameType {BusinessNameLine1Txt = s.CompanyInformation.CompanyName.ToEfileBusinessNameType()},
-				BusinessNameControlTxt = s.CompanyInformation.ControlName.ToUpper(),
-				EIN = s.CompanyInformation.EIN,
+					new BusinessNameType {BusinessNameLine1Txt = model.CompanyInformation.CompanyName.ToEfileBusinessNameType()},
+				BusinessNameControlTxt = model.CompanyInformation.ControlName.ToUpper(),
+				EIN = model.CompanyInformation.EIN,
 				Item = new USAddressType
 				{
-					AddressLine1Txt = s.CompanyInformation.IRSAddress.Street.ToEfileStreetAddressLine(),
-					CityNm = s.CompanyInformation.IRSAddress.City.ReplaceSpecialCharacters(),
+					AddressLine1Txt = model.CompanyInformation.IRSAddress.Street.ToEfileStreetAddressLine(),
+					CityNm = model.CompanyInformation.IRSAddress.City.ReplaceSpecialCharacters(),
 					StateAbbreviationCd =
-						(StateType) Enum.Parse(typeof(StateType), s.CompanyInformation.IRSAddress.State),
-					ZIPCd = s.CompanyInformation.IRSAddress.Zip
+						(StateType) Enum.Parse(typeof(StateType), model.CompanyInformation.IRSAddress.State),
+					ZIPCd = model.CompanyInformation.IRSAddress.Zip
 				}
 			};
 
-			return model;
+			return filer;
 		}
 
 		private static object MapPayment(IRS940eFileModel model)
@@ -360,7 +360,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 			var applyIn = model.IRS940.Form.ApplyToNextReturnOrReimburse == ApplyToNextReturnOrReimburse.ApplyToNextReturn
 			              || model.IRS940.Form.ApplyToNextReturnOrReimburse == ApplyToNextReturnOrReimburse.Reimburse;
 
-			var o = new IRS940TypeOverpaymentGrp
+			var overpayment = new IRS940TypeOverpaymentGrp
 			{
 				Item = CheckboxType.X,
 				ItemElementName = typeRequest,
@@ -368,7 +368,7 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 				OverpaidAmtSpecified = applyIn
 			};
 
-			return o;
+			return overpayment;
 		}
 
 		private static object MapMultiState(IRS940eFileModel model)
@@ -385,12 +385,12 @@ namespace RalmeVia.Module.PRPay22.eFilesMappings
 			if (model.IRS940.Form.ScheduleA == null)
 				return null;
 
-			var s = new IRS940TypeMultiStateInd
+			var multiState = new IRS940TypeMultiStateInd
 			{
 				Value = CheckboxType.X,
 				referenceDocumentId = model.IRS940.Form.ScheduleA.Items.Select(x => x.State).ToArray()
 			};
-			return s;
+			return multiState;
 		}
 
 		private static IRS940ScheduleATypeCreditReductionGrp[] MapCreditReduction(IRS940eFileModel model)
