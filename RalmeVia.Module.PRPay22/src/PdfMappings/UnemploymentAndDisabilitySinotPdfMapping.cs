@@ -31,12 +31,12 @@ namespace RalmeVia.Module.PRPay22.PdfMappings
             // dates[1] is the quarter end; the due date is the last day of the month after it,
             // e.g. a quarter ending 2024-03-31 gives 2024-04-30, and one ending 2024-12-31 gives
             // 2025-01-31.
-            var qfStart = new DateTime(dates[1].Year, dates[1].Month, dates[1].Day);
-            var qfEnd = qfStart.AddMonths(1);
+            var quarterEnd = new DateTime(dates[1].Year, dates[1].Month, dates[1].Day);
+            var dueMonth = quarterEnd.AddMonths(1);
             // The month length is taken from the month after the quarter, so a February due month
             // gets 28 or 29 days correctly.
-            int qfDaysInMonth = DateTime.DaysInMonth(qfEnd.Year, qfEnd.Month);
-            var dueDate = new DateTime(qfEnd.Year, qfEnd.Month, qfDaysInMonth);
+            int daysInDueMonth = DateTime.DaysInMonth(dueMonth.Year, dueMonth.Month);
+            var dueDate = new DateTime(dueMonth.Year, dueMonth.Month, daysInDueMonth);
 
             // The quarter start, end and premium fields go to a language-specific field name, so
             // only the field matching the preferred language is filled and the other stays blank.
