@@ -95,8 +95,7 @@ namespace RalmeVia.Config
             var constructor = typeof(T).GetConstructor(new Type[] { });
             var dm = Expression.New(constructor);
 
-            var del = Expression.Lambda<Func<T>>(dm).Compile();
-            return del;
+            return Expression.Lambda<Func<T>>(dm).Compile();
         }
 
         #endregion Helpers

@@ -32,23 +32,17 @@ namespace RalmeVia.Launcher.Commands
 
         public async Task<IOutcome> StartRaven()
         {
-            var raven = await SendServiceCommand(_raven, ServiceControlState.start);
-
-            return raven;
+            return await SendServiceCommand(_raven, ServiceControlState.start);
         }
 
         public async Task<IOutcome> StopRaven()
         {
-            var raven = await SendServiceCommand(_raven, ServiceControlState.stop);
-
-            return raven;
+            return await SendServiceCommand(_raven, ServiceControlState.stop);
         }
 
         public async Task<IOutcome> RestartRaven()
         {
-            var raven = await SendServiceCommand(_raven, ServiceControlState.restart);
-
-            return raven;
+            return await SendServiceCommand(_raven, ServiceControlState.restart);
         }
 
         /// <summary>
@@ -110,16 +104,12 @@ namespace RalmeVia.Launcher.Commands
 
         public async Task<IOutcome> StopAlbeVex()
         {
-            var albevex = await SendServiceCommand(_albevex, ServiceControlState.stop);
-
-            return albevex;
+            return await SendServiceCommand(_albevex, ServiceControlState.stop);
         }
 
         public async Task<IOutcome> RestartAlbeVex()
         {
-            var albevex = await SendServiceCommand(_albevex, ServiceControlState.restart);
-
-            return albevex;
+            return await SendServiceCommand(_albevex, ServiceControlState.restart);
         }
 
         /// <summary>

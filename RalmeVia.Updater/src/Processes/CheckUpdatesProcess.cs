@@ -42,14 +42,12 @@ namespace RalmeVia.Updater.Processes
 
             if (prpayLicenseVersion.Value.Version == latestVersionOutcome.Value.Version)
             {
-                var outcome = Outcomes.Success(new UpdatePackage
+                return Outcomes.Success(new UpdatePackage
                 {
                     Status = UpdateStatus.SameVersion,
                     VersionFrom = prpayLicenseVersion.Value.Version,
                     VersionTo = latestVersionOutcome.Value.Version
                 });
-
-                return outcome;
             }
             else
             {

@@ -67,8 +67,7 @@ namespace RalmeVia.Updater.Processes
                 }
 
                 _logger.Debug("About to run ApplyPatch(...).");
-                var outcome = _patchProcess.ApplyPatch(updateData, this.GetServerPath(), progress);
-                return outcome;
+                return _patchProcess.ApplyPatch(updateData, this.GetServerPath(), progress);
             } catch (Exception ex)
             {
                 _logger.Warn(ex, "Exception thrown while running ApplyPatch from within InstallUpdate.");

@@ -76,8 +76,7 @@ namespace RalmeVia.Utils.Web
 
         private static List<string> GetResources(string location)
         {
-            var files = Directory.GetFiles(location + @"\Static", "*.css", SearchOption.AllDirectories).ToList();
-            return files;
+            return Directory.GetFiles(location + @"\Static", "*.css", SearchOption.AllDirectories).ToList();
         }
     }
 }

@@ -81,8 +81,7 @@ namespace RalmeVia.Utils.Web
 
         private static List<string> GetResources(string location)
         {
-            var files = Directory.GetFiles(location + @"\Static", "*.js", SearchOption.AllDirectories).ToList();
-            return files;
+            return Directory.GetFiles(location + @"\Static", "*.js", SearchOption.AllDirectories).ToList();
         }
     }
 }
