@@ -105,7 +105,7 @@ namespace RalmeVia.Data
 
                     var response = (HttpWebResponse)httpWebRequest.GetResponse();
 
-                    if (((int)response.StatusCode) == 200)
+                    if (response.StatusCode == HttpStatusCode.OK)
                         break;
                 }
                 catch { }

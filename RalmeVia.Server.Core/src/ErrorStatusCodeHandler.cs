@@ -15,7 +15,7 @@ namespace RalmeVia.Server.Core
     {
         public bool HandlesStatusCode(HttpStatusCode statusCode, NancyContext context)
         {
-            return (int)statusCode == 404 || (int)statusCode == 500;
+            return statusCode == HttpStatusCode.NotFound || statusCode == HttpStatusCode.InternalServerError;
         }
 
         public void Handle(HttpStatusCode statusCode, NancyContext context)
@@ -31,7 +31,7 @@ namespace RalmeVia.Server.Core
 
             // A 500 whose response was already set to 404 is still reported as not found, so no
             // exception details are shown for it.
-            var finalStatusCode = (int)statusCode == 404 || (int)context.Response.StatusCode == 404 ? HttpStatusCode.NotFound : statusCode;
+            var finalStatusCode = statusCode == HttpStatusCode.NotFound || context.Response.StatusCode == HttpStatusCode.NotFound ? HttpStatusCode.NotFound : statusCode;
             context.Response = new Response
             {
                 StatusCode = finalStatusCode,

@@ -15,13 +15,13 @@ namespace RalmeVia.Server
 		{
 			//remove support for outdated ssl
 			ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls;
-			// Each flag is added by number, so the protocol can be named on runtimes whose enum
-			// lacks it; a flag the runtime rejects is skipped, and TLS set above stays in force.
+			// Each flag is added on its own: a flag the runtime rejects is skipped, and TLS set
+			// above stays in force.
 			try
 			{
-				ServicePointManager.SecurityProtocol |= (SecurityProtocolType)768;
-				ServicePointManager.SecurityProtocol |= (SecurityProtocolType)3072;
-				ServicePointManager.SecurityProtocol |= (SecurityProtocolType)12288;
+				ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls11;
+				ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+				ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls13;
 			}
 			catch(Exception)
 			{}
