@@ -100,15 +100,15 @@ namespace RalmeVia.Data
                 }
             });
 
-            var ss = new MemoryStream();
+            var exportStream = new MemoryStream();
 
             var smugglerApi = new SmugglerApi(smugglerOptions, connectionStringOptions);
-            smugglerApi.ExportData(ss, smugglerOptions, false, null).Wait();
+            smugglerApi.ExportData(exportStream, smugglerOptions, false, null).Wait();
 
             // The stream is rewound so the caller reads from the start, and the caller must
             // dispose it.
-            ss.Position = 0;
-            return ss;
+            exportStream.Position = 0;
+            return exportStream;
         }
 
         public static void RestoreSmuggler(this IDocumentSession session, string application, Stream backupStream)
@@ -169,58 +169,58 @@ namespace RalmeVia.Data
 
         public static List<T> GetUntrackedCollection<T>(this IDocumentSession session, IQueryable<T> q)
         {
-            var l = new List<T>();
+            var documents = new List<T>();
             // Streamed results are not tracked by the session, so changes to them are not saved by
             // SaveChanges.
             using (var stream = session.Advanced.Stream(q))
             {
                 while (stream.MoveNext())
                 {
-                    l.Add(stream.Current.Document);
+                    documents.Add(stream.Current.Document);
                 }
             }
-            return l;
+            return documents;
         }
 
         public static List<T> GetCollection<T>(this IDocumentSession session, Raven.Client.Linq.IRavenQueryable<T> q)
         {
             RavenQueryStatistics statistics;
-            var l = new List<T>();
+            var documents = new List<T>();
             var queryResult = new List<T>();
 
-            var k = 0;
+            var page = 0;
             var skippedResults = 0;
             do
             {
-                // Pages of 1024. The offset adds the results the server skipped so far: page k=2
+                // Pages of 1024. The offset adds the results the server skipped so far: page 2
                 // after 7 skipped gives Skip(2055).
                 queryResult = q
                     .Statistics(out statistics)
-                    .Skip(k * 1024 + skippedResults)
+                    .Skip(page * 1024 + skippedResults)
                     .Take(1024)
                     .ToList();
 
-                l.AddRange(queryResult);
+                documents.AddRange(queryResult);
 
-                k++;
+                page++;
                 skippedResults += statistics.SkippedResults;
             } while (queryResult.Count == 1024);
 
-            return l;
+            return documents;
         }
 
         public static List<T> GetDocumentCollection<T>(this IDocumentSession session, string collectionName)
         {
-            var l = new List<T>();
+            var documents = new List<T>();
             // Streams every document whose id starts with "collectionName/".
             using (var stream = session.Advanced.Stream<T>(string.Format("{0}/", collectionName), null, 0, int.MaxValue))
             {
                 while (stream.MoveNext())
                 {
-                    l.Add(stream.Current.Document);
+                    documents.Add(stream.Current.Document);
                 }
             }
-            return l;
+            return documents;
         }
 
         public static void ProcessCollection<T>(this IDocumentSession session, Raven.Client.Linq.IRavenQueryable<T> q, Action<List<T>> processingFunction)
@@ -228,13 +228,13 @@ namespace RalmeVia.Data
             RavenQueryStatistics statistics;
             var queryResult = new List<T>();
 
-            var k = 0;
+            var page = 0;
             var skippedResults = 0;
             do
             {
                 queryResult = q
                     .Statistics(out statistics)
-                    .Skip(k * 1024 + skippedResults)
+                    .Skip(page * 1024 + skippedResults)
                     .Take(1024)
                     .ToList();
 
@@ -243,7 +243,7 @@ namespace RalmeVia.Data
                 // matches.
                 processingFunction.Invoke(queryResult);
 
-                k++;
+                page++;
                 skippedResults += statistics.SkippedResults;
             } while (queryResult.Count == 1024);
         }

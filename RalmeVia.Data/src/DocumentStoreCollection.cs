@@ -48,13 +48,13 @@ namespace RalmeVia.Data
         {
             // An entry for an already-registered database is rebuilt around the existing Store, so
             // both modules talk through one store object.
-            var fd = _documentStores.FirstOrDefault(d => d.Config.Database == item.Config.Database);
-            if (fd != null)
+            var existing = _documentStores.FirstOrDefault(d => d.Config.Database == item.Config.Database);
+            if (existing != null)
             {
                 item = new DocumentStoreConfig()
                 {
                     Config = item.Config,
-                    Store = fd.Store,
+                    Store = existing.Store,
                 };
             }
 
@@ -159,11 +159,11 @@ namespace RalmeVia.Data
 
         public void DeleteDatabase(string databaseName)
         {
-            var database = _systemDocStore.DatabaseCommands;
+            var databaseCommands = _systemDocStore.DatabaseCommands;
             // hard-delete=true also removes the database's data files from disk.
             var deleteUrl = string.Format("/admin/databases/{0}?hard-delete=true", databaseName);
 
-            var systemServerClient = database.ForSystemDatabase() as ServerClient;
+            var systemServerClient = databaseCommands.ForSystemDatabase() as ServerClient;
             if (systemServerClient == null)
             {
                 throw new ApplicationException("Unable to create create a client to delete the database.");

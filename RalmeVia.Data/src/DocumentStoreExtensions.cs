@@ -86,8 +86,8 @@ namespace RalmeVia.Data
             foreach (var dirPath in Directory.GetDirectories(sourcePath, "*", SearchOption.AllDirectories))
                 Directory.CreateDirectory(dirPath.Replace(sourcePath, destPath));
 
-            foreach (var newPath in Directory.GetFiles(sourcePath, "*.*", SearchOption.AllDirectories))
-                File.Copy(newPath, newPath.Replace(sourcePath, destPath), true);
+            foreach (var filePath in Directory.GetFiles(sourcePath, "*.*", SearchOption.AllDirectories))
+                File.Copy(filePath, filePath.Replace(sourcePath, destPath), true);
         }
 
         /// <summary>
@@ -172,9 +172,9 @@ namespace RalmeVia.Data
             var indexesInAssembly = provider.GetExportedValues<AbstractIndexCreationTask>().Select(t => t.IndexName).ToList();
             indexesInAssembly.AddRange(provider.GetExportedValues<AbstractTransformerCreationTask>().Select(t => t.TransformerName).ToList());
             // Names containing "Raven" are always kept, so built-in indexes are not removed.
-            foreach (var db in serverIndices.Where(db => !indexesInAssembly.Contains(db) && !db.Contains("Raven")).ToList())
+            foreach (var indexName in serverIndices.Where(indexName => !indexesInAssembly.Contains(indexName) && !indexName.Contains("Raven")).ToList())
             {
-                ds.DatabaseCommands.DeleteIndex(db);
+                ds.DatabaseCommands.DeleteIndex(indexName);
             }
         }
     }
