@@ -90,12 +90,12 @@ namespace RalmeVia.Config
             return assembly.GetTypes().Where(baseType.IsAssignableFrom).FirstOrDefault();
         }
 
-        private static Func<T> GetConstructor<T>(T type) where T : class, new()
+        private static Func<T> GetConstructor<T>(T instance) where T : class, new()
         {
             var constructor = typeof(T).GetConstructor(new Type[] { });
-            var dm = Expression.New(constructor);
+            var newExpression = Expression.New(constructor);
 
-            return Expression.Lambda<Func<T>>(dm).Compile();
+            return Expression.Lambda<Func<T>>(newExpression).Compile();
         }
 
         #endregion Helpers

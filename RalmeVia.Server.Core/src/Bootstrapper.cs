@@ -181,11 +181,11 @@ namespace RalmeVia.Server.Core
 
 			foreach (var module in Directory.EnumerateFiles(modulesPath, "RalmeVia.Module.*.dll", SearchOption.TopDirectoryOnly))
 			{
-				if (modulesToLoad.Exists(sm => module.ToLowerInvariant().Contains(sm.ToLowerInvariant())))
+				if (modulesToLoad.Exists(fragment => module.ToLowerInvariant().Contains(fragment.ToLowerInvariant())))
 				{
 					_nlog.Info("Loading module {0}.", module);
-					var an = AssemblyName.GetAssemblyName(module);
-					var moduleConfig = ModuleConfig.GetModuleConfig(AppDomain.CurrentDomain.Load(an));
+					var assemblyName = AssemblyName.GetAssemblyName(module);
+					var moduleConfig = ModuleConfig.GetModuleConfig(AppDomain.CurrentDomain.Load(assemblyName));
 					if (moduleConfig == null)
 					{
 						// A module assembly without a ModuleConfig stops the whole bootstrapper.

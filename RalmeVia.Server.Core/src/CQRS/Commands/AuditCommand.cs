@@ -40,12 +40,12 @@ namespace RalmeVia.Server.Core.CQRS.Commands
                 // found wins, and with none the user stays empty.
                 foreach (var process in searcher.Get())
                 {
-                    var obj = process as ManagementObject;
-                    if (obj != null && obj["ExecutablePath"] != null && System.IO.Path.GetFileName(obj["ExecutablePath"].ToString()).ToLower() == "explorer.exe")
+                    var managementObject = process as ManagementObject;
+                    if (managementObject != null && managementObject["ExecutablePath"] != null && System.IO.Path.GetFileName(managementObject["ExecutablePath"].ToString()).ToLower() == "explorer.exe")
                     {
                         var argList = new object[2];
                         // GetOwner fills the first slot of the argument array with the user name.
-                        obj.InvokeMethod("GetOwner", argList);
+                        managementObject.InvokeMethod("GetOwner", argList);
                         user = argList[0].ToString();
                     }
                 }

@@ -97,7 +97,7 @@ namespace RalmeVia.Server.Core.CQRS.Sagas
                     Bus.Send(new DeleteAllDocumentsCommand { DocumentStore = documentStore.Store });
                     session.RestoreSmuggler(documentStore.Config.Database, currentBackup);
                 }
-                catch (Exception exx)
+                catch (Exception rollbackException)
                 {
                     _log.Info("UI_DataMgmt_Restore_Message_ErrorRestoreOldData");
 
@@ -113,7 +113,7 @@ namespace RalmeVia.Server.Core.CQRS.Sagas
                     _log.Info("UI_DataMgmt_Restore_Message_BackupSavedToFile");
 
                     // Write the exception in the log
-                    _log.Info(exx.ToString(), Logging.HubType.LogServerAndFileAndConsole);
+                    _log.Info(rollbackException.ToString(), Logging.HubType.LogServerAndFileAndConsole);
                 }
                 finally
                 {
