@@ -48,13 +48,13 @@ namespace RalmeVia.Launcher.locales
             }
         }
         
-        private Dictionary<string, string> LoadLanguage(AvailableLocales locales)
+        private Dictionary<string, string> LoadLanguage(AvailableLocales locale)
         {
             // Embedded resource names are the default namespace plus folder plus file name, so
             // renaming the folder or namespace breaks the lookup.
             string path = "RalmeVia.Launcher.locales.locale-{0}.json";
 
-            switch(locales)
+            switch(locale)
             {
                 case AvailableLocales.English:
                     path = string.Format(path, "en_US");

@@ -43,12 +43,12 @@ namespace RalmeVia.Updater.Processes
         {
             using (var stream = new MemoryStream(data))
             {
-                using (var str = new ZipInputStream(stream))
+                using (var zipStream = new ZipInputStream(stream))
                 {
-                    var entry = str.GetNextEntry();
+                    var entry = zipStream.GetNextEntry();
 
                     var buffer = new byte[entry.Size];
-                    var size = str.Read(buffer, 0, buffer.Length);
+                    var size = zipStream.Read(buffer, 0, buffer.Length);
 
                     if (size != entry.Size)
                     {

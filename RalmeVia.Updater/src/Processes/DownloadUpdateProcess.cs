@@ -19,11 +19,11 @@ namespace RalmeVia.Updater.Processes
 
         public async Task<IOutcome> DownloadUpdate(string downloadUrl, IProgress<int> progress)
         {
-            var me = typeof(DownloadUpdateProcess).Assembly.Location;
-            var root = Path.GetDirectoryName(me);
-            var fn = Path.Combine(root, "prpay.patch");
+            var assemblyLocation = typeof(DownloadUpdateProcess).Assembly.Location;
+            var root = Path.GetDirectoryName(assemblyLocation);
+            var patchPath = Path.Combine(root, "prpay.patch");
 
-            _logger.Debug($"Patch file will be downloaded to {fn}");
+            _logger.Debug($"Patch file will be downloaded to {patchPath}");
 
             var webClient = new WebClient();
 
@@ -38,13 +38,13 @@ namespace RalmeVia.Updater.Processes
 
             try
             {
-                if (File.Exists(fn))
+                if (File.Exists(patchPath))
                 {
-                    File.Delete(fn);
+                    File.Delete(patchPath);
                 }
 
                 _logger.Debug($"Downloading {downloadUrl}");
-                await webClient.DownloadFileTaskAsync(downloadUrl, fn);
+                await webClient.DownloadFileTaskAsync(downloadUrl, patchPath);
                 _logger.Debug("Done.");
             }
             catch (Exception ex)

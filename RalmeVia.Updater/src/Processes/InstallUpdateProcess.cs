@@ -24,13 +24,13 @@ namespace RalmeVia.Updater.Processes
 
         public IOutcome InstallUpdate(IProgress<int> progress)
         {
-            var me = typeof(InstallUpdateProcess).Assembly.Location;
-            var root = Path.GetDirectoryName(me);
-            var fnPatch = Path.Combine(root, "prpay.patch");
+            var assemblyLocation = typeof(InstallUpdateProcess).Assembly.Location;
+            var root = Path.GetDirectoryName(assemblyLocation);
+            var patchPath = Path.Combine(root, "prpay.patch");
 
-            _logger.Info($"Looking for patch file in `{fnPatch}`.");
+            _logger.Info($"Looking for patch file in `{patchPath}`.");
 
-            if (!File.Exists(fnPatch))
+            if (!File.Exists(patchPath))
             {
                 return Outcomes.Failure().WithMessage("Unable to find update file.");
             }
@@ -40,7 +40,7 @@ namespace RalmeVia.Updater.Processes
             try
             {
                 _logger.Debug("Uncompressing patch file.");
-                var buffer = CompressFileProcess.Uncompress(File.ReadAllBytes(fnPatch));
+                var buffer = CompressFileProcess.Uncompress(File.ReadAllBytes(patchPath));
 
                 _logger.Debug("Reading contents of patch file.");
                 var jsonData = Encoding.Default.GetString(buffer);

@@ -281,18 +281,18 @@ namespace RalmeVia.Updater.Processes
             return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase) ? fullPath : null;
         }
 
-        private void CopyFilesToFolder(DirectoryInfo serverPath, string updateFolder, bool includeAll)
+        private void CopyFilesToFolder(DirectoryInfo sourceFolder, string destinationFolder, bool includeAll)
         {
             // Get the sub folders then copy all files over
-            foreach (var file in serverPath
+            foreach (var file in sourceFolder
                     .GetFiles("*.*", includeAll ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)
                     .Where(f => !f.Name.EndsWith(".old")))
             {
-                var subfolder = serverPath.FullName == file.DirectoryName
+                var subfolder = sourceFolder.FullName == file.DirectoryName
                                     ? string.Empty
-                                    : file.DirectoryName?.Replace(serverPath.FullName, string.Empty);
+                                    : file.DirectoryName?.Replace(sourceFolder.FullName, string.Empty);
 
-                var copyFolderDestination = Path.Combine(updateFolder, string.IsNullOrEmpty(subfolder) ? "" : subfolder.Substring(1));
+                var copyFolderDestination = Path.Combine(destinationFolder, string.IsNullOrEmpty(subfolder) ? "" : subfolder.Substring(1));
                 if (!Directory.Exists(copyFolderDestination))
                 {
                     Directory.CreateDirectory(copyFolderDestination);
