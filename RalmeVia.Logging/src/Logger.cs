@@ -29,8 +29,8 @@ namespace RalmeVia.Logging
 
         private void Log(NancyContext context, Exception exp, LogType logType, IDictionary userCustomData, HubType type = HubType.General)
         {
-            dynamic inputForm = new Configuration();
-            dynamic saveRequest = inputForm.LogRequest(false);
+            dynamic settings = new Configuration();
+            dynamic saveRequest = settings.LogRequest(false);
 
             var body = string.Empty;
 

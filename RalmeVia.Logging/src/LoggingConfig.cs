@@ -7,9 +7,9 @@ namespace RalmeVia.Logging
     {
         static LoggingConfig()
         {
-            LogChacma = new List<LogType> { LogType.Exception };
+            LoggedTypes = new List<LogType> { LogType.Exception };
         }
 
-        public static List<LogType> LogChacma { get; set; }
+        public static List<LogType> LoggedTypes { get; set; }
     }
 }

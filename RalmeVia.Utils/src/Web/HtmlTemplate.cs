@@ -29,10 +29,10 @@ namespace RalmeVia.Utils.Web
                 // "Views/Home".
                 name = name.Substring(0, name.LastIndexOf(".")).Replace(".", "/");
                 var stream = assembly.GetManifestResourceStream(res);
-                byte[] b = new byte[stream.Length];
-                stream.Read(b, 0, b.Length);
+                byte[] bytes = new byte[stream.Length];
+                stream.Read(bytes, 0, bytes.Length);
                 // Two resources differing only in extension give the same key, and Add throws.
-                all.Add(name, Encoding.UTF8.GetString(b));
+                all.Add(name, Encoding.UTF8.GetString(bytes));
             }
 
             var sb = new StringBuilder();
@@ -41,20 +41,20 @@ namespace RalmeVia.Utils.Web
             // appear only where @Html.Partial pulls them in.
             foreach (var item in all.Where(h => !h.Key.Contains("Modals") && !h.Key.Contains("Partials")))
             {
-                var t = item.Value;
+                var markup = item.Value;
                 var regex = new Regex(@"@Html.Partial\(\""(?<template>.*?)\""\)");
-                var collection = regex.Matches(t);
+                var collection = regex.Matches(markup);
                 foreach (Match m in collection)
                 {
                     // Unknown names stay as literal @Html.Partial text. Expansion is one level
                     // deep: partials inside inserted text are not matched.
                     if (all.ContainsKey(m.Groups["template"].Value))
                     {
-                        t = t.Replace(m.Value, all[m.Groups["template"].Value]);
+                        markup = markup.Replace(m.Value, all[m.Groups["template"].Value]);
                     }
                 }
                 sb.AppendLine(string.Format(@"<script id=""{0}"" type=""{1}"">", item.Key, type));
-                sb.AppendLine(t);
+                sb.AppendLine(markup);
                 sb.AppendLine(@"</script>");
             }
 
