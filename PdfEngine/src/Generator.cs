@@ -48,9 +48,9 @@ namespace PdfEngine
             var rawPdfs = new List<byte[]>(fileMaps.Count);
             foreach (var fileMap in fileMaps)
             {
-                var tmp = Mapper.Map(fileMap.Key, fileMap.Value, flattenFields, true);
-                rawPdfs.Add(tmp.PdfData);
-                results.Add(tmp.MappingResults);
+                var mapped = Mapper.Map(fileMap.Key, fileMap.Value, flattenFields, true);
+                rawPdfs.Add(mapped.PdfData);
+                results.Add(mapped.MappingResults);
             }
             var mergedPdf = Merger.Merge(rawPdfs, flattenFields);
 

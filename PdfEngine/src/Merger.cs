@@ -14,9 +14,9 @@ namespace PdfEngine
         public static byte[] Merge(List<byte[]> files, bool flatten = true, bool optimize = true)
         {
             var outputPdfDoc = new Document();
-            using (var mms = new MemoryStream())
+            using (var outputStream = new MemoryStream())
             {
-                var copyPdfMaker = new PdfCopy(outputPdfDoc, mms);
+                var copyPdfMaker = new PdfCopy(outputPdfDoc, outputStream);
                 outputPdfDoc.Open();
 
                 foreach (var file in files)
@@ -36,7 +36,7 @@ namespace PdfEngine
 
                 outputPdfDoc.Close();
                 // Document.Close must come before ToArray so the trailer is written.
-                return mms.ToArray();
+                return outputStream.ToArray();
             }
         }
     }

@@ -56,15 +56,15 @@ namespace ReportEngine
             // A null or empty list binds no data sources rather than throwing.
             if (sources == null || sources.Count == 0) return list;
 
-            foreach (var parameter in sources)
+            foreach (var source in sources)
             {
                 list.Add(
                     new ReportDataSource
                     {
-                        DataMember     = parameter.DataSetName,
-                        DataSourceId   = parameter.DataSourceName,
-                        Name           = parameter.Name, 
-                        Value          = parameter.Data
+                        DataMember     = source.DataSetName,
+                        DataSourceId   = source.DataSourceName,
+                        Name           = source.Name, 
+                        Value          = source.Data
                     }
                 );
             }

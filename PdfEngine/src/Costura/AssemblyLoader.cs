@@ -79,10 +79,10 @@ namespace Costura
             if (fullname.EndsWith(".zip"))
             {
                 using (var stream = executingAssembly.GetManifestResourceStream(fullname))
-                using (var thing = new DeflateStream(stream, CompressionMode.Decompress))
+                using (var deflateStream = new DeflateStream(stream, CompressionMode.Decompress))
                 {
                     var memStream = new MemoryStream();
-                    CopyTo(thing, memStream);
+                    CopyTo(deflateStream, memStream);
                     // Rewound so the reader starts at the first decompressed byte; the returned
                     // stream outlives the disposed source.
                     memStream.Position = 0;

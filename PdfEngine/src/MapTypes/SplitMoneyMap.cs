@@ -28,11 +28,11 @@ namespace PdfEngine.MapTypes
             {
                 // The blanking rule is the same in both parts, so both fields are blank or both
                 // are filled.
-                var integras = (Options == MoneyMapOptions.BlankIfZero && Value == decimal.Zero) ||
+                var integers = (Options == MoneyMapOptions.BlankIfZero && Value == decimal.Zero) ||
                                (Options == MoneyMapOptions.BlankIfNull && Value == null)
                                    ? string.Empty
                                    : GetIntegerPart(Value ?? decimal.Zero);
-                if (form.SetField(Field, integras))
+                if (form.SetField(Field, integers))
                 {
                     results?.MappedFields.Add(Field);
                     results?.FieldsNotInMapDefinition.Remove(Field);
