@@ -55,11 +55,11 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 return new RalmeVia.Module.PRPay22.Data.Entities.IRS944Part1
                 {
                     NoWagesTipsOrOtherPayments = true,
-                    CurrentYearsAdjustments = (((model.Part1 != null) ? new decimal?(model.Part1.CurrentYearsAdjustments) : null) ?? 0m),
-                    TotalTaxesAfterAdjustments = (((model.Part1 != null) ? new decimal?(model.Part1.TotalTaxesAfterAdjustments) : null) ?? 0m),
-                    TotalTaxesAfterAdjustmentsAndCredits = (((model.Part1 != null) ? new decimal?(model.Part1.TotalTaxesAfterAdjustmentsAndCredits) : null) ?? 0m),
-                    TotalDepositsForThisYear = (((model.Part1 != null) ? new decimal?(model.Part1.TotalDepositsForThisYear) : null) ?? 0m),
-                    Line10F = (((model.Part1 != null) ? new decimal?(model.Part1.Line10F) : null) ?? 0m),
+                    CurrentYearsAdjustments = model.Part1?.CurrentYearsAdjustments ?? 0m,
+                    TotalTaxesAfterAdjustments = model.Part1?.TotalTaxesAfterAdjustments ?? 0m,
+                    TotalTaxesAfterAdjustmentsAndCredits = model.Part1?.TotalTaxesAfterAdjustmentsAndCredits ?? 0m,
+                    TotalDepositsForThisYear = model.Part1?.TotalDepositsForThisYear ?? 0m,
+                    Line10F = model.Part1?.Line10F ?? 0m,
                     ApplyToNextReturnOrReimburse = ((model.Part1 != null) ? model.Part1.ApplyToNextReturnOrReimburse : string.Empty),
                     Overpayment = ((model.Part1 == null) ? 0m : (model.Part1.TotalDepositsForThisYear - model.Part1.CurrentYearsAdjustments))
                 };

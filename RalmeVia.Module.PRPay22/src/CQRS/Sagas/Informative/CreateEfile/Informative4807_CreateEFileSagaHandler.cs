@@ -244,10 +244,10 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // Contributions alone give "C". Any positive distribution total gives "D". Positive
             // distributions with none of the four contribution amounts give "B". If every amount
             // is zero, the field is left unset.
-            if (i4807.Data?.Amount?.ContributionsTaxableYear > default(decimal) ||
-                i4807.Data?.Amount?.RolloverContributions > default(decimal) ||
-                i4807.Data?.Amount?.RolloverWithdrawals > default(decimal) ||
-                i4807.Data?.Amount?.RefundExcessContributions > default(decimal))
+            if (i4807.Data?.Amount?.ContributionsTaxableYear > 0 ||
+                i4807.Data?.Amount?.RolloverContributions > 0 ||
+                i4807.Data?.Amount?.RolloverWithdrawals > 0 ||
+                i4807.Data?.Amount?.RefundExcessContributions > 0)
             {
                 record.TypeOfFinancial = "C";
             }
@@ -255,16 +255,16 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // This test reads the stored Distributions.Total, which is recomputed just below. The
             // type is therefore decided from the total as it was saved, not from the recomputed
             // one.
-            if (i4807.Data?.Distributions?.Total > default(decimal))
+            if (i4807.Data?.Distributions?.Total > 0)
             {
                 record.TypeOfFinancial = "D";
             }
 
-            if (!(i4807.Data?.Amount?.ContributionsTaxableYear > default(decimal)) &&
-                !(i4807.Data?.Amount?.RolloverContributions > default(decimal)) &&
-                !(i4807.Data?.Amount?.RolloverWithdrawals > default(decimal)) &&
-                !(i4807.Data?.Amount?.RefundExcessContributions > default(decimal))
-                && i4807.Data.Distributions?.Total > default(decimal))
+            if (!(i4807.Data?.Amount?.ContributionsTaxableYear > 0) &&
+                !(i4807.Data?.Amount?.RolloverContributions > 0) &&
+                !(i4807.Data?.Amount?.RolloverWithdrawals > 0) &&
+                !(i4807.Data?.Amount?.RefundExcessContributions > 0)
+                && i4807.Data.Distributions?.Total > 0)
             {
                 record.TypeOfFinancial = "B";
             }
