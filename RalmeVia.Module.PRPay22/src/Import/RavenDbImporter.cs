@@ -250,8 +250,8 @@ namespace RalmeVia.Module.PRPay22.Import
 			{
 				// Existing contractors are matched on SSN alone, across all companies. A
 				// contractor already stored under any company is not inserted again.
-				Contractor ctractr = existingContractors.FirstOrDefault(c => c.SSN == ids.SSN);
-				if (ctractr == null)
+				Contractor existingContractor = existingContractors.FirstOrDefault(c => c.SSN == ids.SSN);
+				if (existingContractor == null)
 				{
 					//Find company
 					Company comp = getCompany(ids.EIN);

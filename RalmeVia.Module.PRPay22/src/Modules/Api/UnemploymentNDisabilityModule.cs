@@ -316,7 +316,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // when there are more than six worksites.
                 generatedPdfs.Add(Generator.Generate(Path.GetDirectoryName(this.GetType().Assembly.Location) + "\\Pdf\\BLS_3020_Multiple_Worksite_Report.pdf", UnemploymentAndDisabilitySinotPdfMapping.GetMaps(model), true).PdfData);
 
-                this.AddWorsitesListPdfPage(model.TaxReport, generatedPdfs);
+                this.AddWorksitesListPdfPage(model.TaxReport, generatedPdfs);
 
                 // Pages are merged in list order, so the report stays before the worksite lists.
                 byte[] byteArrayAllPdfs = Merger.Merge(generatedPdfs, true, true);
@@ -837,7 +837,7 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
         /// Appends worksite detail pages only when there are more than six worksites. Each pass
         /// moves the start index and the page offset forward by 10.
         /// </summary>
-        private void AddWorsitesListPdfPage(UnemploymentAndDisability form, List<byte[]> pdfs)
+        private void AddWorksitesListPdfPage(UnemploymentAndDisability form, List<byte[]> pdfs)
         {
             if (form.Sinot.Worksites.Count > 6)
             {
