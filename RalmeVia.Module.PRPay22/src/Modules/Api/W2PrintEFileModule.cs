@@ -44,16 +44,16 @@ namespace RalmeVia.Module.PRPay22.Modules.Api
                 // ".." segments before the sandbox test, so the test sees the real target.
                 var fullFilePath = Path.GetFullPath(HttpUtility.UrlDecode(fileId).FromBase64());
 
-                if (!System.IO.File.Exists(fullFilePath))
-                {
-                    throw new Exception($"The file with id '{fileId}' was not found on the hard drive.");
-                }
-
                 // The file must resolve to somewhere under the process temp folder. Preview PDFs
                 // are served only from there.
                 if (!IsInsideFolder(Path.GetTempPath(), fullFilePath))
                 {
                     throw new Exception($"The file with id '{fileId}' refers to a file outside of the sandbox.");
+                }
+
+                if (!System.IO.File.Exists(fullFilePath))
+                {
+                    throw new Exception($"The file with id '{fileId}' was not found on the hard drive.");
                 }
 
                 var filename = Path.GetFileName(fullFilePath);
