@@ -34,14 +34,14 @@ namespace RalmeVia.Module.PRPay17.Modules.Api {
                 // The fileId is a URL-encoded Base64 string of the file path. It is decoded in the
                 // reverse order of the encoding done in POST /pdf: URL decode, then Base64.
                 string fileName = NancyHttpUtility.UrlDecode(fileId).FromBase64();
-                // Unlike GET /pdf, the existence test runs before the sandbox test here. The
+                // As in GET /pdf, the sandbox test runs before the existence test here. The
                 // decoded id is a full path, and it must resolve under the system temp folder.
-                if (!File.Exists(fileName)) {
-                    throw new Exception("The file with id '" + fileId + "' was not found on the hard drive.");
-                }
-
                 if (!IsInsideFolder(fileName, Path.GetTempPath())) {
                     throw new Exception("The file with id '" + fileId + "' refers to a file outside of the sandbox.");
+                }
+
+                if (!File.Exists(fileName)) {
+                    throw new Exception("The file with id '" + fileId + "' was not found on the hard drive.");
                 }
 
                 var fileInfo = new FileInfo(fileName);
