@@ -332,10 +332,10 @@ namespace RalmeVia.Module.PRPay17.Modules.Api
                                      }
                                  }
                                 
-                                 // Whatever Part 2 the branches above produced, a non-null Part 2
-                                 // is replaced by the one the client posted. A null Part 2 becomes
-                                 // an empty one, and the result is always saved, submitted or not.
-                                 irs944.Part2 = irs944.Part2 == null ? new IRS944Part2() : this.Map<IRS944Part2>(irs944Model.Part2);
+                                 // Whatever Part 2 the branches above produced is kept; a submitted
+                                 // return keeps its stored one. A null Part 2 becomes an empty one,
+                                 // and the result is saved.
+                                 irs944.Part2 = irs944.Part2 ?? new IRS944Part2();
                                  
                                  Bus.Send(new IRS944AnnualReturnSaveCommand
                                               {
