@@ -1,3 +1,4 @@
+using RalmeVia.Data;
 using RalmeVia.Module.PRPay22.Data.Entities;
 using Raven.Client;
 using simplyCQRS.Command;
@@ -20,7 +21,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
 
         public override void Handle(UnemploymentAndDisabilitySaveCommand command)
         {
-            command.UnemploymentAndDisability.CompanyId = command.UnemploymentAndDisability.CompanyId;
+            command.UnemploymentAndDisability.CompanyId = _session.GetStringId<Company>(command.UnemploymentAndDisability.CompanyId);
             _session.Store(command.UnemploymentAndDisability);
             _session.SaveChanges();
         }
