@@ -584,6 +584,9 @@ namespace RalmeVia.Tests
             // The confirmation number of the batch reaches the filed form.
             Assert.Equal((200, "Ok"), Call("POST", PrintEFile + "file/confirmationNumber" + Q(companyId) + "&batchId=b" + lastName + "&fileType=Original&form=" + form + "&efileConfirmationNumber=cn-" + lastName));
             Assert.Equal("CN-" + lastName.ToUpper(), (string)Get(companyId, (string)numbered["Id"], form)["EFileConfirmationNumber"]);
+            // A number assigned to the selected form reaches it too.
+            Json("POST", PrintEFile + "efileNumbers/assignToSelected" + Q(companyId), new JObject { ["FormType"] = form, ["Ids"] = new JArray(numbered["Id"]), ["EFileConfirmationNumber"] = "cn-sel" }.ToString());
+            Assert.Equal("CN-SEL", (string)Get(companyId, (string)numbered["Id"], form)["EFileConfirmationNumber"]);
         }
 
         [Fact]

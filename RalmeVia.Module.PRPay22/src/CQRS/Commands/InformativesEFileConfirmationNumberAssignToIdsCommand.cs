@@ -30,8 +30,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
 		public override void Handle(InformativesEFileConfirmationNumberAssignToIdsCommand command)
 		{
 			var companyId = _session.GetStringId<Company>(command.CompanyId);
-			// Only the form types listed below are handled; 480.6G, 480.6SP, 480.7E and 480.7F
-			// fall through and nothing is saved.
+			// Only the form types listed below are handled; any other type falls through and nothing is saved.
 			switch (command.Form)
 			{
 				case InformativeType.I480_6A:
@@ -45,6 +44,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
 					break;
 				case InformativeType.I480_6D:
 					SaveConfirmationNumber<Informative4806D>(command.Ids, companyId, command.EFileConfirmationNumber);
+					break;
+				case InformativeType.I480_6G:
+					SaveConfirmationNumber<Informative4806G>(command.Ids, companyId, command.EFileConfirmationNumber);
+					break;
+				case InformativeType.I480_6SP:
+					SaveConfirmationNumber<Informative4806SP>(command.Ids, companyId, command.EFileConfirmationNumber);
 					break;
 				case InformativeType.I480_7:
 					SaveConfirmationNumber<Informative4807>(command.Ids, companyId, command.EFileConfirmationNumber);
@@ -60,6 +65,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Commands
 					break;
 				case InformativeType.I480_7D:
 					SaveConfirmationNumber<Informative4807D>(command.Ids, companyId, command.EFileConfirmationNumber);
+					break;
+				case InformativeType.I480_7E:
+					SaveConfirmationNumber<Informative4807E>(command.Ids, companyId, command.EFileConfirmationNumber);
+					break;
+				case InformativeType.I480_7F:
+					SaveConfirmationNumber<Informative4807F>(command.Ids, companyId, command.EFileConfirmationNumber);
 					break;
 				case InformativeType.I480_7G:
 					SaveConfirmationNumber<Informative4807G>(command.Ids, companyId, command.EFileConfirmationNumber);
