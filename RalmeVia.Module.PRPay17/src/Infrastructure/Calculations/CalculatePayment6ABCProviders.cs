@@ -26,8 +26,7 @@ namespace RalmeVia.Module.PRPay17.Infrastructure.Calculations
             informative.AmountPaid.Total = _mathHelper.GetSumOfDecimals(informative.AmountPaid);
             informative.AmountWithheld.Total = _mathHelper.GetSumOfDecimals(informative.AmountWithheld);
             // The Sub values take this payment's amount away from the year-to-date figure.
-            // Services compare against SalariesWagesCompensations only.
-            informative.SubYTDServicesTotal = year.Services - informative.AmountPaid.SalariesWagesCompensations;
+            informative.SubYTDServicesTotal = year.Services - informative.AmountPaid.ServicesRenderedIndependentContractors;
             informative.YTDServicesTotal = year.Services;
             informative.SubYTDPaidTotal = year.Total - informative.AmountPaid.Total;
             informative.YTDPaidTotal = year.Total;
