@@ -87,64 +87,62 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
             maps.Add("PAGE3_YEAR", pdf.Data.Year.ToString());
 
             // Fill money amount positions
-            maps.AddSplitMoney("WAGESTIPSANDOTHER_1", pdf.Data.WagesTipsAndOtherComp?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("WAGESTIPSANDOTHER_1", pdf.Data.WagesTipsAndOtherComp?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("WAGESTIPSANDOTHER_2", pdf.Data.WagesTipsAndOtherComp?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("WAGESTIPSANDOTHER_3", pdf.Data.WagesTipsAndOtherComp?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("WAGESTIPSANDOTHER_4", pdf.Data.WagesTipsAndOtherComp?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("FEDERALINCOMETAXWITH_1", pdf.Data.FederalIncomeTaxWithheld?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("FEDERALINCOMETAXWITH_1", pdf.Data.FederalIncomeTaxWithheld?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("FEDERALINCOMETAXWITH_2", pdf.Data.FederalIncomeTaxWithheld?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("FEDERALINCOMETAXWITH_3", pdf.Data.FederalIncomeTaxWithheld?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("FEDERALINCOMETAXWITH_4", pdf.Data.FederalIncomeTaxWithheld?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("TAXABLE_SSWAGES_1", pdf.Data.TaxableSSWages?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("TAXABLE_SSWAGES_1", pdf.Data.TaxableSSWages?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_SSWAGES_2", pdf.Data.TaxableSSWages?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_SSWAGES_3", pdf.Data.TaxableSSWages?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_SSWAGES_4", pdf.Data.TaxableSSWages?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("TAXABLE_SSTIPS_1", pdf.Data.TaxableSSTips?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("TAXABLE_SSTIPS_1", pdf.Data.TaxableSSTips?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_SSTIPS_2", pdf.Data.TaxableSSTips?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_SSTIPS_3", pdf.Data.TaxableSSTips?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_SSTIPS_4", pdf.Data.TaxableSSTips?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("TAXABLE_MCWAGES_1", pdf.Data.TaxableMCWages?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("TAXABLE_MCWAGES_1", pdf.Data.TaxableMCWages?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_MCWAGES_2", pdf.Data.TaxableMCWages?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_MCWAGES_3", pdf.Data.TaxableMCWages?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_MCWAGES_4", pdf.Data.TaxableMCWages?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("TAXABLE_WAGES_TIPS_SUBJECT_TO_ADDITIONAL_MC_1", pdf.Data.TaxableWagesTipsSubjectToAdditionalMC?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("TAXABLE_WAGES_TIPS_SUBJECT_TO_ADDITIONAL_MC_1", pdf.Data.TaxableWagesTipsSubjectToAdditionalMC?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_WAGES_TIPS_SUBJECT_TO_ADDITIONAL_MC_2", pdf.Data.TaxableWagesTipsSubjectToAdditionalMC?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_WAGES_TIPS_SUBJECT_TO_ADDITIONAL_MC_3", pdf.Data.TaxableWagesTipsSubjectToAdditionalMC?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAXABLE_WAGES_TIPS_SUBJECT_TO_ADDITIONAL_MC_4", pdf.Data.TaxableWagesTipsSubjectToAdditionalMC?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("TAX_ADJUSTMENTS_1", pdf.Data.TaxAdjustments?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("TAX_ADJUSTMENTS_1", pdf.Data.TaxAdjustments?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAX_ADJUSTMENTS_2", pdf.Data.TaxAdjustments?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAX_ADJUSTMENTS_3", pdf.Data.TaxAdjustments?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("TAX_ADJUSTMENTS_4", pdf.Data.TaxAdjustments?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            // This is the only line whose position 1 takes CorrectedAmount instead of
-            // OriginalAmount.
             maps.AddSplitMoney("QUALBUSINTAXCREDIT_1", pdf.Data.QualifiedSmallBusinessTaxCredit?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("QUALBUSINTAXCREDIT_2", pdf.Data.QualifiedSmallBusinessTaxCredit?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("QUALBUSINTAXCREDIT_3", pdf.Data.QualifiedSmallBusinessTaxCredit?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("QUALBUSINTAXCREDIT_4", pdf.Data.QualifiedSmallBusinessTaxCredit?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_FEDINCTAX_1", pdf.Data.SpecialAdditionWagesFederalIncomeTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_FEDINCTAX_1", pdf.Data.SpecialAdditionWagesFederalIncomeTax?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_FEDINCTAX_2", pdf.Data.SpecialAdditionWagesFederalIncomeTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_FEDINCTAX_3", pdf.Data.SpecialAdditionWagesFederalIncomeTax?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_FEDINCTAX_4", pdf.Data.SpecialAdditionWagesFederalIncomeTax?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
             
-            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_1", pdf.Data.SpecialAdditionWagesSSTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_1", pdf.Data.SpecialAdditionWagesSSTax?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_2", pdf.Data.SpecialAdditionWagesSSTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_3", pdf.Data.SpecialAdditionWagesSSTax?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_SSTAX_4", pdf.Data.SpecialAdditionWagesSSTax?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_MCTAX_1", pdf.Data.SpecialAdditionWagesMCTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_MCTAX_1", pdf.Data.SpecialAdditionWagesMCTax?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_MCTAX_2", pdf.Data.SpecialAdditionWagesMCTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_MCTAX_3", pdf.Data.SpecialAdditionWagesMCTax?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_MCTAX_4", pdf.Data.SpecialAdditionWagesMCTax?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
 
-            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_ADDITIONAL_MCTAX_1", pdf.Data.SpecialAdditionWagesAdditionalMCTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_ADDITIONAL_MCTAX_1", pdf.Data.SpecialAdditionWagesAdditionalMCTax?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_ADDITIONAL_MCTAX_2", pdf.Data.SpecialAdditionWagesAdditionalMCTax?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_ADDITIONAL_MCTAX_3", pdf.Data.SpecialAdditionWagesAdditionalMCTax?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("SPECIAL_ADDITION_WAGES_ADDITIONAL_MCTAX_4", pdf.Data.SpecialAdditionWagesAdditionalMCTax?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
@@ -153,7 +151,7 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
             // unlike the per-line amounts, so how a negative value is rendered here depends on
             // AddSplitMoney's default.
             maps.AddSplitMoney("COLUMN4COMBINED_AMOUNTS", pdf.Data.Column4CombinedAmounts, "DEC", 2);
-            maps.AddSplitMoney("COBRA_PREMIUM_ASSISTANCE_PAYMENTS_1", pdf.Data.CobraPremiumAssistancePayments?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
+            maps.AddSplitMoney("COBRA_PREMIUM_ASSISTANCE_PAYMENTS_1", pdf.Data.CobraPremiumAssistancePayments?.CorrectedAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("COBRA_PREMIUM_ASSISTANCE_PAYMENTS_2", pdf.Data.CobraPremiumAssistancePayments?.OriginalAmount, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("COBRA_PREMIUM_ASSISTANCE_PAYMENTS_3", pdf.Data.CobraPremiumAssistancePayments?.Difference, MoneyMapOptions.AllowNegative, "DEC", 2);
             maps.AddSplitMoney("COBRA_PREMIUM_ASSISTANCE_PAYMENTS_4", pdf.Data.CobraPremiumAssistancePayments?.TaxCorrection, MoneyMapOptions.AllowNegative, "DEC", 2);
@@ -161,7 +159,7 @@ namespace RalmeVia.Module.PRPay17.PdfMappings
             // This is a head count, not money, so it is formatted as a plain integer without a
             // decimal part. With a null line, the null-conditional gives a null value for the
             // field. This group has no fourth position.
-            maps.Add("NUMBER_OF_INDIVIDUALS_PROVIDED_COBRA_ASSISTANCE_1", pdf.Data.NumberOfIndividualsProvidedCobraAssistance?.OriginalAmount.ToString("0"));
+            maps.Add("NUMBER_OF_INDIVIDUALS_PROVIDED_COBRA_ASSISTANCE_1", pdf.Data.NumberOfIndividualsProvidedCobraAssistance?.CorrectedAmount.ToString("0"));
             maps.Add("NUMBER_OF_INDIVIDUALS_PROVIDED_COBRA_ASSISTANCE_2", pdf.Data.NumberOfIndividualsProvidedCobraAssistance?.OriginalAmount.ToString("0"));
             maps.Add("NUMBER_OF_INDIVIDUALS_PROVIDED_COBRA_ASSISTANCE_3", pdf.Data.NumberOfIndividualsProvidedCobraAssistance?.Difference.ToString("0"));
 
