@@ -115,8 +115,13 @@ namespace RalmeVia.Tests
             model["Data"]["Commissions"] = "300.00";
             model["Data"]["EmployeeBirthDate"] = "1980-03-05";
             model["Data"]["ExemptSalaryCode"] = "E";
+            var codaMax = decimal.Parse((string)Json("GET", "api/prpay22/application/").SelectToken("Payroll.Values.CODAPlansMaximumAmount"));
+            model["Data"]["CODA401K"] = (codaMax + 1000m).ToString();
             var totals = Json("POST", "api/prpay22/company/w2/updateTotals", model.ToString());
             Assert.Equal(2300m, decimal.Parse((string)totals["Data"]["Data"]["Total"]));
+            // A 401(k) deferral over the plan maximum counts in the social security and Medicare wages only up to it.
+            foreach (var (box, amount) in new[] { ("CODA401K", codaMax), ("SocialSecurityWages", 2300m + codaMax), ("MedicareWages", 2300m + codaMax) })
+                Assert.Equal(amount, decimal.Parse((string)totals["Data"]["Data"][box]));
 
             // The birth date shows as yyyy-MM-dd, and is kept only with an exempt code holding "E".
             var saved = Json("POST", "api/prpay22/company/w2/save" + Q(companyId), totals["Data"].ToString());

@@ -265,6 +265,9 @@ namespace RalmeVia.Module.PRPay16.Infrastructure.Calculations
         /// </summary>
         public static W2 UpdateTotals(W2 w2, Application app)
         {
+            if (w2.Data.CODA401K > (decimal)app.Payroll.Values.CODAPlansMaximumAmount)
+                w2.Data.CODA401K = (decimal)app.Payroll.Values.CODAPlansMaximumAmount;
+
             w2.Data.Total = (w2.Data.Wages + w2.Data.Commissions + w2.Data.Allowances + w2.Data.Tips).RoundAway(2);
             var ssWages = (w2.Data.Wages + w2.Data.Law324 + w2.Data.Law324A + w2.Data.Allowances + w2.Data.Commissions + w2.Data.CODA401K);
             w2.Data.SocialSecurityWages = ssWages > (decimal)app.Payroll.Values.SSMaximumBaseWage ? (decimal)app.Payroll.Values.SSMaximumBaseWage : ssWages;
@@ -272,9 +275,6 @@ namespace RalmeVia.Module.PRPay16.Infrastructure.Calculations
 
             if (w2.Data.ExemptSalaryCode != "E")
                 w2.Data.SSTips = w2.Data.Tips.RoundAway(2);
-
-            if (w2.Data.CODA401K > (decimal)app.Payroll.Values.CODAPlansMaximumAmount)
-                w2.Data.CODA401K = (decimal)app.Payroll.Values.CODAPlansMaximumAmount;
 
             return w2;
         }

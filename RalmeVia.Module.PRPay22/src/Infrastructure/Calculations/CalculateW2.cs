@@ -359,6 +359,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
         /// </summary>
         public static W2 UpdateTotals(W2 w2, Application app)
         {
+            if (w2.Data.CODA401K > (decimal)app.Payroll.Values.CODAPlansMaximumAmount)
+                w2.Data.CODA401K = (decimal)app.Payroll.Values.CODAPlansMaximumAmount;
+
             w2.Data.Total = (w2.Data.Wages + w2.Data.Commissions + w2.Data.Allowances + w2.Data.Tips).RoundAway(2);
 
             var sswages = w2.Data.Wages + w2.Data.Allowances + w2.Data.Commissions + w2.Data.CODA401K;
@@ -390,11 +393,6 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                     w2.Data.SSTips = w2.Data.Tips.RoundAway(2);
                 }
             }
-
-            // 401(k) is capped only after the wage totals above have already used the uncapped
-            // amount.
-            if (w2.Data.CODA401K > (decimal)app.Payroll.Values.CODAPlansMaximumAmount)
-                w2.Data.CODA401K = (decimal)app.Payroll.Values.CODAPlansMaximumAmount;
 
             return w2;
         }
