@@ -548,6 +548,11 @@ namespace RalmeVia.Tests
                 Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
                 Assert.Contains(records, r => r.StartsWith("RT0000001"));
             }
+            // The SSA employee record opens with its type and SSN; its statutory, retirement and
+            // sick-pay indicators stand at 486, 488 and 489.
+            var rw = Records(Call("GET", path + "IRS").Body)[2];
+            Assert.StartsWith("RW" + ssn + "ANA", rw);
+            Assert.Equal("0 00 ", rw.Substring(485, 5));
         }
 
         [Fact]

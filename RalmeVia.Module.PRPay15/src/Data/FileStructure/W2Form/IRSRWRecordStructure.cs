@@ -184,8 +184,8 @@ namespace RalmeVia.Module.PRPay15.Data.FileStructure.W2Form
 
 
         /// <summary>
-        /// Twelve wide, unlike the 11-wide gaps above. Position 473 plus 12 brings the three
-        /// indicator flags to offsets 485 through 487.
+        /// Twelve wide, unlike the 11-wide gaps above. Position 473 plus 12 brings the statutory
+        /// flag to offset 485; a one-character blank parts it from the other two at 487 and 488.
         /// </summary>
         [FieldFixedLength(12)]
         public string ZBlanks5;
@@ -198,13 +198,13 @@ namespace RalmeVia.Module.PRPay15.Data.FileStructure.W2Form
         public string StatutoryEmployeeIndicator = "0";
 
         [FieldFixedLength(1)]
+        public string ZBlanks6;
+
+        [FieldFixedLength(1)]
         public string RetirementPlanIndicator = "0";
 
         [FieldFixedLength(1)]
         public string ThirdPartySickPayIndicator = "0";
-
-        [FieldFixedLength(1)]
-        public string ZBlanks6;
 
         /// <summary>
         /// Final filler that brings the record to 512 characters.

@@ -12,6 +12,12 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 	public class IRSRWRecordStructure
 	{
 		/// <summary>
+		/// The record type code opens the line. Field initializers supply it, and the default
+		/// indicators below, for every new instance unless overwritten.
+		/// </summary>
+		[FieldFixedLength(2)]
+		public string RecordIdentifier = "RW";
+		/// <summary>
 		/// Holds 9 characters with no room for separators.
 		/// </summary>
 		[FieldFixedLength(9)]
@@ -150,17 +156,6 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 		public int Zeroes1;
 		[FieldFixedLength(1)]
 		public string ZBlanks5;
-		[FieldFixedLength(1)]
-		public string ZBlanks6;
-		[FieldFixedLength(23)]
-		public string ZBlanks7;
-		/// <summary>
-		/// The record type code sits near the end of the line (columns 508-509 of 512), not at the
-		/// start. Field initializers supply it, and the default indicators below, for every new
-		/// instance unless overwritten.
-		/// </summary>
-		[FieldFixedLength(2)]
-		public string RecordIdentifier = "RW";
 		/// <summary>
 		/// Each indicator is a single character that defaults to "0" when the caller doesn't set
 		/// it.
@@ -168,8 +163,12 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 		[FieldFixedLength(1)]
 		public string StatutoryEmployeeIndicator = "0";
 		[FieldFixedLength(1)]
+		public string ZBlanks6;
+		[FieldFixedLength(1)]
 		public string RetirementPlanIndicator = "0";
 		[FieldFixedLength(1)]
 		public string ThirdPartySickPayIndicator = "0";
+		[FieldFixedLength(23)]
+		public string ZBlanks7;
 	}
 }
