@@ -539,12 +539,15 @@ namespace RalmeVia.Tests
 
             // Both files open with the submitter (the preparer's SSN and SSA PIN), hold the employee's
             // records and close with the totals of one employee.
-            foreach (var (agency, submitter) in new[] { ("HAC", ""), ("IRS", "RA") })
+            foreach (var agency in new[] { "HAC", "IRS" })
             {
                 var file = Call("GET", path + agency);
                 Assert.True(file.Status == 200, agency + ": " + file.Body);
                 var records = Records(file.Body);
-                Assert.StartsWith(submitter + (string)preparer["SSN"] + "AB12CD34", records[0]);
+                Assert.StartsWith("RA" + (string)preparer["SSN"] + "AB12CD34" + "1470", records[0]);
+                // The software code at 36-37 and the company name after it; the preparer code at 500.
+                Assert.Equal("99W2 CO ACOSTA", records[0].Substring(35, 14));
+                Assert.Equal('O', records[0][499]);
                 Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
                 Assert.Contains(records, r => r.StartsWith("RT0000001"));
             }

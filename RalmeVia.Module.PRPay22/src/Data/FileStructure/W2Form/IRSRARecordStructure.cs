@@ -23,20 +23,17 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
         [FieldFixedLength(4)]
 		public string SoftwareVendorCode = "1470";
 
-		[FieldFixedLength(2)]
-		public string SoftwareCode = "99";
-
         [FieldFixedLength(5)]
         public string ZBlanks1;
-
-        [FieldFixedLength(1)]
-		public string PreparerCode = "O";
 
 		[FieldFixedLength(1)]
 		public string ResubIndicator;
 
 		[FieldFixedLength(6)]
 		public string ResubWageFileId;
+
+		[FieldFixedLength(2)]
+		public string SoftwareCode = "99";
 
 		[FieldFixedLength(57)]
 		public string CompanyName;
@@ -112,7 +109,8 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 		public string SubmitterCountryCode;
 
 		/// <summary>
-		/// The contact fields and blank fillers run from column 357 to column 512.
+		/// The contact fields, the preparer code and blank fillers run from column 396 to column
+		/// 512.
 		/// </summary>
 		[FieldFixedLength(27)]
 		public string ContactName;
@@ -137,6 +135,9 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 
 		[FieldFixedLength(1)]
 		public string ZBlanks7;
+
+        [FieldFixedLength(1)]
+		public string PreparerCode = "O";
 		
 		[FieldFixedLength(12)]
 		public string ZBlanks8;

@@ -4,13 +4,17 @@ using FileHelpers;
 namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 {
     /// <summary>
-    /// This is the RA submitter record. Its widths add up to 512 characters. RecordIdentifier and
-    /// the fields after it are declared last, so they come at the end of the record rather than the
-    /// start.
+    /// This is the RA submitter record. Its widths add up to 512 characters.
     /// </summary>
     [FixedLengthRecord]
     public class HaciendaRARecordStructure
     {
+        /// <summary>
+        /// The record type and the software and preparer codes are fixed defaults.
+        /// </summary>
+        [FieldFixedLength(2)]
+        public string RecordIdentifier = "RA";
+
         /// <summary>
         /// Employer EIN number assigned by the IRS without dashes
         /// </summary>
@@ -22,6 +26,9 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
         /// </summary>
         [FieldFixedLength(8)]
         public string UserId;
+
+        [FieldFixedLength(4)]
+        public string SoftwareVendorCode = "1470";
 
         /// <summary>
         /// Filler
@@ -44,6 +51,9 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
         /// </summary>
         [FieldFixedLength(6)]
         public string ResubWageFileId;
+
+        [FieldFixedLength(2)]
+        public string SoftwareCode = "99";
 
         /// <summary>
         /// Employer business name
@@ -185,30 +195,17 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
         public string PreferredContactMethod;
 
         /// <summary>
-        /// Filler
-        /// </summary>
-        [FieldFixedLength(12)]
-        public string ZBlanks7;
-
-        /// <summary>
-        /// The record type and the software and preparer codes are fixed defaults. They are written
-        /// at the end of the line because they are declared last.
-        /// </summary>
-        [FieldFixedLength(2)]
-        public string RecordIdentifier = "RA";
-
-        [FieldFixedLength(4)]
-        public string SoftwareVendorCode = "1470";
-
-        [FieldFixedLength(2)]
-        public string SoftwareCode = "99";
-
-        /// <summary>
         /// A one-character field. According to the existing comment, the value O marks the preparer
         /// as the client.
         /// </summary>
         [FieldFixedLength(1)]
         public string PreparerCode = "O";  // O - would be client
+
+        /// <summary>
+        /// Filler
+        /// </summary>
+        [FieldFixedLength(12)]
+        public string ZBlanks7;
     }
 
     /// <summary>
