@@ -596,6 +596,29 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void EFile_W2CSsaTipTaxTotalSumsBothHalvesOfItsOptionalRecords()
+        {
+            // Only the uncollected social security tip tax is corrected (10 to 20); the Medicare one
+            // (5) stays: the optional record and the total record both carry 15 and 25.
+            var (companyId, _, _, w2) = CompanyReadyToFile("Cintron");
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            fresh["Data"]["UncollectedSSTaxTips"] = new JObject { ["OriginalAmount"] = "10.00", ["CorrectAmount"] = "20.00" };
+            fresh["Data"]["UncollectedMCTaxTips"] = new JObject { ["OriginalAmount"] = "5.00", ["CorrectAmount"] = "5.00" };
+            fresh["Data"]["OriginalEmployeeMiddleName"] = "";
+            fresh["AmendedBy"] = "";
+            Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString());
+            var ranges = new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(new JObject { ["Start"] = 700, ["End"] = 709 }) }.ToString();
+            foreach (var step in new[] { "", "/assign" })
+                Json("POST", "api/prpay22/company/w2/controlNumbers/c" + step + Q(companyId) + "&controlNumbersType=Manual", ranges);
+
+            var ssa = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=IRS");
+            Assert.True(ssa.Status == 200, ssa.Body);
+            var records = Records(ssa.Body);
+            Assert.Equal("00000001500" + "00000002500", records.Single(r => r.StartsWith("RCO")).Substring(34, 22));
+            Assert.Equal("000000000001500" + "000000000002500", records.Single(r => r.StartsWith("RCU")).Substring(40, 30));
+        }
+
+        [Fact]
         public void Reports_W3OfAConfirmationNumber()
         {
             var (companyId, ssn) = CompanyWithPayrolls("Lugo");

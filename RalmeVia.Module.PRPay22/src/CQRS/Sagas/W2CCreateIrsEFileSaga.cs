@@ -234,7 +234,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
                         var total = this._runningTotal.Data.SocialSecurityWages;
                         total.OriginalAmount += w2.Data.SocialSecurityWages.OriginalAmount;
                         // Only fields whose corrected amount exists and differs from the original
-                        // go into the totals, so unchanged fields add nothing.
+                        // go into the totals, so unchanged fields add nothing (the uncollected tip
+                        // tax halves below excepted).
                         total.CorrectAmount = (this._runningTotal.Data.SocialSecurityWages.CorrectAmount ?? 0m) + w2.Data.SocialSecurityWages.CorrectAmount;
 
                     }
@@ -267,18 +268,20 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
                         total.CorrectAmount = (this._runningTotal.Data.Medicare.CorrectAmount ?? 0m) + w2.Data.Medicare.CorrectAmount;
                     }
 
-                    if (this.ShouldBeIncluded(w2.Data.UncollectedSSTaxTips))
+                    // Both uncollected tip tax halves go into the totals whenever either changed, as
+                    // the optional record below writes both.
+                    if (this.ShouldBeIncluded(w2.Data.UncollectedSSTaxTips) || this.ShouldBeIncluded(w2.Data.UncollectedMCTaxTips))
                     {
                         var total = this._runningTotal.Data.UncollectedSSTaxTips;
                         total.OriginalAmount += w2.Data.UncollectedSSTaxTips.OriginalAmount;
-                        total.CorrectAmount = (this._runningTotal.Data.UncollectedSSTaxTips.CorrectAmount ?? 0m) + w2.Data.UncollectedSSTaxTips.CorrectAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.UncollectedSSTaxTips.CorrectAmount ?? 0m) + (w2.Data.UncollectedSSTaxTips.CorrectAmount ?? w2.Data.UncollectedSSTaxTips.OriginalAmount);
                     }
 
-                    if (this.ShouldBeIncluded(w2.Data.UncollectedMCTaxTips))
+                    if (this.ShouldBeIncluded(w2.Data.UncollectedSSTaxTips) || this.ShouldBeIncluded(w2.Data.UncollectedMCTaxTips))
                     {
                         var total = this._runningTotal.Data.UncollectedMCTaxTips;
                         total.OriginalAmount += w2.Data.UncollectedMCTaxTips.OriginalAmount;
-                        total.CorrectAmount = (this._runningTotal.Data.UncollectedMCTaxTips.CorrectAmount ?? 0m) + w2.Data.UncollectedMCTaxTips.CorrectAmount;
+                        total.CorrectAmount = (this._runningTotal.Data.UncollectedMCTaxTips.CorrectAmount ?? 0m) + (w2.Data.UncollectedMCTaxTips.CorrectAmount ?? w2.Data.UncollectedMCTaxTips.OriginalAmount);
                     }
 
                     // Each form yields exactly one employee record, and the count feeds both the
