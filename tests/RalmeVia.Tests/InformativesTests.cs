@@ -477,6 +477,17 @@ namespace RalmeVia.Tests
             Assert.Equal(400, Call("POST", confirm + "&form=I480_6A&efileConfirmationNumber=").Status);
             Assert.Equal(400, Call("POST", confirm + "&form=I480_99&efileConfirmationNumber=cn-7001").Status);
 
+            // A form made after that batch was filed goes in a file of its own, whose 480.5 summary
+            // counts and totals that form alone: one document, 300.00 paid.
+            CreatePayment(CreateContractor(companyId, "Eva", "Soto"), "I480_6A", "2022-05-15", i => { i["AmountPaid"]["Rents"] = 300m; i["AmountPaid"]["Total"] = 300m; });
+            CreateForms(companyId, "I480_6A");
+            Json("POST", ControlNumbers + "assign" + Q(companyId) + "&controlNumbersType=Manual", Ranges("I4806A", 700, 709));
+            file = EFile(companyId, "b2");
+            Assert.True(file.Status == 200, file.Body);
+            records = file.Body.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(4, records.Length);
+            Assert.Equal("0000000001" + "000000000000000" + "000000000030000", records[3].Substring(158, 40));
+
             // A paid preparer's zip of fewer than five digits is padded as the other zips are.
             var (padded, _) = Numbered4806A("Rivas");
             SaveReturnsInfoWithPreparer(padded, "901");

@@ -49,6 +49,9 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 			Preparer electronicPreparer = _session.Load<Preparer>(company.AnnualInformation.InformativeReturns.Preparer);
 
 			var deletedRecordsCount = 0;
+			// The 4805 summary counts and totals the forms written in this file.
+			var formsCount = 0;
+			var formsPaid = 0m;
 			int currentPage = 1;
 			const int pageSize = 1024;
 
@@ -105,6 +108,9 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 						item.BatchId = saga.BatchId;
 						// The last form added supplies the summary's reason for change.
 						lastCorrections = item.AmendmentReason;
+						formsCount++;
+						formsPaid += item.PmtsSvrsRendByIndividuals + item.PmtsSvrsRendByCorporationsAndPartnerships + item.CommissionsAndFees + item.Rents + item.InterestSection04 + item.InterestSection05B
+							+ item.Dividends + item.CapitalGainDistributions + item.OtherPayments + item.GrossProceeds + item.DebtDischarge;
 						if (saga.RecordType == "X")
 						{
 							// In deletion files this count equals the number of forms written, and
@@ -135,7 +141,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 			// The summary is added last because it needs lastCorrections and deletedRecordsCount
 			// from the loop.
 			allrecords.Add(Get4805Records(company, year, saga.FileType, lastCorrections,
-				saga.RecordType, deletedRecordsCount));
+				saga.RecordType, deletedRecordsCount, formsCount, formsPaid));
 
 			MemoryStream stream = new MemoryStream();
 			StreamWriter writer = new StreamWriter(stream, Encoding.ASCII);
@@ -299,7 +305,7 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 			return result;
 
 		}
-		private I4805_RecordStructure Get4805Records(Company company, string year, string fileType, string amendedReason, string recordType, int totalDeletedRecords)
+		private I4805_RecordStructure Get4805Records(Company company, string year, string fileType, string amendedReason, string recordType, int totalDeletedRecords, int formsCount, decimal formsPaid)
 		{
 
 			I4805_RecordStructure result = new I4805_RecordStructure
@@ -326,17 +332,10 @@ namespace RalmeVia.Module.PRPay17.CQRS.Sagas
 			result.WithholdingAgentPostalZip = zip.Substring(0, 5);
 			result.WithholdingAgentPostalZipExt = zip.Length > 5 ? zip.Substring(5, zip.Length - 5).PadLeft(4, '0') : "0000";
 
-			// The summary query is given only the company and the form type, not this batch.
-			var totalCount = Bus.Query<Informative4805SummaryQueryResult>(new Informative4805SummaryQuery
-			{
-				CompanyId = company.Id,
-				InformativeType = InformativeType.I480_6A
-			});
-
 			// Deletion files count only the forms deleted in this file.
-			result.NumberOfDocuments = recordType == "X" ? totalDeletedRecords : totalCount.TotalCount;
+			result.NumberOfDocuments = recordType == "X" ? totalDeletedRecords : formsCount;
 			result.TotalAmountWithheld = 0;
-			result.TotalAmountPaid = totalCount.TotalPaid;
+			result.TotalAmountPaid = formsPaid;
 			// Uses the first character of the entity type's name. A null EntityTypeId is parsed as
 			// 0.
 			result.TaxPayerType = Enum.TryParse<EntityType>((company.EntityTypeId ?? 0).ToString(), out var entityType) ? entityType.ToString()[0].ToString() : string.Empty;

@@ -71,6 +71,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             records.Add(EFileCommon.GetI480SuRecord(company, preparer, saga.Resubmit));
             records.Add(EFileCommon.GetI480PaRecord(company, preparer, application.Year, "2", saga.FileType));
             var amendmentReason = string.Empty;
+            // The 4805 summary counts and totals the forms written in this file.
+            var formsCount = 0;
+            var formsPaid = 0m;
             var informative480NotAdded = new List<string>();
             // Only forms with a serial number, with no e-file confirmation number and of the
             // requested document type are included, ordered by serial number.
@@ -113,6 +116,8 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
                         // The summary record gets the amendment reason of the last form added
                         // successfully, or an empty string if none was added.
                         amendmentReason = informative4806A.AmendmentReason;
+                        formsCount++;
+                        formsPaid += informative4806A.Data.AmountPaid.Total;
                     }
                     catch (Exception)
                     {
@@ -129,8 +134,11 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.Informative.CreateEfile
             // Any incomplete payee aborts the whole file, so nothing is saved.
             if (informative480NotAdded.Count > 0)
                 throw new W2MissingDataException(informative480NotAdded, "UI_Informative_Message_MissingData");
-            records.Add(EFileCommon.Get4805Records(company, application.Year, "2", saga.FileType, amendmentReason,
-                InformativeType.I480_6A, preparer));
+            var summary = EFileCommon.Get4805Records(company, application.Year, "2", saga.FileType, amendmentReason,
+                InformativeType.I480_6A, preparer);
+            summary.NumberOfDocuments = formsCount;
+            summary.TotalAmountPaid = formsPaid;
+            records.Add(summary);
             var ms = new MemoryStream();
             var sw = new StreamWriter(ms, Encoding.ASCII);
             engine.WriteStream(sw, records);
