@@ -549,15 +549,23 @@ namespace RalmeVia.Tests
 
             // Both files open with the submitter (the preparer's SSN and SSA PIN), hold the employee's
             // records and close with the totals of one employee.
-            foreach (var (agency, submitter) in new[] { ("HAC", ""), ("IRS", "RA") })
+            foreach (var agency in new[] { "HAC", "IRS" })
             {
                 var file = Call("GET", path + agency);
                 Assert.True(file.Status == 200, agency + ": " + file.Body);
                 var records = Records(file.Body);
-                Assert.StartsWith(submitter + (string)preparer["SSN"] + "AB12CD34", records[0]);
+                Assert.StartsWith("RA" + (string)preparer["SSN"] + "AB12CD34" + "1470", records[0]);
+                // The software code at 36-37 and the company name after it; the preparer code at 500.
+                Assert.Equal("99W2 CO ACOSTA", records[0].Substring(35, 14));
+                Assert.Equal('O', records[0][499]);
                 Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
                 Assert.Contains(records, r => r.StartsWith("RT0000001"));
             }
+            // The SSA employee record opens with its type and SSN; its statutory, retirement and
+            // sick-pay indicators stand at 486, 488 and 489.
+            var rw = Records(Call("GET", path + "IRS").Body)[2];
+            Assert.StartsWith("RW" + ssn + "ANA", rw);
+            Assert.Equal("0 00 ", rw.Substring(485, 5));
         }
 
         [Fact]
@@ -595,6 +603,29 @@ namespace RalmeVia.Tests
             Assert.True(ssa.Status == 200, ssa.Body);
             Assert.Equal(new[] { "RCA", "RCE", "RCW", "RCT", "RCF" }, Records(ssa.Body).Select(r => r.Substring(0, 3)).ToArray());
             Assert.Contains(ssn, Records(ssa.Body)[2]);
+        }
+
+        [Fact]
+        public void EFile_W2CSsaTipTaxTotalSumsBothHalvesOfItsOptionalRecords()
+        {
+            // Only the uncollected social security tip tax is corrected (10 to 20); the Medicare one
+            // (5) stays: the optional record and the total record both carry 15 and 25.
+            var (companyId, _, _, w2) = CompanyReadyToFile("Cintron");
+            var fresh = (JObject)Json("POST", "api/prpay22/company/w2/c/newFromW2", new JObject { ["Id"] = w2["Id"] }.ToString())["Data"];
+            fresh["Data"]["UncollectedSSTaxTips"] = new JObject { ["OriginalAmount"] = "10.00", ["CorrectAmount"] = "20.00" };
+            fresh["Data"]["UncollectedMCTaxTips"] = new JObject { ["OriginalAmount"] = "5.00", ["CorrectAmount"] = "5.00" };
+            fresh["Data"]["OriginalEmployeeMiddleName"] = "";
+            fresh["AmendedBy"] = "";
+            Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString());
+            var ranges = new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(new JObject { ["Start"] = 700, ["End"] = 709 }) }.ToString();
+            foreach (var step in new[] { "", "/assign" })
+                Json("POST", "api/prpay22/company/w2/controlNumbers/c" + step + Q(companyId) + "&controlNumbersType=Manual", ranges);
+
+            var ssa = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=IRS");
+            Assert.True(ssa.Status == 200, ssa.Body);
+            var records = Records(ssa.Body);
+            Assert.Equal("00000001500" + "00000002500", records.Single(r => r.StartsWith("RCO")).Substring(34, 22));
+            Assert.Equal("000000000001500" + "000000000002500", records.Single(r => r.StartsWith("RCU")).Substring(40, 30));
         }
 
         [Fact]
