@@ -214,6 +214,21 @@ namespace RalmeVia.Tests
             Assert.False((bool)Json("GET", path + "?companyId=" + id)["Quarterly"]["941"]["IsEnabled"]);
         }
 
+        [Fact]
+        public void Reports_overview_shows_only_the_reports_of_its_year()
+        {
+            var id = CreateCompany("Overview Years Co");
+            var year = (int)Json("GET", "api/prpay22/application")["Year"];
+            RestoreWith(
+                Document("IRS941s/901", "IRS941", new { CompanyId = id, Year = year - 1, Quarter = 1, ManuallySubmitted = true }),
+                Document("IRS941s/902", "IRS941", new { CompanyId = id, Year = year, Quarter = 2, ManuallySubmitted = true }),
+                Document("IRS944s/901", "IRS944", new { CompanyId = id, Year = year - 1, Submitted = true }));
+
+            var overview = Json("GET", "api/prpay22/company/reportstatus?companyId=" + id);
+            Assert.Equal(new[] { "NoWorkDone", "Submitted", "NoWorkDone", "NoWorkDone" }, overview["Quarterly"]["941"]["Status"].Select(s => (string)s));
+            Assert.Equal("NoWorkDone", (string)overview["Annual"]["944"]["Status"][0]);
+        }
+
         // A company with one employee and one payroll of the given wages, made through the
         // people routes; returns the report viewer's query for the company's payrolls report.
         string PayrollReportQuery(string company, string lastName, decimal wages)

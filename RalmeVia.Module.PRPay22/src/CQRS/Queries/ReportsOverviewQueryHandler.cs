@@ -48,21 +48,21 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 			// Due dates here fall in the query year; the federal annual returns below fall due in
 			// January of the following year, with a warning on the 15th.
 			viewModel.Annual.Add("cfse", GetAnnualReportStatus(company.Id, new DateTime(query.Year, 7, 20), new DateTime(query.Year, 7, 1), prefs.ShowCfse,
-				companyId => _session.Query<CFSE>().FirstOrDefault(i => i.CompanyId == companyId)));
+				companyId => _session.Query<CFSE>().FirstOrDefault(i => i.CompanyId == companyId && i.Year == query.Year)));
 			viewModel.Annual.Add("xmas", GetXmasBonusStatus(query.Year, prefs.ShowXmasBonus,
 				company.AnnualInformation.ChristmasBonus != null && company.AnnualInformation.ChristmasBonus.Submitted));
 			// Only a submitted 940 that has not been amended counts, so an amended return is
 			// represented by its replacement rather than the original.
 			viewModel.Annual.Add("futa", GetAnnualReportStatus(company.Id, new DateTime(query.Year + 1, 1, 31), new DateTime(query.Year + 1, 1, 15), prefs.ShowFuta,
-				companyId => _session.Query<IRS940, IRS940XListIndex>().FirstOrDefault(i => i.CompanyId == companyId && i.Submitted && String.IsNullOrEmpty(i.AmendedBy))));
+				companyId => _session.Query<IRS940, IRS940XListIndex>().FirstOrDefault(i => i.CompanyId == companyId && i.Year == query.Year && i.Submitted && String.IsNullOrEmpty(i.AmendedBy))));
 			viewModel.Annual.Add("943", GetAnnualReportStatus(company.Id, new DateTime(query.Year + 1, 1, 31), new DateTime(query.Year + 1, 1, 15), prefs.Show943PR,
-				companyId => _session.Query<IRS943>().FirstOrDefault(i => i.CompanyId == companyId)));
+				companyId => _session.Query<IRS943>().FirstOrDefault(i => i.CompanyId == companyId && i.Year == query.Year)));
 			viewModel.Annual.Add("943x", GetAnnualReportStatus(company.Id, new DateTime(query.Year + 1, 1, 31), new DateTime(query.Year + 1, 1, 15), prefs.Show943X,
-				companyId => _session.Query<IRS943X, IRS943XIndex>().FirstOrDefault(i => i.CompanyInformation.Id == companyId)));
+				companyId => _session.Query<IRS943X, IRS943XIndex>().FirstOrDefault(i => i.CompanyInformation.Id == companyId && i.Year == query.Year)));
 			viewModel.Annual.Add("944", GetAnnualReportStatus(company.Id, new DateTime(query.Year + 1, 1, 31), new DateTime(query.Year + 1, 1, 15), prefs.Show944PR,
-				companyId => _session.Query<IRS944>().FirstOrDefault(i => i.CompanyId == companyId)));
+				companyId => _session.Query<IRS944>().FirstOrDefault(i => i.CompanyId == companyId && i.Year == query.Year)));
 			viewModel.Annual.Add("944x", GetAnnualReportStatus(company.Id, new DateTime(query.Year + 1, 1, 31), new DateTime(query.Year + 1, 1, 15), prefs.Show944X,
-				companyId => _session.Query<IRS944X, IRS944XIndex>().FirstOrDefault(i => i.CompanyInformation.Id == companyId)));
+				companyId => _session.Query<IRS944X, IRS944XIndex>().FirstOrDefault(i => i.CompanyInformation.Id == companyId && i.Year == query.Year)));
 			viewModel.Annual.Add("w2", GetAnnualReportStatus(company.Id, new DateTime(query.Year + 1, 1, 31), new DateTime(query.Year + 1, 1, 15), prefs.ShowW2,
 				companyId => _session.Query<W2, W2Index>().FirstOrDefault(i => i.CompanyId == companyId)));
 			// These forms are listed but always disabled so the overview keeps a fixed set of
@@ -96,10 +96,12 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 
 			// Each report fills the slot for its quarter, so Quarter must be 1 to 4: quarter 3
 			// writes index 2, and anything outside that range throws. Two reports for the same
-			// quarter leave the last one enumerated. The year is not applied to the query, so
-			// reports from every year compete for the slots.
+			// quarter leave the last one enumerated. Reports of other years are passed over.
 			foreach (dynamic item in queryFunction(companyId))
 			{
+				if (item.Year != year)
+					continue;
+
 				// Quarter is read dynamically and converted, so a numeric value or a digit string
 				// both work.
 				var quarterIndex = Convert.ToInt32(item.Quarter) - 1;
@@ -184,6 +186,9 @@ namespace RalmeVia.Module.PRPay22.CQRS.Queries
 			// decides visibility.
 			foreach (var item in _session.Query<IRS941X, IRS941XIndex>().Where(x => x.CompanyInformation.Id == companyId))
 			{
+				if (item.Year != year)
+					continue;
+
 				reportOverview.IsEnabled = true;
 
 				var quarterIndex = Convert.ToInt32(item.Quarter) - 1;
