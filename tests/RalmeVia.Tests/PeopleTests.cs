@@ -315,6 +315,16 @@ namespace RalmeVia.Tests
         }
 
         [Fact]
+        public void A_480_6B1_payment_is_saved_and_read_back()
+        {
+            var company = NewCompany("Payments 6B1 Co");
+            var contractor = (string)NewContractor(company, "999-11-3333", "P-2", "Anual")["Id"];
+            var created = Json("POST", "payment?contractorId=" + Q(contractor), new { ContractorId = contractor, PayDate = Year + "-12-31", InformativeTypeId = "I480_6B1", Informative = new { Part1 = new { PaymentsJudicial = new { AmountPaid = 300m } } } });
+            var read = Json("GET", "payment?contractorId=" + Q(contractor) + "&paymentId=" + Q((string)created["Id"]));
+            Assert.Equal(300m, (decimal)read["Informative"]["Part1"]["PaymentsJudicial"]["AmountPaid"]);
+        }
+
+        [Fact]
         public void Convert_splits_combined_480_6AB_payments_into_480_6A_and_480_6B_and_needs_some_to_convert()
         {
             var company = NewCompany("Convert Co");

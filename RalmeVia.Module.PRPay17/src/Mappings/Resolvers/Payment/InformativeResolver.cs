@@ -80,6 +80,8 @@ namespace RalmeVia.Module.PRPay17.Mappings.Resolvers.Payment
                     return Mapper.Map<I480_7CViewModel>(InformativeJsonDocumentConverter<I480_7C>.Convert(source));
                 case InformativeType.I480_7D:
                     return Mapper.Map<I480_7DViewModel>(InformativeJsonDocumentConverter<I480_7D>.Convert(source));
+                case InformativeType.I480_6B1:
+                    return Mapper.Map<I480_6B1ViewModel>(InformativeJsonDocumentConverter<I480_6B1>.Convert(source));
                 // Any other type, including 6A and 6B, throws here even though those have
                 // serial-number and index helpers.
                 default:

@@ -211,6 +211,9 @@ namespace RalmeVia.Module.PRPay22.Mappings.Resolvers.Payment
 
                     return
                         Mapper.Map<I480_7GViewModel>(informativeObj);
+                case InformativeType.I480_6B1:
+                    return
+                        Mapper.Map<I480_6B1ViewModel>(InformativeJsonDocumentConverter<I480_6B1>.Convert(source));
                 default:
                     // Any type without a case throws here instead of returning null, so adding an
                     // InformativeType value also needs a case in this switch.
