@@ -355,8 +355,8 @@ namespace RalmeVia.Tests
                 Assert.Contains("2,468.00", text);
             }
 
-            // A preview id naming a file outside the temp folder is refused as such before any look for the file.
-            var outside = WebUtility.UrlEncode(Convert.ToBase64String(Encoding.UTF8.GetBytes(Path.Combine(Programs.OutputOf("RalmeVia.Server"), "missing.pdf"))));
+            // A preview id naming a file beside the temp folder is refused as outside it before any look for the file.
+            var outside = WebUtility.UrlEncode(Convert.ToBase64String(Encoding.UTF8.GetBytes(Path.Combine(Path.GetDirectoryName(Path.GetTempPath().TrimEnd(Path.DirectorySeparatorChar)), "missing.pdf"))));
             var refused = Call("GET", "api/prpay22/company/w2/create/pdf/preview?forceDownload=false&fileId=" + Uri.EscapeDataString(outside));
             Assert.Contains("outside of the sandbox", refused.Body);
         }
