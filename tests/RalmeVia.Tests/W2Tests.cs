@@ -560,7 +560,11 @@ namespace RalmeVia.Tests
                 Assert.Equal('O', records[0][499]);
                 Assert.Contains(records, r => r.Contains(ssn + "ANA") && r.Contains("ACOSTA") && r.Contains("CALLE SOL 3"));
                 Assert.Contains(records, r => r.StartsWith("RT0000001"));
+                // Every record, the employer's, totals' and final ones too, opens with its type.
+                Assert.All(records, r => Assert.Matches("^R[AEWOSTUVF]", r));
             }
+            // The Hacienda employer record carries the Puerto Rico jurisdiction code at 220.
+            Assert.Equal('P', Records(Call("GET", path + "HAC").Body)[1][219]);
             // The SSA employee record opens with its type and SSN; its statutory, retirement and
             // sick-pay indicators stand at 486, 488 and 489.
             var rw = Records(Call("GET", path + "IRS").Body)[2];

@@ -215,6 +215,9 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
     [FixedLengthRecord]
     public class HaciendaRERecordStructure
     {
+        [FieldFixedLength(2)]
+        public string RecordIdentifier = "RE";
+
         [FieldFixedLength(4)]
         public string TaxYear;
         
@@ -319,6 +322,9 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
         [FieldFixedLength(1)]
         public string EmploymentCode;
 
+        [FieldFixedLength(1)]
+        public string TaxJurisdictionCode = "P";
+
         /// <summary>
         /// Third-party sick pay indicator
         /// 0 (zero) - Filler in this RE record is not third-party sick pay information
@@ -332,25 +338,18 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
         /// </summary>
         [FieldFixedLength(291)]
         public string ZBlanks3;
-
-        /// <summary>
-        /// The RE identifier and the tax jurisdiction code P end the line in that order, because
-        /// they are the last fields declared.
-        /// </summary>
-        [FieldFixedLength(2)]
-        public string RecordIdentifier = "RE";
-
-        [FieldFixedLength(1)]
-        public string TaxJurisdictionCode = "P";
     }
 
     /// <summary>
-    /// This is the RF final record: 5 blanks, a 9-digit count, 496 blanks and then RF, making 512
+    /// This is the RF final record: RF, 5 blanks, a 9-digit count and 496 blanks, making 512
     /// characters in total.
     /// </summary>
     [FixedLengthRecord]
     public class HaciendaRFRecordStructure
     {
+        [FieldFixedLength(2)]
+        public string RecordIdentifier = "RF";
+
         [FieldFixedLength(5)]
         public string ZBlanks1;
 
@@ -363,9 +362,6 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 
         [FieldFixedLength(496)]
         public string ZBlanks2;
-
-        [FieldFixedLength(2)]
-        public string RecordIdentifier = "RF";
     }
 
     /// <summary>
@@ -375,6 +371,9 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
     [FixedLengthRecord]
     public class HaciendaRORecordStructure
     {
+        [FieldFixedLength(2)]
+        public string RecordIdentifier = "RO";
+
         [FieldFixedLength(9)]
         public string ZBlanks1;
 
@@ -439,12 +438,5 @@ namespace RalmeVia.Module.PRPay22.Data.FileStructure.W2Form
 
         [FieldFixedLength(128)]
         public string ZBlanks5;
-
-        /// <summary>
-        /// RO closes the line after 128 blanks, so the identifier always occupies the last two
-        /// positions.
-        /// </summary>
-        [FieldFixedLength(2)]
-        public string RecordIdentifier = "RO";
     }
 }
