@@ -584,6 +584,8 @@ namespace RalmeVia.Tests
             // It sends an empty amended-by too: the form stays the latest of its chain.
             fresh["AmendedBy"] = "";
             fresh["ReasonForChange"] = "Wages corrected";
+            // The SSN is not corrected: the screen sends the corrected one empty.
+            fresh["Data"]["CorrectEmployeeSocialSecurity"] = "";
             Json("POST", "api/prpay22/company/w2/c/save" + Q(companyId), fresh.ToString());
             var ranges = new JObject { ["W2SerialNumbers"] = new JArray(), ["W2CSerialNumbers"] = new JArray(new JObject { ["Start"] = 700, ["End"] = 709 }) }.ToString();
             foreach (var step in new[] { "", "/assign" })
@@ -606,7 +608,8 @@ namespace RalmeVia.Tests
             var ssa = Call("GET", "api/prpay22/company/w2/create/file" + Q(companyId) + "&Form=W-2cPR&Agency=IRS");
             Assert.True(ssa.Status == 200, ssa.Body);
             Assert.Equal(new[] { "RCA", "RCE", "RCW", "RCT", "RCF" }, Records(ssa.Body).Select(r => r.Substring(0, 3)).ToArray());
-            Assert.Contains(ssn, Records(ssa.Body)[2]);
+            // With no corrected SSN, the employee's SSN stands as the correct one.
+            Assert.Equal(ssn, Records(ssa.Body)[2].Substring(12, 9));
         }
 
         [Fact]

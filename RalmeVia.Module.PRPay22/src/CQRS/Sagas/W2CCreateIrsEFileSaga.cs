@@ -319,7 +319,7 @@ namespace RalmeVia.Module.PRPay22.CQRS.Sagas.W2.CreateEfile
         {
             var record = new IRSRCWRecordStructure();
 
-            record.SocialSecurityNumberCorrect = w2C.Data.CorrectEmployeeSocialSecurity ?? w2C.Data.OriginalEmployeeSocialSecurity;
+            record.SocialSecurityNumberCorrect = !string.IsNullOrWhiteSpace(w2C.Data.CorrectEmployeeSocialSecurity) ? w2C.Data.CorrectEmployeeSocialSecurity : w2C.Data.OriginalEmployeeSocialSecurity;
             // The original SSN is written only when a corrected SSN was given; otherwise the field
             // stays blank.
             record.SocialSecurityNumberOriginal = !string.IsNullOrWhiteSpace(w2C.Data.CorrectEmployeeSocialSecurity) ? w2C.Data.OriginalEmployeeSocialSecurity : string.Empty;
