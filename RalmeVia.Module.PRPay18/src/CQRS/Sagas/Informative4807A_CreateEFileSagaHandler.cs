@@ -329,9 +329,9 @@ namespace RalmeVia.Module.PRPay18.CQRS.Sagas
             record.WithholdingAgentPostalZipExt = zipCode.Length > 5 ? zipCode.Substring(5, zipCode.Length - 5).PadLeft(4, '0') : "0000";
 
             // The totals come from a separate summary query over all of the company's 480.7A
-            // forms. They are not derived from the records written above.
+            // forms; only record type X counts the deleted records written above.
             var totals = Bus.Query<Informative4805SummaryQueryResult>(new Informative4805SummaryQuery() { CompanyId = company.Id, InformativeType = InformativeType.I480_7A });
-            record.NumberOfDocuments = totals.TotalCount;
+            record.NumberOfDocuments = recordType == "X" ? totalDeletedRecords : totals.TotalCount;
             record.TotalAmountWithheld = totals.TotalWithheld;
             record.TotalAmountPaid = totals.TotalPaid;
             record.TaxPayerType = CompanyHelper.GetTaxPayerType(company);
