@@ -179,8 +179,12 @@ namespace RalmeVia.Tests
             // With no year given and no 943 saved yet, the form is computed for the application year.
             var noYear = (JObject)info.DeepClone();
             noYear["Year"] = 0;
+            // Line 2a entered before the first save: 3a is 6.2% of it and counts in the taxes.
+            noYear["Form"]["Line2A"] = 500;
             var computed = Call("POST", "api/prpay22/company/irs943/form", noYear.ToString());
             Assert.True(computed.Status == 200, computed.Body);
+            Assert.Equal(31m, (decimal)JObject.Parse(computed.Body)["Form"]["Line3A"]);
+            Assert.Equal(31m, (decimal)JObject.Parse(computed.Body)["Form"]["TotalTaxesBeforeAdjustments"]);
             var saved = Call("POST", "api/prpay22/company/irs943/", info.ToString());
             Assert.True(saved.Status == 200, saved.Body);
             var pdf = Pdf("api/prpay22/company/irs943/pdfForm/1?forceDownload=false&companyId=" + Id(company));

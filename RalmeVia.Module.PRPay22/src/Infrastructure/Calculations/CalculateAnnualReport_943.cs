@@ -73,7 +73,8 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
 
             // When recalculating, wages and taxes are summed from the monthly calculation, and
             // each month already carries unrounded percentage amounts. The else branch instead
-            // recomputes the taxes from the wage figures entered on the form.
+            // recomputes the taxes from the wage figures entered on the form. Lines 3a and 3b
+            // follow the entered lines 2a and 2b in both.
             if (model.RecalculateForm)
             {
                 model.Form.TaxableSocialSecurityWages = calculations.Months.Sum(x => x.TaxableSsnWagesAmounts);
@@ -96,6 +97,9 @@ namespace RalmeVia.Module.PRPay22.Infrastructure.Calculations
                 model.Form.TaxableAdditionalMedicareWagesTotal = calculations.Months
                     .Sum(x => x.TaxableAdditionalMedicareWagesAmountsPercent)
                     .RoundEven(app.SystemSetup.NumberRoundDecimals);
+
+                model.Form.Line3A = (model.Form.Line2A * 0.062m).RoundAway();
+                model.Form.Line3B = (model.Form.Line2B * 0.062m).RoundAway();
 
                 model.Form.TotalTaxesBeforeAdjustments = 
                     model.Form.TaxableSocialSecurityWagesTotal +
