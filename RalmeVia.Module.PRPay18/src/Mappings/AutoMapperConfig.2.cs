@@ -219,13 +219,13 @@ namespace RalmeVia.Module.PRPay18.Mappings
                 })
                 .ForMember(o => o.PaymentsIndividual, s =>
                 {
-                    // From here on, most members read from AmountPaid even though the destination
-                    // is the withheld model.
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.PaymentsIndividual);
+                    // From here on, the members that AmountWithheld does not hold read from
+                    // AmountPaid even though the destination is the withheld model.
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.PaymentsIndividual);
                 })
                 .ForMember(o => o.PaymentsCorporation, s =>
                 {
-                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountPaid.PaymentsCorporation);
+                    s.MapFrom(o => ((I480_6ABViewModel)o.Informative).AmountWithheld.PaymentsCorporation);
                 })
                 .ForMember(o => o.Commissions, s =>
                 {
