@@ -7,7 +7,7 @@ namespace RalmeVia.Module.PRPay15.Mappings
     /// There is no reverse map, so edited values are not copied back into the intermediate record
     /// by this configuration.
     /// </summary>
-    public static class AutoMapperConfig
+    public static partial class AutoMapperConfig
     {
         /// <summary>
         /// Call this once at startup, before any Mapper.Map call, because the static Mapper has no
