@@ -1,6 +1,7 @@
 using RalmeVia.Data;
 using System;
 using simplyCQRS;
+using simplyCQRS.Query;
 using System.Linq;
 using Raven.Client;
 using RalmeVia.Config;

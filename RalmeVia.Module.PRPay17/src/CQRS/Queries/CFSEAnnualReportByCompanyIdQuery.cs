@@ -1,4 +1,5 @@
 using simplyCQRS;
+using simplyCQRS.Query;
 using System.Linq;
 using RalmeVia.Data;
 using Raven.Client;

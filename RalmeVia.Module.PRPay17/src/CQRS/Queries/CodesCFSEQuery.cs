@@ -4,6 +4,7 @@ using RalmeVia.Module.PRPay17.Data.Entities;
 using RalmeVia.Module.PRPay17.Data.Indexes;
 using Raven.Client;
 using simplyCQRS;
+using simplyCQRS.Query;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using simplyCQRS;
+using simplyCQRS.Query;
 using RalmeVia.Data;
 using Raven.Client;
 using Raven.Abstractions.Data;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using simplyCQRS;
+using simplyCQRS.Query;
 using Raven.Client;
 using RalmeVia.Module.PRPay17.Data.Entities;
 

@@ -1,5 +1,6 @@
 using System;
 using simplyCQRS;
+using simplyCQRS.Query;
 using System.Linq;
 using Raven.Client;
 using Raven.Client.Linq;

@@ -1,4 +1,5 @@
 using simplyCQRS;
+using simplyCQRS.Query;
 using Raven.Client;
 using RalmeVia.Module.PRPay17.Data.Entities;
 

@@ -1,4 +1,5 @@
 using simplyCQRS;
+using simplyCQRS.Query;
 using RalmeVia.Data;
 using RalmeVia.Module.PRPay17.Models;
 using RalmeVia.Module.PRPay17.Data.Entities;

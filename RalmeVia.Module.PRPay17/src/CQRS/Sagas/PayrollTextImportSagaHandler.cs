@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using simplyCQRS;
+using simplyCQRS.Saga;
 using RalmeVia.Logging;
 using RalmeVia.Module.PRPay17.CQRS.Sagas;
 using RalmeVia.Module.PRPay17.CQRS.Queries;

@@ -1,4 +1,5 @@
 using simplyCQRS;
+using simplyCQRS.Saga;
 using System.Collections.Generic;
 using RalmeVia.Module.PRPay17.Models;
 using RalmeVia.Module.PRPay17.CQRS.Queries;

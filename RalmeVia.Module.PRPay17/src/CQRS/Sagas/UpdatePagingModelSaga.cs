@@ -1,5 +1,6 @@
 using System;
 using simplyCQRS;
+using simplyCQRS.Saga;
 using RalmeVia.Module.PRPay17.Models;
 using RalmeVia.Module.PRPay17.CQRS.Queries;
 
